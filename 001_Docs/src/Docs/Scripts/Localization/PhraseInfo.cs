@@ -1,0 +1,16 @@
+using UnityEngine;
+using Localization;
+using LibUniSWF;
+using MiniJSON;
+
+#region Phrase and language info
+public class PhraseInfo : BasePhraseInfo
+{
+	[Parse]
+	public string font;
+	
+	[Parse]
+	public float letterSpacing = float.NaN;			// Letter spacing to use
+
+}
+#endregion

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Boo.Lang.Runtime;
+using Boo.Lang.UnityScript;
+using UnityScript.Lang;
+using Extensions=UnityScript.Lang.Extensions;
+using PathologicalGames;
+using pumpkin;
+using pumpkin.display;
+using pumpkin.geom;
+using pumpkin.events;
+using pumpkin.text;
+using pumpkin.display.containers;
+using pumpkin.sound;
+using pumpkin.animations;
+using pumpkin.utils;
+using pumpkin.deezer;
+using pumpkin.flash;
+using pumpkin.managers;
+using pumpkin.media;
+using pumpkin.filesystem;
+using pumpkin.xml;
+[System.Serializable]
+public class MonoBehaviourUtils : MonoBehaviour {
+	List<ListTimerOpt> _timers;
+	public MonoBehaviourUtils() {
+	}
+	public virtual void GapCall(Action<object> callback) {
+		this.LateCall(0, callback, null, false);
+	}
+	public virtual void LateCall(float time, Action<object> callback) {
+		this.LateCall(time, callback, null, true);
+	}
+	public virtual void LateCall(float time, Action<object> callback, object userData) {
+		this.LateCall(time, callback, userData, true);
+	}
+	public virtual void LateCall(float time, Action<object> callback, bool useTimeScale) {
+		this.LateCall(time, callback, null, useTimeScale);
+	}
+	public virtual void LateCall(float time, Action<object> callback, object userData, bool useTimeScale) {
+		this._timers.Add(new ListTimerOpt(time, callback, userData, useTimeScale));
+	}
+	public virtual void BreakLateCall() {
+		this._timers.Clear();
+	}
+	public virtual void BreakLateCall(Action<object> callback) {
+		for (int i = 0; i < this._timers.Count; i++) {
+			if (RuntimeServices.EqualityOperator(this._timers[i].callback.Method, callback.Method)) {
+				this._timers.RemoveAt(i);
+				return;
+			}
+		}
+		throw new System.ArgumentException(RuntimeServices.op_Addition("NOT FIND callback: ", callback));
+	}
+	protected virtual void Awake() {
+		this._timers = new List<ListTimerOpt>();
+	}
+	protected virtual void Update() {
+		for (int i = 0; i < this._timers.Count; i++) {
+			if (!(this._timers[i].time >= 0)) {
+				this._timers[i].callback(this._timers[i].userData);
+				List<ListTimerOpt> list = this._timers;
+				int num = i;
+				i = num - 1;
+				list.RemoveAt(num);
+			}
+			else {
+				this._timers[i].time -= !this._timers[i].useTimeScale ? this.deltaTime : Time.deltaTime;
+			}
+		}
+	}
+	public virtual float deltaTime {
+		get {
+			return BaseGUIManager.GetDeltaTime();
+		}
+	}
+}
