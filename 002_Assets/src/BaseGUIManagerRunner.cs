@@ -65,6 +65,9 @@ public class BaseGUIManagerRunner : MonoBehaviourUtils {
 		
 		_pages = new List<PageGUI>();
 		_pagesDict = new Dictionary<string, PageGUI>();
+		Messenger.instance.Listen("level", this);
+		Messenger.instance.Listen("ui", this);
+		Messenger.instance.Listen("hunt", this);
 		
 		_positionsCamera = new Dictionary<string, Vector2>();
 		AddScreen("Zero", new Vector2(0, 0));
@@ -207,19 +210,19 @@ public class BaseGUIManagerRunner : MonoBehaviourUtils {
 		DoSoundVoice(ManagersRunner.GetSound().GetAudio(name, true));
 	}
 	protected override void DoSoundVoice(AudioClip clip) {
-		ManagersRunner.GetSound().DoAudio(SoundType.VOICE, clip);
+		ManagersRunner.GetSound().DoAudio(SoundType.Voice, clip);
 	}
 	
 	Transform _transformVoice;// кэш, если не null - там играет голос
 	public override void PlaySoundVoiceReplay(string name) {
 			if (_transformVoice != null) ManagersRunner.GetSound().StopAudio(_transformVoice);
-			_transformVoice = ManagersRunner.GetSound().PlayAudio(SoundType.VOICE, ManagersRunner.GetSound().GetAudio(name, true));
+			_transformVoice = ManagersRunner.GetSound().PlayAudio(SoundType.Voice, ManagersRunner.GetSound().GetAudio(name, true));
 		}
 	public override void PlaySoundVoice(string name) {
 		var clip = ManagersRunner.GetSound().GetAudio(name, true);
 		if(_clipVoice!=clip) {
 			if (_transformVoice != null) ManagersRunner.GetSound().StopAudio(_transformVoice);
-			_transformVoice = ManagersRunner.GetSound().PlayAudio(SoundType.VOICE, clip);
+			_transformVoice = ManagersRunner.GetSound().PlayAudio(SoundType.Voice, clip);
 			_clipVoice = clip;
 		}
 	}
@@ -234,13 +237,13 @@ public class BaseGUIManagerRunner : MonoBehaviourUtils {
 	Transform _transformSound;
 	protected override void PlaySoundSfx(AudioClip clip) {
 		if (_transformSound != null) ManagersRunner.GetSound().StopAudio(_transformSound);
-		_transformSound = ManagersRunner.GetSound().PlayAudio(SoundType.SFX, clip);
+		_transformSound = ManagersRunner.GetSound().PlayAudio(SoundType.Sfx, clip);
 	}
 	public override void PlaySoundSfx(string name) {
 		PlaySoundSfx(ManagersRunner.GetSound().GetAudio(name, false));
 	}
 	protected override void PlaySoundSfxAdditive(AudioClip clip) {
-		ManagersRunner.GetSound().PlayAudio(SoundType.SFX, clip);
+		ManagersRunner.GetSound().PlayAudio(SoundType.Sfx, clip);
 	}
 	public override void PlaySoundSfxAdditive(string name) {
 		PlaySoundSfxAdditive(ManagersRunner.GetSound().GetAudio(name, false));

@@ -43,5 +43,6 @@ public class LevelManagerRunner : MonoBehaviour {
 	public virtual void _OnScorePrey(MessageOnScorePrey msg) {
 		score = (int)(score + msg.score);
 		bestScore = Mathf.Max(score, bestScore);
+		PlayerPrefs.SetInt("Locations"+"/GameRunner/bestScore", bestScore);
 	}
 }

@@ -9,10 +9,33 @@ public partial class PenguinAI : AnimalAI {
     //  settings
     [Serializable]
     public class Sounds {
+        public AudioClip move;
+        public AudioClip run;
+        public AudioClip fly;
+        public AudioClip alert;
+        public AudioClip catched;
+        public AudioClip score;
     }
     [Serializable]
     public class Materials {
+        public PhysicMaterial standart;
+        public PhysicMaterial slide;
     }
+    [Serializable]
+    public enum PredefinedBehaviour { random, moveOnly, moveAndDance, standAndDance, standDanceAndTurn }
+    [Serializable]
+    public enum SlideState { start, process, boost }
+
+    public PredefinedBehaviour behaviour;
+    public Sounds sounds;
+    public Materials physicMaterials;
+    public float minSlideSpeed;
+    public float minSlideTime;
+    public GameObject secondaryOpticZone;
+
+    private SlideState slideState;
+    private float slideTimer;
+    private Vector3 slideVector;
 
     // public:
     public PenguinAI() {
@@ -20,6 +43,8 @@ public partial class PenguinAI : AnimalAI {
         minSlideSpeed = 20;
         minSlideTime = 1;
         behaviour = PredefinedBehaviour.random;
+        sounds = new Sounds();
+        physicMaterials = new Materials();
     }
 
     public override void Awake() {
@@ -287,7 +312,7 @@ public partial class PenguinAI : AnimalAI {
     public override void _OnCheckpointEnter(MessageOnCheckpointEnter msg) {
         if (thisGameObject != msg.prey) return;
         if (state == AIState.cargo) {
-            Managers.GetSound().PlayAudioAtPoint(SoundType.Effect, sounds.score, thisCollider.bounds.center);
+            Managers.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
             new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
             ProduceFeathers();
             ProduceSparkle();

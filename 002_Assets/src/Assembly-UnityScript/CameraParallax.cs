@@ -29,9 +29,10 @@ public partial class CameraParallax : MonoBehaviour {
 public partial class ParallaxObject{
 		public Transform transform;
 		public Vector3 startPosition;
+		public CameraParallax.ParallaxType type;
 	}
 	[Serializable]
-enum ParallaxType : int {
+public enum ParallaxType : int {
 		all,
 		vertical,
 		horizontal,

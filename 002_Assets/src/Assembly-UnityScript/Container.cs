@@ -30,6 +30,24 @@ public class Container : MonoBehaviour {
 	List<object> _list;
 	public Container() {
 	}
+	public virtual void Start() {
+		if (this.@object == null) {
+			return;
+		}
+		this._thisTransform = this.transform;
+		this._objectTransform = this.@object.transform;
+		this._list = new List<object>();
+		this._objectTransform.parent = this._thisTransform;
+		this._objectTransform.rigidbody.isKinematic = true;
+		Collider[] colliders = this.@object.GetComponentsInChildren<Collider>();
+		for (int i = 0; i < colliders.Length; i++) {
+			if (colliders[i].enabled) {
+				colliders[i].enabled = false;
+				this._list.Add(colliders[i]);
+			}
+		}
+		this.@object.SendMessage("OnEnterToBox", null, SendMessageOptions.DontRequireReceiver);
+	}
 	public virtual void OnDisable() {
 		if (this.@object == null) {
 			return;

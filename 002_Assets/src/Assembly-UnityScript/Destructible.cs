@@ -117,7 +117,7 @@ public Action<Collision> destroy;
 				wreckCenter = this.thisTransform.position;
 			}
 			if (((bool)this.wreckSound)) {
-				Managers.GetSound().PlayAudioAtPoint(SoundType.SFX, this.wreckSound, wreckCenter);
+				Managers.GetSound().PlayAudioAtPoint(SoundType.Sfx, this.wreckSound, wreckCenter);
 			}
 			if (((bool)Camera.main)) {
 				if (Camera.main.rect.Contains(Camera.main.WorldToViewportPoint(wreckCenter))) {

@@ -23,6 +23,8 @@ using pumpkin.filesystem;
 using pumpkin.xml;
 [System.Serializable]
 public partial class Marked : MonoBehaviour {
+	public GameScreen.MarkerInfo.MarkedType markedType;
+	GameScreen _gameScreen;
 	public Marked() {
 	}
 	public virtual void Update() {

@@ -25,6 +25,9 @@ using pumpkin.xml;
 [System.Serializable]
 public class MonoBehaviourUtils : MonoBehaviour {
 	List<ListTimerOpt> _timers;
+	protected List<PageGUI> _pages;
+	protected Dictionary<string, PageGUI> _pagesDict;
+	protected PageGUI _loadingPage;
 	public MonoBehaviourUtils() {
 	}
 	public virtual void GapCall(Action<object> callback) {
@@ -76,4 +79,40 @@ public class MonoBehaviourUtils : MonoBehaviour {
 			return BaseGUIManager.GetDeltaTime();
 		}
 	}
+	// The GUI-manager surface: BaseGUIManager and BaseGUIManagerRunner (and GUIManager2, GUIManager2Runner) override these.
+	protected virtual void Start() {}
+	protected virtual void StartActivePage() {}
+	public virtual void InFocusMenu() {}
+	public virtual void SetStateImmediatly(string state) {}
+	public virtual void SetPositionCameraImmediatly() {}
+	public virtual PageGUI ActivatePage(string name) { return null; }
+	public virtual void DeactivatePage(PageGUI pg) {}
+	public virtual PageGUI GetPage(string name) { return null; }
+	public virtual bool IsPage(string name) { return false; }
+	public virtual bool IsLoaded() { return false; }
+	public virtual bool IsLateLoaded() { return false; }
+	public virtual void AddScreen(string state, Vector2 v) {}
+	public virtual void RemoveScreen(string state) {}
+	public virtual void BlockAllExcept(PageGUI exceptPage) {}
+	public virtual void UnblockAll() {}
+	public virtual void DoSoundVoice(string name) {}
+	protected virtual void DoSoundVoice(AudioClip clip) {}
+	public virtual void PlaySoundVoice(string name) {}
+	public virtual void PlaySoundVoiceReplay(string name) {}
+	public virtual void StopVoice() {}
+	public virtual void PlaySoundSfx(string name) {}
+	protected virtual void PlaySoundSfx(AudioClip clip) {}
+	public virtual void PlaySoundSfxAdditive(string name) {}
+	protected virtual void PlaySoundSfxAdditive(AudioClip clip) {}
+	protected virtual void _RefreshState() {}
+	public virtual void _ChangeMenu(MessageChangeMenu msg) {}
+	public virtual void _StartLoadLevel(MessageStartLoadLevel msg) {}
+	public virtual void _SendMsgPage(Message msg) {}
+	public virtual void _OnScorePrey(MessageOnScorePrey msg) {}
+	public virtual void SetLanguage(string name) {}
+	public virtual Camera mainCamera { get { return Camera.main; } }
+	public virtual bool isBlock { get { return false; } set {} }
+	public virtual Vector2 position { get { return Vector2.zero; } set {} }
+	public virtual string befoState { get { return null; } }
+	public virtual string state { get { return null; } set {} }
 }

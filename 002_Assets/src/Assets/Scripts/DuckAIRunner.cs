@@ -10,6 +10,13 @@ public class DuckAIRunner : AnimalAI
 	[System.Serializable]
 	public class Sounds 
 	{
+		public AudioClip move;
+		public AudioClip run;
+		public AudioClip fly;
+		public AudioClip alert;
+		public AudioClip catched;
+		public AudioClip score;
+
 		public Sounds()
 		{
 
@@ -17,6 +24,24 @@ public class DuckAIRunner : AnimalAI
 	}
 	#endregion
 
+    [System.Serializable]
+    public enum PredefinedBehaviour { random, moveOnly, moveAndPlume, standAndPlume, standPlumeAndTurn }
+
+    [System.Serializable]
+    public enum DiveState { none, start, process, end }
+
+    public PredefinedBehaviour behaviour;
+    public Sounds sounds;
+    public float maxHideTime;
+    public float hideObserveAngle;
+    public float hideObserveDistance;
+    public float diveForce;
+
+    private DiveState diveState;
+    private float diveDepth;
+    private float hideTimer;
+    private Transform hunterTransform;
+    private LevelObjectRunner levelObjectRunner;
 
     public DuckAIRunner() 
     {
@@ -26,6 +51,7 @@ public class DuckAIRunner : AnimalAI
         diveForce = 3;
 
         behaviour = PredefinedBehaviour.random;
+        sounds = new Sounds();
     }
 
 
@@ -426,7 +452,7 @@ public class DuckAIRunner : AnimalAI
 
         if (state == AIState.cargo)
         {
-            ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.sfx, sounds.score, thisCollider.bounds.center);
+            ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
             MessageOnScorePrey mess = new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
             ProduceFeathers();
             ProduceSparkle();

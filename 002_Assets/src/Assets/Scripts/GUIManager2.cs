@@ -162,9 +162,9 @@ public class GUIManager2 : BaseGUIManager {
 		            bool tapFlag=data.Key.IndexOf("T")!=-1;
 		            bool joyFlag=data.Key.IndexOf("J")!=-1;
 		            bool accFlag=data.Key.IndexOf("A")!=-1;
-		            if((tapFlag && control==Control.TAP_HOLD)||
-		               	(joyFlag && control==Control.JOYSTICK)||
-		                (accFlag && control==Control.ACCELEROMETER)) {
+		            if((tapFlag && control==Control.Touchscreen)||
+		               	(joyFlag && control==Control.Joystick)||
+		                (accFlag && control==Control.Accelerometer)) {
 		               if (isActivate)
 		            			new MessageOnTutorial(tutorial.body, tutorial.head, m._GetSoundFromStringAssistant(tutorial.sound));
 		               isTutorialSpawn=true;

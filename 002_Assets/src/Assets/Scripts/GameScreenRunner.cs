@@ -7,6 +7,19 @@ using pumpkin.text;
 [System.Serializable]
 public class GameScreenRunner : PageGUI
 {
+    [Serializable]
+    public enum State
+    {
+        NONE,
+        PLAY,
+        PAUSE
+    }
+
+    private bool[] _isStateInit;
+    private State _state;
+    private MovieClip _markerContainer;
+    private TextField _score;
+
     public GameScreenRunner(System.Object dummy) : base(null)
     {
         _isAltManager = true;
@@ -97,7 +110,7 @@ public class GameScreenRunner : PageGUI
                     MButton.SafeCreate(GET(content, "upLeftContainer/pauseButton"), "pauseButton", this, false, _Event_PauseButton);
                     (GetElement("pauseButton") as MButton).FadeInAct();
 
-                    bool isBestScoreUndefined = ManagersRunner.GetLevel().bestScore <= 0;
+                    bool isBestScoreUndefined = ManagersRunner.GetLevel().bestScore > 0;
                     
                     GET(content, "upRightContainer").gotoAndStop(isBestScoreUndefined ? "state2" : "state1");
                     if (isBestScoreUndefined) { (GET(_mBase, "content/upRightContainer").getChildByName("highScore") as TextField).text = ManagersRunner.GetLevel().bestScore.ToString(); }

@@ -7,6 +7,7 @@ using Boo.Lang.Runtime;
 [System.Serializable]
 public class MainScreen : PageGUI
 {
+	private MovieClip _mBackground;
 	
 	// Constructor
 	public MainScreen (GUIManager2 manager) : base (manager)
@@ -46,7 +47,7 @@ public class MainScreen : PageGUI
 		
 		SideTo(GET(_mBase, "leftContainer/animator"), Side.LEFT);
 		SideTo(GET(_mBase, "rightContainer/animator"), Side.RIGHT);
-		SideTo(GET(_mBase, "rightDownContainer/animator"), Side.DOWN);
+		SideTo(GET(_mBase, "rightDownContainer/animator"), Side.BOTTOM | Side.RIGHT);
 		
 		SetPos (GET (_mBase, "fox/foxAnim"), new Vector2 (GetWidth (), GetHeight ()) / 2);
 		var w = _screen.x;

@@ -66,7 +66,7 @@ public class LevelsInfo
 	
 	private static void print(object message)
 	{
-		Console.WriteLine(message);
+		System.Console.WriteLine(message);
 	}
 	
 	public LevelsInfo (string nameKeySaveState):this(nameKeySaveState, GamingNetwork.GAME_CENTER)

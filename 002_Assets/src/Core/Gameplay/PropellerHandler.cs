@@ -136,7 +136,7 @@ public class PropellerHandlerRunner : MonoBehaviour
     if (sparkPosition != Vector3.zero)
     {
       if (sounds.spark != null)
-        ManagersRunner.GetSound().DoAudio(SoundType.SOUND, sounds.spark, thisTransform);
+        ManagersRunner.GetSound().DoAudio(SoundType.Sfx, sounds.spark, thisTransform);
 
       _sparkTTL = _sparkTTLMax;
     }

@@ -49,7 +49,7 @@ public class TemperatureItem : MonoBehaviour {
 				
 				if(sounds.drink != null)
 					Managers.GetSound().PlayAudioAtPoint(
-						SoundType.Effect,
+						SoundType.Sfx,
 						sounds.drink,
 						_thisCollider.bounds.center
 					);

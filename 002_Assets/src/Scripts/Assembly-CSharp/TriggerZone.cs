@@ -48,7 +48,7 @@ public class TriggerZone : MonoBehaviour {
 			new MessageOnTriggerZoneEnter(foxGameObject, scoreItem.score);
 			
 			Managers.GetSound().PlayAudioAtPoint(
-				SoundType.Effect,
+				SoundType.Sfx,
 				sounds.score,
 				false,
 				true,

@@ -462,16 +462,16 @@ public partial class Helper : MonoBehaviour
 		{
 			case "A":
 				// проверяем активно ли в данный момент авто-управление
-				this.ax = Managers.GetApp().GetControl() == Control.AUTO;
+				this.ax = Managers.GetApp().GetControl() == Control.Accelerometer;
 				break;
 			case "JA":
 			case "AJ":
 				// проверяем активно ли в данный момент авто-управление (авто, джой)
-				this.ax = Managers.GetApp().GetControl() == Control.AUTO || Managers.GetApp().GetControl() == Control.JOY;
+				this.ax = Managers.GetApp().GetControl() == Control.Accelerometer || Managers.GetApp().GetControl() == Control.Joystick;
 				break;
 			case "T":
 				// проверяем активно ли в данный момент телефон-управление
-				this.ax = Managers.GetApp().GetControl() == Control.TILT;
+				this.ax = Managers.GetApp().GetControl() == Control.Touchscreen;
 				break;
 			case "CATCHPREYS":
 				// был ли пойман цыпленок?

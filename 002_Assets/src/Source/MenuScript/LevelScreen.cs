@@ -54,7 +54,7 @@ public partial class LevelScreen : PageGUI
     }
 
     private int _locationIndex;
-    void _ReCreateLevels()
+    void _ReCreateLevels(object obj = null)
     {
         int countLevel = (int)app.CountLevel(_locationIndex + 1);
 

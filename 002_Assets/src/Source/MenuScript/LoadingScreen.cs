@@ -11,7 +11,7 @@ public partial class LoadingScreen : PageGUI
         _border = 100;
         onlyLifeInSelfState = false;
         _isMenuShowFirst = BaseGUIManager.isMenuShowFirst;
-	    _timeForHide = gui.timeForHideBlackFox;
+	    _timeForHide = gui.timeForHideZenmeNix;
 		_mBase = CreateRootMC("LoadingScreen.swf", "Main");
         _mBase.gotoAndStop("state" + (!_isMenuShowFirst ? 1 : 2));
 		SetPos(_mBase, GetPointByScreen(new Vector2(Mathf.Ceil(_screen.x/ 2), Mathf.Ceil(_screen.y/2))));

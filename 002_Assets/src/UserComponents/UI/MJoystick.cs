@@ -17,7 +17,7 @@ public class MJoystick : MovieClipGUI
 	{
 		_Init(mc, name, page);
 	}
-	public static MJoystick SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate)
+	public static MJoystick SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate = false)
 	{
 		if( mc != null )
 		{

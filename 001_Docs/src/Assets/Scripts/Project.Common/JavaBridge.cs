@@ -22,6 +22,11 @@ public class JavaBridge
 		return null;
 	}
 
+	public IEnumerable<object> GetInnerPoints()
+	{
+		return _innerPoint.Values;
+	}
+
 	public void AddInnerPoint(string name, object obj)
 	{
 		if (!_innerPoint.ContainsKey(name))
@@ -96,6 +101,14 @@ public class JavaBridge
 			{
 				try
 				{
+					ParameterInfo[] _params = _info.GetParameters();
+					for (int i = 0; param != null && i < param.Length && i < _params.Length; i++)
+					{
+						if (param[i] is IConvertible && !_params[i].ParameterType.IsInstanceOfType(param[i]))
+						{
+							param[i] = Convert.ChangeType(param[i], _params[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+						}
+					}
 					return _info.Invoke(unknowClass, param);
 				}
 				catch (Exception ee)

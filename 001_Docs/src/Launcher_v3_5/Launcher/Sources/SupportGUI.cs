@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Console;
 
 internal class SupportGUI
 {
@@ -246,10 +245,10 @@ internal class SupportGUI
     }
 
 
-    public int List(Rect rect, List<FormatingGUIList> list, out bool isDrag, ref float deltaY, ref string text, float h = 25f, bool editable = false)
+    public int List(Rect rect, List<FormatingGUIList> list, out bool isDrag, ref float deltaY, ref string text, float buttonHeight = 25f, bool editable = false)
     {
         Vector2 indent = new Vector2(2f, 2f);
-        float sizeLine = h * _scale;
+        float sizeLine = buttonHeight * _scale;
         float penai = 2f;
         int isResult = -1;
 
@@ -328,12 +327,20 @@ internal class SupportGUI
     }
 	public struct FormatingGUIList
 	{
-		public GameObjectTree	gameObjectTree;
+		public Console.GameObjectTree	gameObjectTree;
 		public	string		text;
 		public	int			opt;
 		public float offset;
         public bool selected;
         public object data;
         public object data2;
+
+        // values of opt: List draws DEFAULT plain, GRAY with a message point, DARKGRAY as a console line
+        public static class Color
+        {
+            public const int DEFAULT = 0;
+            public const int GRAY = 1;
+            public const int DARKGRAY = 2;
+        }
 	}
 }

@@ -8,6 +8,38 @@ using UnityEngine;
 [AddComponentMenu("Black Fox/Game/AI/Animal AI")]
 public class AnimalAI : AI 
 {
+	[Serializable]
+	public enum PanicType { low, medium, high }
+	[Serializable]
+	public enum DecisionMode { auto, semiauto, manual }
+
+	public float moveSpeed;
+	public float jumpForce;
+	public float maxPitchAngle;
+	public float alertWaitingTime;
+	public float alertRunningTime;
+	public float alertNoise;
+	public bool useGroundPlacement;
+	public Transform[] feathers;
+	public int feathersQuant;
+	public float featherImpulseForce;
+
+	protected bool canFly;
+	protected bool grounded;
+	protected bool inWater;
+	protected bool isRun;
+	protected bool isMakingDecision;
+	protected float timeStep;
+	protected float timeStepTimer;
+	protected float speedMultiplier;
+	protected AIState state;
+	protected AIState prevState;
+	protected PanicType panicLevel;
+	protected DecisionMode decisionMode;
+	protected List<Vector3> contactNormals;
+	protected List<GameObject> physicItems;
+	protected Bounds waterBounds;
+
 	public AnimalAI() : base()
 	{
 		moveSpeed = 1;
@@ -20,6 +52,7 @@ public class AnimalAI : AI
 		useGroundPlacement = true;
 		feathersQuant = 5;
 		featherImpulseForce = 5;
+		feathers = new Transform[0];
 	}
 
 	override public void Awake()
@@ -41,7 +74,7 @@ public class AnimalAI : AI
 		physicItems = new List<GameObject>();
 	}
 	
-	override protected void Fly()
+	public virtual void Fly()
 	{
 		sprite.DoAnim("fly");
 		if (panicLevel == PanicType.high)
@@ -56,7 +89,7 @@ public class AnimalAI : AI
 		CancelAnxiety();
 	}
 	
-	override protected void Damp()
+	protected virtual void Damp()
 	{
 		sprite.SetAnimCompleteDelegate(delegate { DampComplete(); });
 		sprite.PlayAnim("damp");
@@ -69,33 +102,33 @@ public class AnimalAI : AI
 			RestartDecision(AIState.idle);
 	}
 
-	override protected void SetState()
+	protected virtual void SetState()
 	{
 		SetState(AIState.idle);
 	}
 	
-	override protected void SetState(AIState s)
+	protected virtual void SetState(AIState s)
 	{
 		prevState = state;
 		state = s;
 	}
 	
-	override public AIState GetState()
+	public virtual AIState GetState()
 	{
 		return state;
 	}
 
-	override protected void ChangeDirection()
+	protected virtual void ChangeDirection()
 	{
 		ChangeDirection(AI.DirectionType.random, true);
 	}
 	
-	override protected void ChangeDirection(AI.DirectionType dir)
+	protected virtual void ChangeDirection(AI.DirectionType dir)
 	{
 		ChangeDirection(dir, true);
 	}
 	
-	override protected void ChangeDirection(AI.DirectionType dir, bool animate)
+	protected virtual void ChangeDirection(AI.DirectionType dir, bool animate)
 	{
 		prevMoveDirection = moveDirection;
 		if (dir == DirectionType.random)
@@ -138,13 +171,13 @@ public class AnimalAI : AI
 			RestartDecision(AIState.idle);
 	}
 	
-	override protected void SetDirection(AI.DirectionType d)
+	protected virtual void SetDirection(AI.DirectionType d)
 	{
 		prevMoveDirection = moveDirection;
 		moveDirection = d;
 	}
 	
-	override protected void CorrectDirection(AI.DirectionType d)
+	protected virtual void CorrectDirection(AI.DirectionType d)
 	{
 		if ((thisTransform.localScale.x < 0 && d == DirectionType.right) ||
 			(thisTransform.localScale.x > 0 && d == DirectionType.left))
@@ -156,7 +189,7 @@ public class AnimalAI : AI
 		}
 	}
 	
-	override protected bool DetectPits()
+	protected virtual bool DetectPits()
 	{
 		RaycastHit hit = new RaycastHit();
 		Vector3 dir = new Vector3();
@@ -179,7 +212,7 @@ public class AnimalAI : AI
 		return result;
 	}
 	
-	override protected void DetectObstacles()
+	protected virtual void DetectObstacles()
 	{
 		RaycastHit hit = new RaycastHit();
 		Vector3 dir = new Vector3();
@@ -200,7 +233,7 @@ public class AnimalAI : AI
 				ChangeDirection(DirectionType.left);
 	}
 	
-	override protected void DetectWater()
+	protected virtual void DetectWater()
 	{
 		if (state == AIState.sink || state == AIState.cargo || state == AIState.hide || state == AIState.dive)
 			return;
@@ -220,12 +253,12 @@ public class AnimalAI : AI
 		}
 	}
 	
-	override protected void CancelAnxiety()
+	protected virtual void CancelAnxiety()
 	{
 		CancelAnxiety(PanicType.low);
 	}
 	
-	override protected void CancelAnxiety(AnimalAI.PanicType panicLevel)
+	protected virtual void CancelAnxiety(AnimalAI.PanicType panicLevel)
 	{
 		Collider[] nearItems = Physics.OverlapSphere(thisCollider.bounds.center, thisCollider.bounds.extents.x, 1 << (LayerMask.NameToLayer("Physics")));
 		List<GameObject> objects = new List<GameObject>();
@@ -257,7 +290,7 @@ public class AnimalAI : AI
 		}
 	}
 	
-	override protected void ProduceNoise()
+	protected virtual void ProduceNoise()
 	{
 		bool val = true;
 		if (state == AIState.run && isRun == false)
@@ -274,7 +307,7 @@ public class AnimalAI : AI
 		}
 	}
 
-	override protected void ProduceFeathers()
+	protected virtual void ProduceFeathers()
 	{
 		Vector3 pos = thisCollider.bounds.center;
 		if (feathers.Length > 0)
@@ -295,7 +328,7 @@ public class AnimalAI : AI
 			}
 	}
 	
-	override protected void ProduceSparkle()
+	protected virtual void ProduceSparkle()
 	{
 		Vector3 pos = thisCollider.bounds.center;
 		if (scoreItem.sparkle)
@@ -306,12 +339,12 @@ public class AnimalAI : AI
 				pos, Quaternion.Euler(0,0,UnityEngine.Random.Range(0,360)));
 	}
 
-	override protected void PlaceOnGround()
+	protected virtual void PlaceOnGround()
 	{
 		PlaceOnGround(4f);
 	}
 
-	override protected void PlaceOnGround(float correctionSpeed)
+	protected virtual void PlaceOnGround(float correctionSpeed)
 	{
 		Trace("Animal: contactNormals = " + contactNormals.Count);
 		bool inGround = Physics.CheckSphere(thisCollider.bounds.center, thisCollider.bounds.extents.x + 0.1f, 1 << LayerMask.NameToLayer("Physics"));
@@ -332,22 +365,22 @@ public class AnimalAI : AI
 			contactNormals.RemoveAt(0);
 	}
 	
-	override protected bool IsTotalDive()
+	protected virtual bool IsTotalDive()
 	{
 		return thisCollider.bounds.center.y - waterBounds.max.y >= 0 ? false : true;
 	}
 	
-	override protected void RestartDecision(AIState s)
+	protected virtual void RestartDecision(AIState s)
 	{
 		RestartDecision(s, timeStep);
 	}
 	
-	override protected void RestartDecision(AIState s, float t)
+	protected virtual void RestartDecision(AIState s, float t)
 	{
 		RestartDecision(s, t, DecisionMode.semiauto);
 	}
 	
-	override protected void RestartDecision(AIState s, float t, DecisionMode mode)
+	protected virtual void RestartDecision(AIState s, float t, DecisionMode mode)
 	{
 		if (!isMakingDecision)
 			isMakingDecision = true;
@@ -361,17 +394,17 @@ public class AnimalAI : AI
 		StartCoroutine("MakeDecision");
 	}
 	
-	override protected void StopDecision()
+	protected virtual void StopDecision()
 	{
 		StopCoroutine("MakeDecision");
 	}
 	
-	override protected IEnumerator MakeDecision()
+	protected virtual IEnumerator MakeDecision()
 	{
 		yield return new WaitForSeconds(timeStep);
 	}
 	
-	override protected void SetSpeedMultiplier()
+	protected virtual void SetSpeedMultiplier()
 	{
 		if (panicLevel == PanicType.low)
 			speedMultiplier = 1;
@@ -393,9 +426,9 @@ public class AnimalAI : AI
         	for (int len = contacts.Length; i < len; i++)
 			{
 				norm = new Vector3();
-				norm.x = (float)Math.Round(contacts[i].normal.x, 2);
-				norm.y = (float)Math.Round(contacts[i].normal.y, 2);
-				norm.z = (float)Math.Round(contacts[i].normal.z, 2);
+				norm.x = (float)System.Math.Round(contacts[i].normal.x, 2);
+				norm.y = (float)System.Math.Round(contacts[i].normal.y, 2);
+				norm.z = (float)System.Math.Round(contacts[i].normal.z, 2);
 				if (Vector3.Angle(norm, Vector3.up) < maxPitchAngle && !contactNormals.Contains(norm))
 					contactNormals.Add(norm);
 			}
@@ -462,15 +495,43 @@ public class AnimalAI : AI
 		Gizmos.DrawRay(start + new Vector3(radius, 0), Vector3.down * distance);
 	}
 	
-	override public void OnEscapeFromBox()
+	public virtual void OnEscapeFromBox()
 	{
 		RestartDecision(AIState.idle);
 	}
 
-	override public void OnEnterToBox()
+	public virtual void OnEnterToBox()
 	{
 		RestartDecision(AIState.inside, 0, DecisionMode.manual);
 	}
+
+	// The species (Chicken, Duck, Penguin and their Runner versions) fill these in.
+	public virtual void FixedUpdate() {}
+	public virtual void Move(AI.DirectionType d) {}
+	public virtual void Stand() {}
+	public virtual void Inside() {}
+	public virtual void Cargo() {}
+	public virtual void CargoBegin() {}
+	public virtual void Hide() {}
+	public virtual void Swim() {}
+	public virtual void SinkUpdate() {}
+	public virtual void Peck() {}
+	public virtual void Plume() {}
+	public virtual void Dance() {}
+	public virtual void Dive() {}
+	public virtual void Slide() {}
+	public virtual IEnumerator Alert() { yield break; }
+	public virtual IEnumerator Sink() { yield break; }
+	protected virtual void UpdateOpticZonesActivity() {}
+
+	public virtual void _OnHunt(MessageOnHunt msg) {}
+	public virtual void _OnCatchPrey(MessageOnCatchPrey msg) {}
+	public virtual void _OnDropPrey(MessageOnDropPrey msg) {}
+	public virtual void _OnCheckpointEnter(MessageOnCheckpointEnter msg) {}
+	public virtual void _OnPhysicDisturbComplete(MessageOnPhysicDisturbComplete msg) {}
+	public virtual void _OnWaterZoneEnter(MessageOnWaterZoneEnter msg) {}
+	public virtual void _OnWaterZoneExit(MessageOnWaterZoneExit msg) {}
+	public virtual void _OnSlideZoneEnter(MessageOnSlideZoneEnter msg) {}
 
 	override public void Main() {}
 	

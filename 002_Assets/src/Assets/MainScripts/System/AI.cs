@@ -6,7 +6,7 @@ using System;
 public class AI : MonoBehaviour
 {
     [Serializable]
-    private enum DirectionType
+    public enum DirectionType
     {
         left = 0,
         right = 1,
@@ -15,6 +15,9 @@ public class AI : MonoBehaviour
     };
     
     public bool debug;
+
+    protected AI.DirectionType moveDirection;
+    protected AI.DirectionType prevMoveDirection;
 
     // Compoint
     protected GameObject thisGameObject;
@@ -89,27 +92,46 @@ public class AI : MonoBehaviour
     protected virtual void DoAudio(AudioClip clip)
     {
         if(Managers.GetApp().isPlay)
-            Managers.GetSound().DoAudio(SoundType.SFX, clip, thisTransform);
+            Managers.GetSound().DoAudio(SoundType.Sfx, clip, thisTransform);
     }
     
     protected virtual void PlayAudio(AudioClip clip)
     {
         if(Managers.GetApp().isPlay)
-            Managers.GetSound().PlayAudio(SoundType.SFX, clip, thisTransform);
+            Managers.GetSound().PlayAudio(SoundType.Sfx, clip, thisTransform);
     }
     
         protected virtual void DoAudioRunner(AudioClip clip)
     {
         if(ManagersRunner.GetApp().isPlay)
-            ManagersRunner.GetSound().DoAudio(SoundType.SFX, clip, thisTransform);
+            ManagersRunner.GetSound().DoAudio(SoundType.Sfx, clip, thisTransform);
     }
     
     protected virtual void PlayAudioRunner(AudioClip clip)
     {
         if(ManagersRunner.GetApp().isPlay)
-            ManagersRunner.GetSound().PlayAudio(SoundType.SFX, clip, thisTransform);
+            ManagersRunner.GetSound().PlayAudio(SoundType.Sfx, clip, thisTransform);
     }
     
+    // Messages shared by FoxAI, FoxAIRunner and AnimalAI (and its species).
+    public virtual void Start(){
+    }
+
+    public virtual void Update(){
+    }
+
+    public virtual void OnCollisionEnter(Collision collision){
+    }
+
+    public virtual void OnCollisionStay(Collision collision){
+    }
+
+    public virtual void OnCollisionExit(Collision collision){
+    }
+
+    public virtual void OnDrawGizmosSelected(){
+    }
+
     public virtual void Main(){
     }
 }

@@ -17,7 +17,7 @@ public class FailScreen : PageGUI {
 		_Init ();
 	}
 
-	public override void RestartScene() { _Event_RestartButton(null, null); }
+	public void RestartScene() { _Event_RestartButton(null, null); }
 	
 	private void _Init () {
 		_mBase = CreateRootMC( "GameScreen.swf", "FailScreen" );

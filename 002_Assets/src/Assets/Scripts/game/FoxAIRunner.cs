@@ -374,11 +374,11 @@ public class FoxAIRunner: AI
 				
 				if (sounds.catchPrey && item.tag == "Prey")
 				{
-					ManagersRunner.GetSound().DoAudio(SoundType.SFX, sounds.catchPrey, thisTransform);
+					ManagersRunner.GetSound().DoAudio(SoundType.Sfx, sounds.catchPrey, thisTransform);
 				}
 				else if (sounds.pickItem && item.tag == "Item")
 				{
-					ManagersRunner.GetSound().DoAudio(SoundType.SFX, sounds.pickItem, thisTransform);
+					ManagersRunner.GetSound().DoAudio(SoundType.Sfx, sounds.pickItem, thisTransform);
 				}
 				
 				new MessageOnCatchPrey(item, thisGameObject);
@@ -626,17 +626,17 @@ public class FoxAIRunner: AI
 		}
 	}
 	
-	protected override void SetState()
+	protected virtual void SetState()
 	{
 		this.SetState(AIState.idle);
 	}
 	
-	protected override void SetState(FoxAIRunner.AIState s)
+	protected virtual void SetState(FoxAIRunner.AIState s)
 	{
 		SetState(s, string.Empty);
 	}
 	
-	protected override void SetState(FoxAIRunner.AIState s, string debugId)
+	protected virtual void SetState(FoxAIRunner.AIState s, string debugId)
 	{
 		if (debugId.Length > 0)
 		{
@@ -647,7 +647,7 @@ public class FoxAIRunner: AI
 		state = s;
 	}
 	
-	public override FoxAIRunner.AIState GetState()
+	public virtual FoxAIRunner.AIState GetState()
 	{
 		return state;
 	}
@@ -797,7 +797,7 @@ public class FoxAIRunner: AI
 			{
 				if (!isHurt && sounds.hitItem.Length > 0)
 				{
-					ManagersRunner.GetSound().DoAudio(SoundType.SFX, sounds.hitItem[UnityEngine.Random.Range(0, sounds.hitItem.Length)], thisTransform);
+					ManagersRunner.GetSound().DoAudio(SoundType.Sfx, sounds.hitItem[UnityEngine.Random.Range(0, sounds.hitItem.Length)], thisTransform);
 				}
 				
 				if (smashed && state != FoxAIRunner.AIState.smash && state != FoxAIRunner.AIState.catching && state != FoxAIRunner.AIState.cargo)
@@ -832,9 +832,9 @@ public class FoxAIRunner: AI
 			foreach (ContactPoint contactPoint in collision.contacts)
 			{
 				Vector3 normal = new Vector3();
-				normal.x = (float)Math.Round(contactPoint.normal.x, 2);
-				normal.y = (float)Math.Round(contactPoint.normal.y, 2);
-				normal.z = (float)Math.Round(contactPoint.normal.z, 2);
+				normal.x = (float)System.Math.Round(contactPoint.normal.x, 2);
+				normal.y = (float)System.Math.Round(contactPoint.normal.y, 2);
+				normal.z = (float)System.Math.Round(contactPoint.normal.z, 2);
 				
 				if (Vector3.Angle(normal, Vector3.up) >= 135 || contactNormals.Contains(normal)) continue;
 				
@@ -854,7 +854,7 @@ public class FoxAIRunner: AI
 		}
 	}
 	
-	public override void _OnPickupBtnClick(MessageOnPickupBtnClick msg)
+	public virtual void _OnPickupBtnClick(MessageOnPickupBtnClick msg)
 	{
 		if (state != AIState.cargo)
 		{
@@ -864,14 +864,14 @@ public class FoxAIRunner: AI
 		catchBtn = true;
 	}
 	
-	public override void _OnPickupBtnRelease(MessageOnPickupBtnRelease msg)
+	public virtual void _OnPickupBtnRelease(MessageOnPickupBtnRelease msg)
 	{
 		DropItem(msg.direction);
 		catchBtn = false;
 		rushReady = true;
 	}
 	
-	public override void _OnScorePrey(MessageOnScorePrey msg)
+	public virtual void _OnScorePrey(MessageOnScorePrey msg)
 	{
 		if (state == AIState.cargo || state == AIState.catching)
 		{
@@ -879,18 +879,18 @@ public class FoxAIRunner: AI
 			{
 				SetState(AIState.score);
 				getItem = null;
-				ManagersRunner.GetSound().PlayAudio(SoundType.SFX, sounds.success, thisTransform);
+				ManagersRunner.GetSound().PlayAudio(SoundType.Sfx, sounds.success, thisTransform);
 			}
 		}
 	}
 	
-	public override void _OnCheckpointEnter(MessageOnCheckpointEnter msg)
+	public virtual void _OnCheckpointEnter(MessageOnCheckpointEnter msg)
 	{
 		pickableItems.Remove(msg.prey);
 		Trace("_OnCheckpointEnter: Потенциальных жертв " + pickableItems.Count);
 	}
 	
-	public override void _OnPrick(MessageOnPrick msg)
+	public virtual void _OnPrick(MessageOnPrick msg)
 	{
 		thisRigidbody.velocity = thisRigidbody.velocity - msg.normal * msg.speed;
 		
@@ -901,12 +901,12 @@ public class FoxAIRunner: AI
 		}
 		
 		isHurt = true;
-		ManagersRunner.GetSound().DoAudio(SoundType.SFX, sounds.hurt, thisTransform);
+		ManagersRunner.GetSound().DoAudio(SoundType.Sfx, sounds.hurt, thisTransform);
 		isHurt = false;
 		SetState(AIState.idle);
 	}
 	
-	public override void _OnPickableZoneEnter(MessageOnPickableZoneEnter msg)
+	public virtual void _OnPickableZoneEnter(MessageOnPickableZoneEnter msg)
 	{
 		GameObject objA = msg.prey;
 		if (objA.tag == "Prey" || objA.tag == "Immortal" || objA.tag == "Item")
@@ -924,7 +924,7 @@ public class FoxAIRunner: AI
 		}
 	}
 	
-	public override void _OnPickableZoneExit(MessageOnPickableZoneExit msg)
+	public virtual void _OnPickableZoneExit(MessageOnPickableZoneExit msg)
 	{
 		GameObject objA = msg.prey;
 		if (objA.tag == "Prey" || objA.tag == "Immortal" || objA.tag == "Item")
@@ -939,7 +939,7 @@ public class FoxAIRunner: AI
 		}
 	}
 	
-	public override List<GameObject> GetPickableItems()
+	public virtual List<GameObject> GetPickableItems()
 	{
 		pickableItems = Helpers.Clean(pickableItems);
 		return pickableItems;
@@ -988,32 +988,32 @@ public class FoxAIRunner: AI
 		return candidate;
 	}
 	
-	public override bool IsStand()
+	public virtual bool IsStand()
 	{
 		return state == AIState.stand;
 	}
 	
-	public override bool IsCatchAnimComplete()
+	public virtual bool IsCatchAnimComplete()
 	{
 		return isCatchAnimComplete && state == AIState.catching;
 	}
 	
-	public override bool IsSmashed(Vector3 normal)
+	public virtual bool IsSmashed(Vector3 normal)
 	{
 		return Vector3.Angle(normal, Vector3.up) > 45 && Vector3.Angle(normal, Vector3.up) < 135;
 	}
 	
-	public override bool IsSmashed()
+	public virtual bool IsSmashed()
 	{
 		return bottomObjects.Count > 0;
 	}
 	
-	public override bool IsLanded(Vector3 normal)
+	public virtual bool IsLanded(Vector3 normal)
 	{
 		return Vector3.Angle(normal, Vector3.up) <= 45;
 	}
 	
-	public override bool IsCargo()
+	public virtual bool IsCargo()
 	{
 		return state == AIState.cargo;
 	}

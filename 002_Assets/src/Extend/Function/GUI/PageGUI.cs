@@ -14,6 +14,7 @@ public partial class PageGUI : IDisposable
         isMoviable = true;
         _onlyLifeInSelfState = true;
         _name = base.GetType().Name;
+        _isAltManager = manager == null;
         _isActivate = isNowMyState || !_onlyLifeInSelfState;
         _stage = MovieClipOverlayCameraBehaviour.instance.stage;
         _screen = new Vector2( UnityEngine.Screen.width, UnityEngine.Screen.height );

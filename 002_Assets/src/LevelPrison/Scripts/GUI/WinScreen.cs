@@ -166,7 +166,7 @@ public partial class WinScreen : PageGUI
 		_SetCountText				( (int) ( _scoreVisual + (_timeVisual - _timeline.val * _timeMaxVisual) * LevelManager.timeCostScore ) );
 		
 		if( _transfomSound == null )
-			_transfomSound 			= Managers.GetSound().PlayAudio( SoundType.SFX, Managers.GetSound().GetAudio( "Sounds/sfx/count", false ) );
+			_transfomSound 			= Managers.GetSound().PlayAudio( SoundType.Sfx, Managers.GetSound().GetAudio( "Sounds/sfx/count", false ) );
 		
 		if( !( _timeline.val <= 0 ) ) {
 			GapCall			( _Anim_Counter );
@@ -223,7 +223,7 @@ public partial class WinScreen : PageGUI
 		app.RestartScene					();
     }
 	
-	public override void NextLevel(){
+	public void NextLevel(){
 		_Event_NextButton(null, null);	
 	}
 	

@@ -27,7 +27,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	protected override void _Init()
+	protected virtual void _Init()
 	{
 		Vector2 origin = new Vector2(0, 0);
 		if (gui.typeGuiInit == TypeActGui.MENU)
@@ -49,18 +49,18 @@ public partial class WelcomeScreen : PageGUI
 		if (isNowMyState)
 		{
 			LoadCall(_InitLoad);
-			Managers.GetSound().SetRelativeVolume(SoundType.MUSIC, 0.5f);
+			Managers.GetSound().SetRelativeVolume(SoundType.Music, 0.5f);
 			__Configure_SETTING_BUTTON();
 		}
 		else if (isBefoMyState)
 		{
-			Managers.GetSound().SetRelativeVolume(SoundType.MUSIC, 1f);
+			Managers.GetSound().SetRelativeVolume(SoundType.Music, 1f);
 			BreakLateCall();
 			_BreakHead();
 		}
 	}
 
-	protected override void _InitLoad()
+	protected virtual void _InitLoad()
 	{
 		PlayFromTo(_mBase, "_START", "foxy", true, _AnimState_WelcomeEnd);
 		// foxy
@@ -131,7 +131,7 @@ public partial class WelcomeScreen : PageGUI
 		_Start_MenuTransform();
 	}
 
-	private void _Start_MenuTransform()
+	private void _Start_MenuTransform(object obj = null)
 	{
 		_foxy.removeEventListener(MouseEvent.CLICK, _Event_FoxyClick);
 		PlayFromTo(_foxy, "present", "teach");
@@ -143,7 +143,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	protected override void _AnimState_MenuTransform0(MovieClip arg)
+	protected virtual void _AnimState_MenuTransform0(MovieClip arg)
 	{
 		_btns = new MButton[3];
 		for (int i = 0; i < 3; i++)
@@ -192,7 +192,7 @@ public partial class WelcomeScreen : PageGUI
 		return cs;
 	}
 
-	public override void SelectChange(ControlSelect cs)
+	public virtual void SelectChange(ControlSelect cs)
 	{
 		if (_controlSelect != cs)
 		{
@@ -203,7 +203,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	protected override void _SelectChangeHead(ControlSelect cs, float speedFactor)
+	protected virtual void _SelectChangeHead(ControlSelect cs, float speedFactor)
 	{
 		MovieClip[] mcs = new MovieClip[3];
 		bool[] mcs_selected = new bool[3];
@@ -233,7 +233,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	protected override void _BreakHead()
+	protected virtual void _BreakHead()
 	{
 		for (int i = 0; i < 3; i++)
 		{
@@ -284,7 +284,7 @@ public partial class WelcomeScreen : PageGUI
 		_SelectChangeTips(_controlSelect, 0);
 	}
 
-	protected override void _AnimState_MenuTransform1(MovieClip arg)
+	protected virtual void _AnimState_MenuTransform1(MovieClip arg)
 	{
 		_paper = (MovieClip)_mBase.getChildByName("paper");
 		for (int i = 0; i < 3; i++)
@@ -299,7 +299,7 @@ public partial class WelcomeScreen : PageGUI
 		_ShowPlayButton();
 	}
 
-	protected override void _ShowPlayButton()
+	protected virtual void _ShowPlayButton()
 	{
 		if (_isNeedShowPlayButton && !_isShowPlayButton)
 		{
@@ -317,7 +317,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	protected override void _HidePlayButton()
+	protected virtual void _HidePlayButton()
 	{
 		if (_isNeedShowPlayButton && _isShowPlayButton)
 		{
@@ -388,7 +388,7 @@ public partial class WelcomeScreen : PageGUI
 		__Configure_SETTING_BUTTON();
 	}
 
-	protected override void __Configure_SETTING_BUTTON()
+	protected virtual void __Configure_SETTING_BUTTON()
 	{
 		MovieClip mcb = GET(_mBase, "contentContainer/content/settingButton");
 		if (mcb != null)
@@ -497,20 +497,20 @@ public partial class WelcomeScreen : PageGUI
 		Dispose();
 	}
 
-	public override void SaveParam()
+	public virtual void SaveParam()
 	{
 		switch (_controlSelect)
 		{
 			case ControlSelect.ACCELEROMETER:
-				app.SetControl(Control.ACCELEROMETER);
+				app.SetControl(Control.Accelerometer);
 				app.SetBaseGameAngle(_calibrateAcc);
 				app.SetBaseAccSensitivity01(_sensitivityAcc);
 				break;
 			case ControlSelect.MTP:
-				app.SetControl(Control.TOUCH_PAD);
+				app.SetControl(Control.Touchscreen);
 				break;
 			case ControlSelect.JOYSTICK:
-				app.SetControl(Control.JOYSTICK);
+				app.SetControl(Control.Joystick);
 				app.SetBaseJoySensitivity01(_sensitivityJoystick);
 				app.SetFixedJoy(_fixedJoystick);
 				break;
@@ -518,7 +518,7 @@ public partial class WelcomeScreen : PageGUI
 	}
 
 	#region VOICE
-	public override void PlaySoundVoiceWithSubtitle(string sound, string subtitleId)
+	public virtual void PlaySoundVoiceWithSubtitle(string sound, string subtitleId)
 	{
 		PlaySoundVoice(sound);
 		TextField subtitle = GETT(_mBase, "subtitle/subText");
@@ -531,7 +531,7 @@ public partial class WelcomeScreen : PageGUI
 		}
 	}
 
-	public override bool isShowSubtitle
+	public virtual bool isShowSubtitle
 	{
 		get { return true; }
 	}

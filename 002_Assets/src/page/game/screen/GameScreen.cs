@@ -96,7 +96,7 @@ public partial class GameScreen : PageGUI {
                         base.SideTo(base.GET(content, "upCenterContainer"), PageGUI.Side.TOP);
                         this._upButton = MButton.SafeCreate(GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "UpButton"), "upButton", this);
                         base.SetPos(this._upButton.mc, this.GetPointByScreen(new Vector2(this._stage.stageWidth - this._upButton.mc.width / 2 - 15.0f, this._stage.stageHeight - this._upButton.mc.height / 2 - 15.0f)) + this.ALIGNMENT);
-                        this._upButton.mc.visible = (base.app.GetControl() == Control.JOY || base.app.GetControl() == Control.ACC) && this.keyPickUpBtnCanPress;
+                        this._upButton.mc.visible = (base.app.GetControl() == Control.Joystick || base.app.GetControl() == Control.Accelerometer) && this.keyPickUpBtnCanPress;
                         this._upButton.active = false;
                         content.addChild(this._upButton.mc);
                         MButton.SafeCreate(base.GET(content, "upLeftContainer/pauseButton"), "pauseButton", this, false, new Action<MButton,MouseEvent>(this._Event_PauseButton));
@@ -108,7 +108,7 @@ public partial class GameScreen : PageGUI {
                             (this.GetElement("helpButton") as MButton).mc.visible = false;
                         }
                         this._joystick = MJoystick.SafeCreate(GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Joystick"), "joystick", this);
-                        this._joystick.mc.visible = base.app.GetControl() == Control.JOY;
+                        this._joystick.mc.visible = base.app.GetControl() == Control.Joystick;
                         this._startPositionJoystick = new Vector2(Mathf.Ceil(this._joystick.mc.width / 2 + 15.0f + this.ALIGNMENT.x), Mathf.Ceil(this._screen.y / BaseGUIManager.scale - this._joystick.mc.height / 2 - 15.0f + this.ALIGNMENT.y));
                         base.SetPos(this._joystick.mc, this._startPositionJoystick);
                         content.addChild(this._joystick.mc);
@@ -155,12 +155,12 @@ public partial class GameScreen : PageGUI {
                         button = MButton.SafeCreate(base.GET(mBaseDownLeft, "sharedButton"), "sharedButton", this, false, new Action<MButton,MouseEvent>(this._Event_SharedButton));
                         button.mc.visible = !PluginTools.isAmazonKidsApp;
                         MButton.SafeCreate(base.GET(mBaseCenterRight, "calibrateButton"), "calibrateButton", this, false, new Action<MButton,MouseEvent>(this._Event_CalibrateButton));
-                        this.GetElement("calibrateButton").mc.visible = base.app.GetControl() == Control.ACC;
+                        this.GetElement("calibrateButton").mc.visible = base.app.GetControl() == Control.Accelerometer;
                         this._slider = MScrollBar.SafeCreate(base.GET(mBaseDownCenter, "slider"), "slider", this, false, new Action<MScrollBar>(this._Event_SensitivityScrollBar));
                         this._slider.up = new Action<MScrollBar>(this._Event_UpSensitivityScrollBar);
                         this._slider.down = new Action<MScrollBar>(this._Event_DownSensitivityScrollBar);
                         this._slider.leave = new Action<MScrollBar>(this._Event_LeaveSensitivityScrollBar);
-                        this._slider.mc.visible = base.app.GetControl() == Control.ACC || base.app.GetControl() == Control.JOY;
+                        this._slider.mc.visible = base.app.GetControl() == Control.Accelerometer || base.app.GetControl() == Control.Joystick;
                         if (this._slider.mc.visible) {
                             this._ConfigSlider();
                         }
@@ -186,11 +186,11 @@ public partial class GameScreen : PageGUI {
         CameraHandler.isBlockExplore = false;
     }
     private void _Event_SensitivityScrollBar(MScrollBar m) {
-        if (!boo.RuntimeServices.EqualityOperator(this._slider, null) && (base.app.GetControl() == Control.ACC || base.app.GetControl() == Control.JOY)) {
-            if (base.app.GetControl() == Control.ACC) {
+        if (!boo.RuntimeServices.EqualityOperator(this._slider, null) && (base.app.GetControl() == Control.Accelerometer || base.app.GetControl() == Control.Joystick)) {
+            if (base.app.GetControl() == Control.Accelerometer) {
                 base.app.SetBaseAccSensitivity01(this._slider.val);
             }
-            if (base.app.GetControl() == Control.JOY) {
+            if (base.app.GetControl() == Control.Joystick) {
                 base.app.SetBaseJoySensitivity01(this._slider.val);
             }
         }
@@ -620,7 +620,7 @@ public partial class GameScreen : PageGUI {
     }
     private void _LeftFingerDown() {
         Vector2 pos = this.GetPointByScreen(this._GetInputPosition(this._leftFingerID));
-        this._joystick.mc.visible = base.app.GetControl() == Control.JOY;
+        this._joystick.mc.visible = base.app.GetControl() == Control.Joystick;
         this.isJoystickPressed = true;
         if (!this._isFixedJoy) {
             this._joystick.mc.x = pos.x + this.ALIGNMENT.x;
@@ -633,7 +633,7 @@ public partial class GameScreen : PageGUI {
         new MessageSetStateJoystick(this._joystick.factor, this._isFixedJoy);
     }
     private void _LeftFingerUp() {
-        this._joystick.mc.visible = this._isFixedJoy && base.app.GetControl() == Control.JOY;
+        this._joystick.mc.visible = this._isFixedJoy && base.app.GetControl() == Control.Joystick;
         this._joystick.ResetPosition();
         this.isJoystickPressed = false;
         new MessageSetStateJoystick(this._joystick.factor, this._isFixedJoy);
@@ -706,11 +706,11 @@ public partial class GameScreen : PageGUI {
             this._isFixedJoy = base.app.GetFixedJoy();
             CameraHandler.isBlockExplore = false;
             if (base.ContainsElement("calibrateButton")) {
-                this.GetElement("calibrateButton").mc.visible = base.app.GetControl() == Control.ACC;
+                this.GetElement("calibrateButton").mc.visible = base.app.GetControl() == Control.Accelerometer;
             }
             if (base.ContainsElement("joystick")) {
                 MJoystick joy = this.GetElement("joystick") as MJoystick;
-                if (base.app.GetControl() == Control.JOY) {
+                if (base.app.GetControl() == Control.Joystick) {
                     joy.mc.visible = this._isFixedJoy;
                     if (this._isFixedJoy) {
                         base.SetPos(joy.mc, this._startPositionJoystick);
@@ -721,12 +721,12 @@ public partial class GameScreen : PageGUI {
             }
             if (base.ContainsElement("upButton")) {
                 MovieClip mupb = this.GetElement("upButton").mc;
-                bool vupb = this._upButton.mc.visible = (base.app.GetControl() == Control.JOY || base.app.GetControl() == Control.ACC) && this.keyPickUpBtnCanPress;
+                bool vupb = this._upButton.mc.visible = (base.app.GetControl() == Control.Joystick || base.app.GetControl() == Control.Accelerometer) && this.keyPickUpBtnCanPress;
                 mupb.visible = vupb;
                 (this.GetElement("upButton") as MButton).Up();
             }
             if (!boo.RuntimeServices.EqualityOperator(this._slider, null)) {
-                this._slider.mc.visible = base.app.GetControl() == Control.ACC || base.app.GetControl() == Control.JOY;
+                this._slider.mc.visible = base.app.GetControl() == Control.Accelerometer || base.app.GetControl() == Control.Joystick;
                 this._ConfigSlider();
             }
             for (int i = 0; i < this._arrows.Count; i++) {
@@ -747,11 +747,11 @@ public partial class GameScreen : PageGUI {
     }
     public override void _ConfigSlider() {
         if (this._slider.mc.visible) {
-            if (base.app.GetControl() == Control.ACC) {
+            if (base.app.GetControl() == Control.Accelerometer) {
                 this._slider.val = base.app.GetBaseAccSensitivity01();
                 base.LocSet(base.GETT(this._slider.mc, "innerText"), "accSensitivity", "f0s24e0");
             }
-            if (base.app.GetControl() == Control.JOY) {
+            if (base.app.GetControl() == Control.Joystick) {
                 this._slider.val = base.app.GetBaseJoySensitivity01();
                 base.LocSet(base.GETT(this._slider.mc, "innerText"), "joystickSensitivity", "f0s24e0");
             }
@@ -880,7 +880,7 @@ public partial class GameScreen : PageGUI {
         }
         if (this._isAlarm) {
             if (!base.app.isPause) {
-                Managers.GetSound().DoAudio(SoundType.SOUND, Managers.GetSound().GetAudio("Sounds/sfx/effects/alarm_wav", false), this.noise);
+                Managers.GetSound().DoAudio(SoundType.Sfx, Managers.GetSound().GetAudio("Sounds/sfx/effects/alarm_wav", false), this.noise);
             }
             if (this.noise <= treshold2) {
                 this._isAlarm = false;
@@ -954,7 +954,7 @@ public partial class GameScreen : PageGUI {
             this.body = body;
             this.sound = sound;
             this.type = type;
-            this.ico = null;
+            this.ico = ico;
         }
     }
 }

@@ -26,11 +26,11 @@ public class SettingControlScreen : WelcomeScreen {
 		
 		// определяем стартовый выбор контролов в зависимости от того что стоит в настройках
 		Control tmp = app.GetControl();
-		if (tmp == Control.ACCELEROMETER)
+		if (tmp == Control.Accelerometer)
 			_controlSelect = ControlSelect.ACCELEROMETER;
-		else if (tmp == Control.JOYSTICK)
+		else if (tmp == Control.Joystick)
 			_controlSelect = ControlSelect.JOYSTICK;
-		else if (tmp == Control.MTP)
+		else if (tmp == Control.Touchscreen)
 			_controlSelect = ControlSelect.MTP;
 		else
 			_controlSelect = ControlSelect.MTP;

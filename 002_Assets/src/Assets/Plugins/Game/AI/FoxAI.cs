@@ -404,7 +404,7 @@ public class FoxAI : AI
 			this.CatchAnimate();
 			return;
 		}
-		if (Managers.GetApp().GetControl() != Control.CAT)
+		if (Managers.GetApp().GetControl() != Control.Touchscreen)
 		{
 			if (this.rushReady)
 			{
@@ -456,7 +456,7 @@ public class FoxAI : AI
 			}
 			else
 			{
-				if (Managers.GetApp().GetControl() != Control.CAT && this.GetPickableItems().Count > 0)
+				if (Managers.GetApp().GetControl() != Control.Touchscreen && this.GetPickableItems().Count > 0)
 				{
 					this.selectedTarget = GetTargetItem(this.pickableItems, this.thisCollider.bounds.center, true);
 					TryToTake(this.selectedTarget);
@@ -487,13 +487,13 @@ public class FoxAI : AI
 					SetState(FoxAI.AIState.cargo);
 					if (this.sounds.catchPrey && item.tag == "Prey")
 					{
-						Managers.GetSound().DoAudio(SoundType.AI, this.sounds.catchPrey, this.thisTransform);
+						Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.catchPrey, this.thisTransform);
 					}
 					else
 					{
 						if (this.sounds.pickItem && item.tag == "Item")
 						{
-							Managers.GetSound().DoAudio(SoundType.AI, this.sounds.pickItem, this.thisTransform);
+							Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.pickItem, this.thisTransform);
 						}
 					}
 					result = true;
@@ -756,17 +756,17 @@ public class FoxAI : AI
 		}
 	}
 
-	protected override void SetState()
+	protected virtual void SetState()
 	{
 		SetState(FoxAI.AIState.idle);
 	}
 
-	protected override void SetState(FoxAI.AIState s)
+	protected virtual void SetState(FoxAI.AIState s)
 	{
 		SetState(s, string.Empty);
 	}
 
-	protected override void SetState(FoxAI.AIState s, string debugId)
+	protected virtual void SetState(FoxAI.AIState s, string debugId)
 	{
 		if (debugId.Length > 0)
 		{
@@ -784,7 +784,7 @@ public class FoxAI : AI
 		this.state = s;
 	}
 
-	public override FoxAI.AIState GetState()
+	public virtual FoxAI.AIState GetState()
 	{
 		return this.state;
 	}
@@ -939,7 +939,7 @@ public class FoxAI : AI
 			{
 				if (!this.isHurt)
 				{
-					Managers.GetSound().DoAudio(SoundType.AI, this.sounds.hitItem[UnityEngine.Random.Range(0, this.sounds.hitItem.Length)], this.thisTransform);
+					Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.hitItem[UnityEngine.Random.Range(0, this.sounds.hitItem.Length)], this.thisTransform);
 				}
 				if (this.smashed && this.state != FoxAI.AIState.smash && this.state != FoxAI.AIState.catching && this.state != FoxAI.AIState.cargo)
 				{
@@ -999,7 +999,7 @@ public class FoxAI : AI
 		}
 	}
 
-	public override void OnEnable()
+	public virtual void OnEnable()
 	{
 		Managers.GetApp().customTapGesture.OnGesture += new GestureRecognizerTS<TapGesture>.GestureEventHandler(this.OnTap);
 		Managers.GetApp().customDoubleTapGesture.OnGesture += new GestureRecognizerTS<TapGesture>.GestureEventHandler(this.OnDoubleTap);
@@ -1007,7 +1007,7 @@ public class FoxAI : AI
 		Managers.GetApp().customSwipeGesture.OnGesture += new GestureRecognizerTS<SwipeGesture>.GestureEventHandler(this.OnSwipe);
 	}
 
-	public override void OnDisable()
+	public virtual void OnDisable()
 	{
 		Managers.GetApp().customTapGesture.OnGesture -= new GestureRecognizerTS<TapGesture>.GestureEventHandler(this.OnTap);
 		Managers.GetApp().customDoubleTapGesture.OnGesture -= new GestureRecognizerTS<TapGesture>.GestureEventHandler(this.OnDoubleTap);
@@ -1028,7 +1028,7 @@ public class FoxAI : AI
 			this.ProduceTouchSfx(Managers.GetGUI().mainFingerWorldPosition);
 			if (Math.IsChanceGained(0.5f))
 			{
-				Managers.GetSound().DoAudio(SoundType.AI, this.sounds.startMove[UnityEngine.Random.Range(0, this.sounds.startMove.Length)], this.thisTransform);
+				Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.startMove[UnityEngine.Random.Range(0, this.sounds.startMove.Length)], this.thisTransform);
 			}
 			this.foxHandler.SetUseMtpDoubleTapSpeedCoof(false);
 			this.ResetTargets();
@@ -1057,7 +1057,7 @@ public class FoxAI : AI
 			{
 				if (this.selectedTarget != null)
 				{
-					Managers.GetSound().DoAudio(SoundType.AI, this.sounds.targetSelection, this.thisTransform);
+					Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.targetSelection, this.thisTransform);
 				}
 				new MessageOnItemSelect(this.selectedTarget, this.GetPickableItems());
 			}
@@ -1142,7 +1142,7 @@ public class FoxAI : AI
 		}
 	}
 
-	public override void _OnPickupBtnClick(MessageOnPickupBtnClick msg)
+	public virtual void _OnPickupBtnClick(MessageOnPickupBtnClick msg)
 	{
 		if (this.state != FoxAI.AIState.cargo)
 		{
@@ -1151,30 +1151,30 @@ public class FoxAI : AI
 		this.catchBtn = true;
 	}
 
-	public override void _OnPickupBtnRelease(MessageOnPickupBtnRelease msg)
+	public virtual void _OnPickupBtnRelease(MessageOnPickupBtnRelease msg)
 	{
 		DropItem(msg.direction);
 		this.catchBtn = false;
 		this.rushReady = true;
 	}
 
-	public override void _OnScorePrey(MessageOnScorePrey msg)
+	public virtual void _OnScorePrey(MessageOnScorePrey msg)
 	{
 		if (this.state == FoxAI.AIState.cargo)
 		{
 			SetState(FoxAI.AIState.score);
 			this.getItem = null;
-			Managers.GetSound().PlayAudio(SoundType.AI, this.sounds.success, this.thisTransform);
+			Managers.GetSound().PlayAudio(SoundType.Sfx, this.sounds.success, this.thisTransform);
 		}
 	}
 
-	public override void _OnCheckpointEnter(MessageOnCheckpointEnter msg)
+	public virtual void _OnCheckpointEnter(MessageOnCheckpointEnter msg)
 	{
 		this.pickableItems.Remove(msg.prey);
 		Trace("_OnCheckpointEnter: Потенциальных жертв " + this.pickableItems.Count);
 	}
 
-	public override void _OnPrick(MessageOnPrick msg)
+	public virtual void _OnPrick(MessageOnPrick msg)
 	{
 		this.thisRigidbody.velocity -= msg.normal * msg.speed;
 		if (this.state == FoxAI.AIState.cargo)
@@ -1183,12 +1183,12 @@ public class FoxAI : AI
 			this.getItem = null;
 		}
 		this.isHurt = true;
-		Managers.GetSound().DoAudio(SoundType.AI, this.sounds.hurt, this.thisTransform);
+		Managers.GetSound().DoAudio(SoundType.Sfx, this.sounds.hurt, this.thisTransform);
 		this.isHurt = false;
 		SetState(FoxAI.AIState.idle);
 	}
 
-	public override void _OnPickableZoneEnter(MessageOnPickableZoneEnter msg)
+	public virtual void _OnPickableZoneEnter(MessageOnPickableZoneEnter msg)
 	{
 		GameObject prey = msg.prey;
 		if (((prey.tag == "Prey" || prey.tag == "Immortal") || prey.tag == "Item") && !this.pickableItems.Contains(prey))
@@ -1196,13 +1196,13 @@ public class FoxAI : AI
 			this.pickableItems.Add(prey);
 			Trace(string.Format("[FoxAI] OnTriggerEnter: Potential preys count: {0}", this.pickableItems.Count));
 		}
-		if (Managers.GetApp().GetControl() == Control.CAT && this.selectedTarget == prey && this.state != FoxAI.AIState.cargo)
+		if (Managers.GetApp().GetControl() == Control.Touchscreen && this.selectedTarget == prey && this.state != FoxAI.AIState.cargo)
 		{
 			this.CatchBegin();
 		}
 	}
 
-	public override void _OnPickableZoneExit(MessageOnPickableZoneExit msg)
+	public virtual void _OnPickableZoneExit(MessageOnPickableZoneExit msg)
 	{
 		GameObject prey = msg.prey;
 		if ((prey.tag == "Prey" || prey.tag == "Immortal") || prey.tag == "Item")
@@ -1212,7 +1212,7 @@ public class FoxAI : AI
 		}
 	}
 
-	public override void _ChangeOption(MessageChangeOption msg)
+	public virtual void _ChangeOption(MessageChangeOption msg)
 	{
 		this.control = Managers.GetApp().GetControl();
 	}
@@ -1226,7 +1226,7 @@ public class FoxAI : AI
 		}
 	}
 
-	public override List<GameObject> GetPickableItems()
+	public virtual List<GameObject> GetPickableItems()
 	{
 		this.pickableItems = Helpers.Clean<GameObject>(this.pickableItems);
 		return this.pickableItems;
@@ -1283,27 +1283,27 @@ public class FoxAI : AI
 		this.selectedTarget = null;
 	}
 
-	public override bool IsStand()
+	public virtual bool IsStand()
 	{
 		return this.state == FoxAI.AIState.stand;
 	}
 
-	public override bool IsCatchAnimComplete()
+	public virtual bool IsCatchAnimComplete()
 	{
 		return this.isCatchAnimComplete && this.state == FoxAI.AIState.catching;
 	}
 
-	public override bool IsSmashed(Vector3 normal)
+	public virtual bool IsSmashed(Vector3 normal)
 	{
 		return Vector3.Angle(normal, Vector3.up) > 45f && Vector3.Angle(normal, Vector3.up) < 135f;
 	}
 
-	public override bool IsLanded(Vector3 normal)
+	public virtual bool IsLanded(Vector3 normal)
 	{
 		return Vector3.Angle(normal, Vector3.up) <= 45f;
 	}
 
-	public override bool IsCargo()
+	public virtual bool IsCargo()
 	{
 		return this.state == FoxAI.AIState.cargo;
 	}

@@ -281,14 +281,14 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	protected override void DoSoundVoice(AudioClip clip)
 	{
-		Managers.GetSound().DoAudio(SoundType.VOICE, clip);
+		Managers.GetSound().DoAudio(SoundType.Voice, clip);
 	}
 
 	public override void PlaySoundVoiceReplay(string name)
 	{
 		if(this._transformVoice != null)
 			Managers.GetSound().StopAudio(this._transformVoice);
-		this._transformVoice = Managers.GetSound().PlayAudio(SoundType.VOICE, Managers.GetSound().GetAudio(name, true));
+		this._transformVoice = Managers.GetSound().PlayAudio(SoundType.Voice, Managers.GetSound().GetAudio(name, true));
 	}
 	
 	public override void PlaySoundVoice(string name)
@@ -297,7 +297,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 		if(this._clipVoice != a){
 			if(this._transformVoice != null)
 				Managers.GetSound().StopAudio(this._transformVoice);
-			this._transformVoice = Managers.GetSound().PlayAudio(SoundType.VOICE, a);
+			this._transformVoice = Managers.GetSound().PlayAudio(SoundType.Voice, a);
 			this._clipVoice = a;
 		}
 	}
@@ -313,7 +313,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 	{
 		if(this._transformSound != null)
 			Managers.GetSound().StopAudio(this._transformSound);
-		this._transformSound = Managers.GetSound().PlayAudio(SoundType.SFX, clip);
+		this._transformSound = Managers.GetSound().PlayAudio(SoundType.Sfx, clip);
 	}
 
 	public override void PlaySoundSfx(string name)
@@ -323,7 +323,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 	
 	protected override void PlaySoundSfxAdditive(AudioClip clip)
 	{	
-		Managers.GetSound().PlayAudio(SoundType.SFX, clip);
+		Managers.GetSound().PlayAudio(SoundType.Sfx, clip);
 	}
 	
 	public override void PlaySoundSfxAdditive(string name)
@@ -462,4 +462,30 @@ public class BaseGUIManager : MonoBehaviourUtils
 	protected override void _RefreshState()
 	{
 	}
+
+	// GUIManager2 overrides these (the message handlers are called by Messenger, OnEnable/OnDisable/OnApplicationPause by the engine).
+	public virtual void OnEnable() {}
+	public virtual void OnDisable() {}
+	public virtual void OnApplicationPause() {}
+	public virtual void _SendPage(string str) {}
+	public virtual bool IsTutorialActivate(bool useHideTutorial) { return false; }
+	public virtual void TutorialActivate(bool useHideTutorial) {}
+	public virtual bool TutorialActivate(bool useHideTutorial, bool isActivate) { return false; }
+	public virtual bool isCompleteFirstLevel { get { return false; } }
+	public virtual void SyncMainFingerWithWorldPosition(Vector3 position) {}
+	public virtual float GetZoomedMainFingerZoneRadius() { return 0; }
+	public virtual float GetZoomedMainFingerTargetRadius() { return 0; }
+	public virtual void _OnScore(MessageOnScore msg) {}
+	public virtual void _OnAchievement(MessageOnAchievement msg) {}
+	public virtual void _OnLevelSuccess(MessageOnLevelSuccess msg) {}
+	public virtual void _OnLevelFail(MessageOnLevelFail msg) {}
+	public virtual void _OnDiePrey(MessageOnDiePrey msg) {}
+	public virtual void _OnTutorial(MessageOnTutorial msg) {}
+	public virtual void _BuyIAP(MessageBuyIAP msg) {}
+	public virtual void _BuySuccessIAP(MessageBuySuccessIAP msg) {}
+	public virtual void _BuyCanceledIAP(MessageBuyCanceledIAP msg) {}
+	public virtual void _BuyFailedIAP(MessageBuyFailedIAP msg) {}
+	public virtual void _OnRestoreIAP(MessageOnRestoreIAP msg) {}
+	public virtual void _OnRestoreSuccessIAP(MessageOnRestoreSuccessIAP msg) {}
+	public virtual void _OnRestoreFailedIAP(MessageOnRestoreFailedIAP msg) {}
 }

@@ -44,7 +44,7 @@ public class BeeAI : AI
         base.Awake();
     }
     
-    public virtual void Start()
+    public override void Start()
     {
         Count++;    
         pointRadius = speedMax / 10f;
@@ -81,7 +81,7 @@ public class BeeAI : AI
         topBoundCollider = GameObject.Find("Bounds/TopBound").collider;
     }
     
-    public virtual void Update()
+    public override void Update()
     {
         if(!Managers.GetApp().isPlay) return;
         
@@ -180,7 +180,7 @@ public class BeeAI : AI
         }
     }
     
-    public virtual void OnCollisionEnter(Collision collision)
+    public override void OnCollisionEnter(Collision collision)
     {
         checkCollider(collision.transform.position); 
     }

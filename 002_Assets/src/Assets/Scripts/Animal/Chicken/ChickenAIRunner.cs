@@ -4,12 +4,21 @@ using System.Collections;
 [System.Serializable]
 public partial class ChickenAIRunner : AnimalAI {	
 
+	[System.Serializable]
+	public enum PredefinedBehaviour { random, moveOnly, moveAndPeck, standAndPeck, standPeckAndTurn }
+
+	public PredefinedBehaviour behaviour;
+	public Sounds sounds;
+	public float beforeSinkTime;
+	private float swimmingTimer;
+	private LevelObjectRunner levelObjectRunner;
 	
 	//-------------------- AI Logic Driven ---------------
 	public ChickenAIRunner()
 	{
 		beforeSinkTime = 3;
 		behaviour = PredefinedBehaviour.random;
+		sounds = new Sounds();
 	}
 	
 	public override void Awake()
@@ -90,7 +99,12 @@ public partial class ChickenAIRunner : AnimalAI {
 	[System.Serializable]
 	public class Sounds
 	{
-		
+		public AudioClip move;
+		public AudioClip run;
+		public AudioClip fly;
+		public AudioClip alert;
+		public AudioClip catched;
+		public AudioClip score;
 	}
 	
 	
@@ -275,7 +289,7 @@ public partial class ChickenAIRunner : AnimalAI {
 		if (state == AIState.sink)
 		{
 			ProduceFeathers();
-			Managers.GetLevel().maxScoreFromPrey -= scoreItem.score;
+			if (Managers.GetLevel() != null) Managers.GetLevel().maxScoreFromPrey -= scoreItem.score;
 			new MessageOnDiePrey();
 			Destroy(thisGameObject);
 		}
@@ -406,7 +420,7 @@ public partial class ChickenAIRunner : AnimalAI {
 		if (thisGameObject != msg.prey) return;
 		if (state == AIState.cargo)
 		{
-			ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.effects, sounds.score, thisCollider.bounds.center);
+			ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
 			new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
 			ProduceFeathers();
 			ProduceSparkle();

@@ -28,6 +28,7 @@ public class LocationScreen : PageGUI
 	private float _reactDist = 30f;
 	private float _velocity;
 	private Vector2 _startInfoContainerPosition;
+	public static int locationIndex;
 	
 	public LocationScreen (GUIManager2 manager) : base (manager)
 	{

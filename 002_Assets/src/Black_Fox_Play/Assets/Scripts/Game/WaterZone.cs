@@ -293,7 +293,7 @@ public class WaterZone : MonoBehaviour
 		         		}
 
 	         			AudioClip sound = sounds.splashes[Random.Range(0,sounds.splashes.Length)];
-	         			Managers.GetSound().PlayAudioAtPoint(SoundType.GAME,sound,splashPos); // play in world space
+	         			Managers.GetSound().PlayAudioAtPoint(SoundType.Sfx,sound,splashPos); // play in world space
 				}
          	}
          }

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class BeeAIRunner: AI {
+public class BeeAIRunner: BeeAI {
 
 	public float speed = 3;
 	public float speedMax = 10;

@@ -42,7 +42,7 @@ public class MArrow : MovieClipGUI
 		return SafeCreate(PageGUI.CreateMovieClip(page.PathToSWF("GameScreen.swf"), "Empty"), name, page, isCanDublicate);
 	}
 
-	public static MArrow SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate)
+	public static MArrow SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate = false)
 	{
 		if (mc != null)
 		{

@@ -21,7 +21,7 @@ public class MButton : MovieClipGUI
 		_Init(mc, name, page, click);
 	}
 
-	public static MButton SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate)
+	public static MButton SafeCreate(MovieClip mc, string name, PageGUI page, bool isCanDublicate = false)
 	{
 		return SafeCreate(mc, name, page, isCanDublicate, null);
 	}

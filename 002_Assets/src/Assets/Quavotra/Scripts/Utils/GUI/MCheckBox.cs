@@ -17,7 +17,7 @@ public class MCheckBox : MovieClipGUI
 		Uncheck();
 		_React(true);
 	}
-	public static MCheckBox SafeCreate(pumpkin.display.MovieClip mc, string name, PageGUI page, bool isCanDublicate)
+	public static MCheckBox SafeCreate(pumpkin.display.MovieClip mc, string name, PageGUI page, bool isCanDublicate = false)
 	{
 		if(mc != null)
 		{

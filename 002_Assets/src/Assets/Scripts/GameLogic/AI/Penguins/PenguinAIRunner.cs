@@ -5,11 +5,30 @@ using System.Collections.Generic;
 [System.Serializable]
 public class PenguinAIRunner : AnimalAI
 {
+	[System.Serializable]
+	public enum PredefinedBehaviour { random, moveOnly, moveAndDance, standAndDance, standDanceAndTurn }
+	[System.Serializable]
+	public enum SlideState { start, process, boost }
+
+	public PredefinedBehaviour behaviour;
+	public Sounds sounds;
+	public Materials physicMaterials;
+	public float minSlideSpeed;
+	public float minSlideTime;
+	public GameObject secondaryOpticZone;
+
+	private SlideState slideState;
+	private float slideTimer;
+	private Vector3 slideVector;
+	private LevelObjectRunner levelObjectRunner;
+
 	public PenguinAIRunner()
 	{
 		minSlideSpeed = 20;
 		minSlideTime = 1;
 		behaviour = PredefinedBehaviour.random;
+		sounds = new Sounds();
+		physicMaterials = new Materials();
 	}
 	
 	public override void Awake()
@@ -363,7 +382,7 @@ public class PenguinAIRunner : AnimalAI
 		
 		grounded = false;
 		panicLevel = PanicType.low;
-		RestartDecision(AnimalAI.AIState.cargo, 0, AnimalAI.DecisionMode.manual);
+		RestartDecision(AIState.cargo, 0, AnimalAI.DecisionMode.manual);
 		
 		ProduceFeathers();
 		
@@ -376,7 +395,7 @@ public class PenguinAIRunner : AnimalAI
 		if (thisGameObject != msg.prey)
 			return;
 		
-		RestartDecision(AnimalAI.AIState.fly, 0, AnimalAI.DecisionMode.manual );
+		RestartDecision(AIState.fly, 0, AnimalAI.DecisionMode.manual );
 	}
 	
 	public override void _OnCheckpointEnter(MessageOnCheckpointEnter msg)
@@ -386,7 +405,7 @@ public class PenguinAIRunner : AnimalAI
 		
 		if (state == AIState.cargo)
 		{
-			ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.vfx, sounds.score, thisCollider.bounds.center);
+			ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
 			
 			//Message: score
 			new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
@@ -447,10 +466,18 @@ public class PenguinAIRunner : AnimalAI
 	[System.Serializable]
 	public class Sounds
 	{
+		public AudioClip move;
+		public AudioClip run;
+		public AudioClip fly;
+		public AudioClip alert;
+		public AudioClip catched;
+		public AudioClip score;
 	}
 	
 	[System.Serializable]
 	public class Materials
 	{
+		public PhysicMaterial standart;
+		public PhysicMaterial slide;
 	}
 }

@@ -168,18 +168,18 @@ public class LevelObject : MonoBehaviour
     {
         if (go.tag == "Ground")
         {
-            Managers.GetSound().DoAudio(SoundType.WORLD, sounds.hitGround, thisTransform);
+            Managers.GetSound().DoAudio(SoundType.Sfx, sounds.hitGround, thisTransform);
         }
         else
             if (velocity >= 10)
             {
                 if (velocity < 40)
-                    Managers.GetSound().DoAudio(SoundType.WORLD, sounds.hitPower1, thisTransform);
+                    Managers.GetSound().DoAudio(SoundType.Sfx, sounds.hitPower1, thisTransform);
                 else
                     if (velocity < 100)
-                        Managers.GetSound().DoAudio(SoundType.WORLD, sounds.hitPower2, thisTransform);
+                        Managers.GetSound().DoAudio(SoundType.Sfx, sounds.hitPower2, thisTransform);
                     else
-                        Managers.GetSound().DoAudio(SoundType.WORLD, sounds.hitPower3, thisTransform);
+                        Managers.GetSound().DoAudio(SoundType.Sfx, sounds.hitPower3, thisTransform);
             }
     }
 

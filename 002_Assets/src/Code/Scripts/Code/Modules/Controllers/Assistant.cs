@@ -75,12 +75,12 @@ public class Assistant : MonoBehaviour
 
 	private AudioClip _clipVoice;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		_transform = transform;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		GameObject go = GameObject.Find("Fox");
 		if (go != null) {		
@@ -95,7 +95,7 @@ public class Assistant : MonoBehaviour
 		Messenger.instance.Listen("hunt", this);
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		foreach (TimeIsUpStruct t in _timeIsUp) {
 			if (Managers.GetLevel().GetCurrentTime() < t.timeLeft && !t.isTimeReached) {
@@ -125,7 +125,7 @@ public class Assistant : MonoBehaviour
 		return Managers.GetSound().IsObjectInPlayList(_transform);
 	}
 	
-	public override void PlaySoundVoiceQueue(AudioClip[] clip)
+	public virtual void PlaySoundVoiceQueue(AudioClip[] clip)
 	{
 		if (clip != null) {
 			for (int i = 0; i < clip.Length; i++)
@@ -133,29 +133,29 @@ public class Assistant : MonoBehaviour
 		}
 	}
 	
-	public override void PlaySoundVoiceQueue(AudioClip clip)
+	public virtual void PlaySoundVoiceQueue(AudioClip clip)
 	{
 		if (clip != null)
 			_queSound.Enqueue(new QInfo(SoundType.Voice, clip));
 	}
 	
-	public override void StopSoundVoiceQueue()
+	public virtual void StopSoundVoiceQueue()
 	{
 		Managers.GetSound().StopAudio(_clipVoice, _transform);
 		_queSound.Clear();
 	}
 
-	public override void ReactOnWin()
+	public virtual void ReactOnWin()
 	{
 		StopSoundVoiceQueue();
 	}
 
-	public override void ReactOnFail()
+	public virtual void ReactOnFail()
 	{
 		StopSoundVoiceQueue();
 	}
 
-	public override void ReactOnPreyInWater(GameObject prey)
+	public virtual void ReactOnPreyInWater(GameObject prey)
 	{
 		if (prey && prey.name.ToLower().Contains("chicken")) {
 			if (_IsPlayVoiceTutorial() == false)
@@ -163,7 +163,7 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override void ReactOnPreyDrowned(GameObject prey)
+	public virtual void ReactOnPreyDrowned(GameObject prey)
 	{
 		if (prey && prey.name.ToLower().Contains("chicken")) {
 			if (_IsPlayVoiceTutorial() == false)
@@ -171,13 +171,13 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override void ReactOnCatchFailed(GameObject prey)
+	public virtual void ReactOnCatchFailed(GameObject prey)
 	{		
 		if (_IsPlayVoiceTutorial() == false)			
 			Managers.GetSound().DoAudio(SoundType.Voice, Managers.GetSound().GetAudio(sounds.cheerUp[UnityEngine.Random.Range(0, sounds.cheerUp.Length)], true), _transform);
 	}
 
-	public override void ReactOnMediumNoise()
+	public virtual void ReactOnMediumNoise()
 	{
 		if (Managers.GetApp().isPause == false && _mediumNoiseReached == false) {
 			_mediumNoiseReached = true;
@@ -187,11 +187,11 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override void ReactOnCriticalNoise() {
+	public virtual void ReactOnCriticalNoise() {
 		_criticalNoiseReached = true;
 	}
 
-	public override void ReactOnSilence()
+	public virtual void ReactOnSilence()
 	{
 		if (_mediumNoiseReached)
 			_mediumNoiseReached = false;
@@ -203,7 +203,7 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override IEnumerator ReactOnFailedByNoise()
+	public virtual IEnumerator ReactOnFailedByNoise()
 	{
 		Managers.GetSound().StopAudio(Managers.GetSound().GetAudio(sounds.madeSomeNoise, true), _transform);
 
@@ -211,7 +211,7 @@ public class Assistant : MonoBehaviour
 		Managers.GetSound().DoAudio(SoundType.Voice, Managers.GetSound().GetAudio(sounds.failedByNoise, true), _transform);
 	}
 
-	public override void ReactOnGetStars()
+	public virtual void ReactOnGetStars()
 	{
 		AudioClip sound = null;
 		if (Helpers.IsLevel("level_1_1", "level_1_2")) {
@@ -229,7 +229,7 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override IEnumerator ReactOnNewHighScore()
+	public virtual IEnumerator ReactOnNewHighScore()
 	{
 		if (Helpers.IsLevel("level_1_1", "level_1_2")) yield break;
 
@@ -238,7 +238,7 @@ public class Assistant : MonoBehaviour
 		Managers.GetSound().PlayAudio(SoundType.Voice, Managers.GetSound().GetAudio(sounds.newHighScore[UnityEngine.Random.Range(0, sounds.newHighScore.Length)], true), _transform);
 	}
 
-	public override void ReactOnScorePrey()
+	public virtual void ReactOnScorePrey()
 	{
 		if (Managers.GetLevel().GetTotalChickens() - Managers.GetLevel().GetCatchChickens() == 1) {
 			if (_IsPlayVoiceTutorial() == false)
@@ -251,22 +251,22 @@ public class Assistant : MonoBehaviour
 		}
 	}
 
-	public override void _OnDiePrey(MessageOnDiePrey msg)
+	public virtual void _OnDiePrey(MessageOnDiePrey msg)
 	{
 		ReactOnPreyDrowned(msg.prey);
 	}
 
-	public override void _OnScorePrey(MessageOnScorePrey msg)
+	public virtual void _OnScorePrey(MessageOnScorePrey msg)
 	{
 		ReactOnScorePrey();
 	}
 
-	public override void _OnTriggerZoneEnter(MessageOnTriggerZoneEnter msg)
+	public virtual void _OnTriggerZoneEnter(MessageOnTriggerZoneEnter msg)
 	{
 		ReactOnScorePrey();
 	}
 
-	public override void _OnDropPrey(MessageOnDropPrey msg)
+	public virtual void _OnDropPrey(MessageOnDropPrey msg)
 	{
 		if (msg.reason == DropReason.OutOfBounds) {			
 			if (_IsPlayVoiceTutorial() == false)			
@@ -279,7 +279,7 @@ public class Assistant : MonoBehaviour
 	/*
 	 * This function need for subclasses.
 	 */
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

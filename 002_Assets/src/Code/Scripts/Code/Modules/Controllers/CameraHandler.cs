@@ -90,7 +90,7 @@ public class CameraHandler : MonoBehaviour
 	private Transform cameraStartPoint;
 	private Transform cameraEndPoint;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		thisTransform = transform;
 		thisGameObject = gameObject;
@@ -128,7 +128,7 @@ public class CameraHandler : MonoBehaviour
 		iTween.Init(thisGameObject);		
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		_gui = Managers.GetGUI();
 
@@ -163,7 +163,7 @@ public class CameraHandler : MonoBehaviour
 		}
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		_deltaTime  = (System.Environment.TickCount - _time) / 1000f;
 		_time = System.Environment.TickCount;
@@ -250,7 +250,7 @@ public class CameraHandler : MonoBehaviour
 		Managers.GetGUI().GapCall(_EndCameraAnimation2);
 	}
 
-	private void _EndCameraAnimation2()
+	private void _EndCameraAnimation2(object obj = null)
 	{
 		if (Managers.GetGUI().state == "GameScreen") Managers.GetApp().PlayGame();
 	}
@@ -365,7 +365,7 @@ public class CameraHandler : MonoBehaviour
 		return (hObj/hType) * (zoom.max - zoom.min) + zoom.min - thisCamera.orthographicSize;
 	}
 
-	public override void _OnCreateShockWave(MessageOnCreateShockWave msg)
+	public virtual void _OnCreateShockWave(MessageOnCreateShockWave msg)
 	{
 		Vector3 dir = msg.position - thisTransform.position;
 		dir.z = 0.0f;
@@ -384,7 +384,7 @@ public class CameraHandler : MonoBehaviour
 		iTween.ShakePosition(thisGameObject, dir, _timeShake);
 	}
 	
-	public override void _OnShakeCamera(MessageOnShakeCamera msg)
+	public virtual void _OnShakeCamera(MessageOnShakeCamera msg)
 	{
 		isCameraShaking = true;
 		_timeShake = 0.5f;
@@ -392,7 +392,7 @@ public class CameraHandler : MonoBehaviour
 		iTween.ShakePosition(thisGameObject, Vector3.right, _timeShake);		
 	}
 	
-	public override void _StartLoadLevel(MessageStartLoadLevel msg)
+	public virtual void _StartLoadLevel(MessageStartLoadLevel msg)
 	{
 		PlayerPrefs.SetFloat(_playerPrefsKey, thisCamera.orthographicSize);
 	}
@@ -407,7 +407,7 @@ public class CameraHandler : MonoBehaviour
 	/*
 	 * This function need for subclasses.
 	 */
-	public override void Main()
+	public virtual void Main()
 	{			
 	}
 }

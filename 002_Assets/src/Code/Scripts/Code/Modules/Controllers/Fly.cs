@@ -31,7 +31,7 @@ public class Fly : MonoBehaviour
 	private Rigidbody thisRigidbody;
 	private Collider thisCollider;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		thisGameObject = gameObject;
 		thisTransform = transform;
@@ -46,12 +46,12 @@ public class Fly : MonoBehaviour
 		checkDisconect = true;
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 		topBounds = GameObject.Find("Bounds/TopBound");
 	}
 
-	public override void FixedUpdate()
+	public virtual void FixedUpdate()
 	{
 		if (! rope || ropeComponent.isDisconect) {
 			thisRigidbody.AddForce(new Vector3(0, power * Time.deltaTime, 0), ForceMode.VelocityChange);
@@ -78,7 +78,7 @@ public class Fly : MonoBehaviour
 	/*
 	 * This function need for subclasses.
 	 */
-	public override void Main()
+	public virtual void Main()
 	{			
 	}
 }

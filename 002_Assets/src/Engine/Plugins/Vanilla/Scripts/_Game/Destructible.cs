@@ -112,7 +112,7 @@ public class DestructibleRunner : MonoBehaviour
 				
 			// проигрываем аудио
 			if(wreckSound)
-				ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sound, wreckSound, wreckCenter);
+				ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sfx, wreckSound, wreckCenter);
 			
 			// если виден в камере, то проигариваем спецэффекты
 			if (Camera.main)

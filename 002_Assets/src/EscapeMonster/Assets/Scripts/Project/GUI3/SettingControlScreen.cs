@@ -22,11 +22,11 @@ public class SettingControlScreen : WelcomeScreen
 	protected override void _InitLoad()
 	{
 		Control control = app.GetControl();
-		if (control == Control.ACCELEROMETER)
+		if (control == Control.Accelerometer)
 			_controlSelect = ControlSelect.ACCELEROMETER;
-		else if (control == Control.CONTROL_STICK)
+		else if (control == Control.Joystick)
 			_controlSelect = ControlSelect.JOYSTICK;
-		else if (control == Control.TAP)
+		else if (control == Control.Touchscreen)
 			_controlSelect = ControlSelect.MTP;
 		else
 			_controlSelect = ControlSelect.MTP;

@@ -1,5 +1,4 @@
 using System;
-using SoundManager;
 
 using pumpkin.events;
 using pumpkin.display;
@@ -7,6 +6,9 @@ using pumpkin.display;
 [Serializable]
 public class SettingScreen : PageGUI
 {
+	SoundManager2 _soundManager;
+	int _language_chain_counter;
+
 	public SettingScreen(GUIManager2 manager) : base(manager)
 	{
 		if (manager == null)
@@ -78,17 +80,17 @@ public class SettingScreen : PageGUI
 
 	void _Event_MusicButton(MCheckBox m, MouseEvent e)
 	{
-		_soundManager.SetMute(SoundType.BACKGROUND, !m.isCheck);
+		_soundManager.SetMute(SoundType.Music, !m.isCheck);
 	}
 	
 	void _Event_SfxButton(MCheckBox m, MouseEvent e)
 	{
-		_soundManager.SetMute(SoundType.SOUND, !m.isCheck);
+		_soundManager.SetMute(SoundType.Sfx, !m.isCheck);
 	}
 	
 	void _Event_VoiceButton(MCheckBox m, MouseEvent e)
 	{
-		_soundManager.SetMute(SoundType.VOIX, !m.isCheck);
+		_soundManager.SetMute(SoundType.Voice, !m.isCheck);
 	}
 
 	void _Event_RestoreButton(MButton m, MouseEvent e)
@@ -124,7 +126,7 @@ public class SettingScreen : PageGUI
 	void _RefreshVoice()
 	{
 		bool isActive = Localization.IsActiveLanguage(Localization.Get("flagIco"));
-		_soundManager.SetMute(SoundType.VOIX, !isActive);
+		_soundManager.SetMute(SoundType.Voice, !isActive);
 		(GetElement("voiceButton") as MCheckBox).isCheck = isActive;
 	}
 

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Text;
-using ICallable = Boo.Lang.ICallable;
+using ICallable = System.Action; // the save-param listeners are C# methods (SettingControlScreen.OnSaveParam)
+using Terms = ru.zenmenix.AdPlugin.Terms;
 
 [System.Serializable]
 [AddComponentMenu("Example Studio/Managers/App Manager")]
@@ -22,12 +23,12 @@ public class AppManager : MonoBehaviour
     {
     	foreach ( ICallable listener in saveParamListeners )
     	{
-    		listener.Call(new object[0]);
+    		listener();
     	}
     }
     
     [System.NonSerialized]
-    public static GamingNetwork gamingNetwork = GamingNetwork.iPhone;
+    public static GamingNetwork gamingNetwork = GamingNetwork.GAME_CENTER;
     
     [System.NonSerialized]
     public static GamingIAP typeIAP = GamingIAP.None;
@@ -396,7 +397,7 @@ public class AppManager : MonoBehaviour
     	if ( !isMainMenu ) return;
     	if ( !isMainThemeStarted )
     	{
-    		Managers.GetSound().PlayAudio(SoundType.Menu, (GUIManager2.GetGUI() as GUIManager2).sounds.menuMusic, true);
+    		Managers.GetSound().PlayAudio(SoundType.Music, (GUIManager2.GetGUI() as GUIManager2).sounds.menuMusic, true);
     		isMainThemeStarted = true;
     	}
     }
@@ -684,6 +685,7 @@ public class AppManager : MonoBehaviour
     
     public virtual bool IsCanLoadLevel(string locationName, uint level) { return Application.CanStreamedLevelBeLoaded("Level_" + GetNumberLocationByName(locationName) + "_" + level); }
     
+    [CommandConsole("loadlevel", alias = "load", description = "loadlevel <location> <level>: load the scene Level_<location>_<level>")]
     public virtual void LoadLevelFromConsole(uint location, uint level) { LoadLevel(location, level); }
     
     public virtual void LoadLevel(uint location, uint level)
@@ -940,7 +942,7 @@ public class AppManager : MonoBehaviour
     	{
     		if ( pause )
     		{
-    			if ( showIntersitialAtStartup ) AdsPlugin.ShowAd(AdType.Interstitial);
+    			if ( showIntersitialAtStartup ) AdsPlugin.ShowAd(AdType.INTERSTITIAL);
     		}
     	}
     }
@@ -999,7 +1001,7 @@ public class AppManager : MonoBehaviour
     	for ( int i = 1 ; i <= 6 ; i++ ) if ( !IsCompleteLevel(1, ((uint)i)) ) return false;
     	if ( Time.realtimeSinceStartup - tryShowInterstitialTimer > interstitialTimeInterval && showIntersitialAfterResults == true )
     	{
-    		AdsPlugin.ShowAd(AdType.Interstitial);
+    		AdsPlugin.ShowAd(AdType.INTERSTITIAL);
     		result = true;
     	}
     	return result;

@@ -177,9 +177,9 @@ public class FoxHandler : MonoBehaviour
 		playerSpeedYUp 	= new Dictionary<Control, float>();
 		playerSpeedYDown= new Dictionary<Control, float>();
 		
-		playerSpeedX.Add(Control.Mtp,		1);
-		playerSpeedYUp.Add(Control.Mtp,		1);
-		playerSpeedYDown.Add(Control.Mtp,	1);
+		playerSpeedX.Add(Control.Touchscreen,		1);
+		playerSpeedYUp.Add(Control.Touchscreen,		1);
+		playerSpeedYDown.Add(Control.Touchscreen,	1);
 
 		playerSpeedX.Add(Control.Keyboard,		0.8f);
 		playerSpeedYUp.Add(Control.Keyboard,	0.8f);
@@ -189,9 +189,9 @@ public class FoxHandler : MonoBehaviour
 		playerSpeedYUp.Add(Control.Joystick,	0.8f);
 		playerSpeedYDown.Add(Control.Joystick,	0.8f);
 		
-		playerSpeedX.Add(Control.Acc,		1);
-		playerSpeedYUp.Add(Control.Acc,		1);
-		playerSpeedYDown.Add(Control.Acc,	1);
+		playerSpeedX.Add(Control.Accelerometer,		1);
+		playerSpeedYUp.Add(Control.Accelerometer,		1);
+		playerSpeedYDown.Add(Control.Accelerometer,	1);
     }
 
     public virtual void Update()
@@ -229,9 +229,9 @@ public class FoxHandler : MonoBehaviour
         }
         else if (ctrl == Control.Joystick)
             dir = UpdateJoy();
-        else if (ctrl == Control.Mtp)
+        else if (ctrl == Control.Touchscreen)
             dir = UpdateMtp();
-        else if (ctrl == Control.Acc)
+        else if (ctrl == Control.Accelerometer)
             dir = UpdateAcc();
 
         if(dir.sqrMagnitude > 1)
@@ -254,7 +254,7 @@ public class FoxHandler : MonoBehaviour
 
         dir *= Managers.GetApp().GetCurrentControlSensitivity();
    
-        if (ctrl == Control.Mtp && !_useMtpDoubleTapSpeedCoof)	//при обычной скорости задействуем тач 100% энергии
+        if (ctrl == Control.Touchscreen && !_useMtpDoubleTapSpeedCoof)	//при обычной скорости задействуем тач 100% энергии
             dir /= _mtpDoubleTapSpeedCoof;
 
         thisRigidbody.velocity += dir * Time.deltaTime * 100;

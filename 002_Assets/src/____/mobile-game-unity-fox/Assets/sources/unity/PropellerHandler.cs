@@ -127,7 +127,7 @@ public class PropellerHandler : MonoBehaviour
         if(pos != Vector3.zero)
         {
             if(sounds.spark)
-                Managers.GetSound().DoAudio(SoundType.Object, sounds.spark, thisTransform);
+                Managers.GetSound().DoAudio(SoundType.Sfx, sounds.spark, thisTransform);
 
             _sparkTTL = _sparkTTLMax;
         } 

@@ -7,6 +7,24 @@ using System.Collections.Generic;
 [AddComponentMenu("Black Fox/Game/AI/Duck AI")]
 public partial class DuckAI : AnimalAI
 {
+  [Serializable]
+  public enum PredefinedBehaviour { random, moveOnly, moveAndPlume, standAndPlume, standPlumeAndTurn }
+
+  [Serializable]
+  public enum DiveState { none, start, process, end }
+
+  public PredefinedBehaviour behaviour;
+  public Sounds sounds;
+  public float maxHideTime;
+  public float hideObserveAngle;
+  public float hideObserveDistance;
+  public float diveForce;
+
+  private DiveState diveState;
+  private float diveDepth;
+  private float hideTimer;
+  private Transform hunterTransform;
+
   public DuckAI()
   {
     maxHideTime = 3;
@@ -14,6 +32,7 @@ public partial class DuckAI : AnimalAI
     hideObserveDistance = 6;
     diveForce = 3;
     behaviour = PredefinedBehaviour.random;
+    sounds = new Sounds();
   }
 
   public override void Awake ()
@@ -408,7 +427,7 @@ public partial class DuckAI : AnimalAI
     if (thisGameObject != msg.prey) return;
 
     if (state == AIState.cargo) {
-      Managers.GetSound().PlayAudioAtPoint(SoundType.FxSound, sounds.score, thisCollider.bounds.center);
+      Managers.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
       new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
 
       ProduceFeathers();
@@ -450,6 +469,12 @@ public partial class DuckAI : AnimalAI
   [Serializable]
   public class Sounds
   {
+    public AudioClip move;
+    public AudioClip run;
+    public AudioClip fly;
+    public AudioClip alert;
+    public AudioClip catched;
+    public AudioClip score;
   }
 
   #endregion

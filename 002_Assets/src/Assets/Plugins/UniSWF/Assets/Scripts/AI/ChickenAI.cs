@@ -9,13 +9,28 @@ public class ChickenAI : AnimalAI {
 
 	[System.Serializable]
 	public class Sounds {
+		public AudioClip move;
+		public AudioClip run;
+		public AudioClip fly;
+		public AudioClip alert;
+		public AudioClip catched;
+		public AudioClip score;
 		public Sounds() {
 		}
 	}
 
+	[System.Serializable]
+	public enum PredefinedBehaviour { random, moveOnly, moveAndPeck, standAndPeck, standPeckAndTurn }
+
+	public PredefinedBehaviour behaviour;
+	public Sounds sounds;
+	public float beforeSinkTime;
+	private float swimmingTimer;
+
     public ChickenAI() {
         beforeSinkTime = 3;
         behaviour = PredefinedBehaviour.random;
+        sounds = new Sounds();
     }
     public override void Awake() {
         base.Awake();
@@ -308,7 +323,7 @@ public class ChickenAI : AnimalAI {
             return;
         }
         if (state == AIState.cargo) {
-            Managers.GetSound().PlayAudioAtPoint(SoundType.game, sounds.score, thisCollider.bounds.center);
+            Managers.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
             new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
             ProduceFeathers();
             ProduceSparkle();

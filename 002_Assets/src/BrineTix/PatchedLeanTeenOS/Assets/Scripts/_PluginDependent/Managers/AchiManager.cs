@@ -84,6 +84,9 @@ public partial class AchiManager : MonoBehaviour
     [NonSerialized]
     private static Achievement[] static_achi;
 
+    private Achievement[] achi;
+    private Dictionary<string, Achievement> achiDict;
+
     private float explosiveTime;
 
     private Dictionary<string, int> counter;

@@ -146,15 +146,15 @@ public class LevelObjectRunner : MonoBehaviour
     private void ProduceHitSound(GameObject go, float velocity)
     {
         if (go.tag == "Ground")
-            ManagersRunner.GetSound().DoAudio(SoundType.SLIDE, this.sounds.hitGround, this.thisTransform);
+            ManagersRunner.GetSound().DoAudio(SoundType.Sfx, this.sounds.hitGround, this.thisTransform);
         else if (velocity >= 10)
         {
             if (velocity < 40)
-                ManagersRunner.GetSound().DoAudio(SoundType.SLIDE, this.sounds.hitPower1, this.thisTransform);
+                ManagersRunner.GetSound().DoAudio(SoundType.Sfx, this.sounds.hitPower1, this.thisTransform);
             else if (velocity < 100)
-                ManagersRunner.GetSound().DoAudio(SoundType.SLIDE, this.sounds.hitPower2, this.thisTransform);
+                ManagersRunner.GetSound().DoAudio(SoundType.Sfx, this.sounds.hitPower2, this.thisTransform);
             else
-                ManagersRunner.GetSound().DoAudio(SoundType.SLIDE, this.sounds.hitPower3, this.thisTransform);
+                ManagersRunner.GetSound().DoAudio(SoundType.Sfx, this.sounds.hitPower3, this.thisTransform);
         }
     }
 

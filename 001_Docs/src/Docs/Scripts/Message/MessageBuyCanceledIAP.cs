@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageBuyCanceledIAP : Message {
+	public MessageBuyCanceledIAP() {
+		InitMessage("ui");
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageBuyFailedIAP : Message {
+	public MessageBuyFailedIAP() {
+		InitMessage("ui");
+	}
+}

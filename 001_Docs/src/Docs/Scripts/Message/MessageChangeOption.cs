@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageChangeOption : Message {
+	public MessageChangeOption() {
+		InitMessage("ui");
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnCompleteLoadLevel : Message {
+	public MessageOnCompleteLoadLevel() {
+		InitMessage("level");
+	}
+}

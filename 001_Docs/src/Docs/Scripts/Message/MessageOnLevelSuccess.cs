@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnLevelSuccess : Message {
+	public MessageOnLevelSuccess() {
+		InitMessage("level");
+	}
+}

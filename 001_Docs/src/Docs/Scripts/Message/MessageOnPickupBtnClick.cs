@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnPickupBtnClick : Message {
+	public MessageOnPickupBtnClick() {
+		InitMessage("ui");
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnPlayMovie : Message {
+	public MessageOnPlayMovie() {
+		InitMessage("level");
+	}
+}

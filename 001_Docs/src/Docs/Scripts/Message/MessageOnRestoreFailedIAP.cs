@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnRestoreFailedIAP : Message {
+	public MessageOnRestoreFailedIAP() {
+		InitMessage("ui");
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnRestoreIAP : Message {
+	public MessageOnRestoreIAP() {
+		InitMessage("ui");
+	}
+}

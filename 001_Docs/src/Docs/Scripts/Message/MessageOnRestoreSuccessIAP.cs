@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnRestoreSuccessIAP : Message {
+	public MessageOnRestoreSuccessIAP() {
+		InitMessage("ui");
+	}
+}

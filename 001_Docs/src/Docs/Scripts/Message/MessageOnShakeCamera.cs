@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnShakeCamera : Message {
+	public MessageOnShakeCamera() {
+		InitMessage("physics");
+	}
+}

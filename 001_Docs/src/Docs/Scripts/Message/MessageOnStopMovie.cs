@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MessageOnStopMovie : Message {
+	public MessageOnStopMovie() {
+		InitMessage("level");
+	}
+}

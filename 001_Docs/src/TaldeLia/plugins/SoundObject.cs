@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Marks an object that makes sounds through SoundManager2.
+public class SoundObject : MonoBehaviour
+{
+}

@@ -1,0 +1,2 @@
+[System.Serializable]
+public enum DropReason { OTHER, FleeToCheckpoint, OutOfBounds }

@@ -1,0 +1,226 @@
+// The player's hands and eyes over the host: typed commands, and what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using pumpkin.display;
+using pumpkin.events;
+using pumpkin.text;
+
+public static class Player
+{
+	public const float FRAME = 1f / 30f;
+	static float _busy;
+	static Action _release;
+	static int _releaseFrames;
+
+	public static readonly string Help =
+		"commands:\n" +
+		"  show                       the GUI state, the visible display list, the OnGUI controls, an open alert and the scene's objects\n" +
+		"  click <path>               click a display object by its path from the stage (e.g. MainScreen/playButton)\n" +
+		"  answer <button>            answer the open alert with one of its buttons\n" +
+		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
+		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
+		"  key <KeyCode>              press a key (e.g. Escape, Space, UpArrow)\n" +
+		"  holdkey <KeyCode> <secs>   hold a key\n" +
+		"  tilt <x> <y> <z>           set the accelerometer\n" +
+		"  wait <seconds>             let time pass\n" +
+		"  quit                       leave";
+
+	public static string DefaultPrefsFile()
+	{
+		return Path.Combine(Path.GetTempPath(), "foxhunt-player.prefs");
+	}
+
+	public static string FindResources()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (dir != null)
+		{
+			string res = Path.Combine(dir, "002_Assets", "src", "Assets", "Resources");
+			if (Directory.Exists(res)) return res;
+			dir = Path.GetDirectoryName(dir);
+		}
+		return "Resources";
+	}
+
+	// Starts the host afresh on a scene.
+	public static void Boot(string scene, string prefsFile)
+	{
+		Host.Reset();
+		Host.ResourcesFolder = FindResources();
+		Host.PlayerPrefsFile = prefsFile;
+		Scenes.Register();
+		_busy = 0; _release = null;
+		Application.LoadLevel(scene);
+		Host.Step(0f);
+	}
+
+	// Steps frames for the given seconds, as the start does in real time.
+	public static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += FRAME)
+		{
+			Host.Step(FRAME);
+			Busy(FRAME);
+		}
+	}
+
+	public static bool Holding { get { return _release != null; } }
+
+	// Counts down a wait or a hold; true while the typed commands must wait.
+	public static bool Busy(float dt)
+	{
+		if (_release != null && --_releaseFrames <= 0 && (_busy -= dt) <= 0)
+		{
+			var r = _release; _release = null; r();
+		}
+		else if (_release == null && _busy > 0) _busy -= dt;
+		return _busy > 0 || _release != null;
+	}
+
+	static void Hold(float seconds, int minFrames, Action release)
+	{
+		_busy = seconds; _releaseFrames = minFrames; _release = release;
+	}
+
+	// Runs one typed command; false on quit.
+	public static bool Do(string line, TextWriter output)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return true;
+		try
+		{
+			switch (w[0].ToLowerInvariant())
+			{
+			case "quit": case "exit": return false;
+			case "help": output.WriteLine(Help); break;
+			case "show": output.WriteLine(Show()); break;
+			case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked" : "no such display object"); break;
+			case "answer": output.WriteLine(Answer(string.Join(" ", w.Skip(1))) ? "answered" : "no open alert with that button"); break;
+			case "tap": Touch(F(w[1]), F(w[2]), 0f); break;
+			case "hold": Touch(F(w[1]), F(w[2]), F(w[3])); break;
+			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), 0f); break;
+			case "holdkey": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), F(w[2])); break;
+			case "tilt": Input.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
+			case "wait": _busy = F(w[1]); break;
+			default: output.WriteLine("unknown command '" + w[0] + "'; type 'help'"); break;
+			}
+		}
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+		{
+			output.WriteLine("bad command '" + line.Trim() + "': " + e.Message + "; type 'help'");
+		}
+		return true;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	public static void Touch(float x, float y, float seconds)
+	{
+		var p = new Vector2(x, y);
+		Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Began));
+		Input.SetMouse(new Vector3(x, y, 0), true);
+		Host.Step(FRAME);
+		Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Stationary));
+		Hold(seconds, 1, () => {
+			Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Ended));
+			Input.SetMouse(new Vector3(x, y, 0), false);
+			Host.Step(FRAME);
+			Input.SetTouches();
+		});
+	}
+
+	public static void Key(KeyCode key, float seconds)
+	{
+		Input.SetKey(key, true);
+		Host.Step(FRAME);
+		Hold(seconds, 1, () => Input.SetKey(key, false));
+	}
+
+	// ---- the eyes ----
+
+	public static DisplayObjectContainer Stage
+	{
+		get { return MovieClipOverlayCameraBehaviour.instance == null ? null : MovieClipOverlayCameraBehaviour.instance.stage; }
+	}
+
+	public static DisplayObject Find(string path)
+	{
+		DisplayObject cur = Stage;
+		foreach (string part in path.Split('/'))
+		{
+			var c = cur as DisplayObjectContainer;
+			if (c == null) return null;
+			cur = null;
+			for (int i = 0; i < c.numChildren; i++)
+				if (c.getChildAt(i).name == part) { cur = c.getChildAt(i); break; }
+			if (cur == null) return null;
+		}
+		return cur;
+	}
+
+	public static bool Click(string path)
+	{
+		DisplayObject d = Find(path);
+		if (d == null || !d.visible) return false;
+		d.dispatchEvent(new MouseEvent(MouseEvent.MOUSE_DOWN));
+		d.dispatchEvent(new MouseEvent(MouseEvent.MOUSE_UP));
+		d.dispatchEvent(new MouseEvent(MouseEvent.CLICK));
+		Host.Step(FRAME);
+		return true;
+	}
+
+	public static string Show()
+	{
+		var sb = new StringBuilder();
+		sb.AppendLine("scene: " + Application.loadedLevelName + (Application.isLoadingLevel ? " (loading)" : ""));
+		sb.AppendLine("gui state: " + GameView.GuiState());
+		GameView.Describe(sb);
+		sb.AppendLine("display list:");
+		if (Stage != null) List(Stage, "  ", sb);
+		if (GUI.drawnControls.Count > 0)
+		{
+			sb.AppendLine("on-screen controls:");
+			foreach (var c in GUI.drawnControls)
+				sb.AppendLine("  " + c.kind + " '" + c.text + "' at " + c.rect);
+		}
+		sb.AppendLine("objects:");
+		foreach (GameObject go in Host.SceneObjects)
+			if (go.transform.parent == null) Objects(go.transform, "  ", sb);
+		return sb.ToString().TrimEnd();
+	}
+
+	static void List(DisplayObjectContainer c, string indent, StringBuilder sb)
+	{
+		for (int i = 0; i < c.numChildren; i++)
+		{
+			DisplayObject d = c.getChildAt(i);
+			if (!d.visible) continue;
+			sb.Append(indent).Append(d.name);
+			var mc = d as MovieClip;
+			if (mc != null && !string.IsNullOrEmpty(mc.currentLabel)) sb.Append(" [").Append(mc.currentLabel).Append("]");
+			var tf = d as TextField;
+			if (tf != null && !string.IsNullOrEmpty(tf.text)) sb.Append(" \"").Append(tf.text).Append("\"");
+			sb.AppendLine();
+			var cc = d as DisplayObjectContainer;
+			if (cc != null) List(cc, indent + "  ", sb);
+		}
+	}
+
+	static void Objects(Transform t, string indent, StringBuilder sb)
+	{
+		if (!t.gameObject.activeSelf) return;
+		Vector3 p = t.position;
+		sb.Append(indent).Append(t.name).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z)).AppendLine();
+		foreach (Transform child in t) Objects(child, indent + "  ", sb);
+	}
+
+	public static bool Answer(string button)
+	{
+		return GameView.Answer(button);
+	}
+}

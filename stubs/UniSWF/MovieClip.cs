@@ -1,0 +1,59 @@
+// Stand-in for pumpkin.display.MovieClip (uniSWF, the Flash player plug-in for Unity; the SWF art is missing): a clip
+// made from an SWF path and a symbol is a blank placeholder named by its symbol. A child asked for by name that it does
+// not have yet is created under that name (as a TextField, which is also a MovieClip, so it serves either way).
+using pumpkin.swf;
+using pumpkin.text;
+
+namespace pumpkin.display
+{
+    public class MovieClip : MovieClipPlayer
+    {
+        public MovieClip(string swf, string symbolName) : base(swf, symbolName)
+        {
+        }
+
+        public override DisplayObject getChildByName(string name)
+        {
+            DisplayObject child = base.getChildByName(name);
+            if (child == null)
+            {
+                child = new TextField(name);
+                addChild(child);
+            }
+            return child;
+        }
+
+        public void gotoAndPlay(object to)
+        {
+            setFrame(FrameOf(to));
+            isPlaying = true;
+        }
+
+        public void gotoAndStop(object to)
+        {
+            setFrame(FrameOf(to));
+            isPlaying = false;
+        }
+
+        public void play()
+        {
+            isPlaying = true;
+        }
+
+        public void stop()
+        {
+            isPlaying = false;
+        }
+
+        // Stops this clip and every clip inside it.
+        public void stopAll()
+        {
+            stop();
+            for (int i = 0; i < numChildren; i++)
+            {
+                MovieClip child = getChildAt(i) as MovieClip;
+                if (child != null) child.stopAll();
+            }
+        }
+    }
+}
