@@ -6,6 +6,7 @@ public static class GameView
 	public static string GuiState()
 	{
 		if (Managers.GetGUI() != null) return Managers.GetGUI().state;
+		if (ManagersRunner.GetGUI() != null) return ManagersRunner.GetGUI().state;
 		return "-";
 	}
 

@@ -37,13 +37,12 @@ public static class Player
 
 	public static string FindResources()
 	{
-		string dir = AppContext.BaseDirectory;
-		while (dir != null)
-		{
-			string res = Path.Combine(dir, "002_Assets", "src", "Assets", "Resources");
-			if (Directory.Exists(res)) return res;
-			dir = Path.GetDirectoryName(dir);
-		}
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			for (string dir = start; dir != null; dir = Path.GetDirectoryName(dir))
+			{
+				string res = Path.Combine(dir, "002_Assets", "src", "Assets", "Resources");
+				if (Directory.Exists(res)) return res;
+			}
 		return "Resources";
 	}
 
@@ -59,13 +58,16 @@ public static class Player
 		Host.Step(0f);
 	}
 
-	// Steps frames for the given seconds, as the start does in real time.
+	// Steps frames for the given seconds in real time, as the start does (the GUI times itself with the clock).
 	public static void Run(float seconds)
 	{
-		for (float t = 0; t < seconds; t += FRAME)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int frame = 1; frame * FRAME <= seconds + 1e-4f; frame++)
 		{
 			Host.Step(FRAME);
 			Busy(FRAME);
+			int ahead = (int)(frame * FRAME * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 		}
 	}
 

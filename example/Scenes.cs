@@ -13,6 +13,7 @@ public static partial class Scenes
 		Host.RegisterScene("start", () => New("EmptyManager", typeof(EmptyManager)));
 		Host.RegisterScene("Menu_Screen", () => Managers(TypeActGui.MENU, "MainScreen", "WelcomeScreen", "LocationScreen", "LevelScreen", "SettingScreen", "SettingControlScreen", "CreditsScreen"));
 		RegisterPrefabs();
+		RegisterRunner();
 	}
 
 	static void RegisterPrefabs()
@@ -53,6 +54,8 @@ public static partial class Scenes
 		gui.typeGuiInit = mode;
 		gui.initPage = new List<string>(pages);
 		gui.initLoadingPage = "LoadingScreen";
+		gui.timeShowZenmeNix = 1f;
+		gui.timeForHideZenmeNix = 0.5f;
 		gui.sounds = new GUIManager2.Sounds();
 		gui.sounds.menuMusic = (AudioClip)Resources.Load("Sounds/music/menu_theme", typeof(AudioClip));
 		return go;

@@ -387,7 +387,8 @@ public partial class PageGUI : IDisposable
 				mc.gotoAndStop(num);
 				if (completeDelegate != null)
 				{
-					completeDelegate(mc);
+					// complete on the next update, not re-entrantly: a delegate that loops the clip would recurse without end
+					this._listPlay.Add(mc, new ListPlayOpt(mc, num, num, completeDelegate));
 				}
 			}
 			else if (mc.stage == null)

@@ -738,7 +738,7 @@ public partial class GameScreen : PageGUI {
             if (!boo.RuntimeServices.EqualityOperator(_bmc, null)) {
                 _bmc.mc.visible = base.gui.IsTutorialActivate(true);
             }
-            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android) {
+            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android && base.ContainsElement("removeADSButton")) {
                 this.__Configure_REMOVEADS(this, this.GetElement("removeADSButton").mc);
             }
         } else {
