@@ -8,7 +8,7 @@ public static class Session
 {
 	public static void Start(string scene)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test.prefs");
+		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test-" + System.Environment.ProcessId + ".prefs");
 		File.Delete(prefs);
 		Player.Boot(scene, prefs);
 	}
