@@ -9,9 +9,8 @@ public class MenuTests
 	public void StartReachesTheMainMenuWithItsMusicAndLevels()
 	{
 		Session.Start("start");
-		Player.Run(3.5f);
+		Assert.True(Session.RunUntil(() => Player.Find("MainScreen/fox/foxAnim/playButton") != null, 8f));
 		Assert.Equal("MainScreen", Managers.GetGUI().state);
-		Assert.NotNull(Player.Find("MainScreen/fox/foxAnim/playButton"));
 		Assert.NotNull(Player.Find("MainScreen/rightDownContainer/animator/settingButton"));
 		Assert.Contains(Host.SceneObjects, go => go.GetComponent<AudioSource>() != null
 			&& go.GetComponent<AudioSource>().isPlaying && go.GetComponent<AudioSource>().clip.name == "Sounds/music/menu_theme");

@@ -12,4 +12,15 @@ public static class Session
 		File.Delete(prefs);
 		Player.Boot(scene, prefs);
 	}
+
+	// Lets time pass until the condition holds, for at most the given seconds; true when it held.
+	public static bool RunUntil(System.Func<bool> done, float maxSeconds)
+	{
+		for (float t = 0; t < maxSeconds; t += 0.1f)
+		{
+			if (done()) return true;
+			Player.Run(0.1f);
+		}
+		return done();
+	}
 }
