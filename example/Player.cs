@@ -16,6 +16,7 @@ public static class Player
 	static float _busy;
 	static Action _release;
 	static int _releaseFrames;
+	static Action _tick;
 
 	public static readonly string Help =
 		"commands:\n" +
@@ -24,6 +25,7 @@ public static class Player
 		"  answer <button>            answer the open alert with one of its buttons\n" +
 		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
 		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
+		"  drag <x1> <y1> <x2> <y2> <s>  drag a finger from one point to another over the seconds\n" +
 		"  key <KeyCode>              press a key (e.g. Escape, Space, UpArrow)\n" +
 		"  holdkey <KeyCode> <secs>   hold a key\n" +
 		"  tilt <x> <y> <z>           set the accelerometer\n" +
@@ -53,8 +55,17 @@ public static class Player
 		Host.ResourcesFolder = FindResources();
 		Host.PlayerPrefsFile = prefsFile;
 		Scenes.Register();
-		_busy = 0; _release = null;
-		Application.LoadLevel(scene);
+		_busy = 0; _release = null; _tick = null;
+		string[] level = scene.Split('_');
+		uint location, number;
+		if (level.Length == 3 && level[0] == "Level" && uint.TryParse(level[1], out location) && uint.TryParse(level[2], out number))
+		{
+			// A level starts as the game starts one: the menu's AppManager loads it (LevelScreen's level button).
+			Application.LoadLevel("Menu_Screen");
+			Host.Step(0f);
+			Managers.GetApp().LoadLevel(location, number);
+		}
+		else Application.LoadLevel(scene);
 		Host.Step(0f);
 	}
 
@@ -76,9 +87,10 @@ public static class Player
 	// Counts down a wait or a hold; true while the typed commands must wait.
 	public static bool Busy(float dt)
 	{
+		if (_release != null && _tick != null) _tick();
 		if (_release != null && --_releaseFrames <= 0 && (_busy -= dt) <= 0)
 		{
-			var r = _release; _release = null; r();
+			var r = _release; _release = null; _tick = null; r();
 		}
 		else if (_release == null && _busy > 0) _busy -= dt;
 		return _busy > 0 || _release != null;
@@ -105,6 +117,7 @@ public static class Player
 			case "answer": output.WriteLine(Answer(string.Join(" ", w.Skip(1))) ? "answered" : "no open alert with that button"); break;
 			case "tap": Touch(F(w[1]), F(w[2]), 0f); break;
 			case "hold": Touch(F(w[1]), F(w[2]), F(w[3])); break;
+			case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), F(w[5])); break;
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), 0f); break;
 			case "holdkey": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), F(w[2])); break;
 			case "tilt": Input.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
@@ -134,6 +147,29 @@ public static class Player
 			Host.Step(FRAME);
 			Input.SetTouches();
 		});
+	}
+
+	// A finger put down at one point and moved in a straight line to another, one step a frame, then lifted.
+	public static void Drag(Vector2 from, Vector2 to, float seconds)
+	{
+		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
+		Input.SetMouse(from, true);
+		Host.Step(FRAME);
+		int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FRAME)), frame = 0;
+		Vector2 at = from;
+		Hold(0f, frames, () => {
+			Input.SetTouches(new Touch(0, to, Vector2.zero, TouchPhase.Ended));
+			Input.SetMouse(to, false);
+			Host.Step(FRAME);
+			Input.SetTouches();
+		});
+		_tick = () => {
+			Vector2 next = Vector2.Lerp(from, to, (float)++frame / frames);
+			Input.SetTouches(new Touch(0, next, next - at, TouchPhase.Moved));
+			Input.SetMouse(next, true);
+			at = next;
+		};
+		_tick();
 	}
 
 	public static void Key(KeyCode key, float seconds)

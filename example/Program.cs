@@ -11,8 +11,9 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		bool runner = args.Length > 0 && args[0] == "runner";
-		Player.Boot(runner ? Scenes.RUNNER : "start", Player.DefaultPrefsFile());
-		System.Console.WriteLine("Started " + (runner ? "the endless runner" : "the game") + ". Type 'help' for the commands.");
+		string scene = runner ? Scenes.RUNNER : args.Length > 0 ? args[0] : "start";	// or a level, e.g. Level_1_1
+		Player.Boot(scene, Player.DefaultPrefsFile());
+		System.Console.WriteLine("Started " + (runner ? "the endless runner" : "the game in " + scene) + ". Type 'help' for the commands.");
 
 		var lines = new BlockingCollection<string>();
 		var reader = new Thread(() => {

@@ -14,6 +14,7 @@ public static partial class Scenes
 		Host.RegisterScene("Menu_Screen", () => Managers(TypeActGui.MENU, "MainScreen", "WelcomeScreen", "LocationScreen", "LevelScreen", "SettingScreen", "SettingControlScreen", "CreditsScreen"));
 		RegisterPrefabs();
 		RegisterRunner();
+		RegisterLevels();
 	}
 
 	static void RegisterPrefabs()
@@ -48,6 +49,7 @@ public static partial class Scenes
 	{
 		New("Main Camera", typeof(Camera)).tag = "MainCamera";
 		var go = New("_Managers", typeof(Managers));
+		go.GetComponent<Managers>().singletonMode = false;	// each scene has its own managers
 		if (mode == TypeActGui.GAME) go.AddComponent<LevelManager>();
 		var gui = go.AddComponent<GUIManager2>();
 		gui.cameraGUI = (GameObject)Resources.Load("GUI/_CameraGUI");

@@ -799,6 +799,7 @@ public class AppManager : MonoBehaviour
     	switch ( control )
     	{
     		case Control.None:
+    		case Control.Keyboard:
     		result = 1;
     		break;
     		
