@@ -26,11 +26,11 @@ public class SettingControlScreen : WelcomeScreen {
 		
 		// определяем стартовый выбор контролов в зависимости от того что стоит в настройках
 		Control tmp = app.GetControl();
-		if (tmp == Control.Accelerometer)
+		if (tmp == Control.ACCELEROMETER)
 			_controlSelect = ControlSelect.ACCELEROMETER;
-		else if (tmp == Control.Joystick)
+		else if (tmp == Control.JOYSTICK)
 			_controlSelect = ControlSelect.JOYSTICK;
-		else if (tmp == Control.Touchscreen)
+		else if (tmp == Control.MTP)
 			_controlSelect = ControlSelect.MTP;
 		else
 			_controlSelect = ControlSelect.MTP;

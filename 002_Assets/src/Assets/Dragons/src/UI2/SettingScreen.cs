@@ -84,15 +84,15 @@ public class SettingScreen : PageGUI {
 	}
 
 	private void _Event_MusicButton(MCheckBox m, MouseEvent e) {
-		Managers.GetSound().SetMute(SoundType.Music, !m.isCheck);
+		Managers.GetSound().SetMute(SoundType.MUSIC, !m.isCheck);
 	}
 
 	private void _Event_SfxButton(MCheckBox m, MouseEvent e) {
-		Managers.GetSound().SetMute(SoundType.Sfx, !m.isCheck);
+		Managers.GetSound().SetMute(SoundType.SFX, !m.isCheck);
 	}
 
 	private void _Event_VoiceButton(MCheckBox m, MouseEvent e) {
-		Managers.GetSound().SetMute(SoundType.Voice, !m.isCheck);
+		Managers.GetSound().SetMute(SoundType.VOICE, !m.isCheck);
 	}
 
 	private void _Event_RestoreButton(MButton m, MouseEvent e) {
@@ -118,7 +118,7 @@ public class SettingScreen : PageGUI {
 	
 	private void _RefreshVoice() {
 		bool isVoice = Localization.IsActiveLanguage(Localization.Get("flagIco"));
-		Managers.GetSound().SetMute(SoundType.Voice, !isVoice);
+		Managers.GetSound().SetMute(SoundType.VOICE, !isVoice);
 		(GetElement("voiceButton") as MCheckBox).isCheck = isVoice;
 	}
 
