@@ -1,0 +1,95 @@
+using UnityEngine;
+using pumpkin.text;
+using Xunit;
+
+public class RunnerTests
+{
+	const string HUD = "GameScreenRunner/content/";
+
+	static string Text(string path) { return (Player.Find(HUD + path) as TextField).text; }
+
+	// The job: the fox flies right with the camera, climbs while a touch is held and falls when it is let go;
+	// pause stops it, settings and back, play goes on, pause again and menu: into the main game's menu.
+	[Fact]
+	public void TheFoxFliesAndThePauseMenuWorksFromTheHud()
+	{
+		BaseGUIManager.isMenuShowFirst = true;	// the main menu comes with its first-time splash
+		Session.Start(Scenes.RUNNER);
+		Transform fox = GameObject.Find("Fox").transform, cam = GameObject.Find("_MainCameraRunner").transform;
+		Player.Run(1f);
+		float x = fox.position.x, y = fox.position.y;
+		Player.Touch(500, 400, 1f);
+		Player.Run(1f);
+		Assert.True(fox.position.y > y + 2f, "climbs while held: " + y + " -> " + fox.position.y);
+		Assert.True(fox.position.x > x + 3f && cam.position.x > 8f, "flies right with the camera");
+		y = fox.position.y;
+		Player.Run(1f);
+		Assert.True(fox.position.y < y - 2f, "falls when let go: " + y + " -> " + fox.position.y);
+		Assert.True(Player.Click(HUD + "upLeftContainer/pauseButton"));
+		Player.Run(0.5f);
+		x = fox.position.x;
+		Assert.True(Player.Click(HUD + "upLeftContainer/settingButton"));
+		Player.Run(0.5f);
+		Assert.Equal("SettingScreen", ManagersRunner.GetGUI().state);
+		Assert.True(Player.Click("BackButton"));
+		Player.Run(0.5f);
+		Assert.Equal("GameScreenRunner", ManagersRunner.GetGUI().state);
+		Assert.Equal(x, fox.position.x);
+		Assert.True(Player.Click(HUD + "upLeftContainer/playButton"));
+		Player.Run(0.5f);
+		Assert.True(fox.position.x > x + 1f);
+		Assert.True(Player.Click(HUD + "upLeftContainer/pauseButton"));
+		Player.Run(0.5f);
+		Assert.True(Player.Click(HUD + "upLeftContainer/menuButton"));
+		Player.Run(3.5f);
+		Assert.Equal("Menu_Screen", Application.loadedLevelName);
+		Assert.Equal("MainScreen", Managers.GetGUI().state);
+	}
+
+	// The fox flies along the ground into the chicken the first piece of ground spawns: its 200 points
+	// go to the score, and past a best of 0 they become the best, kept in the saved options.
+	[Fact]
+	public void ACaughtChickenAddsItsPointsAndAScorePastTheBestBecomesTheBest()
+	{
+		Session.Start(Scenes.RUNNER);
+		LevelManagerRunner level = ManagersRunner.GetLevel();
+		Assert.Equal(0, level.score);
+		Assert.Equal(0, level.bestScore);
+		Player.Run(3f);
+		Assert.Equal(200, level.score);
+		Assert.Equal("200", Text("upRightContainer/score"));
+		Assert.Equal(200, level.bestScore);
+		Assert.Equal(200, PlayerPrefs.GetInt("Locations/GameRunner/bestScore"));
+	}
+
+	// A score that does not pass the best leaves the best alone.
+	[Fact]
+	public void AScoreBelowTheBestKeepsTheBest()
+	{
+		Session.Start(Scenes.RUNNER);
+		LevelManagerRunner level = ManagersRunner.GetLevel();
+		level.bestScore = 1000;
+		Player.Run(3f);
+		Assert.Equal(200, level.score);
+		Assert.Equal(1000, level.bestScore);
+	}
+
+	// Pause stops the world; replay (from the pause menu) starts again with score 0, the HUD showing the best.
+	[Fact]
+	public void ReplayStartsAgainWithScoreZero()
+	{
+		Session.Start(Scenes.RUNNER);
+		Player.Run(3f);
+		Assert.Equal(200, ManagersRunner.GetLevel().score);
+		Assert.True(Player.Click(HUD + "upLeftContainer/pauseButton"));
+		Player.Run(0.5f);
+		Assert.True(ManagersRunner.GetApp().isPause);
+		Assert.True(Player.Click(HUD + "upLeftContainer/replayButton"));
+		Player.Run(0.5f);
+		Assert.Equal(0, ManagersRunner.GetLevel().score);
+		Assert.Equal("0", Text("upRightContainer/score"));
+		Assert.Equal("200", Text("upRightContainer/highScore"));
+		Assert.True(ManagersRunner.GetApp().isPlay);
+		Assert.True(GameObject.Find("Fox").transform.position.x < 5f, "the fox starts again");
+	}
+}
