@@ -84,6 +84,7 @@ public class LevelsInfo
 		{
 		case GamingNetwork.SOCIAL_POINT:
 		case GamingNetwork.GAME_CENTER:
+		case GamingNetwork.GAME_CENTER_2:
 			AddInfoLvl("Forest glade", 21, AchiManager.location1LeaderboardId, 0);
 			AddInfoLvl("Chickyard", 21, AchiManager.location2LeaderboardId, 40);
 			AddInfoLvl("Pond", 21, AchiManager.location3LeaderboardId, 80);

@@ -28,7 +28,7 @@ public class AppManager : MonoBehaviour
     }
     
     [System.NonSerialized]
-    public static GamingNetwork gamingNetwork = GamingNetwork.GAME_CENTER;
+    public static GamingNetwork gamingNetwork = GamingNetwork.GAME_CENTER_2;
     
     [System.NonSerialized]
     public static GamingIAP typeIAP = GamingIAP.None;

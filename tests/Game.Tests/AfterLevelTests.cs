@@ -1,0 +1,301 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using pumpkin.display;
+using pumpkin.text;
+
+// After a level of "Forest glade" is played (through the example's scenes, by touch): the WinScreen and its
+// score, stars and saved progress, the FailScreen, locations opened by stars, achievements.
+// The fox's flight is stepped without waiting for the wall clock (the world does not look at it); the GUI
+// (screens, buttons, counters) is run in real time as it times itself with the clock.
+public class AfterLevelTests
+{
+	const string TIPS = "GameScreen/downLeftContainer/tips";
+	const string WIN = "WinScreen/content/";
+	const string ACHI = "GameScreen/downCenterContainer/achi";
+
+	static GameScreen Screen { get { return Managers.GetGUI().GetPage("GameScreen") as GameScreen; } }
+	static AppManager App { get { return Managers.GetApp(); } }
+
+	// Starts the game in a level with these saved values ("key<TAB>int<TAB>value" lines, as PlayerPrefs keeps
+	// them) and plays once it is loaded and its tips are closed.
+	static void Start(string level, params string[] saved)
+	{
+		Boot(level, saved);
+		PlayWhenLoaded();
+	}
+
+	static void Boot(string scene, params string[] saved)
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test-" + Environment.ProcessId + ".prefs");
+		File.WriteAllLines(prefs, saved);
+		AppManager.isTheLastLeveLComplete = false;
+		Player.Boot(scene, prefs);
+	}
+
+	static void PlayWhenLoaded()
+	{
+		Assert.True(Session.RunUntil(() => !Application.isLoadingLevel && Managers.GetLevel() != null && Screen != null && Managers.GetGUI().IsLateLoaded(), 10f));
+		Assert.True(Session.RunUntil(() => {
+			if (Screen.IsTutorial()) Player.Click(TIPS);
+			return App.isPlay;
+		}, 15f));
+	}
+
+	static string Saved(string key, int value) { return key + "\tint\t" + value; }
+
+	// Saved stars: three in each of the given levels of "Forest glade".
+	static string[] ThreeStars(int from, int to)
+	{
+		return Enumerable.Range(from, to - from + 1).Select(n => Saved("Locations/Forest glade/Level_" + n + "/star", 3)).ToArray();
+	}
+
+	static void Frame() { Host.Step(Player.FRAME); Player.Busy(Player.FRAME); }
+
+	static bool StepUntil(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30f && !done(); i++) Frame();
+		return done();
+	}
+
+	// Taps toward a world point every half second until the condition holds (a point off the screen is tapped
+	// where the line from the fox to it leaves the screen).
+	static bool FlyUntil(Func<Vector3> target, Func<bool> done, float seconds)
+	{
+		Transform fox = GameObject.Find("Fox").transform;
+		for (float t = 0f; t < seconds && !done(); t += 0.5f)
+		{
+			Vector3 from = Camera.main.WorldToScreenPoint(fox.position), to = Camera.main.WorldToScreenPoint(target());
+			float k = 1f;
+			if (to.x > 1014f) k = Mathf.Min(k, (1014f - from.x) / (to.x - from.x));
+			if (to.x < 10f) k = Mathf.Min(k, (10f - from.x) / (to.x - from.x));
+			if (to.y > 758f) k = Mathf.Min(k, (758f - from.y) / (to.y - from.y));
+			if (to.y < 10f) k = Mathf.Min(k, (10f - from.y) / (to.y - from.y));
+			Vector3 p = from + (to - from) * Mathf.Max(k, 0f);
+			Player.Touch(Mathf.Clamp(p.x, 10f, 1014f), Mathf.Clamp(p.y, 10f, 758f), 0f);
+			Session.RunUntil(done, 0.5f);
+		}
+		return done();
+	}
+
+	// Catches each chicken and carries it over the checkpoint line, then flies through the star gate: the level
+	// succeeds and the WinScreen opens.
+	static void PlayToTheEnd()
+	{
+		LevelManager level = Managers.GetLevel();
+		FoxAI fox = GameObject.Find("Fox").GetComponent<FoxAI>();
+		foreach (GameObject chicken in GameObject.FindGameObjectsWithTag("Prey"))
+		{
+			int caught = level.GetCatchChickens();
+			Assert.True(FlyUntil(() => chicken.transform.position, () => fox.IsCargo(), 8f));
+			Assert.True(FlyUntil(() => new Vector3(fox.transform.position.x, level.checkpointHeight + 4f, fox.transform.position.z),
+				() => level.GetCatchChickens() > caught, 8f));
+		}
+		Transform gate = GameObject.Find("StarGate").transform;
+		Assert.True(FlyUntil(() => gate.position, () => Screen.messageEndGame != null, 8f));
+		Assert.IsType<MessageOnLevelSuccess>(Screen.messageEndGame);
+	}
+
+	// Clicks a button until what it does is seen (a button still fading in takes no clicks).
+	static void ClickUntil(string path, Func<bool> done, float seconds = 6f)
+	{
+		Assert.True(Session.RunUntil(() => done() || Player.Click(path) && done(), seconds));
+	}
+
+	static bool Loaded(string scene)
+	{
+		return Application.loadedLevelName == scene && !Application.isLoadingLevel && Managers.GetGUI() != null;
+	}
+
+	static string Text(string path)
+	{
+		var text = Player.Find(path) as TextField;
+		return text == null ? null : text.text;
+	}
+
+	static string Label(string path)
+	{
+		var clip = Player.Find(path) as MovieClip;
+		return clip == null ? null : clip.currentLabel;
+	}
+
+	static string Counter()
+	{
+		return string.Concat(Enumerable.Range(0, 5).Select(i => Text(WIN + "counter/s" + i)));
+	}
+
+	// Job: the first level won with time to spare. The time left is counted into the score (10 points a
+	// second), which reaches the level's three-star score; the WinScreen counts up to it and shows three
+	// stars and the new high score; the best score, the location's and the total are saved, the level is
+	// complete and the next one open. "next" loads it.
+	[Fact]
+	public void AWinCountsTheTimeBonusGivesThreeStarsSavesAndNextLoadsTheNextLevel()
+	{
+		Start("Level_1_1");
+		LevelManager level = Managers.GetLevel();
+		PlayToTheEnd();
+		Assert.True(Session.RunUntil(() => Managers.GetGUI().IsPage("WinScreen"), 2f));
+		int caught = 300;	// the chicken's 200 and the star gate's 100
+		Assert.Equal((int)(caught + level.GetCurrentTime() * LevelManager.timeCostScore), level.score);
+		Assert.True(level.score >= level.starScore.n3);
+		Assert.Equal(3, level.starThisGame);
+
+		Assert.True(Session.RunUntil(() => Player.Find(WIN + "star3") != null, 6f));
+		Assert.Equal(level.score.ToString("00000"), Counter());
+		Assert.NotNull(Player.Find(WIN + "highScoreSeal"));
+		Assert.Equal(level.score, App.GetScoreBest("Forest glade", 1));
+		Assert.Equal((uint)level.score, App.GetLocationScoreBest(1));
+		Assert.Equal((uint)level.score, App.GetTotalScore());
+		Assert.Equal(3u, App.GetStarCount("Forest glade", 1));
+		Assert.True(App.IsCompleteLevel("Forest glade", 1));
+		Assert.False(App.IsLockLevel("Forest glade", 2));
+		Assert.Equal(level.score, PlayerPrefs.GetInt("Locations/Forest glade/Level_1/scoreBest"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Locations/Forest glade/Level_2/isLock"));
+
+		ClickUntil(WIN + "nextButton", () => Loaded("Level_1_2"));
+		Assert.Equal(2u, App.targetLoadLevelNum);
+	}
+
+	// The stars follow the level's star scores (from the prey and the gate on it: n1, n2, n3 ask 10, 20, 29
+	// seconds to spare): with some 25 seconds left the win has two. 37 saved stars and these two are 39, short
+	// of the 40 "Chickyard" needs, so it stays locked. "menu" returns to the LevelScreen of "Forest glade",
+	// where the level shows its two stars and the next level is open.
+	[Fact]
+	public void TwoStarsBetweenTheSecondAndThirdStarScoresAndTheMenuShowsThem()
+	{
+		string[] saved = ThreeStars(2, 13).Concat(new[] { Saved("Locations/Forest glade/Level_14/star", 1) }).ToArray();
+		Start("Level_1_1", saved);
+		LevelManager level = Managers.GetLevel();
+		Assert.Equal(37, App.GetTotalStarSummary());
+		Assert.Equal(300f + 290f, level.starScore.n3);
+		Assert.Equal(300f + 200f, level.starScore.n2);
+		Assert.Equal(300f + 100f, level.starScore.n1);
+		StepUntil(() => level.GetCurrentTime() < 31f, 40f);
+		PlayToTheEnd();
+		Assert.True(level.score >= level.starScore.n2 && level.score < level.starScore.n3, "score " + level.score);
+		Assert.Equal(2, level.starThisGame);
+		Assert.True(Session.RunUntil(() => Player.Find(WIN + "star2") != null && Player.Find(WIN + "restartButton") != null, 6f));
+		Player.Run(1f);
+		Assert.Null(Player.Find(WIN + "star3"));
+		Assert.Equal(39, App.GetTotalStarSummary());
+		Assert.True(App.IsLockLocation(2));
+
+		ClickUntil(WIN + "menuButton", () => Loaded("Menu_Screen"));
+		Assert.True(Session.RunUntil(() => Managers.GetGUI().state == "LevelScreen", 3f));
+		Assert.Equal(Localization.Get(Labels.locationKey1), Text("LevelScreen/backgroundContainer/Descript/innerText"));
+		Assert.Equal("star2", Label("LevelScreen/contentContainer/LevelButtonExtend/content/star"));
+		Assert.False(App.IsLockLevel("Forest glade", 2));
+	}
+
+	// Job: the level's clock runs out: the FailScreen says "time out"; failing opened the next level, and
+	// "skip" loads it.
+	[Fact]
+	public void TheTimeRunsOutTheFailScreenSaysSoAndSkipLoadsTheNextLevel()
+	{
+		Start("Level_1_1");
+		Assert.True(StepUntil(() => Screen.messageEndGame != null, Managers.GetLevel().GetCurrentTime() + 3f));
+		Assert.True(Session.RunUntil(() => Player.Find("FailScreen/skipButton") != null, 3f));
+		Assert.NotNull(Player.Find("FailScreen/head/TextTimeout"));
+		Assert.Null(Player.Find("FailScreen/head/TextNoise"));
+		Assert.False(App.IsLockLevel("Forest glade", 2));
+		ClickUntil("FailScreen/skipButton", () => Loaded("Level_1_2"));
+	}
+
+	// A noise alarm that lasts (running prey hold the noise at 1) fails the level: the FailScreen says "too
+	// noisy"; "restart" plays the level again from its start.
+	[Fact]
+	public void TooMuchNoiseTheFailScreenSaysSoAndRestartReplaysTheLevel()
+	{
+		Start("Level_1_1");
+		LevelManager first = Managers.GetLevel();
+		first.fixedNoise = 1f;
+		Assert.True(StepUntil(() => Screen.messageEndGame != null, first.alarmTimeout + 3f));
+		Assert.True(Session.RunUntil(() => Player.Find("FailScreen/restartButton") != null, 3f));
+		Assert.NotNull(Player.Find("FailScreen/head/TextNoise"));
+		ClickUntil("FailScreen/restartButton", () => Managers.GetLevel() != first && Loaded("Level_1_1"));
+		PlayWhenLoaded();
+		Assert.Equal(0, Managers.GetLevel().score);
+		Assert.Equal(0f, Managers.GetLevel().noise);
+		Assert.Equal(Managers.GetLevel().GetTimeForLevel(), Managers.GetLevel().GetCurrentTime(), 0);
+	}
+
+	// Job: with 39 stars saved, a win brings the total past the 40 "Chickyard" needs: it unlocks (its first
+	// level is open and saved so), and the GameScreen shows the "new chapter" message with its name.
+	[Fact]
+	public void StarsReachingALocationsNeedUnlockItAndTheGameScreenShowsTheNewChapter()
+	{
+		Start("Level_1_1", ThreeStars(2, 14));
+		Assert.Equal(39, App.GetTotalStarSummary());
+		Assert.True(App.IsLockLocation(2));
+		PlayToTheEnd();
+		Assert.True(Session.RunUntil(() => Text(ACHI + "/head") != null, 3f));
+		Assert.Equal(Localization.Get(Labels.locationKey2), Text(ACHI + "/head"));
+		Assert.Equal(Localization.Get(Labels.newChapter), Text(ACHI + "/body"));
+		Assert.Equal("loc2", Label(ACHI + "/ico"));
+		Assert.False(App.IsLockLocation(2));
+		Assert.Equal(0, PlayerPrefs.GetInt("Locations/Chickyard/Level_1/isLock"));
+		Assert.True(App.IsLockLocation(3));
+	}
+
+	// Job: the tenth prey caught completes "Rookie" (catch_1): the GameScreen shows it and its count is kept in
+	// the saved options. "restart" plays the level again from its start.
+	[Fact]
+	public void TheTenthCatchEarnsRookieShownInTheGameScreenAndKeptInTheSavedOptions()
+	{
+		Start("Level_1_1", Saved("Achievements/catch_1/state", 9));
+		PlayToTheEnd();
+		Assert.True(Session.RunUntil(() => Text(ACHI + "/head") != null, 3f));
+		Assert.Equal(Localization.Get("rookie"), Text(ACHI + "/head"));
+		Assert.Equal(Localization.Get(Labels.newAchievement), Text(ACHI + "/body"));
+		Assert.Equal(10, PlayerPrefs.GetInt("Achievements/catch_1/state"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Achievements/catch_2/state"));
+
+		LevelManager first = Managers.GetLevel();
+		ClickUntil(WIN + "restartButton", () => Managers.GetLevel() != first && Loaded("Level_1_1"), 8f);
+		PlayWhenLoaded();
+		Assert.Equal(0, Managers.GetLevel().score);
+		Assert.Equal(0, Managers.GetLevel().GetCatchChickens());
+	}
+
+	// Hears the achievements AchiManager announces.
+	class Ear : MonoBehaviour
+	{
+		public readonly System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+		public void _OnAchievement(MessageOnAchievement msg) { heard.Add(msg.head); }
+	}
+
+	// An achievement is announced once, when its count reaches its goal: not before, not on later counts, and
+	// not after the game starts again with the count saved.
+	[Fact]
+	public void AnAchievementIsAnnouncedOnceWhenItsCountReachesItsGoal()
+	{
+		Boot("Menu_Screen", Saved("Achievements/catch_1/state", 8));
+		Host.Step(Player.FRAME);
+		var ear = new GameObject("Ear").AddComponent<Ear>();
+		Messenger.instance.Listen("ui", ear);
+		AchiManager achi = Managers.GetAchi();
+		achi.AddAchi("catch");
+		achi.CheckStateAchi();
+		Assert.Empty(ear.heard);
+		Assert.Equal(9, PlayerPrefs.GetInt("Achievements/catch_1/state"));
+		achi.AddAchi("catch");
+		achi.CheckStateAchi();
+		Assert.Equal(new[] { "rookie" }, ear.heard);
+		achi.AddAchi("catch");
+		achi.CheckStateAchi();
+		Assert.Equal(new[] { "rookie" }, ear.heard);
+		Assert.Equal(10, PlayerPrefs.GetInt("Achievements/catch_1/state"));
+		Assert.Equal(3, PlayerPrefs.GetInt("Achievements/catch_2/state"));
+
+		Player.Boot("Menu_Screen", Host.PlayerPrefsFile);
+		Host.Step(Player.FRAME);
+		ear = new GameObject("Ear").AddComponent<Ear>();
+		Messenger.instance.Listen("ui", ear);
+		Managers.GetAchi().AddAchi("catch");
+		Managers.GetAchi().CheckStateAchi();
+		Assert.Empty(ear.heard);
+		Assert.Equal(4, PlayerPrefs.GetInt("Achievements/catch_2/state"));
+	}
+}
