@@ -12,10 +12,15 @@ public static class GameView
 
 	public static void Describe(StringBuilder sb)
 	{
+		if (EtceteraPlugin.isAlertOpen)
+			sb.AppendLine("alert: " + (EtceteraPlugin.alertTitle.Length > 0 ? EtceteraPlugin.alertTitle + ": " : "")
+				+ "\"" + EtceteraPlugin.alertMessage + "\" buttons: " + string.Join(" | ", EtceteraPlugin.alertButtons));
+		if (EtceteraPlugin.progressMessage != null)
+			sb.AppendLine("progress: \"" + EtceteraPlugin.progressMessage + "\"");
 	}
 
 	public static bool Answer(string button)
 	{
-		return false;
+		return EtceteraPlugin.ClickAlertButton(button);
 	}
 }

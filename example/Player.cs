@@ -20,7 +20,9 @@ public static class Player
 	public static readonly string Help =
 		"commands:\n" +
 		"  show                       the GUI state, the visible display list, the OnGUI controls, an open alert and the scene's objects\n" +
-		"  click <path>               click a display object by its path from the stage (e.g. MainScreen/playButton)\n" +
+		"  click <path> [dx dy]       click a display object by its path from the stage (e.g. MainScreen/playButton);\n" +
+		"                             name#2 is the second child of that name; dx dy press that far from its origin\n" +
+		"  swipe <path> <dx> <dy>     press a display object, move the finger by dx dy pixels and let go\n" +
 		"  answer <button>            answer the open alert with one of its buttons\n" +
 		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
 		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
@@ -101,7 +103,8 @@ public static class Player
 			case "quit": case "exit": return false;
 			case "help": output.WriteLine(Help); break;
 			case "show": output.WriteLine(Show()); break;
-			case "click": output.WriteLine(Click(string.Join(" ", w.Skip(1))) ? "clicked" : "no such display object"); break;
+			case "click": output.WriteLine((w.Length == 4 ? Click(w[1], F(w[2]), F(w[3])) : Click(string.Join(" ", w.Skip(1)))) ? "clicked" : "no such display object"); break;
+			case "swipe": output.WriteLine(Swipe(w[1], F(w[2]), F(w[3])) ? "swiped" : "no such display object"); break;
 			case "answer": output.WriteLine(Answer(string.Join(" ", w.Skip(1))) ? "answered" : "no open alert with that button"); break;
 			case "tap": Touch(F(w[1]), F(w[2]), 0f); break;
 			case "hold": Touch(F(w[1]), F(w[2]), F(w[3])); break;
@@ -150,6 +153,7 @@ public static class Player
 		get { return MovieClipOverlayCameraBehaviour.instance == null ? null : MovieClipOverlayCameraBehaviour.instance.stage; }
 	}
 
+	// A path of names from the stage; "name#n" is the n-th child of that name (as show lists them).
 	public static DisplayObject Find(string path)
 	{
 		DisplayObject cur = Stage;
@@ -157,12 +161,23 @@ public static class Player
 		{
 			var c = cur as DisplayObjectContainer;
 			if (c == null) return null;
+			int hash = part.LastIndexOf('#'), nth;
+			if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out nth)) { hash = part.Length; nth = 1; }
+			string name = part.Substring(0, hash);
 			cur = null;
-			for (int i = 0; i < c.numChildren; i++)
-				if (c.getChildAt(i).name == part) { cur = c.getChildAt(i); break; }
+			for (int i = 0; i < c.numChildren && cur == null; i++)
+				if (c.getChildAt(i).name == name && --nth == 0) cur = c.getChildAt(i);
 			if (cur == null) return null;
 		}
 		return cur;
+	}
+
+	// Where a display object's origin is on the screen (pixels, origin bottom-left), moved by (dx, dy) stage pixels.
+	static Vector2 ScreenPoint(DisplayObject d, float dx, float dy)
+	{
+		var at = d.getBounds(null);
+		Vector2 scale = MovieClipOverlayCameraBehaviour.instance.stageScale;
+		return new Vector2((at.x + dx) * scale.x, Screen.height - (at.y + dy) * scale.y);
 	}
 
 	public static bool Click(string path)
@@ -174,6 +189,42 @@ public static class Player
 		d.dispatchEvent(new MouseEvent(MouseEvent.CLICK));
 		Host.Step(FRAME);
 		return true;
+	}
+
+	// Clicks with the pointer (dx, dy) stage pixels from the object's origin (e.g. along a slider).
+	public static bool Click(string path, float dx, float dy)
+	{
+		DisplayObject d = Find(path);
+		if (d == null || !d.visible) return false;
+		Input.SetMouse(ScreenPoint(d, dx, dy), false);
+		return Click(path);
+	}
+
+	// One finger presses the object, moves by (dx, dy) screen pixels over a few frames and lets go.
+	public static bool Swipe(string path, float dx, float dy)
+	{
+		DisplayObject d = Find(path);
+		if (d == null || !d.visible) return false;
+		const int STEPS = 5;
+		Vector2 p = ScreenPoint(d, 0f, 0f), step = new Vector2(dx, dy) / STEPS;
+		Finger(d, MouseEvent.MOUSE_DOWN, new Touch(0, p, Vector2.zero, TouchPhase.Began));
+		for (int i = 0; i < STEPS; i++)
+		{
+			p += step;
+			Finger(d, MouseEvent.MOUSE_MOVE, new Touch(0, p, step, TouchPhase.Moved));
+		}
+		Finger(d, MouseEvent.MOUSE_UP, new Touch(0, p, Vector2.zero, TouchPhase.Ended));
+		Input.SetTouches();
+		Host.Step(FRAME);
+		return true;
+	}
+
+	static void Finger(DisplayObject d, string type, Touch touch)
+	{
+		Input.SetTouches(touch);
+		Input.SetMouse(new Vector3(touch.position.x, touch.position.y, 0f), touch.phase != TouchPhase.Ended);
+		Host.Step(FRAME);
+		d.dispatchEvent(new MouseEvent(type) { touch = touch, touchId = 0 });
 	}
 
 	public static string Show()
@@ -198,11 +249,15 @@ public static class Player
 
 	static void List(DisplayObjectContainer c, string indent, StringBuilder sb)
 	{
+		var seen = new Dictionary<string, int>();
 		for (int i = 0; i < c.numChildren; i++)
 		{
 			DisplayObject d = c.getChildAt(i);
+			int nth;
+			seen[d.name ?? ""] = nth = (seen.TryGetValue(d.name ?? "", out nth) ? nth : 0) + 1;
 			if (!d.visible) continue;
 			sb.Append(indent).Append(d.name);
+			if (nth > 1) sb.Append('#').Append(nth);
 			var mc = d as MovieClip;
 			if (mc != null && !string.IsNullOrEmpty(mc.currentLabel)) sb.Append(" [").Append(mc.currentLabel).Append("]");
 			var tf = d as TextField;

@@ -13,7 +13,7 @@ public static class AndroidTools
 				plugin = pluginClass.CallStatic<AndroidJavaObject>("getInstance");
 		if (plugin == null)
 		{
-			D.Log("[AndroidTools] no Android side, nothing shared: " + text);
+			Debug.Log("[AndroidTools] no Android side, nothing shared: " + text);
 			return;
 		}
 		plugin.Call("share", text);
