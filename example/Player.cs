@@ -84,6 +84,14 @@ public static class Player
 		}
 	}
 
+	// One frame that the hands' commands step, taking a frame's real time as every frame does on a device
+	// (the GUI times itself with the clock: two frames in the same millisecond would give it no time at all).
+	static void Frame()
+	{
+		System.Threading.Thread.Sleep((int)(FRAME * 1000));
+		Host.Step(FRAME);
+	}
+
 	public static bool Holding { get { return _release != null; } }
 
 	// Counts down a wait or a hold; true while the typed commands must wait.
@@ -142,12 +150,12 @@ public static class Player
 		var p = new Vector2(x, y);
 		Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Began));
 		Input.SetMouse(new Vector3(x, y, 0), true);
-		Host.Step(FRAME);
+		Frame();
 		Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Stationary));
 		Hold(seconds, 1, () => {
 			Input.SetTouches(new Touch(0, p, Vector2.zero, TouchPhase.Ended));
 			Input.SetMouse(new Vector3(x, y, 0), false);
-			Host.Step(FRAME);
+			Frame();
 			Input.SetTouches();
 		});
 	}
@@ -157,13 +165,13 @@ public static class Player
 	{
 		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
 		Input.SetMouse(from, true);
-		Host.Step(FRAME);
+		Frame();
 		int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FRAME)), frame = 0;
 		Vector2 at = from;
 		Hold(0f, frames, () => {
 			Input.SetTouches(new Touch(0, to, Vector2.zero, TouchPhase.Ended));
 			Input.SetMouse(to, false);
-			Host.Step(FRAME);
+			Frame();
 			Input.SetTouches();
 		});
 		_tick = () => {
@@ -178,7 +186,7 @@ public static class Player
 	public static void Key(KeyCode key, float seconds)
 	{
 		Input.SetKey(key, true);
-		Host.Step(FRAME);
+		Frame();
 		Hold(seconds, 1, () => Input.SetKey(key, false));
 	}
 
@@ -223,7 +231,7 @@ public static class Player
 		d.dispatchEvent(new MouseEvent(MouseEvent.MOUSE_DOWN));
 		d.dispatchEvent(new MouseEvent(MouseEvent.MOUSE_UP));
 		d.dispatchEvent(new MouseEvent(MouseEvent.CLICK));
-		Host.Step(FRAME);
+		Frame();
 		return true;
 	}
 
@@ -251,7 +259,7 @@ public static class Player
 		}
 		Finger(d, MouseEvent.MOUSE_UP, new Touch(0, p, Vector2.zero, TouchPhase.Ended));
 		Input.SetTouches();
-		Host.Step(FRAME);
+		Frame();
 		return true;
 	}
 
@@ -259,7 +267,7 @@ public static class Player
 	{
 		Input.SetTouches(touch);
 		Input.SetMouse(new Vector3(touch.position.x, touch.position.y, 0f), touch.phase != TouchPhase.Ended);
-		Host.Step(FRAME);
+		Frame();
 		d.dispatchEvent(new MouseEvent(type) { touch = touch, touchId = 0 });
 	}
 

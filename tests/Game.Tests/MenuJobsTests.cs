@@ -103,10 +103,13 @@ public class MenuJobsTests
 		UntilState("LocationScreen");
 		Assert.Equal("40", Text("LocationScreen/Empty/Informer#2/starNeed/numStar"));
 		SwipeTo(1, -200f);
+		Player.Run(1f);
 		Click("LocationScreen/Empty/Informer#2");
 		Assert.Equal("40", Text("LocationScreen/Empty/Informer#2/message/insertText/numStar"));
-		Player.Run(0.5f);
+		Click("LocationScreen/Empty/Informer#2");
+		Assert.True(Session.RunUntil(() => Label("LocationScreen/Empty/Informer#2") == "state2", 1f));
 		Assert.Equal("LocationScreen", State);
+		Assert.Empty(Host.Exceptions);
 
 		SwipeTo(0, 200f);
 		Click("LocationScreen/Empty/Informer");
