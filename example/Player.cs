@@ -15,6 +15,7 @@ public static class Player
 	public const float FRAME = 1f / 30f;
 	static float _busy;
 	static Action _release;
+	static Action<float> _move;
 	static int _releaseFrames;
 
 	public static readonly string Help =
@@ -24,6 +25,9 @@ public static class Player
 		"  answer <button>            answer the open alert with one of its buttons\n" +
 		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
 		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
+		"  drag <x1> <y1> <x2> <y2> <seconds>  move a touch from one point to another (a swipe when quick)\n" +
+		"  type <text>                type into the focused text field (\\n is Enter, \\b erases a character)\n" +
+		"  invoke <expression>        call the game's JavaBridge as the platform side does: Obj.Method(args), Obj.Prop, Obj.Prop=value\n" +
 		"  key <KeyCode>              press a key (e.g. Escape, Space, UpArrow)\n" +
 		"  holdkey <KeyCode> <secs>   hold a key\n" +
 		"  tilt <x> <y> <z>           set the accelerometer\n" +
@@ -76,9 +80,10 @@ public static class Player
 	// Counts down a wait or a hold; true while the typed commands must wait.
 	public static bool Busy(float dt)
 	{
+		if (_move != null) _move(dt);
 		if (_release != null && --_releaseFrames <= 0 && (_busy -= dt) <= 0)
 		{
-			var r = _release; _release = null; r();
+			var r = _release; _release = null; _move = null; r();
 		}
 		else if (_release == null && _busy > 0) _busy -= dt;
 		return _busy > 0 || _release != null;
@@ -105,6 +110,9 @@ public static class Player
 			case "answer": output.WriteLine(Answer(string.Join(" ", w.Skip(1))) ? "answered" : "no open alert with that button"); break;
 			case "tap": Touch(F(w[1]), F(w[2]), 0f); break;
 			case "hold": Touch(F(w[1]), F(w[2]), F(w[3])); break;
+			case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), F(w[5])); break;
+			case "type": GUI.typedText = line.Trim().Substring(4).TrimStart().Replace("\\n", "\n").Replace("\\b", "\b"); break;
+			case "invoke": output.WriteLine(Invoke(string.Join(" ", w.Skip(1)))); break;
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), 0f); break;
 			case "holdkey": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), F(w[2])); break;
 			case "tilt": Input.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
@@ -134,6 +142,37 @@ public static class Player
 			Host.Step(FRAME);
 			Input.SetTouches();
 		});
+	}
+
+	// A touch that begins at one point, moves there in a straight line over the seconds and ends.
+	public static void Drag(Vector2 from, Vector2 to, float seconds)
+	{
+		Vector2 last = from;
+		float t = 0f;
+		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
+		Input.SetMouse(new Vector3(from.x, from.y, 0), true);
+		Host.Step(FRAME);
+		_move = dt => {
+			t += dt;
+			Vector2 p = Vector2.Lerp(from, to, seconds > 0f ? t / seconds : 1f);
+			Input.SetTouches(new Touch(0, p, p - last, TouchPhase.Moved));
+			Input.SetMouse(new Vector3(p.x, p.y, 0), true);
+			last = p;
+		};
+		_move(0f);
+		Hold(seconds, 2, () => {
+			Input.SetTouches(new Touch(0, to, to - last, TouchPhase.Ended));
+			Input.SetMouse(new Vector3(to.x, to.y, 0), false);
+			Host.Step(FRAME);
+			Input.SetTouches();
+		});
+	}
+
+	// What the platform side gets back from the game's JavaBridge.
+	public static string Invoke(string expression)
+	{
+		object result = global::Console.javaBridge.Invoke<object>(expression);
+		return result == null ? "(nothing)" : Convert.ToString(result, CultureInfo.InvariantCulture);
 	}
 
 	public static void Key(KeyCode key, float seconds)
@@ -188,7 +227,9 @@ public static class Player
 		{
 			sb.AppendLine("on-screen controls:");
 			foreach (var c in GUI.drawnControls)
-				sb.AppendLine("  " + c.kind + " '" + c.text + "' at " + c.rect);
+				if (c.rect.xMax > 0 && c.rect.x < Screen.width && c.rect.yMax > 0 && c.rect.y < Screen.height && !(c.kind == "Texture" && string.IsNullOrEmpty(c.text)))
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} '{1}' at ({2:0},{3:0} {4:0}x{5:0}), tap {6:0} {7:0}", c.kind, c.text,
+						c.rect.x, c.rect.y, c.rect.width, c.rect.height, c.rect.center.x, Screen.height - c.rect.center.y));
 		}
 		sb.AppendLine("objects:");
 		foreach (GameObject go in Host.SceneObjects)

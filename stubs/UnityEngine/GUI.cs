@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.GUI (Unity immediate-mode GUI, not available here): controls drawn in OnGUI are
 // kept in GUI.drawnControls (screen rects, top-down, group offsets applied) so the host can show them; a
-// Button is pressed when a mouse press or touch began inside it this frame.
+// Button is pressed when a mouse press or touch began inside it this frame; such a press inside a TextArea
+// gives it the keyboard focus (unnamed TextAreas are known by their order in the frame).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +24,7 @@ namespace UnityEngine
         static GUISkin _skin;
         static readonly List<Rect> _groups = new List<Rect>();   // absolute rects of open groups
         static string _nextControlName;
+        static int _textAreas;
         internal static string focusedControlName = string.Empty;
 
         public static GUISkin skin
@@ -33,7 +35,7 @@ namespace UnityEngine
 
         public static Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 
-        internal static void BeginFrame() { drawnControls.Clear(); _groups.Clear(); _nextControlName = null; }
+        internal static void BeginFrame() { drawnControls.Clear(); _groups.Clear(); _nextControlName = null; _textAreas = 0; }
         internal static void EndFrame() { _groups.Clear(); _nextControlName = null; }
         internal static void Reset() { BeginFrame(); _skin = null; typedText = null; focusedControlName = string.Empty; color = new Color(1f, 1f, 1f, 1f); GUIUtility.Reset(); }
 
@@ -52,9 +54,10 @@ namespace UnityEngine
 
         public static string TextArea(Rect position, string text, GUIStyle style)
         {
-            string name = _nextControlName;
-            Add("TextArea", position, text);
-            if (typedText != null && !string.IsNullOrEmpty(name) && name == focusedControlName)
+            string name = string.IsNullOrEmpty(_nextControlName) ? "#" + _textAreas : _nextControlName;
+            _textAreas++;
+            if (PressBeganIn(Add("TextArea", position, text))) FocusControl(name);
+            if (typedText != null && name == focusedControlName)
             {
                 var sb = new System.Text.StringBuilder(text ?? string.Empty);
                 foreach (char c in typedText)

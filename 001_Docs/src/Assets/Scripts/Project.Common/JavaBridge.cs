@@ -29,9 +29,9 @@ public class JavaBridge
 
 	public void AddInnerPoint(string name, object obj)
 	{
-		if (!_innerPoint.ContainsKey(name))
+		if (!_innerPoint.ContainsKey(name) || _innerPoint[name] is UnityEngine.Object && _innerPoint[name] as UnityEngine.Object == null)
 		{
-			_innerPoint.Add(name, obj);
+			_innerPoint[name] = obj;
 		}
 	}
 

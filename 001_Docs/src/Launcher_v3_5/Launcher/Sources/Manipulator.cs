@@ -97,7 +97,6 @@ internal class Manipulator
                 {
                     if (Input.GetTouch(i).phase != TouchPhase.Ended && Input.GetTouch(i).phase != TouchPhase.Canceled) continue;
                     _idFingerClick = -1;
-                    _posClick = null;
                 }
             }
         }

@@ -307,7 +307,7 @@ internal class SupportGUI
                     isResult = i;
                     text = log;
                 }
-                if (log != list[i].text)
+                if (log != (list[i].text ?? string.Empty))
                 {
                     isResult = i;
                     text = log;

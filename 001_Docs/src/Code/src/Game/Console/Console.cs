@@ -560,7 +560,7 @@ public class Console : MonoBehaviour
 					posOF.x += posC.width + boffset.x;
 
 					Type op = _lastOpenObject1.GetType();
-					PropertyInfo[] fpo = op.GetProperties(BindingFlags.Instance);
+					PropertyInfo[] fpo = op.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 					FieldInfo[] ffo = op.GetFields();
 		
 					List<SupportGUI.FormatingGUIList> fp = new List<SupportGUI.FormatingGUIList>();
