@@ -220,6 +220,7 @@ public static class Player
 		var sb = new StringBuilder();
 		sb.AppendLine("scene: " + Application.loadedLevelName + (Application.isLoadingLevel ? " (loading)" : ""));
 		sb.AppendLine("gui state: " + GameView.GuiState());
+		if (Time.timeScale == 0f) sb.AppendLine("time: stopped (timeScale 0)");
 		GameView.Describe(sb);
 		sb.AppendLine("display list:");
 		if (Stage != null) List(Stage, "  ", sb);
