@@ -15,8 +15,8 @@ public static class Player
 	public const float FRAME = 1f / 30f;
 	static float _busy;
 	static Action _release;
-	static Action<float> _move;
 	static int _releaseFrames;
+	static Action _tick;
 
 	public static readonly string Help =
 		"commands:\n" +
@@ -25,7 +25,7 @@ public static class Player
 		"  answer <button>            answer the open alert with one of its buttons\n" +
 		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
 		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
-		"  drag <x1> <y1> <x2> <y2> <seconds>  move a touch from one point to another (a swipe when quick)\n" +
+		"  drag <x1> <y1> <x2> <y2> <s>  drag a finger from one point to another over the seconds\n" +
 		"  type <text>                type into the focused text field (\\n is Enter, \\b erases a character)\n" +
 		"  invoke <expression>        call the game's JavaBridge as the platform side does: Obj.Method(args), Obj.Prop, Obj.Prop=value\n" +
 		"  key <KeyCode>              press a key (e.g. Escape, Space, UpArrow)\n" +
@@ -57,8 +57,17 @@ public static class Player
 		Host.ResourcesFolder = FindResources();
 		Host.PlayerPrefsFile = prefsFile;
 		Scenes.Register();
-		_busy = 0; _release = null;
-		Application.LoadLevel(scene);
+		_busy = 0; _release = null; _tick = null;
+		string[] level = scene.Split('_');
+		uint location, number;
+		if (level.Length == 3 && level[0] == "Level" && uint.TryParse(level[1], out location) && uint.TryParse(level[2], out number))
+		{
+			// A level starts as the game starts one: the menu's AppManager loads it (LevelScreen's level button).
+			Application.LoadLevel("Menu_Screen");
+			Host.Step(0f);
+			Managers.GetApp().LoadLevel(location, number);
+		}
+		else Application.LoadLevel(scene);
 		Host.Step(0f);
 	}
 
@@ -80,10 +89,10 @@ public static class Player
 	// Counts down a wait or a hold; true while the typed commands must wait.
 	public static bool Busy(float dt)
 	{
-		if (_move != null) _move(dt);
+		if (_release != null && _tick != null) _tick();
 		if (_release != null && --_releaseFrames <= 0 && (_busy -= dt) <= 0)
 		{
-			var r = _release; _release = null; _move = null; r();
+			var r = _release; _release = null; _tick = null; r();
 		}
 		else if (_release == null && _busy > 0) _busy -= dt;
 		return _busy > 0 || _release != null;
@@ -144,28 +153,27 @@ public static class Player
 		});
 	}
 
-	// A touch that begins at one point, moves there in a straight line over the seconds and ends.
+	// A finger put down at one point and moved in a straight line to another, one step a frame, then lifted.
 	public static void Drag(Vector2 from, Vector2 to, float seconds)
 	{
-		Vector2 last = from;
-		float t = 0f;
 		Input.SetTouches(new Touch(0, from, Vector2.zero, TouchPhase.Began));
-		Input.SetMouse(new Vector3(from.x, from.y, 0), true);
+		Input.SetMouse(from, true);
 		Host.Step(FRAME);
-		_move = dt => {
-			t += dt;
-			Vector2 p = Vector2.Lerp(from, to, seconds > 0f ? t / seconds : 1f);
-			Input.SetTouches(new Touch(0, p, p - last, TouchPhase.Moved));
-			Input.SetMouse(new Vector3(p.x, p.y, 0), true);
-			last = p;
-		};
-		_move(0f);
-		Hold(seconds, 2, () => {
-			Input.SetTouches(new Touch(0, to, to - last, TouchPhase.Ended));
-			Input.SetMouse(new Vector3(to.x, to.y, 0), false);
+		int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FRAME)), frame = 0;
+		Vector2 at = from;
+		Hold(0f, frames, () => {
+			Input.SetTouches(new Touch(0, to, Vector2.zero, TouchPhase.Ended));
+			Input.SetMouse(to, false);
 			Host.Step(FRAME);
 			Input.SetTouches();
 		});
+		_tick = () => {
+			Vector2 next = Vector2.Lerp(from, to, (float)++frame / frames);
+			Input.SetTouches(new Touch(0, next, next - at, TouchPhase.Moved));
+			Input.SetMouse(next, true);
+			at = next;
+		};
+		_tick();
 	}
 
 	// What the platform side gets back from the game's JavaBridge.

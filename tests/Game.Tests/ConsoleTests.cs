@@ -84,19 +84,24 @@ public class ConsoleTests
 		Assert.Equal(1f, Time.timeScale);
 	}
 
-	// Job 2: a command typed on the console's keyboard runs the [CommandConsole] method: "load 1 1" loads Level_1_1.
+	// Job 2: a command typed on the console's keyboard runs the [CommandConsole] method: "load 1 1" loads Level_1_1;
+	// in the level (the console stays open) the level's AppManager answers the next command.
 	[Fact]
 	public void LoadTypedOnTheKeyboardLoadsTheLevel()
 	{
 		StartWith("StartOnLoad");
-		if (!Application.CanStreamedLevelBeLoaded("Level_1_1")) Host.RegisterScene("Level_1_1", () => { });
 		foreach (string key in new[] { "L", "O", "A", "D", "Space", "1", "Space", "1" }) TapOn("Label", key);
-		Assert.Equal("> load 1 1", Drawn("TextArea", "> load 1 1").text);
+		Assert.NotNull(Drawn("TextArea", "> load 1 1"));
 		TapOn("Label", "Enter");
 		Assert.Equal("Level_1_1", AppManager.GetTargetLoadScene());
-		Assert.Equal(1u, Managers.GetApp().targetLoadLocationNum);
-		Assert.Equal(1u, Managers.GetApp().targetLoadLevelNum);
+		Assert.True(Session.RunUntil(() => Application.loadedLevelName == "Level_1_1" && !Application.isLoadingLevel, 10f));
 		Assert.Contains(DebugConsole.listLog, l => l.type == LogDetail.MessType.ConsoleMessage && l.message == "> load 1 1");
+
+		GUI.typedText = "load 1 2";
+		Player.Run(0.3f);
+		TapOn("Label", "Enter");
+		Assert.Equal("Level_1_2", AppManager.GetTargetLoadScene());
+		Assert.Equal(2u, Managers.GetApp().targetLoadLevelNum);
 	}
 
 	// Job 3 (and job 2's error): a name typed in the mini text field that the console does not know shows as an

@@ -1,5 +1,6 @@
 // Test helper: boots the example's host on a scene with fresh saved options.
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,6 +11,11 @@ public static class Session
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test-" + System.Environment.ProcessId + ".prefs");
 		File.Delete(prefs);
+		// As at a fresh app start, no level was loaded before (the menu opens on MainScreen, not the last level's list).
+		foreach (string field in new[] { "_beforeLoadLocationNum", "_beforeLoadLevelNum", "_targetLoadLocationNum", "_targetLoadLevelNum" })
+			typeof(AppManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0u);
+		foreach (string field in new[] { "_beforeLoadScene", "_targetLoadScene" })
+			typeof(AppManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
 		Player.Boot(scene, prefs);
 	}
 
