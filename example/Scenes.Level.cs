@@ -21,7 +21,8 @@ public static partial class Scenes
 	}
 
 	// "Forest glade": a glade 40 wide and 20 high, the checkpoint line at 12, a star gate above it and
-	// 1 to 3 chickens on the grass (one more every 7 levels).
+	// 1 to 3 chickens on the grass (one more every 7 levels). After the first level the camera flies over
+	// the glade from its far end to the fox before play starts.
 	static void BuildForestGlade(uint level)
 	{
 		int chickens = 1 + (int)(level - 1) / 7;
@@ -29,6 +30,7 @@ public static partial class Scenes
 		LevelManagers(bounds, 12f, 60 + 15 * (chickens - 1), 1);
 		Ground("Ground", new Vector3(20f, 0.5f, LEVEL_Z), new Vector3(40f, 1f, 4f));
 		var fox = Fox(new Vector3(6f, 6f, LEVEL_Z));
+		if (level > 1) CameraPath(4f, new Vector3(32f, 10f, 0f), new Vector3(20f, 8f, 0f), fox.transform.position);
 		LevelCamera(fox.transform.position, 5f);
 		for (int i = 0; i < chickens; i++)
 			Chicken("Chicken" + (i + 1), new Vector3(13f + 9f * i, 1.5f, LEVEL_Z));
@@ -63,6 +65,18 @@ public static partial class Scenes
 		var handler = cam.AddComponent<CameraHandler>();
 		handler.zoom = new CameraHandler.Zoom(zoomMin, zoomMin * 2f, 10f, 0.5f, CameraHandler.ZoomType.auto);
 		return handler;
+	}
+
+	// "CameraPath": the fly-over CameraHandler plays while the level is first shown (explore mode); its
+	// children are the points in order, and play starts at the last one.
+	public static CameraPathBezierAnimator CameraPath(float seconds, params Vector3[] points)
+	{
+		var go = New("CameraPath", typeof(CameraPathBezierAnimator));
+		for (int i = 0; i < points.Length; i++)
+			Child(go, "Point" + i).transform.position = points[i];
+		var path = go.GetComponent<CameraPathBezierAnimator>();
+		path.pathTime = seconds;
+		return path;
 	}
 
 	// Ground or a wall: a static box on the "Physics" layer; LevelObject makes a crash into it noisy.

@@ -1,6 +1,6 @@
 // Stand-in for CameraPathBezierAnimator (Camera Path plug-in, not available here): Play() moves animationTarget along
-// the path over pathTime seconds (pathTime may change while playing) and then dispatches
-// CameraPathEvent.ANIMATION_FINISHED. The path points are this transform's children in order, joined by straight
+// the path over pathTime seconds of real time (pathTime may change while playing; the game plays the fly-over while
+// paused, Time.timeScale 0) and then dispatches CameraPathEvent.ANIMATION_FINISHED. The path points are this transform's children in order, joined by straight
 // lines (no bezier handles here); with no children the target is not moved and only the time runs.
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,18 +12,22 @@ public class CameraPathBezierAnimator : MonoBehaviour
 
 	bool _playing;
 	float _progress;
+	float _last;
 
 	public void Play()
 	{
 		_playing = true;
 		_progress = 0f;
+		_last = Time.realtimeSinceStartup;
 		MoveTarget(0f);
 	}
 
 	public void Update()
 	{
 		if (!_playing) return;
-		_progress = pathTime > 0f ? Mathf.Clamp01(_progress + Time.deltaTime / pathTime) : 1f;
+		float dt = Time.realtimeSinceStartup - _last;
+		_last = Time.realtimeSinceStartup;
+		_progress = pathTime > 0f ? Mathf.Clamp01(_progress + dt / pathTime) : 1f;
 		MoveTarget(_progress);
 		if (_progress < 1f) return;
 		_playing = false;

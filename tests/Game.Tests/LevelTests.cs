@@ -20,6 +20,12 @@ public class LevelTests
 		PlayWhenLoaded();
 	}
 
+	static void CloseTips()
+	{
+		Assert.True(Session.RunUntil(() => !Application.isLoadingLevel && Managers.GetLevel() != null && Screen != null && Screen.IsTutorial(), 10f));
+		Assert.True(Session.RunUntil(() => !Screen.IsTutorial() || Player.Click(TIPS) && false, 10f));
+	}
+
 	// Once the level is loaded, closes the tutorial tips until play starts.
 	static void PlayWhenLoaded()
 	{
@@ -161,5 +167,37 @@ public class LevelTests
 		Player.Run(0.5f);
 		Assert.Equal(FoxAI.AIState.catching, fox.GetComponent<FoxAI>().GetState());
 		Assert.True(fox.position.y < start.y - 2f);
+	}
+
+	// The noise alarm (noise at 1 and more, here held there as running prey hold it) fails the level with
+	// "noise" once it has lasted the level's alarmTimeout, not before.
+	[Fact]
+	public void ANoiseAlarmThatLastsFailsTheLevelWithNoise()
+	{
+		StartPlaying();
+		LevelManager level = Managers.GetLevel();
+		level.fixedNoise = 1f;
+		for (int i = 0; i < (level.alarmTimeout - 0.5f) * 30f; i++) Host.Step(Player.FRAME);
+		Assert.Null(Screen.messageEndGame);
+		for (int i = 0; i < 3f * 30f && Screen.messageEndGame == null; i++) Host.Step(Player.FRAME);
+		Assert.Equal("noise", Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame).reason);
+	}
+
+	// A level with a "CameraPath": once the tips are closed the camera flies over the level from the path's
+	// first point while the game waits in explore mode; at the path's end play starts.
+	[Fact]
+	public void TheCameraFliesOverTheLevelThenPlayStarts()
+	{
+		Session.Start("Level_1_2");
+		Transform path = GameObject.Find("CameraPath").transform;
+		Transform camera = Camera.main.transform;
+		CloseTips();
+		Assert.True(Session.RunUntil(() => Managers.GetApp().isExplore, 2f));
+		Player.Run(0.5f);
+		Assert.True(Managers.GetApp().isExplore);
+		float x = camera.position.x;
+		Assert.True(x > GameObject.Find("Fox").transform.position.x + 5f);
+		Assert.True(Session.RunUntil(() => Managers.GetApp().isPlay, 6f));
+		Assert.True(camera.position.x < x - 5f);
 	}
 }
