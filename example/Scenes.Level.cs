@@ -46,11 +46,8 @@ public static partial class Scenes
 		level.zPosition = LEVEL_Z;
 		level.checkpointHeight = checkpointHeight;
 		level.timeForLevel = timeForLevel;
-		level.useLevelTimer = true;
-		level.isNoise = true;
 		level.alarmTimeout = 3f;
 		level.fakeTargets = starGates;
-		level.starScore = new LevelManager.Star();
 		level.levelMusic = (AudioClip)Resources.Load("Sounds/music/level_theme", typeof(AudioClip));
 		level.timeLowSound = (AudioClip)Resources.Load("Sounds/sfx/effects/time_low", typeof(AudioClip));
 		level.checkpointPrefab = (GameObject)Resources.Load("CheckpointLine");
