@@ -26,6 +26,8 @@ public static class Player
 		"  tap <x> <y>                tap the screen at a point (pixels, origin bottom-left)\n" +
 		"  hold <x> <y> <seconds>     hold a touch at a point\n" +
 		"  drag <x1> <y1> <x2> <y2> <s>  drag a finger from one point to another over the seconds\n" +
+		"  type <text>                type into the focused text field (\\n is Enter, \\b erases a character)\n" +
+		"  invoke <expression>        call the game's JavaBridge as the platform side does: Obj.Method(args), Obj.Prop, Obj.Prop=value\n" +
 		"  key <KeyCode>              press a key (e.g. Escape, Space, UpArrow)\n" +
 		"  holdkey <KeyCode> <secs>   hold a key\n" +
 		"  tilt <x> <y> <z>           set the accelerometer\n" +
@@ -118,6 +120,8 @@ public static class Player
 			case "tap": Touch(F(w[1]), F(w[2]), 0f); break;
 			case "hold": Touch(F(w[1]), F(w[2]), F(w[3])); break;
 			case "drag": Drag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), F(w[5])); break;
+			case "type": GUI.typedText = line.Trim().Substring(4).TrimStart().Replace("\\n", "\n").Replace("\\b", "\b"); break;
+			case "invoke": output.WriteLine(Invoke(string.Join(" ", w.Skip(1)))); break;
 			case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), 0f); break;
 			case "holdkey": Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true), F(w[2])); break;
 			case "tilt": Input.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
@@ -172,6 +176,13 @@ public static class Player
 		_tick();
 	}
 
+	// What the platform side gets back from the game's JavaBridge.
+	public static string Invoke(string expression)
+	{
+		object result = global::Console.javaBridge.Invoke<object>(expression);
+		return result == null ? "(nothing)" : Convert.ToString(result, CultureInfo.InvariantCulture);
+	}
+
 	public static void Key(KeyCode key, float seconds)
 	{
 		Input.SetKey(key, true);
@@ -217,6 +228,7 @@ public static class Player
 		var sb = new StringBuilder();
 		sb.AppendLine("scene: " + Application.loadedLevelName + (Application.isLoadingLevel ? " (loading)" : ""));
 		sb.AppendLine("gui state: " + GameView.GuiState());
+		if (Time.timeScale == 0f) sb.AppendLine("time: stopped (timeScale 0)");
 		GameView.Describe(sb);
 		sb.AppendLine("display list:");
 		if (Stage != null) List(Stage, "  ", sb);
@@ -224,7 +236,9 @@ public static class Player
 		{
 			sb.AppendLine("on-screen controls:");
 			foreach (var c in GUI.drawnControls)
-				sb.AppendLine("  " + c.kind + " '" + c.text + "' at " + c.rect);
+				if (c.rect.xMax > 0 && c.rect.x < Screen.width && c.rect.yMax > 0 && c.rect.y < Screen.height && !(c.kind == "Texture" && string.IsNullOrEmpty(c.text)))
+					sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0} '{1}' at ({2:0},{3:0} {4:0}x{5:0}), tap {6:0} {7:0}", c.kind, c.text,
+						c.rect.x, c.rect.y, c.rect.width, c.rect.height, c.rect.center.x, Screen.height - c.rect.center.y));
 		}
 		sb.AppendLine("objects:");
 		foreach (GameObject go in Host.SceneObjects)
