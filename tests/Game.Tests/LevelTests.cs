@@ -20,6 +20,7 @@ public class LevelTests
 		PlayWhenLoaded();
 	}
 
+	// Closes the tutorial tips once they show.
 	static void CloseTips()
 	{
 		Assert.True(Session.RunUntil(() => !Application.isLoadingLevel && Managers.GetLevel() != null && Screen != null && Screen.IsTutorial(), 10f));
@@ -47,14 +48,10 @@ public class LevelTests
 		ClickUntil(PAUSE, () => Managers.GetApp().isExplore && Player.Find(PLAY) != null);
 	}
 
-	static Vector3 OnScreen(Vector3 world)
-	{
-		return Camera.main.WorldToScreenPoint(world);
-	}
-
+	// Taps the screen where a world point shows (kept on the screen).
 	static void TapAt(Vector3 world)
 	{
-		Vector3 p = OnScreen(world);
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
 		Player.Touch(Mathf.Clamp(p.x, 10f, 1014f), Mathf.Clamp(p.y, 10f, 758f), 0f);
 		Player.Run(Player.FRAME * 2);
 	}
