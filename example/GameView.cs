@@ -16,6 +16,11 @@ public static class GameView
 
 	public static void Describe(StringBuilder sb)
 	{
+		if (EtceteraPlugin.isAlertOpen)
+			sb.AppendLine("alert: " + (EtceteraPlugin.alertTitle.Length > 0 ? EtceteraPlugin.alertTitle + ": " : "")
+				+ "\"" + EtceteraPlugin.alertMessage + "\" buttons: " + string.Join(" | ", EtceteraPlugin.alertButtons));
+		if (EtceteraPlugin.progressMessage != null)
+			sb.AppendLine("progress: \"" + EtceteraPlugin.progressMessage + "\"");
 		LevelManager level = Managers.GetLevel();
 		AppManager app = Managers.GetApp();
 		if (level == null || app == null || Application.isLoadingLevel) return;
@@ -41,6 +46,6 @@ public static class GameView
 
 	public static bool Answer(string button)
 	{
-		return false;
+		return EtceteraPlugin.ClickAlertButton(button);
 	}
 }
