@@ -31,8 +31,7 @@ public class AfterLevelTests
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test-" + Environment.ProcessId + ".prefs");
 		File.WriteAllLines(prefs, saved);
-		AppManager.isTheLastLeveLComplete = false;
-		Player.Boot(scene, prefs);
+		Session.Resume(scene);
 	}
 
 	static void PlayWhenLoaded()
@@ -142,9 +141,9 @@ public class AfterLevelTests
 		Assert.True(level.score >= level.starScore.n3);
 		Assert.Equal(3, level.starThisGame);
 
-		Assert.True(Session.RunUntil(() => Player.Find(WIN + "star3") != null, 6f));
+		Assert.True(Session.RunUntil(() => Player.Find(WIN + "highScoreSeal") != null, 8f));	// after the stars
+		Assert.NotNull(Player.Find(WIN + "star3"));
 		Assert.Equal(level.score.ToString("00000"), Counter());
-		Assert.NotNull(Player.Find(WIN + "highScoreSeal"));
 		Assert.Equal(level.score, App.GetScoreBest("Forest glade", 1));
 		Assert.Equal((uint)level.score, App.GetLocationScoreBest(1));
 		Assert.Equal((uint)level.score, App.GetTotalScore());
@@ -289,7 +288,7 @@ public class AfterLevelTests
 		Assert.Equal(10, PlayerPrefs.GetInt("Achievements/catch_1/state"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Achievements/catch_2/state"));
 
-		Player.Boot("Menu_Screen", Host.PlayerPrefsFile);
+		Session.Resume("Menu_Screen");
 		Host.Step(Player.FRAME);
 		ear = new GameObject("Ear").AddComponent<Ear>();
 		Messenger.instance.Listen("ui", ear);
