@@ -1,6 +1,6 @@
 // What the player sees of the game beside the display list: the GUI state, an open alert, and in a level
 // the state its screen shows (score, time left, noise meter, caught prey, paused) and where the fox and the
-// prey are on the screen (pixels, origin bottom-left, as "tap" takes them).
+// prey are on the screen (pixels, origin bottom-left, as "tap" takes them), and the guide arrows drawn on it.
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -37,6 +37,28 @@ public static class GameView
 		}
 		float line = cam.WorldToScreenPoint(new Vector3(0f, level.checkpointHeight, level.zPosition)).y;
 		sb.AppendLine("on screen:" + where + string.Format(CultureInfo.InvariantCulture, "  checkpoint line at y {0:0}", line));
+		string arrows = Arrows();
+		if (arrows.Length > 0) sb.AppendLine("arrows:" + arrows);
+	}
+
+	// The guide arrows drawn in GameScreen's arrowContainer (a level's tutorial script puts them there): each
+	// from its first dot to its head, in screen pixels (the clips are placed in page points, scaled by the GUI).
+	static string Arrows()
+	{
+		var sb = new StringBuilder();
+		var container = Player.Find("GameScreen/arrowContainer") as pumpkin.display.DisplayObjectContainer;
+		for (int i = 0; container != null && i < container.numChildren; i++)
+		{
+			var arrow = container.getChildAt(i) as pumpkin.display.DisplayObjectContainer;
+			if (arrow == null || !arrow.visible || arrow.numChildren == 0) continue;
+			pumpkin.display.DisplayObject from = arrow.getChildAt(0), head = from;	// (getChildByName would make one)
+			for (int j = 0; j < arrow.numChildren; j++)
+				if (arrow.getChildAt(j).name == "PointArrow") head = arrow.getChildAt(j);
+			float s = BaseGUIManager.scale;
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "  from ({0:0}, {1:0}) to ({2:0}, {3:0})",
+				from.x * s, Screen.height - from.y * s, head.x * s, Screen.height - head.y * s));
+		}
+		return sb.ToString();
 	}
 
 	public static bool Answer(string button)

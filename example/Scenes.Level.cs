@@ -33,6 +33,7 @@ public static partial class Scenes
 		for (int i = 0; i < chickens; i++)
 			Chicken("Chicken" + (i + 1), new Vector3(13f + 9f * i, 1.5f, LEVEL_Z));
 		StarGate("StarGate", new Vector3(24f, 16f, LEVEL_Z), 100f);
+		if (level == 1) Tutorial(fox, GameObject.Find("Chicken1"));
 	}
 
 	// "_Managers" of a level: Managers, LevelManager (bounds, checkpoint line, timer, noise) and GUIManager2 in
