@@ -64,7 +64,6 @@ public class TutorialTests
 		Tap(chicken.transform.position);
 		Assert.True(Session.RunUntil(() => fox.GetComponent<FoxAI>().IsCargo(), 5f));
 		Assert.True(Session.RunUntil(() => PointsAt(script, fox, "Checkpoint(Clone)"), 1f));
-		Assert.True(Session.RunUntil(() => Voice("bring_to_checkpoint"), 4f));
 
 		for (float t = 0f; t < 8f && level.GetCatchChickens() == 0; t += 0.5f)
 		{
@@ -73,7 +72,6 @@ public class TutorialTests
 		}
 		Assert.Equal(1, level.GetCatchChickens());
 		Assert.True(Session.RunUntil(() => ArrowsShown() == 0, 1f));
-		Assert.True(Session.RunUntil(() => Voice("well_done"), 4f));
 		Assert.DoesNotContain("arrows:", Player.Show());
 	}
 

@@ -114,8 +114,8 @@ public class Assistant : MonoBehaviour
 		}
 
 		if (_queSound.Count > 0 && _IsPlayVoiceTutorial() == false) {
-			QInfo q = _queSound.Peek();			
-			if (Managers.GetSound().PlayOneAudio(q.soundType, q.clip, _transform) != null) _queSound.Dequeue();	// a full sound pool plays nothing: the line waits
+			QInfo q = _queSound.Dequeue();			
+			Managers.GetSound().PlayOneAudio(q.soundType, q.clip, _transform);			
 			_clipVoice = q.clip;
 		}
 	}
