@@ -230,7 +230,8 @@ public static class Player
 	// Where a display object's origin is on the screen (pixels, origin bottom-left), moved by (dx, dy) stage pixels.
 	static Vector2 ScreenPoint(DisplayObject d, float dx, float dy)
 	{
-		var at = d.getBounds(null);
+		Vector2 at = Vector2.zero;
+		for (; d != null; d = d.parent) at = new Vector2(d.x + at.x * d.scaleX, d.y + at.y * d.scaleY);
 		Vector2 scale = MovieClipOverlayCameraBehaviour.instance.stageScale;
 		return new Vector2((at.x + dx) * scale.x, Screen.height - (at.y + dy) * scale.y);
 	}

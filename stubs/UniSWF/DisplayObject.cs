@@ -1,6 +1,7 @@
 // Stand-in for pumpkin.display.DisplayObject (uniSWF, the Flash player plug-in for Unity; the SWF art is missing):
-// a node of the display list with name, position, scale, colour, visibility and its parent and stage. Without the
-// art it draws nothing, so its bounds are empty (width and height 0) at its own origin.
+// a node of the display list with name, position, scale, colour, visibility and its parent and stage. Its bounds are
+// its own box (a plain display object has none: it draws nothing; a blank placeholder clip has a nominal one, see
+// MovieClip) joined with its children's, as in Flash; width and height are those bounds in its parent's coordinates.
 using UnityEngine;
 using pumpkin.events;
 using pumpkin.geom;
@@ -32,9 +33,21 @@ namespace pumpkin.display
         public bool hasClipRect { get; set; }
         public Rect clipRect { get; set; }
 
-        // No art: nothing drawn, so the size is 0.
-        public float width { get { return 0f; } }
-        public float height { get { return 0f; } }
+        // The size of the bounds with this object's own scale (0 if it has none).
+        public float width { get { Rect? b = LocalBounds(); return b == null ? 0f : Mathf.Abs(b.Value.width * scaleX); } }
+        public float height { get { Rect? b = LocalBounds(); return b == null ? 0f : Mathf.Abs(b.Value.height * scaleY); } }
+
+        // The box this object itself draws, in its own coordinates; null: nothing.
+        internal virtual Rect? OwnBox
+        {
+            get { return null; }
+        }
+
+        // The bounds in this object's own coordinates (null if empty).
+        internal virtual Rect? LocalBounds()
+        {
+            return OwnBox;
+        }
 
         // The pointer's x in this object's coordinates (the stage is the screen divided by the stage scale).
         public float mouseX
@@ -48,14 +61,19 @@ namespace pumpkin.display
             }
         }
 
-        // The (empty) bounds of this object in the coordinates of targetIn.
+        // The bounds of this object in the coordinates of targetIn (the stage's if null); empty at its origin if none.
         public Rectangle getBounds(DisplayObject targetIn)
         {
-            float gx, gy, tx, ty;
-            LocalToGlobal(0f, 0f, out gx, out gy);
-            if (targetIn == null) return new Rectangle(gx, gy, 0f, 0f);
-            targetIn.GlobalToLocal(gx, gy, out tx, out ty);
-            return new Rectangle(tx, ty, 0f, 0f);
+            Rect b = LocalBounds() ?? new Rect(0f, 0f, 0f, 0f);
+            float x0, y0, x1, y1;
+            LocalToGlobal(b.xMin, b.yMin, out x0, out y0);
+            LocalToGlobal(b.xMax, b.yMax, out x1, out y1);
+            if (targetIn != null)
+            {
+                targetIn.GlobalToLocal(x0, y0, out x0, out y0);
+                targetIn.GlobalToLocal(x1, y1, out x1, out y1);
+            }
+            return new Rectangle(Mathf.Min(x0, x1), Mathf.Min(y0, y1), Mathf.Abs(x1 - x0), Mathf.Abs(y1 - y0));
         }
 
         public virtual DisplayObject getChildAt(int id)

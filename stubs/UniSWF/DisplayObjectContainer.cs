@@ -1,6 +1,8 @@
 // Stand-in for pumpkin.display.DisplayObjectContainer (uniSWF, the Flash player plug-in for Unity; the SWF art is
 // missing): an ordered list of child display objects (index 0 at the back); children on the stage know their stage.
+// Its bounds join its own box with every child's bounds (hidden ones too, as in Flash) placed by the child's x, y, scale.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace pumpkin.display
 {
@@ -53,6 +55,26 @@ namespace pumpkin.display
         {
             if (!_children.Remove(displayObject)) return;
             _children.Insert(System.Math.Max(0, System.Math.Min(index, _children.Count)), displayObject);
+        }
+
+        internal override Rect? LocalBounds()
+        {
+            Rect? r = base.LocalBounds();
+            foreach (DisplayObject child in _children)
+            {
+                Rect? c = child.LocalBounds();
+                if (c == null) continue;
+                float ax = child.x + c.Value.xMin * child.scaleX, bx = child.x + c.Value.xMax * child.scaleX;
+                float ay = child.y + c.Value.yMin * child.scaleY, by = child.y + c.Value.yMax * child.scaleY;
+                float x0 = Mathf.Min(ax, bx), x1 = Mathf.Max(ax, bx), y0 = Mathf.Min(ay, by), y1 = Mathf.Max(ay, by);
+                if (r != null)
+                {
+                    x0 = Mathf.Min(x0, r.Value.xMin); x1 = Mathf.Max(x1, r.Value.xMax);
+                    y0 = Mathf.Min(y0, r.Value.yMin); y1 = Mathf.Max(y1, r.Value.yMax);
+                }
+                r = new Rect(x0, y0, x1 - x0, y1 - y0);
+            }
+            return r;
         }
 
         internal override void SetStage(Stage s)

@@ -1,8 +1,11 @@
 // Stand-in for pumpkin.display.MovieClip (uniSWF, the Flash player plug-in for Unity; the SWF art is missing): a clip
-// made from an SWF path and a symbol is a blank placeholder named by its symbol. A child asked for by name that it does
-// not have yet is created under that name (as a TextField, which is also a MovieClip, so it serves either way).
+// made from an SWF path and a symbol is a blank placeholder named by its symbol: a blank box of a nominal 100x100
+// stage pixels centred on its origin (where Flash symbols usually have their registration point). A child asked for
+// by name that it does not have yet is created under that name (as a TextField, which is also a MovieClip, so it
+// serves either way; it has the same nominal box).
 using pumpkin.swf;
 using pumpkin.text;
+using UnityEngine;
 
 namespace pumpkin.display
 {
@@ -10,6 +13,11 @@ namespace pumpkin.display
     {
         public MovieClip(string swf, string symbolName) : base(swf, symbolName)
         {
+        }
+
+        internal override Rect? OwnBox
+        {
+            get { return new Rect(-50f, -50f, 100f, 100f); }
         }
 
         public override DisplayObject getChildByName(string name)

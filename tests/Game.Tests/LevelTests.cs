@@ -10,6 +10,7 @@ public class LevelTests
 	const string PLAY = "GameScreen/content/upLeftContainer/playButton";
 	const string REPLAY = "GameScreen/content/upLeftContainer/replayButton";
 	const string HELP = "GameScreen/content/upLeftContainer/helpButton";
+	const string JOYSTICK = "GameScreen/content/Joystick";
 
 	static GameScreen Screen { get { return Managers.GetGUI().GetPage("GameScreen") as GameScreen; } }
 
@@ -164,6 +165,27 @@ public class LevelTests
 		Player.Run(0.5f);
 		Assert.Equal(FoxAI.AIState.catching, fox.GetComponent<FoxAI>().GetState());
 		Assert.True(fox.position.y < start.y - 2f);
+	}
+
+	// With the joystick (the saved option, as a player who chose it comes back) a finger pressed on the
+	// joystick and dragged right and up pulls its track that way and the fox flies right and up.
+	[Fact]
+	public void WithTheJoystickADragSteersTheFox()
+	{
+		Session.Start("Level_1_1");
+		Managers.GetApp().SetControl(Control.Joystick);
+		Session.Resume("Level_1_1");
+		PlayWhenLoaded();
+		Transform fox = GameObject.Find("Fox").transform;
+		Vector3 start = fox.position;
+		pumpkin.geom.Rectangle box = Player.Find(JOYSTICK).getBounds(null);
+		Vector2 scale = MovieClipOverlayCameraBehaviour.instance.stageScale;
+		var centre = new Vector2((box.x + box.width / 2) * scale.x, UnityEngine.Screen.height - (box.y + box.height / 2) * scale.y);
+		Player.Drag(centre, centre + new Vector2(80f, 40f), 0.5f);
+		Player.Run(0.3f);
+		Assert.True(Player.Find(JOYSTICK + "/track").x > 0f);
+		Player.Run(0.5f);
+		Assert.True(fox.position.x > start.x + 1f && fox.position.y > start.y + 0.5f, "fox at " + fox.position);
 	}
 
 	// The noise alarm (noise at 1 and more, here held there as running prey hold it) fails the level with
