@@ -8,8 +8,8 @@ using pumpkin.text;
 
 // After a level of "Forest glade" is played (through the example's scenes, by touch): the WinScreen and its
 // score, stars and saved progress, the FailScreen, locations opened by stars, achievements.
-// The fox's flight is stepped without waiting for the wall clock (the world does not look at it); the GUI
-// (screens, buttons, counters) is run in real time as it times itself with the clock.
+// Flights and screens run in real time (the camera and the GUI time themselves with the clock); where only
+// the level's clock has to move on (time running out, a noise alarm), frames are stepped without waiting.
 public class AfterLevelTests
 {
 	const string TIPS = "GameScreen/downLeftContainer/tips";
