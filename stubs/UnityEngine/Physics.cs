@@ -15,6 +15,7 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         static readonly HashSet<Pair> _ignored = new HashSet<Pair>();
+        static readonly HashSet<int> _ignoredLayers = new HashSet<int>();   // the layer collision matrix, as layer pairs
         static Dictionary<Pair, Contact> _contacts = new Dictionary<Pair, Contact>();
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) { IgnoreCollision(collider1, collider2, true); }
@@ -25,6 +26,16 @@ namespace UnityEngine
             if (ignore) _ignored.Add(new Pair(collider1, collider2));
             else _ignored.Remove(new Pair(collider1, collider2));
         }
+
+        // Unity's layer collision matrix (the project's physics settings, which the host sets): colliders on two
+        // ignored layers neither collide nor trigger. Queries are not affected.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        {
+            if (ignore) _ignoredLayers.Add(LayerPair(layer1, layer2));
+            else _ignoredLayers.Remove(LayerPair(layer1, layer2));
+        }
+
+        static int LayerPair(int l1, int l2) { return Math.Min(l1, l2) * 32 + Math.Max(l1, l2); }
 
         // ---------------- queries ----------------
 
@@ -176,7 +187,7 @@ namespace UnityEngine
                     if (ra == null && rb == null) continue;            // two static shapes never meet
                     if (ra != null && ReferenceEquals(ra, rb)) continue; // parts of one body
                     var key = new Pair(a, b);
-                    if (_ignored.Contains(key)) continue;
+                    if (_ignored.Contains(key) || _ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer))) continue;
                     Vector3 overlap;
                     if (!Overlap(box[i], box[j], out overlap)) continue;
 
@@ -218,7 +229,7 @@ namespace UnityEngine
                     Send(kv.Value, "Exit");
         }
 
-        internal static void Reset() { _ignored.Clear(); _contacts = new Dictionary<Pair, Contact>(); gravity = new Vector3(0f, -9.81f, 0f); }
+        internal static void Reset() { _ignored.Clear(); _ignoredLayers.Clear(); _contacts = new Dictionary<Pair, Contact>(); gravity = new Vector3(0f, -9.81f, 0f); }
 
         // Push the dynamic bodies apart and take out their approach speed along the normal (with the materials'
         // bounciness and dynamic friction averaged). Returns whether anything moved.
