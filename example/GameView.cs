@@ -1,6 +1,7 @@
 // What the player sees of the game beside the display list: the GUI state, an open alert, and in a level
-// the state its screen shows (score, time left, noise meter, caught prey, paused) and where the fox and the
-// prey are on the screen (pixels, origin bottom-left, as "tap" takes them).
+// the state its screen shows (score, time left, noise meter, caught prey, paused, the warmth on a frozen level)
+// and where the fox and the prey are on the screen (pixels, origin bottom-left, as "tap" takes them) and what
+// each prey is doing (its animation).
 using System.Globalization;
 using System.Text;
 using UnityEngine;
@@ -23,17 +24,20 @@ public static class GameView
 		sb.AppendLine(string.Format(CultureInfo.InvariantCulture,
 			"level: {0}  score {1}  time left {2:0.#} s  noise {3:0.00}  caught {4}/{5}  {6}  control {7}",
 			Application.loadedLevelName, level.score, level.GetCurrentTime(), level.noise,
-			level.GetCatchChickens(), level.GetTotalChickens(), mode, app.GetControl()));
+			level.GetCatchChickens(), level.GetTotalChickens(), mode, app.GetControl())
+			+ (level.isFrozen ? string.Format(CultureInfo.InvariantCulture, "  warmth {0:0.00}", level.frozen) : ""));
 		Camera cam = Camera.main;
 		if (cam == null) return;
 		var where = new StringBuilder();
 		var seen = new System.Collections.Generic.List<GameObject>();
-		foreach (string tag in new[] { "Fox", "Prey" }) seen.AddRange(GameObject.FindGameObjectsWithTag(tag));
+		foreach (string tag in new[] { "Fox", "Prey", "Immortal" }) seen.AddRange(GameObject.FindGameObjectsWithTag(tag));
 		foreach (Object gate in Object.FindObjectsOfType(typeof(TriggerZone))) seen.Add(((TriggerZone)gate).gameObject);
 		foreach (GameObject go in seen)
 		{
 			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
 			where.Append(string.Format(CultureInfo.InvariantCulture, "  {0} ({1:0}, {2:0})", go.name, p.x, p.y));
+			AnimalAI animal = go.GetComponent<AnimalAI>();
+			if (animal != null) where.Append(" ").Append(animal.GetState());
 		}
 		float line = cam.WorldToScreenPoint(new Vector3(0f, level.checkpointHeight, level.zPosition)).y;
 		sb.AppendLine("on screen:" + where + string.Format(CultureInfo.InvariantCulture, "  checkpoint line at y {0:0}", line));

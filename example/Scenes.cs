@@ -15,6 +15,7 @@ public static partial class Scenes
 		RegisterPrefabs();
 		RegisterRunner();
 		RegisterLevels();
+		RegisterCreatures();
 	}
 
 	static void RegisterPrefabs()

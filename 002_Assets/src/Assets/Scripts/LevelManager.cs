@@ -67,6 +67,7 @@ public class LevelManager : MonoBehaviour {
 		catchChickens=0;
 		currentTime=timeForLevel;
 		_frozen=1.0f;
+		Messenger.instance.Listen("hunt",this);
 	}
 
 	public void Start () {
@@ -74,7 +75,6 @@ public class LevelManager : MonoBehaviour {
 		bestScore = (uint)Managers.GetApp().GetScoreBest(Managers.GetApp().GetNameLocationByNumber(Managers.GetApp().targetLoadLocationNum), Managers.GetApp().targetLoadLevelNum);
 		CalculateStar();
 		
-		Messenger.instance.Listen("hunt",this);
 		Messenger.instance.Listen("level",this);
 
 		string prefabName= "Bound";

@@ -57,6 +57,7 @@ public class TemperatureItem : MonoBehaviour {
 				new MessageOnTemperature(temperature);
 				new MessageOnScore(transform.position, _scoreItem.score);
 				
+				_thisCollider.enabled = false;	// drunk once, though a frame may hold more physics steps
 				DestroyObject(gameObject);
 			}
 		}

@@ -435,7 +435,7 @@ public class AnimalAI : AI
 		}
 		if (state == AIState.swim || state == AIState.sink)
 			return;
-		if (state == AIState.dive || state == AIState.hide)
+		if (state == AIState.dive || state == AIState.hide || state == AIState.slide)
 			return;
 		bool flag = false;
 		if (obj_rigb)
