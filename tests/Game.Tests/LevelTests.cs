@@ -10,6 +10,7 @@ public class LevelTests
 	const string PLAY = "GameScreen/content/upLeftContainer/playButton";
 	const string REPLAY = "GameScreen/content/upLeftContainer/replayButton";
 	const string HELP = "GameScreen/content/upLeftContainer/helpButton";
+	const string JOYSTICK = "GameScreen/content/Joystick";
 
 	static GameScreen Screen { get { return Managers.GetGUI().GetPage("GameScreen") as GameScreen; } }
 
@@ -18,6 +19,13 @@ public class LevelTests
 	{
 		Session.Start("Level_1_1");
 		PlayWhenLoaded();
+	}
+
+	// Closes the tutorial tips once they show.
+	static void CloseTips()
+	{
+		Assert.True(Session.RunUntil(() => !Application.isLoadingLevel && Managers.GetLevel() != null && Screen != null && Screen.IsTutorial(), 10f));
+		Assert.True(Session.RunUntil(() => !Screen.IsTutorial() || Player.Click(TIPS) && false, 10f));
 	}
 
 	// Once the level is loaded, closes the tutorial tips until play starts.
@@ -41,14 +49,10 @@ public class LevelTests
 		ClickUntil(PAUSE, () => Managers.GetApp().isExplore && Player.Find(PLAY) != null);
 	}
 
-	static Vector3 OnScreen(Vector3 world)
-	{
-		return Camera.main.WorldToScreenPoint(world);
-	}
-
+	// Taps the screen where a world point shows (kept on the screen).
 	static void TapAt(Vector3 world)
 	{
-		Vector3 p = OnScreen(world);
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
 		Player.Touch(Mathf.Clamp(p.x, 10f, 1014f), Mathf.Clamp(p.y, 10f, 758f), 0f);
 		Player.Run(Player.FRAME * 2);
 	}
@@ -161,5 +165,58 @@ public class LevelTests
 		Player.Run(0.5f);
 		Assert.Equal(FoxAI.AIState.catching, fox.GetComponent<FoxAI>().GetState());
 		Assert.True(fox.position.y < start.y - 2f);
+	}
+
+	// With the joystick (the saved option, as a player who chose it comes back) a finger pressed on the
+	// joystick and dragged right and up pulls its track that way and the fox flies right and up.
+	[Fact]
+	public void WithTheJoystickADragSteersTheFox()
+	{
+		Session.Start("Level_1_1");
+		Managers.GetApp().SetControl(Control.Joystick);
+		Session.Resume("Level_1_1");
+		PlayWhenLoaded();
+		Transform fox = GameObject.Find("Fox").transform;
+		Vector3 start = fox.position;
+		pumpkin.geom.Rectangle box = Player.Find(JOYSTICK).getBounds(null);
+		Vector2 scale = MovieClipOverlayCameraBehaviour.instance.stageScale;
+		var centre = new Vector2((box.x + box.width / 2) * scale.x, UnityEngine.Screen.height - (box.y + box.height / 2) * scale.y);
+		Player.Drag(centre, centre + new Vector2(80f, 40f), 0.5f);
+		Player.Run(0.3f);
+		Assert.True(Player.Find(JOYSTICK + "/track").x > 0f);
+		Player.Run(0.5f);
+		Assert.True(fox.position.x > start.x + 1f && fox.position.y > start.y + 0.5f, "fox at " + fox.position);
+	}
+
+	// The noise alarm (noise at 1 and more, here held there as running prey hold it) fails the level with
+	// "noise" once it has lasted the level's alarmTimeout, not before.
+	[Fact]
+	public void ANoiseAlarmThatLastsFailsTheLevelWithNoise()
+	{
+		StartPlaying();
+		LevelManager level = Managers.GetLevel();
+		level.fixedNoise = 1f;
+		for (int i = 0; i < (level.alarmTimeout - 0.5f) * 30f; i++) Host.Step(Player.FRAME);
+		Assert.Null(Screen.messageEndGame);
+		for (int i = 0; i < 3f * 30f && Screen.messageEndGame == null; i++) Host.Step(Player.FRAME);
+		Assert.Equal("noise", Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame).reason);
+	}
+
+	// A level with a "CameraPath": once the tips are closed the camera flies over the level from the path's
+	// first point while the game waits in explore mode; at the path's end play starts.
+	[Fact]
+	public void TheCameraFliesOverTheLevelThenPlayStarts()
+	{
+		Session.Start("Level_1_2");
+		Transform path = GameObject.Find("CameraPath").transform;
+		Transform camera = Camera.main.transform;
+		CloseTips();
+		Assert.True(Session.RunUntil(() => Managers.GetApp().isExplore, 2f));
+		Player.Run(0.5f);
+		Assert.True(Managers.GetApp().isExplore);
+		float x = camera.position.x;
+		Assert.True(x > GameObject.Find("Fox").transform.position.x + 5f);
+		Assert.True(Session.RunUntil(() => Managers.GetApp().isPlay, 6f));
+		Assert.True(camera.position.x < x - 5f);
 	}
 }
