@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 using pumpkin.display;
 using pumpkin.text;
@@ -79,21 +80,27 @@ public class AfterLevelTests
 		return done();
 	}
 
-	// Catches each chicken and carries it over the checkpoint line, then flies through the star gate: the level
-	// succeeds and the WinScreen opens.
+	// Catches each prey (the nearest first) and carries it over the checkpoint line, then flies through each
+	// star gate: the level succeeds and the WinScreen opens.
 	static void PlayToTheEnd()
 	{
 		LevelManager level = Managers.GetLevel();
 		FoxAI fox = GameObject.Find("Fox").GetComponent<FoxAI>();
-		foreach (GameObject chicken in GameObject.FindGameObjectsWithTag("Prey"))
+		for (int n = 0; n < 10 && GameObject.FindGameObjectsWithTag("Prey").Length > 0; n++)
 		{
+			GameObject prey = GameObject.FindGameObjectsWithTag("Prey")
+				.OrderBy(p => Vector3.Distance(p.transform.position, fox.transform.position)).First();
 			int caught = level.GetCatchChickens();
-			Assert.True(FlyUntil(() => chicken.transform.position, () => fox.IsCargo(), 8f));
+			Assert.True(FlyUntil(() => prey.transform.position, () => fox.IsCargo(), 10f));
 			Assert.True(FlyUntil(() => new Vector3(fox.transform.position.x, level.checkpointHeight + 4f, fox.transform.position.z),
 				() => level.GetCatchChickens() > caught, 8f));
 		}
-		Transform gate = GameObject.Find("StarGate").transform;
-		Assert.True(FlyUntil(() => gate.position, () => Screen.messageEndGame != null, 8f));
+		foreach (TriggerZone gate in Object.FindObjectsOfType(typeof(TriggerZone)))
+		{
+			int caught = level.GetCatchChickens();
+			Assert.True(FlyUntil(() => gate.transform.position, () => level.GetCatchChickens() > caught, 8f));
+		}
+		Assert.True(Session.RunUntil(() => Screen.messageEndGame != null, 3f));
 		Assert.IsType<MessageOnLevelSuccess>(Screen.messageEndGame);
 	}
 
@@ -186,6 +193,21 @@ public class AfterLevelTests
 		Assert.Equal(Localization.Get(Labels.locationKey1), Text("LevelScreen/backgroundContainer/Descript/innerText"));
 		Assert.Equal("star2", Label("LevelScreen/contentContainer/LevelButtonExtend/content/star"));
 		Assert.False(App.IsLockLevel("Forest glade", 2));
+	}
+
+	// Job: the last level of the last location ("Pond": winter is switched off) is won; "next" has no level
+	// to load, so the game goes back to the menu, which shows the CreditsScreen.
+	[Fact]
+	public void WinningTheLastLevelOfTheLastLocationShowsTheCreditsInTheMenu()
+	{
+		Start("Level_3_21", Saved("Locations/Pond/Level_21/isLock", 0));
+		Assert.True(App.IsEndLevels(3, 21));
+		PlayToTheEnd();
+		Assert.False(App.IsCanLoadNextLevel());
+		ClickUntil(WIN + "nextButton", () => Loaded("Menu_Screen"), 10f);
+		Assert.True(Session.RunUntil(() => Managers.GetGUI().state == "CreditsScreen", 3f));
+		Assert.False(AppManager.isTheLastLeveLComplete);	// shown once: the next visit opens as usual
+		Assert.True(App.IsCompleteLevel("Pond", 21));
 	}
 
 	// Job: the level's clock runs out: the FailScreen says "time out"; failing opened the next level, and
