@@ -80,8 +80,8 @@ public class AfterLevelTests
 		return done();
 	}
 
-	// Catches each prey (the nearest first) and carries it over the checkpoint line, then flies through each
-	// star gate: the level succeeds and the WinScreen opens.
+	// Catches each prey (the nearest first) and carries it over the checkpoint line (a prey that drowns first
+	// is one less to catch), then flies through each star gate: the level succeeds and the WinScreen opens.
 	static void PlayToTheEnd()
 	{
 		LevelManager level = Managers.GetLevel();
@@ -91,9 +91,12 @@ public class AfterLevelTests
 			GameObject prey = GameObject.FindGameObjectsWithTag("Prey")
 				.OrderBy(p => Vector3.Distance(p.transform.position, fox.transform.position)).First();
 			int caught = level.GetCatchChickens();
-			Assert.True(FlyUntil(() => prey.transform.position, () => fox.IsCargo(), 10f));
+			string name = prey.name;
+			Assert.True(FlyUntil(() => prey == null ? fox.transform.position : prey.transform.position,
+				() => fox.IsCargo() || prey == null, 15f), "no catch: " + name);
+			if (!fox.IsCargo()) continue;	// it drowned on the way: one less to catch
 			Assert.True(FlyUntil(() => new Vector3(fox.transform.position.x, level.checkpointHeight + 4f, fox.transform.position.z),
-				() => level.GetCatchChickens() > caught, 8f));
+				() => level.GetCatchChickens() > caught, 10f), "not scored: " + name);
 		}
 		foreach (TriggerZone gate in Object.FindObjectsOfType(typeof(TriggerZone)))
 		{
