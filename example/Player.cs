@@ -52,8 +52,9 @@ public static class Player
 		return "Resources";
 	}
 
-	// Starts the host afresh on a scene.
-	public static void Boot(string scene, string prefsFile)
+	// Starts the host afresh on a scene; false when it is a level that the saved progress keeps locked
+	// (the menu stays).
+	public static bool Boot(string scene, string prefsFile)
 	{
 		Host.Reset();
 		Host.ResourcesFolder = FindResources();
@@ -64,13 +65,17 @@ public static class Player
 		uint location, number;
 		if (level.Length == 3 && level[0] == "Level" && uint.TryParse(level[1], out location) && uint.TryParse(level[2], out number))
 		{
-			// A level starts as the game starts one: the menu's AppManager loads it (LevelScreen's level button).
+			// A level starts as the game starts one: the menu's AppManager loads it (LevelScreen's level button),
+			// if the location and the level are open to the player, as LocationScreen and LevelScreen let them be clicked.
 			Application.LoadLevel("Menu_Screen");
 			Host.Step(0f);
-			Managers.GetApp().LoadLevel(location, number);
+			AppManager app = Managers.GetApp();
+			if (app.IsLockLocation(location) || app.IsLockLevel(location, number) || !app.IsCanLoadLevel(location, number)) return false;
+			app.LoadLevel(location, number);
 		}
 		else Application.LoadLevel(scene);
 		Host.Step(0f);
+		return true;
 	}
 
 	// Steps frames for the given seconds in real time, as the start does (the GUI times itself with the clock).

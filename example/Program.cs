@@ -12,7 +12,11 @@ public static class Program
 	{
 		bool runner = args.Length > 0 && args[0] == "runner";
 		string scene = runner ? Scenes.RUNNER : args.Length > 0 ? args[0] : "start";	// or a level, e.g. Level_1_1
-		Player.Boot(scene, Player.DefaultPrefsFile());
+		if (!Player.Boot(scene, Player.DefaultPrefsFile()))
+		{
+			System.Console.WriteLine(scene + " is locked: levels open by play or by the paid unlock.");
+			scene = "Menu_Screen";
+		}
 		System.Console.WriteLine("Started " + (runner ? "the endless runner" : "the game in " + scene) + ". Type 'help' for the commands.");
 
 		var lines = new BlockingCollection<string>();

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Xunit;
+using static Session;
 using pumpkin.display;
 using pumpkin.text;
 
@@ -24,15 +25,8 @@ public class AfterLevelTests
 	// them) and plays once it is loaded and its tips are closed.
 	static void Start(string level, params string[] saved)
 	{
-		Boot(level, saved);
+		Session.Start(level, saved);
 		PlayWhenLoaded();
-	}
-
-	static void Boot(string scene, params string[] saved)
-	{
-		string prefs = Path.Combine(Path.GetTempPath(), "foxhunt-test-" + Environment.ProcessId + ".prefs");
-		File.WriteAllLines(prefs, saved);
-		Session.Resume(scene);
 	}
 
 	static void PlayWhenLoaded()
@@ -43,8 +37,6 @@ public class AfterLevelTests
 			return App.isPlay;
 		}, 15f));
 	}
-
-	static string Saved(string key, int value) { return key + "\tint\t" + value; }
 
 	// Saved stars: three in each of the given levels of "Forest glade".
 	static string[] ThreeStars(int from, int to)
@@ -203,7 +195,7 @@ public class AfterLevelTests
 	[Fact]
 	public void WinningTheLastLevelOfTheLastLocationShowsTheCreditsInTheMenu()
 	{
-		Start("Level_3_21", Saved("Locations/Pond/Level_21/isLock", 0));
+		Start("Level_3_21", Won("Forest glade", 1, 21).Concat(Won("Chickyard", 1, 6)).Concat(Won("Pond", 1, 20)).ToArray());
 		Assert.True(App.IsEndLevels(3, 21));
 		PlayToTheEnd();
 		Assert.False(App.IsCanLoadNextLevel());
@@ -295,7 +287,7 @@ public class AfterLevelTests
 	[Fact]
 	public void AnAchievementIsAnnouncedOnceWhenItsCountReachesItsGoal()
 	{
-		Boot("Menu_Screen", Saved("Achievements/catch_1/state", 8));
+		Session.Start("Menu_Screen", Saved("Achievements/catch_1/state", 8));
 		Host.Step(Player.FRAME);
 		var ear = new GameObject("Ear").AddComponent<Ear>();
 		Messenger.instance.Listen("ui", ear);

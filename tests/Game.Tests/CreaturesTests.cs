@@ -3,15 +3,20 @@ using UnityEngine;
 using Xunit;
 
 // The things of "Chickyard" (Level_2_1) and "Pond" (Level_3_1) played through the example's scenes: the menu's
-// AppManager loads the level, the tutorial tips are closed, and the player steers the fox by touch.
+// AppManager loads the level that the saved progress has open, the tutorial tips are closed, and the player
+// steers the fox by touch.
 public class CreaturesTests
 {
 	static GameScreen Screen { get { return Managers.GetGUI().GetPage("GameScreen") as GameScreen; } }
 	static FoxAI Fox { get { return GameObject.Find("Fox").GetComponent<FoxAI>(); } }
 
+	// Saved progress that has the location open: 42 stars open "Chickyard", 81 open "Pond".
+	static readonly string[] CHICKYARD = Session.Won("Forest glade", 1, 14).Concat(Session.Won("Chickyard", 1, 0)).ToArray();
+	static readonly string[] POND = Session.Won("Forest glade", 1, 21).Concat(Session.Won("Chickyard", 1, 6)).Concat(Session.Won("Pond", 1, 0)).ToArray();
+
 	static void Play(string level)
 	{
-		Session.Start(level);
+		Session.Start(level, level.StartsWith("Level_2_") ? CHICKYARD : POND);
 		Assert.True(Session.RunUntil(() => !Application.isLoadingLevel && Managers.GetLevel() != null && Screen != null, 10f));
 		Assert.True(Session.RunUntil(() => {
 			if (Screen.IsTutorial()) Player.Click("GameScreen/downLeftContainer/tips");

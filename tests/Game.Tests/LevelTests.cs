@@ -207,7 +207,7 @@ public class LevelTests
 	[Fact]
 	public void TheCameraFliesOverTheLevelThenPlayStarts()
 	{
-		Session.Start("Level_1_2");
+		Session.Start("Level_1_2", Session.Won("Forest glade", 1, 1));
 		Transform path = GameObject.Find("CameraPath").transform;
 		Transform camera = Camera.main.transform;
 		CloseTips();

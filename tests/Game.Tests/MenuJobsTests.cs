@@ -19,11 +19,12 @@ public class MenuJobsTests
 		void _ChangeOption(MessageChangeOption msg) { changed++; }
 	}
 
-	static void ToMainMenu()
+	// Starts the game with fresh saved options, or the saved progress given, and waits for the main menu.
+	static void ToMainMenu(params string[] saved)
 	{
 		while (EtceteraPlugin.isAlertOpen) EtceteraPlugin.ClickAlertButton(EtceteraPlugin.alertButtons.Last());
 		StoreService.answerPaid = false;
-		Session.Start("start");
+		Session.Start("start", saved);
 		Assert.True(Session.RunUntil(() => Player.Find(PLAY) != null, 8f));
 	}
 
@@ -60,11 +61,8 @@ public class MenuJobsTests
 		Assert.True(Session.RunUntil(() => Text("LocationScreen/Descript/innerText") == name, 2f));
 	}
 
-	// The player has played level 1-1, so level 1-2 is open and play leads to the locations.
-	static void LevelOnePlayed()
-	{
-		AppManager.levelsInfo.SetLock("Forest glade", 2, false);
-	}
+	// The player has won level 1-1, so level 1-2 is open and play leads to the locations.
+	static readonly string[] LEVEL_ONE_WON = Session.Won("Forest glade", 1, 1);
 
 	// Job 1: the first play introduces the controls; the accelerometer is chosen, calibrated with the device
 	// held at 30 degrees and set to the highest sensitivity; play loads level 1-1.
@@ -97,15 +95,14 @@ public class MenuJobsTests
 	[Fact]
 	public void LaterPlaysPickALocationAndAnOpenLevel()
 	{
-		ToMainMenu();
-		LevelOnePlayed();
+		ToMainMenu(LEVEL_ONE_WON);
 		Click(PLAY);
 		UntilState("LocationScreen");
 		Assert.Equal("40", Text("LocationScreen/Empty/Informer#2/starNeed/numStar"));
 		SwipeTo(1, -200f);
 		Player.Run(1f);
 		Click("LocationScreen/Empty/Informer#2");
-		Assert.Equal("40", Text("LocationScreen/Empty/Informer#2/message/insertText/numStar"));
+		Assert.Equal("37", Text("LocationScreen/Empty/Informer#2/message/insertText/numStar"));	// 40 less the 3 won
 		Click("LocationScreen/Empty/Informer#2");
 		Assert.True(Session.RunUntil(() => Label("LocationScreen/Empty/Informer#2") == "state2", 1f));
 		Assert.Equal("LocationScreen", State);
@@ -223,8 +220,7 @@ public class MenuJobsTests
 	[Fact]
 	public void UnlockAllAndRemoveAdsFailWhenNotPaid()
 	{
-		ToMainMenu();
-		LevelOnePlayed();
+		ToMainMenu(LEVEL_ONE_WON);
 		Click(PLAY);
 		UntilState("LocationScreen");
 		Click("UnlockButton");
@@ -252,8 +248,7 @@ public class MenuJobsTests
 	[Fact]
 	public void UnlockAllPaidOpensTheLevelsAndHidesTheButton()
 	{
-		ToMainMenu();
-		LevelOnePlayed();
+		ToMainMenu(LEVEL_ONE_WON);
 		Click(PLAY);
 		UntilState("LocationScreen");
 		Click("LocationScreen/Empty/Informer");

@@ -19,4 +19,14 @@ public class MenuTests
 		foreach (string location in new[] { "Forest glade", "Chickyard", "Pond" })
 			Assert.Equal(21u, levels.CountLevel(location));
 	}
+
+	// A level that the saved progress keeps locked is not opened by the start: the menu stays.
+	[Fact]
+	public void TheStartOpensNoLockedLevel()
+	{
+		Session.Start("Level_1_2");
+		Player.Run(0.5f);
+		Assert.Equal("Menu_Screen", Application.loadedLevelName);
+		Assert.Equal(string.Empty, AppManager.GetTargetLoadScene());
+	}
 }

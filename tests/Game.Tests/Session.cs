@@ -1,5 +1,6 @@
 // Test helper: boots the example's host on a scene with fresh saved options.
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -9,10 +10,24 @@ public static class Session
 {
 	static string Prefs { get { return Path.Combine(Path.GetTempPath(), "foxhunt-test-" + System.Environment.ProcessId + ".prefs"); } }
 
-	public static void Start(string scene)
+	// Starts on a scene with fresh saved options, or with the saved values given ("key<TAB>int<TAB>value" lines,
+	// as PlayerPrefs keeps them).
+	public static void Start(string scene, params string[] saved)
 	{
-		File.Delete(Prefs);
+		File.WriteAllLines(Prefs, saved);
 		Resume(scene);
+	}
+
+	public static string Saved(string key, int value) { return key + "\tint\t" + value; }
+
+	// The progress a player saves by winning levels from..to of a location with three stars each: those levels
+	// are complete and open, and so is the next (from 1, the location's first level is open).
+	public static string[] Won(string location, int from, int to)
+	{
+		string level = "Locations/" + location + "/Level_";
+		return Enumerable.Range(from, to - from + 1).SelectMany(n => new[] {
+			Saved(level + n + "/isLock", 0), Saved(level + n + "/isComplete", 1), Saved(level + n + "/star", 3) })
+			.Concat(new[] { Saved(level + (to + 1) + "/isLock", 0) }).ToArray();
 	}
 
 	// A new process has loaded no level yet: AppManager keeps the last loaded level in statics (the menu opens
