@@ -207,7 +207,7 @@ namespace UnityEngine
             }
         }
 
-        // A message with an argument to every awoken behaviour of an active object (OnApplicationPause, ...).
+        // A message with an argument to every awoken behaviour of an active object (OnLevelWasLoaded, OnApplicationQuit).
         internal static void SendToAll(string message, object arg)
         {
             foreach (GameObject go in objects.ToArray())

@@ -108,9 +108,5 @@ namespace UnityEngine
             int frames = (int)Math.Ceiling(seconds / dt - 1e-4);
             for (int i = 0; i < frames; i++) Step(dt);
         }
-
-        // The app goes to the background and back (OnApplicationPause / OnApplicationFocus to every script).
-        public static void ApplicationPause(bool paused) { Engine.SendToAll("OnApplicationPause", paused); }
-        public static void ApplicationFocus(bool focused) { Engine.SendToAll("OnApplicationFocus", focused); }
     }
 }

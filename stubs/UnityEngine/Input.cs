@@ -32,11 +32,11 @@ namespace UnityEngine
     {
         // Host side: what the player does now.
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
-        static bool mouseHeld, mousePressed, mouseReleased;
+        static bool mouseHeld, mousePressed;
         static Touch[] pendingTouches;
         // This frame's view.
         static readonly HashSet<KeyCode> frameHeld = new HashSet<KeyCode>(), frameDown = new HashSet<KeyCode>(), frameUp = new HashSet<KeyCode>();
-        static bool frameMouse, frameMouseDown, frameMouseUp;
+        static bool frameMouse, frameMouseDown;
         static Touch[] frameTouches = new Touch[0];
 
         public static void SetKey(KeyCode key, bool down)
@@ -49,7 +49,6 @@ namespace UnityEngine
         {
             mousePosition = position;
             if (down && !mouseHeld) mousePressed = true;
-            if (!down && mouseHeld) mouseReleased = true;
             mouseHeld = down;
         }
 
@@ -62,8 +61,8 @@ namespace UnityEngine
             frameDown.Clear(); frameDown.UnionWith(pressed); pressed.Clear();
             frameUp.Clear(); frameUp.UnionWith(released); released.Clear();
             frameHeld.Clear(); frameHeld.UnionWith(held);
-            frameMouseDown = mousePressed; frameMouseUp = mouseReleased; frameMouse = mouseHeld;
-            mousePressed = mouseReleased = false;
+            frameMouseDown = mousePressed; frameMouse = mouseHeld;
+            mousePressed = false;
             if (pendingTouches != null) { frameTouches = pendingTouches; pendingTouches = null; }
             else
             {
@@ -81,7 +80,7 @@ namespace UnityEngine
         {
             held.Clear(); pressed.Clear(); released.Clear();
             frameHeld.Clear(); frameDown.Clear(); frameUp.Clear();
-            mouseHeld = mousePressed = mouseReleased = frameMouse = frameMouseDown = frameMouseUp = false;
+            mouseHeld = mousePressed = frameMouse = frameMouseDown = false;
             mousePosition = Vector3.zero;
             pendingTouches = null;
             frameTouches = new Touch[0];
@@ -96,7 +95,6 @@ namespace UnityEngine
         // Only the left button (0) exists.
         public static bool GetMouseButton(int button) { return button == 0 && frameMouse; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && frameMouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && frameMouseUp; }
         public static Vector3 mousePosition { get; private set; }
 
         public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }

@@ -28,6 +28,5 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Scheduler.Stop(this, c => c.methodName == methodName); }
         public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Scheduler.Stop(this, c => c == routine); }
-        public void StopAllCoroutines() { Scheduler.Stop(this, c => true); }
     }
 }

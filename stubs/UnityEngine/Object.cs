@@ -17,8 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return _name; }
         internal virtual void SetName(string value) { _name = value; }
 
-        public int GetInstanceID() { return _id; }
-
         internal static bool Alive(Object o) { return o is not null && !o.destroyed; }
 
         public static bool operator ==(Object x, Object y)

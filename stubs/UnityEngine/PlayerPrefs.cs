@@ -48,7 +48,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()

@@ -5,15 +5,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed = Environment.TickCount;
-		static System.Random s_Rng = new System.Random(s_Seed);
-
-		// Setting the seed restarts the sequence (the host or a test may set it for repeatable runs).
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Rng = new System.Random(value); }
-		}
+		static System.Random s_Rng = new System.Random(Environment.TickCount);
 
 		// A float in [0, 1], both ends included.
 		public static float value
