@@ -39,25 +39,4 @@ public class Version
 
 	public static bool operator >=(Version a, Version b) { return Compare(a, b) >= 0; }
 	public static bool operator <=(Version a, Version b) { return Compare(a, b) <= 0; }
-	public static bool operator >(Version a, Version b) { return Compare(a, b) > 0; }
-	public static bool operator <(Version a, Version b) { return Compare(a, b) < 0; }
-	public static bool operator ==(Version a, Version b)
-	{
-		if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return ReferenceEquals(a, b);
-		return Compare(a, b) == 0;
-	}
-	public static bool operator !=(Version a, Version b) { return !(a == b); }
-
-	public override bool Equals(object other) { return this == (other as Version); }
-
-	public override int GetHashCode()
-	{
-		int hash = 0;
-		int count = _parts.Length;
-		while (count > 0 && _parts[count - 1] == 0) count--;	// 5.0 and 5.0.0 are equal
-		for (int i = 0; i < count; i++) hash = hash * 31 + _parts[i];
-		return hash;
-	}
-
-	public override string ToString() { return string.Join(".", System.Array.ConvertAll(_parts, p => p.ToString())); }
 }
