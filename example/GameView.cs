@@ -17,11 +17,11 @@ public static class GameView
 
 	public static void Describe(StringBuilder sb)
 	{
-		if (EtceteraPlugin.isAlertOpen)
-			sb.AppendLine("alert: " + (EtceteraPlugin.alertTitle.Length > 0 ? EtceteraPlugin.alertTitle + ": " : "")
-				+ "\"" + EtceteraPlugin.alertMessage + "\" buttons: " + string.Join(" | ", EtceteraPlugin.alertButtons));
-		if (EtceteraPlugin.progressMessage != null)
-			sb.AppendLine("progress: \"" + EtceteraPlugin.progressMessage + "\"");
+		if (EtceteraAndroid.isAlertOpen)
+			sb.AppendLine("alert: " + (EtceteraAndroid.alertTitle.Length > 0 ? EtceteraAndroid.alertTitle + ": " : "")
+				+ "\"" + EtceteraAndroid.alertMessage + "\" buttons: " + string.Join(" | ", EtceteraAndroid.alertButtons));
+		if (EtceteraAndroid.progressMessage != null)
+			sb.AppendLine("progress: \"" + EtceteraAndroid.progressMessage + "\"");
 		LevelManager level = Managers.GetLevel();
 		AppManager app = Managers.GetApp();
 		if (level == null || app == null || Application.isLoadingLevel) return;
@@ -72,6 +72,6 @@ public static class GameView
 
 	public static bool Answer(string button)
 	{
-		return EtceteraPlugin.ClickAlertButton(button);
+		return EtceteraAndroid.ClickAlertButton(button);
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for EtceteraAndroidManager (prime31 Etcetera plug-in, Android native side not available here): the event
-// raised when the player presses a button of a native alert; whoever shows the alert (the host, or the project's
-// EtceteraPlugin) raises it with the button's text.
+// raised when the player presses a button of a native alert; EtceteraAndroid raises it with the button's text.
 using System;
 
 public static class EtceteraAndroidManager

@@ -21,7 +21,7 @@ public class MenuJobsTests
 
 	static void ToMainMenu()
 	{
-		while (EtceteraPlugin.isAlertOpen) EtceteraPlugin.ClickAlertButton(EtceteraPlugin.alertButtons.Last());
+		while (EtceteraAndroid.isAlertOpen) EtceteraAndroid.ClickAlertButton(EtceteraAndroid.alertButtons.Last());
 		StoreService.answerPaid = false;
 		Session.Start("start");
 		Assert.True(Session.RunUntil(() => Player.Find(PLAY) != null, 8f));
@@ -228,9 +228,9 @@ public class MenuJobsTests
 		Click(PLAY);
 		UntilState("LocationScreen");
 		Click("UnlockButton");
-		Assert.True(Session.RunUntil(() => EtceteraPlugin.isAlertOpen, 1f));
-		Assert.Null(EtceteraPlugin.progressMessage);
-		Assert.Equal(Localization.Get("purchaseFailed", "Google Play"), EtceteraPlugin.alertMessage);
+		Assert.True(Session.RunUntil(() => EtceteraAndroid.isAlertOpen, 1f));
+		Assert.Null(EtceteraAndroid.progressMessage);
+		Assert.Equal(Localization.Get("purchaseFailed", "Google Play"), EtceteraAndroid.alertMessage);
 		Assert.True(Player.Answer(Localization.Get("ok")));
 		Assert.True(Player.Find("UnlockButton").visible);
 		Assert.True(Managers.GetApp().IsLockLevel(1, 3));
@@ -238,7 +238,7 @@ public class MenuJobsTests
 		Click("LocationScreen/Empty/Informer");
 		UntilState("LevelScreen");
 		Click("RemoveADSButton");
-		Assert.True(Session.RunUntil(() => EtceteraPlugin.isAlertOpen, 1f));
+		Assert.True(Session.RunUntil(() => EtceteraAndroid.isAlertOpen, 1f));
 		Assert.True(Player.Answer(Localization.Get("ok")));
 		Assert.False(Managers.GetApp().isAdsRemoved);
 		Assert.True(Player.Find("RemoveADSButton").visible);
@@ -267,7 +267,7 @@ public class MenuJobsTests
 		finally { StoreService.answerPaid = false; }
 		Assert.False(Player.Find("UnlockButton").visible);
 		Assert.False(Managers.GetApp().IsLockLevel(1, 21));
-		Assert.False(EtceteraPlugin.isAlertOpen);
+		Assert.False(EtceteraAndroid.isAlertOpen);
 	}
 
 	// Job 7: the back key goes back page by page, saving the controls on the way; on the main menu it asks
@@ -289,7 +289,7 @@ public class MenuJobsTests
 		UntilState("MainScreen");
 
 		Key(KeyCode.Escape);
-		Assert.Equal(Localization.Get("wantToQuit"), EtceteraPlugin.alertMessage);
+		Assert.Equal(Localization.Get("wantToQuit"), EtceteraAndroid.alertMessage);
 		Assert.True(Player.Answer(Localization.Get("no")));
 		Player.Run(0.1f);
 		Assert.False(Host.QuitRequested);
