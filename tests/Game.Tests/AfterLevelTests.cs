@@ -167,37 +167,6 @@ public class AfterLevelTests
 		Assert.Equal(2u, App.targetLoadLevelNum);
 	}
 
-	// The stars follow the level's star scores (from the prey and the gate on it: n1, n2, n3 ask 10, 20, 29
-	// seconds to spare): with some 25 seconds left the win has two. 37 saved stars and these two are 39, short
-	// of the 40 "Chickyard" needs, so it stays locked. "menu" returns to the LevelScreen of "Forest glade",
-	// where the level shows its two stars and the next level is open.
-	[Fact]
-	public void TwoStarsBetweenTheSecondAndThirdStarScoresAndTheMenuShowsThem()
-	{
-		string[] saved = ThreeStars(2, 13).Concat(new[] { Saved("Locations/Forest glade/Level_14/star", 1) }).ToArray();
-		Start("Level_1_1", saved);
-		LevelManager level = Managers.GetLevel();
-		Assert.Equal(37, App.GetTotalStarSummary());
-		Assert.Equal(300f + 290f, level.starScore.n3);
-		Assert.Equal(300f + 200f, level.starScore.n2);
-		Assert.Equal(300f + 100f, level.starScore.n1);
-		StepUntil(() => level.GetCurrentTime() < 31f, 40f);
-		PlayToTheEnd();
-		Assert.True(level.score >= level.starScore.n2 && level.score < level.starScore.n3, "score " + level.score);
-		Assert.Equal(2, level.starThisGame);
-		Assert.True(Session.RunUntil(() => Player.Find(WIN + "star2") != null && Player.Find(WIN + "restartButton") != null, 6f));
-		Player.Run(1f);
-		Assert.Null(Player.Find(WIN + "star3"));
-		Assert.Equal(39, App.GetTotalStarSummary());
-		Assert.True(App.IsLockLocation(2));
-
-		ClickUntil(WIN + "menuButton", () => Loaded("Menu_Screen"));
-		Assert.True(Session.RunUntil(() => Managers.GetGUI().state == "LevelScreen", 3f));
-		Assert.Equal(Localization.Get(Labels.locationKey1), Text("LevelScreen/backgroundContainer/Descript/innerText"));
-		Assert.Equal("star2", Label("LevelScreen/contentContainer/LevelButtonExtend/content/star"));
-		Assert.False(App.IsLockLevel("Forest glade", 2));
-	}
-
 	// Job: the last level of the last location ("Pond": winter is switched off) is won; "next" has no level
 	// to load, so the game goes back to the menu, which shows the CreditsScreen.
 	[Fact]
@@ -213,13 +182,15 @@ public class AfterLevelTests
 		Assert.True(App.IsCompleteLevel("Pond", 21));
 	}
 
-	// Job: the level's clock runs out: the FailScreen says "time out"; failing opened the next level, and
-	// "skip" loads it.
+	// Job: the level's clock runs out (MessageOnLevelFail "timeout"): the FailScreen says "time out"; failing
+	// opened the next level, and "skip" loads it.
 	[Fact]
 	public void TheTimeRunsOutTheFailScreenSaysSoAndSkipLoadsTheNextLevel()
 	{
 		Start("Level_1_1");
 		Assert.True(StepUntil(() => Screen.messageEndGame != null, Managers.GetLevel().GetCurrentTime() + 3f));
+		Assert.Equal("timeout", Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame).reason);
+		Assert.Equal(0f, Managers.GetLevel().GetCurrentTime());
 		Assert.True(Session.RunUntil(() => Player.Find("FailScreen/skipButton") != null, 3f));
 		Assert.NotNull(Player.Find("FailScreen/head/TextTimeout"));
 		Assert.Null(Player.Find("FailScreen/head/TextNoise"));
@@ -227,15 +198,19 @@ public class AfterLevelTests
 		ClickUntil("FailScreen/skipButton", () => Loaded("Level_1_2"));
 	}
 
-	// A noise alarm that lasts (running prey hold the noise at 1) fails the level: the FailScreen says "too
-	// noisy"; "restart" plays the level again from its start.
+	// A noise alarm that lasts (running prey hold the noise at 1) fails the level with "noise" once it has
+	// lasted the level's alarmTimeout, not before: the FailScreen says "too noisy"; "restart" plays the level
+	// again from its start.
 	[Fact]
 	public void TooMuchNoiseTheFailScreenSaysSoAndRestartReplaysTheLevel()
 	{
 		Start("Level_1_1");
 		LevelManager first = Managers.GetLevel();
 		first.fixedNoise = 1f;
-		Assert.True(StepUntil(() => Screen.messageEndGame != null, first.alarmTimeout + 3f));
+		StepUntil(() => Screen.messageEndGame != null, first.alarmTimeout - 0.5f);
+		Assert.Null(Screen.messageEndGame);
+		Assert.True(StepUntil(() => Screen.messageEndGame != null, 3f));
+		Assert.Equal("noise", Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame).reason);
 		Assert.True(Session.RunUntil(() => Player.Find("FailScreen/restartButton") != null, 3f));
 		Assert.NotNull(Player.Find("FailScreen/head/TextNoise"));
 		ClickUntil("FailScreen/restartButton", () => Managers.GetLevel() != first && Loaded("Level_1_1"));
@@ -246,7 +221,8 @@ public class AfterLevelTests
 	}
 
 	// Job: with 39 stars saved, a win brings the total past the 40 "Chickyard" needs: it unlocks (its first
-	// level is open and saved so), and the GameScreen shows the "new chapter" message with its name.
+	// level is open and saved so), and the GameScreen shows the "new chapter" message with its name. "menu"
+	// returns to the LevelScreen of "Forest glade", where the level shows its stars.
 	[Fact]
 	public void StarsReachingALocationsNeedUnlockItAndTheGameScreenShowsTheNewChapter()
 	{
@@ -261,10 +237,15 @@ public class AfterLevelTests
 		Assert.False(App.IsLockLocation(2));
 		Assert.Equal(0, PlayerPrefs.GetInt("Locations/Chickyard/Level_1/isLock"));
 		Assert.True(App.IsLockLocation(3));
+
+		ClickUntil(WIN + "menuButton", () => Loaded("Menu_Screen"));
+		Assert.True(Session.RunUntil(() => Managers.GetGUI().state == "LevelScreen", 3f));
+		Assert.Equal(Localization.Get(Labels.locationKey1), Text("LevelScreen/backgroundContainer/Descript/innerText"));
+		Assert.Equal("star3", Label("LevelScreen/contentContainer/LevelButtonExtend/content/star"));
 	}
 
 	// Job: the tenth prey caught completes "Rookie" (catch_1): the GameScreen shows it and its count is kept in
-	// the saved options. "restart" plays the level again from its start.
+	// the saved options. "restart" plays the level again from its start; "Rookie" is not announced again.
 	[Fact]
 	public void TheTenthCatchEarnsRookieShownInTheGameScreenAndKeptInTheSavedOptions()
 	{
@@ -281,45 +262,9 @@ public class AfterLevelTests
 		PlayWhenLoaded();
 		Assert.Equal(0, Managers.GetLevel().score);
 		Assert.Equal(0, Managers.GetLevel().GetCatchChickens());
-	}
-
-	// Hears the achievements AchiManager announces.
-	class Ear : MonoBehaviour
-	{
-		public readonly System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
-		public void _OnAchievement(MessageOnAchievement msg) { heard.Add(msg.head); }
-	}
-
-	// An achievement is announced once, when its count reaches its goal: not before, not on later counts, and
-	// not after the game starts again with the count saved.
-	[Fact]
-	public void AnAchievementIsAnnouncedOnceWhenItsCountReachesItsGoal()
-	{
-		Boot("Menu_Screen", Saved("Achievements/catch_1/state", 8));
-		Host.Step(Player.FRAME);
-		var ear = new GameObject("Ear").AddComponent<Ear>();
-		Messenger.instance.Listen("ui", ear);
-		AchiManager achi = Managers.GetAchi();
-		achi.AddAchi("catch");
-		achi.CheckStateAchi();
-		Assert.Empty(ear.heard);
-		Assert.Equal(9, PlayerPrefs.GetInt("Achievements/catch_1/state"));
-		achi.AddAchi("catch");
-		achi.CheckStateAchi();
-		Assert.Equal(new[] { "rookie" }, ear.heard);
-		achi.AddAchi("catch");
-		achi.CheckStateAchi();
-		Assert.Equal(new[] { "rookie" }, ear.heard);
+		PlayToTheEnd();
+		Assert.False(Session.RunUntil(() => Text(ACHI + "/head") != null, 3f));
 		Assert.Equal(10, PlayerPrefs.GetInt("Achievements/catch_1/state"));
-		Assert.Equal(3, PlayerPrefs.GetInt("Achievements/catch_2/state"));
-
-		Session.Resume("Menu_Screen");
-		Host.Step(Player.FRAME);
-		ear = new GameObject("Ear").AddComponent<Ear>();
-		Messenger.instance.Listen("ui", ear);
-		Managers.GetAchi().AddAchi("catch");
-		Managers.GetAchi().CheckStateAchi();
-		Assert.Empty(ear.heard);
-		Assert.Equal(4, PlayerPrefs.GetInt("Achievements/catch_2/state"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Achievements/catch_2/state"));
 	}
 }

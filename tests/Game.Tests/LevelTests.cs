@@ -97,20 +97,6 @@ public class LevelTests
 		Assert.True(Managers.GetGUI().IsPage("WinScreen"));
 	}
 
-	// The level's clock runs out (the engine's clock is stepped on without waiting for the wall clock):
-	// MessageOnLevelFail "timeout" reaches GameScreen and the FailScreen opens.
-	[Fact]
-	public void RunningOutOfTimeFailsTheLevelWithTimeout()
-	{
-		StartPlaying();
-		float left = Managers.GetLevel().GetCurrentTime();
-		for (int i = 0; i < (left + 3f) * 30f && Screen.messageEndGame == null; i++) Host.Step(Player.FRAME);
-		var fail = Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame);
-		Assert.Equal("timeout", fail.reason);
-		Assert.Equal(0f, Managers.GetLevel().GetCurrentTime());
-		Assert.True(Managers.GetGUI().IsPage("FailScreen"));
-	}
-
 	// The pause button stops the clock and lets a finger drag the camera about; play resumes the clock.
 	// The help button shows the tips again, and they hold the game until closed.
 	[Fact]
@@ -186,20 +172,6 @@ public class LevelTests
 		Assert.True(Player.Find(JOYSTICK + "/track").x > 0f);
 		Player.Run(0.5f);
 		Assert.True(fox.position.x > start.x + 1f && fox.position.y > start.y + 0.5f, "fox at " + fox.position);
-	}
-
-	// The noise alarm (noise at 1 and more, here held there as running prey hold it) fails the level with
-	// "noise" once it has lasted the level's alarmTimeout, not before.
-	[Fact]
-	public void ANoiseAlarmThatLastsFailsTheLevelWithNoise()
-	{
-		StartPlaying();
-		LevelManager level = Managers.GetLevel();
-		level.fixedNoise = 1f;
-		for (int i = 0; i < (level.alarmTimeout - 0.5f) * 30f; i++) Host.Step(Player.FRAME);
-		Assert.Null(Screen.messageEndGame);
-		for (int i = 0; i < 3f * 30f && Screen.messageEndGame == null; i++) Host.Step(Player.FRAME);
-		Assert.Equal("noise", Assert.IsType<MessageOnLevelFail>(Screen.messageEndGame).reason);
 	}
 
 	// A level with a "CameraPath": once the tips are closed the camera flies over the level from the path's

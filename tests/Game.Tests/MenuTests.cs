@@ -10,6 +10,7 @@ public class MenuTests
 	{
 		Session.Start("start");
 		Assert.True(Session.RunUntil(() => Player.Find("MainScreen/fox/foxAnim/playButton") != null, 8f));
+		Assert.Equal("Menu_Screen", Application.loadedLevelName);
 		Assert.Equal("MainScreen", Managers.GetGUI().state);
 		Assert.NotNull(Player.Find("MainScreen/rightDownContainer/animator/settingButton"));
 		Assert.Contains(Host.SceneObjects, go => go.GetComponent<AudioSource>() != null

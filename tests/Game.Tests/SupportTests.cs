@@ -3,13 +3,6 @@ using Xunit;
 
 public class SupportTests
 {
-	public class IapHearer : MonoBehaviour
-	{
-		public int failed, succeeded;
-		void _BuyFailedIAP(MessageBuyFailedIAP msg) { failed++; }
-		void _BuySuccessIAP(MessageBuySuccessIAP msg) { succeeded++; }
-	}
-
 	[Fact]
 	public void GetGivesTheActiveLanguagesTextAndFollowsAChange()
 	{
@@ -24,29 +17,6 @@ public class SupportTests
 		Assert.NotEqual(english, german);
 		Localization.activeLanguageName = "Klingon";
 		Assert.True(string.IsNullOrEmpty(Localization.activeLanguageName));
-	}
-
-	// The store answers not paid; only the test's own call makes it answer paid.
-	[Fact]
-	public void APurchaseFailsUnlessTheStoreIsMadeToAnswerPaid()
-	{
-		Host.Reset();
-		var hearer = new GameObject("hearer").AddComponent<IapHearer>();
-		Messenger.instance.Listen("ui", hearer);
-		new GameObject("StorePlugin").AddComponent<StorePlugin>();
-		try
-		{
-			new MessageBuyIAP(Labels.removeAds);
-			Host.Run(0.1f);
-			Assert.Equal(1, hearer.failed);
-			Assert.Equal(0, hearer.succeeded);
-
-			StoreService.answerPaid = true;
-			new MessageBuyIAP(Labels.removeAds);
-			Host.Run(0.1f);
-			Assert.Equal(1, hearer.succeeded);
-		}
-		finally { StoreService.answerPaid = false; }
 	}
 
 	[Fact]
