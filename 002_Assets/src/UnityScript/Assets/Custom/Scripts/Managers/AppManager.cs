@@ -180,13 +180,13 @@ public class AppManager : MonoBehaviour
     	global::Console.Init(true);
     	global::Console.javaBridge.AddInnerPoint("AppManager", this);
     	global::Console.javaBridge.AddInnerPoint("Console", global::Console.inst);
-    	global::Console.javaBridge.AddInnerPoint("AchiManager", Managers.GetAchi());
     	InitQualityLevel();
     }
     
     public virtual void Start()
     {
     	this.HandleApplicationUpdate();
+    	global::Console.javaBridge.AddInnerPoint("AchiManager", Managers.GetAchi());
     	HandleFuseParams();
     	SetLanguage(_language);
     	Messenger.instance.Listen("ui", this);
