@@ -86,7 +86,7 @@ public partial class GameScreen {
         base.PlayFromTo(this._achievementList, "state1", "state2", true, new Action<MovieClip>(this._Anim_ShowAchiShown));
     }
     private void _Anim_ShowAchiShown(MovieClip arg) {
-        base.LateCall(this.TIME_ACHIEVEMENT, new Action<System.Object>(this._Anim_ShowAchiEnd));
+        base.LateCall(this.TIME_ACHIEVEMENT, new Action<System.Object>(this._Anim_ShowAchiEnd), false);
     }
 
     public partial class MarkerInfo {
