@@ -263,15 +263,17 @@ public class AfterLevelTests
 		Assert.True(App.IsLockLocation(3));
 	}
 
-	// Job: the tenth prey caught completes "Rookie" (catch_1): the GameScreen shows it and its count is kept in
-	// the saved options. "restart" plays the level again from its start.
+	// Job: the tenth prey caught completes "Rookie" (catch_1): the GameScreen shows it after "Take Off" (a total
+	// score past 1000), both on the WinScreen, and its count is kept in the saved options. "restart" plays the
+	// level again from its start.
 	[Fact]
 	public void TheTenthCatchEarnsRookieShownInTheGameScreenAndKeptInTheSavedOptions()
 	{
-		Start("Level_1_1", Saved("Achievements/catch_1/state", 9));
+		Start("Level_1_1", Saved("Achievements/catch_1/state", 9), Saved("Locations/Game/totalScore", 1000));
 		PlayToTheEnd();
 		Assert.True(Session.RunUntil(() => Text(ACHI + "/head") != null, 3f));
-		Assert.Equal(Localization.Get("rookie"), Text(ACHI + "/head"));
+		Assert.Equal(Localization.Get("takeOff"), Text(ACHI + "/head"));
+		Assert.True(Session.RunUntil(() => Text(ACHI + "/head") == Localization.Get("rookie"), 8f));
 		Assert.Equal(Localization.Get(Labels.newAchievement), Text(ACHI + "/body"));
 		Assert.Equal(10, PlayerPrefs.GetInt("Achievements/catch_1/state"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Achievements/catch_2/state"));
