@@ -42,6 +42,12 @@ public static partial class Scenes
 	// GAME mode. starGates is the number of star gates: LevelManager counts them as targets (fakeTargets).
 	public static LevelManager LevelManagers(Rect bounds, float checkpointHeight, int timeForLevel, int starGates)
 	{
+		// "Particles", the pool SoundManager2 plays through (it makes one of 3 when a scene has none): room for the
+		// music, the three effects of a catch and a voice line.
+		var audio = new PathologicalGames.PrefabPool(((GameObject)Resources.Load("AudioObject")).transform);
+		audio.limitInstances = true;
+		audio.limitAmount = 5;
+		New("ParticlesPool", typeof(PathologicalGames.SpawnPool)).GetComponent<PathologicalGames.SpawnPool>().CreatePrefabPool(audio);
 		var level = Managers(TypeActGui.GAME, "GameScreen").GetComponent<LevelManager>();
 		level.bounds = bounds;
 		level.zPosition = LEVEL_Z;

@@ -90,8 +90,7 @@ public class CreaturesTests
 	}
 
 	// The job: the fox carrying a chicken bumps the beehive; a bee comes out, flies at the fox and stings it
-	// (SharpObject, MessageOnPrick): the fox is knocked, cries out (when one of SoundManager2's three sound
-	// holders is free) and drops the chicken.
+	// (SharpObject, MessageOnPrick): the fox is knocked, cries out and drops the chicken.
 	[Fact]
 	public void ABeeStingHurtsTheFoxAndMakesItDropItsLoad()
 	{
@@ -108,6 +107,7 @@ public class CreaturesTests
 		Assert.NotNull(bee);
 		Assert.True((bee.transform.position - Fox.transform.position).magnitude < 1.5f, "the bee is on the fox");
 		Assert.Null(chicken.transform.parent);
+		Assert.Contains(Host.SceneObjects, go => go.name == "Audio:Sounds/sfx/fox/hurt");
 		Assert.Equal(0, Managers.GetLevel().score);	// dropped, not scored
 	}
 

@@ -64,6 +64,7 @@ public class TutorialTests
 		Tap(chicken.transform.position);
 		Assert.True(Session.RunUntil(() => fox.GetComponent<FoxAI>().IsCargo(), 5f));
 		Assert.True(Session.RunUntil(() => PointsAt(script, fox, "Checkpoint(Clone)"), 1f));
+		Assert.True(Session.RunUntil(() => Voice("bring_to_checkpoint"), 2f));
 
 		for (float t = 0f; t < 8f && level.GetCatchChickens() == 0; t += 0.5f)
 		{
@@ -73,6 +74,7 @@ public class TutorialTests
 		Assert.Equal(1, level.GetCatchChickens());
 		Assert.True(Session.RunUntil(() => ArrowsShown() == 0, 1f));
 		Assert.DoesNotContain("arrows:", Player.Show());
+		Assert.True(Session.RunUntil(() => Voice("well_done"), 2f));
 	}
 
 	// A script run by the engine in a scene with the game's managers; Helper runs while the game plays (the
