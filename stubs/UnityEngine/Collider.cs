@@ -13,14 +13,16 @@ namespace UnityEngine
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public bool isTrigger { get; set; }
 
-        // Like Unity: reading material gives this collider its own copy of the assigned one ("X (Instance)").
+        // Like Unity: reading material gives this collider its own copy of the assigned one ("X (Instance)"), or
+        // of the default material when none is assigned.
         public PhysicMaterial material
         {
             get
             {
-                if (_material != null && !_ownMaterial)
+                if (!_ownMaterial)
                 {
-                    _material = new PhysicMaterial(_material) { name = _material.name + " (Instance)" };
+                    PhysicMaterial shared = _material ?? new PhysicMaterial("Default");
+                    _material = new PhysicMaterial(shared) { name = shared.name + " (Instance)" };
                     _ownMaterial = true;
                 }
                 return _material;
