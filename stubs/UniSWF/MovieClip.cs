@@ -2,7 +2,8 @@
 // made from an SWF path and a symbol is a blank placeholder named by its symbol: a blank box of a nominal 100x100
 // stage pixels centred on its origin (where Flash symbols usually have their registration point). A child asked for
 // by name that it does not have yet is created under that name (as a TextField, which is also a MovieClip, so it
-// serves either way; it has the same nominal box).
+// serves either way; it has the same nominal box). A slider's track ends, "trackStart" and "trackEnd", come into being
+// 40 pixels left and right of the origin, so the track spans the box.
 using pumpkin.swf;
 using pumpkin.text;
 using UnityEngine;
@@ -26,6 +27,8 @@ namespace pumpkin.display
             if (child == null)
             {
                 child = new TextField(name);
+                if (name == "trackStart") child.x = -40f;
+                if (name == "trackEnd") child.x = 40f;
                 addChild(child);
             }
             return child;

@@ -67,7 +67,8 @@ public class MenuJobsTests
 	}
 
 	// Job 1: the first play introduces the controls; the accelerometer is chosen, calibrated with the device
-	// held at 30 degrees and set to the highest sensitivity; play loads level 1-1.
+	// held at 30 degrees and set to three quarters of the sensitivity range (a press halfway from the slider's
+	// middle to its end); play loads level 1-1.
 	[Fact]
 	public void FirstPlayChoosesAControlAndLoadsTheFirstLevel()
 	{
@@ -80,7 +81,7 @@ public class MenuJobsTests
 		Click(CONTENT + "settingButton");
 		Input.SetAcceleration(new Vector3(0f, -0.5f, -0.866f));
 		Click(CONTENT + "calibrateBox");
-		Assert.True(Player.Click(CONTENT + "sensitivityScroll0", 40f, 0f));
+		Assert.True(Player.Click(CONTENT + "sensitivityScroll0", 20f, 0f));
 		Click(CONTENT + "backButton");
 		Assert.True(Session.RunUntil(() => Page("WelcomeScreen").ContainsElement("playButton"), 3f));
 		Click(PLAY_BUTTON);
@@ -88,7 +89,7 @@ public class MenuJobsTests
 		Assert.True(Session.RunUntil(() => Application.loadedLevelName == "Level_1_1", 3f));
 		Assert.Equal((int)Control.Accelerometer, PlayerPrefs.GetInt("Control/typeControl"));
 		Assert.Equal(30f, PlayerPrefs.GetFloat("Control/baseGameAngleY"), 1);
-		Assert.Equal(1.5f, PlayerPrefs.GetFloat("Control/baseAccSensitivity"), 3);
+		Assert.Equal(1.25f, PlayerPrefs.GetFloat("Control/baseAccSensitivity"), 3);
 		Assert.Empty(Host.Exceptions);
 	}
 
