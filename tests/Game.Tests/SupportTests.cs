@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -6,8 +8,9 @@ public class SupportTests
 	public class IapHearer : MonoBehaviour
 	{
 		public int failed, succeeded;
+		public List<string> restored = new List<string>();
 		void _BuyFailedIAP(MessageBuyFailedIAP msg) { failed++; }
-		void _BuySuccessIAP(MessageBuySuccessIAP msg) { succeeded++; }
+		void _BuySuccessIAP(MessageBuySuccessIAP msg) { succeeded++; if (msg.performRestore) restored.Add(msg.item); }
 	}
 
 	[Fact]
@@ -26,11 +29,12 @@ public class SupportTests
 		Assert.True(string.IsNullOrEmpty(Localization.activeLanguageName));
 	}
 
-	// The store answers not paid; only the test's own call makes it answer paid.
+	// The store answers not paid; only the test's own call makes it answer paid. A restore gives back what was bought.
 	[Fact]
 	public void APurchaseFailsUnlessTheStoreIsMadeToAnswerPaid()
 	{
 		Host.Reset();
+		((List<string>)typeof(StoreService).GetField("bought", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();	// nothing bought yet
 		var hearer = new GameObject("hearer").AddComponent<IapHearer>();
 		Messenger.instance.Listen("ui", hearer);
 		new GameObject("StorePlugin").AddComponent<StorePlugin>();
@@ -45,6 +49,10 @@ public class SupportTests
 			new MessageBuyIAP(Labels.removeAds);
 			Host.Run(0.1f);
 			Assert.Equal(1, hearer.succeeded);
+
+			new MessageOnRestoreIAP();
+			Host.Run(0.1f);
+			Assert.Equal(new[] { Labels.removeAds }, hearer.restored);
 		}
 		finally { StoreService.answerPaid = false; }
 	}

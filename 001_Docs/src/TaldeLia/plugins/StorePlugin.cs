@@ -7,9 +7,6 @@ using UnityEngine;
 // listener of the request (the GUI shows its progress dialog) has had it.
 public class StorePlugin : MonoBehaviour
 {
-	// What the store sells the game; all of them are restored when a restore succeeds.
-	static readonly string[] products = { Labels.quickUnlock, Labels.removeAds };
-
 	void Awake()
 	{
 		Messenger.instance.Listen("ui", this);
@@ -54,10 +51,10 @@ public class StorePlugin : MonoBehaviour
 			new MessageBuyFailedIAP();
 	}
 
-	void OnRestoreSucceeded()
+	void OnRestoreSucceeded(string[] bought)
 	{
 		D.Log("[Store plugin] restore succeeded");
-		foreach (string item in products)
+		foreach (string item in bought)
 			new MessageBuySuccessIAP(item, true);
 		new MessageOnRestoreSuccessIAP();
 	}
