@@ -65,7 +65,8 @@ public class MenuJobsTests
 	static readonly string[] LEVEL_ONE_WON = Session.Won("Forest glade", 1, 1);
 
 	// Job 1: the first play introduces the controls; the accelerometer is chosen, calibrated with the device
-	// held at 30 degrees and set to the highest sensitivity; play loads level 1-1.
+	// held at 30 degrees and set to three quarters of the sensitivity range (a press halfway from the slider's
+	// middle to its end); play loads level 1-1.
 	[Fact]
 	public void FirstPlayChoosesAControlAndLoadsTheFirstLevel()
 	{
@@ -78,7 +79,7 @@ public class MenuJobsTests
 		Click(CONTENT + "settingButton");
 		Input.SetAcceleration(new Vector3(0f, -0.5f, -0.866f));
 		Click(CONTENT + "calibrateBox");
-		Assert.True(Player.Click(CONTENT + "sensitivityScroll0", 40f, 0f));
+		Assert.True(Player.Click(CONTENT + "sensitivityScroll0", 20f, 0f));
 		Click(CONTENT + "backButton");
 		Assert.True(Session.RunUntil(() => Page("WelcomeScreen").ContainsElement("playButton"), 3f));
 		Click(PLAY_BUTTON);
@@ -86,7 +87,7 @@ public class MenuJobsTests
 		Assert.True(Session.RunUntil(() => Application.loadedLevelName == "Level_1_1", 3f));
 		Assert.Equal((int)Control.Accelerometer, PlayerPrefs.GetInt("Control/typeControl"));
 		Assert.Equal(30f, PlayerPrefs.GetFloat("Control/baseGameAngleY"), 1);
-		Assert.Equal(1.5f, PlayerPrefs.GetFloat("Control/baseAccSensitivity"), 3);
+		Assert.Equal(1.25f, PlayerPrefs.GetFloat("Control/baseAccSensitivity"), 3);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -244,7 +245,8 @@ public class MenuJobsTests
 		Assert.Equal("LocationScreen", State);
 	}
 
-	// When the store does answer paid, unlock all opens every level that has a scene and the button goes away.
+	// When the store does answer paid, unlock all opens every level that has a scene and the button goes away;
+	// a restore (the settings' button, hidden in this version) gives back only what was bought.
 	[Fact]
 	public void UnlockAllPaidOpensTheLevelsAndHidesTheButton()
 	{
@@ -258,11 +260,14 @@ public class MenuJobsTests
 		{
 			Click("UnlockButton");
 			Assert.True(Session.RunUntil(() => Label(LEVELS + "#3") == "normal", 1f));
+			new MessageOnRestoreIAP();
+			Player.Run(0.2f);
 		}
 		finally { StoreService.answerPaid = false; }
 		Assert.False(Player.Find("UnlockButton").visible);
 		Assert.False(Managers.GetApp().IsLockLevel(1, 21));
-		Assert.False(EtceteraAndroid.isAlertOpen);
+		Assert.False(Managers.GetApp().isAdsRemoved);
+		Assert.Equal(Localization.Get("purchasesRestored"), EtceteraAndroid.alertMessage);
 	}
 
 	// Job 7: the back key goes back page by page, saving the controls on the way; on the main menu it asks
