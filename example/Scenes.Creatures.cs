@@ -273,15 +273,24 @@ public static partial class Scenes
 		return ((GameObject)Resources.Load("Sparkle")).transform;
 	}
 
+	// A bee's body (the main game's and the runner's): a small flying sphere with the given components and an
+	// optic zone of the given kind.
+	static GameObject Bee(System.Type opticZone, params System.Type[] components)
+	{
+		var go = New("Bee", typeof(Rigidbody), typeof(SphereCollider), typeof(PackedSprite));
+		foreach (System.Type t in components) go.AddComponent(t);
+		go.GetComponent<Rigidbody>().useGravity = false;
+		go.GetComponent<Rigidbody>().mass = 0.1f;
+		go.GetComponent<SphereCollider>().radius = 0.3f;
+		Trigger(Child(go, "OpticZone", typeof(SphereCollider), opticZone), 0.3f, Vector3.zero);
+		return go;
+	}
+
 	static void RegisterCreaturePrefabs()
 	{
 		// A bee: flies at the fox and stings it (SharpObject); its optic zone turns it away from what it meets.
 		Host.RegisterPrefab("Bee", () => {
-			var go = New("Bee", typeof(Rigidbody), typeof(SphereCollider), typeof(PackedSprite), typeof(LevelObject),
-				typeof(BeeAI), typeof(SharpObject));
-			go.GetComponent<Rigidbody>().useGravity = false;
-			go.GetComponent<Rigidbody>().mass = 0.1f;
-			go.GetComponent<SphereCollider>().radius = 0.3f;
+			var go = Bee(typeof(BeeOpticZone), typeof(LevelObject), typeof(BeeAI), typeof(SharpObject));
 			go.GetComponent<LevelObject>().autoSizeCollider = false;
 			var bee = go.GetComponent<BeeAI>();
 			bee.speed = 2f;
@@ -289,7 +298,6 @@ public static partial class Scenes
 			bee.sounds = new BeeAI.Sounds();
 			bee.sounds.buzz = Clip("Sounds/sfx/bee/buzz");
 			go.GetComponent<SharpObject>().isCheckAchievementBee = true;
-			Trigger(Child(go, "OpticZone", typeof(SphereCollider), typeof(BeeOpticZone)), 0.3f, Vector3.zero);
 			return go;
 		});
 		// The sparkle of a scored prey or drink: it goes after half a second.

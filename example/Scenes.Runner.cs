@@ -10,21 +10,52 @@ public static partial class Scenes
 	{
 		Host.RegisterScene(RUNNER, BuildRunner);
 
-		// A prey: walks on the ground, is caught by the fox's PickableZone and scored at once.
-		Host.RegisterPrefab("Runner/Chicken", () => {
-			var go = New("Chicken", typeof(Rigidbody), typeof(BoxCollider), typeof(PackedSprite),
-				typeof(ChickenAIRunner), typeof(PickableItem), typeof(ScoreItem), typeof(OutScreenDestroy));
-			go.tag = "Prey";
-			go.layer = LayerMask.NameToLayer("Preys");
-			go.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
-			var sprite = go.GetComponent<PackedSprite>();
-			sprite.width = 1.2f; sprite.height = 1.2f;
-			go.GetComponent<PickableItem>().center = new Vector3(0f, -0.9f, 0f);
-			go.GetComponent<ScoreItem>().score = 200;
+		// Preys: walk on the ground, are caught by the fox's PickableZone and scored at once. Ducks and penguins
+		// keep their density in a LevelObjectRunner (their code reads it).
+		Host.RegisterPrefab("Runner/Chicken", () => Prey("Chicken", typeof(ChickenAIRunner), 200));
+		Host.RegisterPrefab("Runner/Duck", () => Prey("Duck", typeof(DuckAIRunner), 250, typeof(LevelObjectRunner)));
+		Host.RegisterPrefab("Runner/Penguin", () => Prey("Penguin", typeof(PenguinAIRunner), 300, typeof(LevelObjectRunner)));
+
+		// A bee: flies at the fox, slower than the camera scrolls, and stings it (SharpObjectRunner).
+		Host.RegisterPrefab("Runner/Bee", () => {
+			var bee = Bee(typeof(BeeOpticZoneRunner), typeof(BeeAIRunner), typeof(SharpObjectRunner), typeof(OutScreenDestroy))
+				.GetComponent<BeeAIRunner>();
+			bee.moveOption = BeeAIOpt.ToFox;
+			bee.speed = 2f;
+			bee.speedMax = 4f;
+			bee.sounds = new BeeAIRunner.Sounds();
+			return bee.gameObject;
+		});
+
+		// Things standing on the ground: the wind blowing to and fro, thorns that prick the fox, a crate that
+		// breaks when a body on the "Physics" layer hits it hard, and a log (a level object) that the fox picks up.
+		Host.RegisterPrefab("Runner/Wind", () => {
+			var wind = Thing("Wind", new Vector3(4f, 8f, 4f), false, typeof(BlizzardRunner)).GetComponent<BlizzardRunner>();
+			wind.side = BlizzardRunner.Side.Left;
+			wind.speed = 1f;
+			wind.start = new Vector3(-3f, 0f, 0f);
+			wind.end = new Vector3(3f, 0f, 0f);
+			return wind.gameObject;
+		});
+		Host.RegisterPrefab("Runner/Thorns", () => Thing("Thorns", new Vector3(1f, 1f, 4f), true, typeof(SharpObjectRunner)));
+		Host.RegisterPrefab("Runner/Crate", () => {
+			var go = Thing("Crate", new Vector3(1.5f, 1.5f, 4f), true, typeof(DestructibleRunner));
+			var crate = go.GetComponent<DestructibleRunner>();
+			crate.durability = 10;
+			crate.wreckSmoke = ((GameObject)Resources.Load("ImpactSmoke")).transform;
+			return go;
+		});
+		Host.RegisterPrefab("Runner/Log", () => {
+			var go = Thing("Log", new Vector3(1.2f, 0.5f, 1f), true, typeof(Rigidbody), typeof(LevelObjectRunner), typeof(PickableItem));
+			go.tag = "Item";
+			go.GetComponent<Rigidbody>().mass = 0.5f;
+			go.GetComponent<LevelObjectRunner>().sounds = new LevelObjectRunner.Sounds();
+			go.GetComponent<PickableItem>().center = new Vector3(0f, -0.8f, 0f);
 			return go;
 		});
 
-		// A piece of ground 20 wide, put at the bottom of the screen ("Down"), with a spawn point for a prey.
+		// A piece of ground 20 wide, put at the bottom of the screen ("Down"), with spawn points for what each
+		// backdrop location brings: a prey, a thing on the ground and a hazard.
 		Host.RegisterPrefab("Runner/Ground", () => {
 			var go = New("Ground", typeof(BoxCollider), typeof(GenerationObjectRunner));
 			go.tag = "Ground";
@@ -35,13 +66,9 @@ public static partial class Scenes
 			var gen = go.GetComponent<GenerationObjectRunner>();
 			gen.width = 20f; gen.height = 1f;
 			gen.placeOption = GenerationObjectRunner.PlaceOption.UP_DOWN;	// put at "Down", and alone
-			var spawn = Child(go, "PreySpawn", typeof(SpawnByLocationRunner)).GetComponent<SpawnByLocationRunner>();
-			spawn.transform.localPosition = new Vector3(14f, 1.6f, 0f);
-			var chicken = (GameObject)Resources.Load("Runner/Chicken");
-			spawn.location_0 = new[] { chicken };
-			spawn.location_1 = new[] { chicken };
-			spawn.location_2 = new[] { chicken };
-			spawn.location_3 = new GameObject[0];
+			Spawn(go, "PreySpawn", new Vector3(14f, 1.6f, 0f), "Chicken", "Chicken", "Duck", "Penguin");
+			Spawn(go, "SpawnA", new Vector3(4f, 1f, 0f), null, null, "Log", "Wind");
+			Spawn(go, "SpawnB", new Vector3(9f, 1f, 0f), null, "Bee", "Thorns", "Crate");
 			return go;
 		});
 		Host.RegisterPrefab("Runner/GroundUnion", () => Union("GroundUnion", typeof(GenerationUnionGroundRunner), "Runner/Ground"));
@@ -62,6 +89,50 @@ public static partial class Scenes
 			go.AddComponent<AddSpaceRunner>().spaceMax = 6f;
 			return go;
 		});
+	}
+
+	// A prey with the given AI (and more components), worth the given score.
+	static GameObject Prey(string name, System.Type ai, float score, params System.Type[] more)
+	{
+		var go = New(name, typeof(Rigidbody), typeof(BoxCollider), typeof(PackedSprite), ai, typeof(PickableItem),
+			typeof(ScoreItem), typeof(OutScreenDestroy));
+		foreach (System.Type t in more) go.AddComponent(t);
+		go.tag = "Prey";
+		go.layer = LayerMask.NameToLayer("Preys");
+		go.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
+		var sprite = go.GetComponent<PackedSprite>();
+		sprite.width = 1.2f; sprite.height = 1.2f;
+		go.GetComponent<PickableItem>().center = new Vector3(0f, -0.9f, 0f);
+		go.GetComponent<ScoreItem>().score = score;
+		return go;
+	}
+
+	// A box of the given size standing on its point, drawn by a PackedSprite of its size: solid on the "Physics"
+	// layer, or else a trigger.
+	static GameObject Thing(string name, Vector3 size, bool solid, params System.Type[] components)
+	{
+		var go = New(name, components);
+		var box = go.AddComponent<BoxCollider>();
+		box.center = new Vector3(0f, size.y / 2f, 0f);
+		box.size = size;
+		box.isTrigger = !solid;
+		if (solid) go.layer = LayerMask.NameToLayer("Physics");
+		var sprite = go.AddComponent<PackedSprite>();
+		sprite.width = size.x; sprite.height = size.y;
+		go.AddComponent<OutScreenDestroy>();
+		return go;
+	}
+
+	// A spawn point on a piece of ground: for each backdrop location (0 to 3) the prefab "Runner/<name>" it puts,
+	// or nothing for null.
+	static void Spawn(GameObject ground, string name, Vector3 at, params string[] perLocation)
+	{
+		var spawn = Child(ground, name, typeof(SpawnByLocationRunner)).GetComponent<SpawnByLocationRunner>();
+		spawn.transform.localPosition = at;
+		var lists = new GameObject[4][];
+		for (int i = 0; i < 4; i++)
+			lists[i] = perLocation[i] == null ? new GameObject[0] : new[] { (GameObject)Resources.Load("Runner/" + perLocation[i]) };
+		spawn.location_0 = lists[0]; spawn.location_1 = lists[1]; spawn.location_2 = lists[2]; spawn.location_3 = lists[3];
 	}
 
 	// A generation union: GenerationObjectRunner (its width is worked out from what it puts) and the union kind,
