@@ -92,4 +92,23 @@ public class RunnerTests
 		Assert.True(ManagersRunner.GetApp().isPlay);
 		Assert.True(GameObject.Find("Fox").transform.position.x < 5f, "the fox starts again");
 	}
+
+	// The third backdrop location's ground brings a log, then thorns: the fox picks the log up and the thorns prick
+	// it (MessageOnPrick): it is knocked back and drops its load.
+	[Fact]
+	public void APrickKnocksTheFoxBackAndItDropsItsLoad()
+	{
+		Session.Start(Scenes.RUNNER);
+		ManagersRunner.GetLevel().activeLocation = 2;
+		GameObject fox = GameObject.Find("Fox");
+		var ai = fox.GetComponent<FoxAIRunner>();
+		Assert.True(Session.RunUntil(ai.IsCargo, 6f), "picks up a log");
+		GameObject log = ai.getItem;
+		Assert.Equal(fox.transform, log.transform.parent);
+		for (int i = 0; i < 90 && ai.IsCargo(); i++) Player.Run(Player.FRAME);
+		Assert.False(ai.IsCargo());
+		Assert.True(fox.rigidbody.velocity.x < 0f, "knocked back: " + fox.rigidbody.velocity);
+		Assert.Null(log.transform.parent);
+		Assert.Equal("Log(Clone)", log.name);
+	}
 }
