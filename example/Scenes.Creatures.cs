@@ -273,12 +273,13 @@ public static partial class Scenes
 		return ((GameObject)Resources.Load("Sparkle")).transform;
 	}
 
-	// A bee's body (the main game's and the runner's): a small flying sphere with the given components and an
-	// optic zone of the given kind.
+	// A bee's body (the main game's and the runner's): a small flying sphere with a LevelObject (the bee's AI moves
+	// it into the sky when its time is up), the given components and an optic zone of the given kind.
 	static GameObject Bee(System.Type opticZone, params System.Type[] components)
 	{
-		var go = New("Bee", typeof(Rigidbody), typeof(SphereCollider), typeof(PackedSprite));
+		var go = New("Bee", typeof(Rigidbody), typeof(SphereCollider), typeof(PackedSprite), typeof(LevelObject));
 		foreach (System.Type t in components) go.AddComponent(t);
+		go.GetComponent<LevelObject>().autoSizeCollider = false;
 		go.GetComponent<Rigidbody>().useGravity = false;
 		go.GetComponent<Rigidbody>().mass = 0.1f;
 		go.GetComponent<SphereCollider>().radius = 0.3f;
@@ -290,8 +291,7 @@ public static partial class Scenes
 	{
 		// A bee: flies at the fox and stings it (SharpObject); its optic zone turns it away from what it meets.
 		Host.RegisterPrefab("Bee", () => {
-			var go = Bee(typeof(BeeOpticZone), typeof(LevelObject), typeof(BeeAI), typeof(SharpObject));
-			go.GetComponent<LevelObject>().autoSizeCollider = false;
+			var go = Bee(typeof(BeeOpticZone), typeof(BeeAI), typeof(SharpObject));
 			var bee = go.GetComponent<BeeAI>();
 			bee.speed = 2f;
 			bee.speedMax = 6f;

@@ -16,13 +16,15 @@ public static partial class Scenes
 		Host.RegisterPrefab("Runner/Duck", () => Prey("Duck", typeof(DuckAIRunner), 250, typeof(LevelObjectRunner)));
 		Host.RegisterPrefab("Runner/Penguin", () => Prey("Penguin", typeof(PenguinAIRunner), 300, typeof(LevelObjectRunner)));
 
-		// A bee: flies at the fox, slower than the camera scrolls, and stings it (SharpObjectRunner).
+		// A bee: flies at the fox, slower than the camera scrolls, and stings it (SharpObjectRunner); after 8 s it
+		// flies off into the sky.
 		Host.RegisterPrefab("Runner/Bee", () => {
 			var bee = Bee(typeof(BeeOpticZoneRunner), typeof(BeeAIRunner), typeof(SharpObjectRunner), typeof(OutScreenDestroy))
 				.GetComponent<BeeAIRunner>();
 			bee.moveOption = BeeAIOpt.ToFox;
 			bee.speed = 2f;
 			bee.speedMax = 4f;
+			bee.ttl = 8f;
 			bee.sounds = new BeeAIRunner.Sounds();
 			return bee.gameObject;
 		});
@@ -55,7 +57,7 @@ public static partial class Scenes
 		});
 
 		// A piece of ground 20 wide, put at the bottom of the screen ("Down"), with spawn points for what each
-		// backdrop location brings: a prey, a thing on the ground and a hazard.
+		// backdrop location brings: a prey, things on the ground and in the air.
 		Host.RegisterPrefab("Runner/Ground", () => {
 			var go = New("Ground", typeof(BoxCollider), typeof(GenerationObjectRunner));
 			go.tag = "Ground";
@@ -68,7 +70,8 @@ public static partial class Scenes
 			gen.placeOption = GenerationObjectRunner.PlaceOption.UP_DOWN;	// put at "Down", and alone
 			Spawn(go, "PreySpawn", new Vector3(14f, 1.6f, 0f), "Chicken", "Chicken", "Duck", "Penguin");
 			Spawn(go, "SpawnA", new Vector3(4f, 1f, 0f), null, null, "Log", "Wind");
-			Spawn(go, "SpawnB", new Vector3(9f, 1f, 0f), null, "Bee", "Thorns", "Crate");
+			Spawn(go, "SpawnB", new Vector3(9f, 1f, 0f), null, null, "Thorns", "Crate");
+			Spawn(go, "SkySpawn", new Vector3(10f, 6f, 0f), null, "Bee", null, null);
 			return go;
 		});
 		Host.RegisterPrefab("Runner/GroundUnion", () => Union("GroundUnion", typeof(GenerationUnionGroundRunner), "Runner/Ground"));
