@@ -123,7 +123,7 @@ public class ConsoleTests
 		Assert.Equal(closed * 4, Drawn("Box", "Unknown command: fly").rect.height, 1);
 	}
 
-	// Job 4: the objects screen lists the scene as a tree; a field and a property are edited; an object is cloned,
+	// Job 4: the objects screen lists the scene as a tree; fields and properties are edited; an object is cloned,
 	// switched off and on, and deleted.
 	[Fact]
 	public void TheObjectScreenEditsFieldsAndClonesSwitchesAndDeletesObjects()
@@ -135,6 +135,9 @@ public class ConsoleTests
 		TapOn("Box", "TapRecognizer");
 		TapRecognizer doubleTap = GameObject.Find("CustomGestures/DoubleTap").GetComponent<TapRecognizer>();
 		TapOn("TextArea", "2");
+		GUI.typedText = "\b7";
+		Player.Run(0.2f);
+		Assert.Single(GUI.drawnControls, c => c.kind == "TextArea" && c.text == "7");	// on the edited row alone
 		GUI.typedText = "\b3\n";
 		Player.Run(0.2f);
 		Assert.Equal(3, doubleTap.RequiredTaps);
@@ -142,6 +145,15 @@ public class ConsoleTests
 		GUI.typedText = "\b\b\b\bfalse\n";
 		Player.Run(0.2f);
 		Assert.False(doubleTap.enabled);
+		TapOn("TextArea", "Untagged");
+		GUI.typedText = "\b\b\b\b\b\b\b\bPlayer\n";
+		Player.Run(0.2f);
+		Assert.Equal("Player", doubleTap.tag);
+		Rect rigidbody = GUI.drawnControls.First(c => c.kind == "TextArea" && c.text == "").rect;	// null: can't be set, and says so
+		TapAt(new Vector2(rigidbody.center.x, Screen.height - rigidbody.center.y));
+		GUI.typedText = "x\n";
+		Player.Run(0.2f);
+		Assert.StartsWith("Can't set value", DebugConsole.listLog.Last().message);
 
 		TapOn("Box", "AdsPlugin");
 		TapOn("Label", "Clone");
@@ -157,7 +169,8 @@ public class ConsoleTests
 		Assert.Null(Drawn("Box", "AdsPlugin(Clone)"));
 	}
 
-	// Job 5: the JavaBridge reaches the registered objects: a method with uint parameters, a property read and set.
+	// Job 5: the JavaBridge reaches the registered objects: a method with uint parameters, a property read and set
+	// (a value with a dot in it, a number to an int property).
 	[Fact]
 	public void TheJavaBridgeCallsMethodsAndReadsAndSetsProperties()
 	{
@@ -165,12 +178,13 @@ public class ConsoleTests
 		var output = new StringWriter();
 		Player.Do("invoke AppManager.SetTotalScore(120)", output);
 		Player.Do("invoke AppManager.GetTotalScore()", output);
-		Player.Do("invoke Console.name=DebugConsole", output);
+		Player.Do("invoke Console.name=Debug.Console", output);
 		Player.Do("invoke Console.name", output);
 		Player.Do("invoke Nobody.name", output);
-		Assert.Equal(new[] { "(nothing)", "120", "(nothing)", "DebugConsole", "(nothing)" },
+		Player.Do("invoke Console.gameObject.layer=5", output);
+		Assert.Equal(new[] { "(nothing)", "120", "(nothing)", "Debug.Console", "(nothing)", "(nothing)" },
 			output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).ToArray());
 		Assert.Equal(120u, Managers.GetApp().GetTotalScore());
-		Assert.NotNull(GameObject.Find("DebugConsole"));
+		Assert.Equal(5, GameObject.Find("Debug.Console").layer);
 	}
 }

@@ -71,7 +71,7 @@ public class MonoBehaviourTime : MonoBehaviourCache {
 	void _BreakLateCall(Delegate callback) {
 		for(int i = 0; i < _timers.Count; i++) {
 			Delegate deleg = _timers[i].callback;
-			if(deleg.Method == callback.Method) {
+			if(deleg.Equals(callback)) {
 				_timers.RemoveAt(i);
 				return;
 			}

@@ -328,7 +328,7 @@ public class SoundManager2 : MonoBehaviour
 		Transform soundHolder = GetClipHolder(sourceObj, clip);
 		if(soundHolder == null)
 		{// Start new audio since one was not found
-			PlayAudio(type, clip, sourceObj, volume, false, false);
+			soundHolder = PlayAudio(type, clip, sourceObj, volume, false, false);
 		}
 		else
 		{// Update audio volume of existing

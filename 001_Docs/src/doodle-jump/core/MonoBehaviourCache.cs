@@ -97,7 +97,7 @@ public class MonoBehaviourCache : MonoBehaviourSplit {
 	public new T GetComponent<T>() where T : Component {
 		System.Type type = typeof(T);
 		for(int i = 0;i < _componentCache.Count; i++) {
-			if(_componentCache[i].GetType() == type) {
+			if(type.IsInstanceOfType(_componentCache[i])) {
 				return (T)_componentCache[i];
 			}
 		}

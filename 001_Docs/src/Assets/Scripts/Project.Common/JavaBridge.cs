@@ -131,7 +131,9 @@ public class JavaBridge
 		try
 		{
 			char[] splitter = {'.'};
-			string[] memberPath = name.Split(splitter);
+			int valueAt = name.IndexOf('=');
+			string[] memberPath = (valueAt == -1 ? name : name.Substring(0, valueAt)).Split(splitter);
+			if (valueAt != -1) memberPath[memberPath.Length - 1] += name.Substring(valueAt);
 			for(int i = 0; i < memberPath.Length; i++)
 			{
 				memberPath[i] = memberPath[i].Trim();
@@ -181,6 +183,8 @@ public class JavaBridge
 				if (keyVal.Length > 1)
 				{
 					Type type = typeof(T);
+					PropertyInfo prop = class_.GetType().GetProperty(keyVal[0]);
+					if (type == typeof(object) && prop != null) type = prop.PropertyType;
 					if (type == typeof(uint))
 					{
 						uint val;

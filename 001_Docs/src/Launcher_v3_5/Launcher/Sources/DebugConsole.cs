@@ -112,5 +112,6 @@ public static class DebugConsole
     public static void Clear()
     {
         _listLog = new List<LogDetail>();
+        _listFixedLog = new Dictionary<string, LogDetail>();
     }
 }

@@ -101,7 +101,7 @@ internal class SupportGUI
 			GUI.Label(rect, title, _guiSkin.label);
 			isResult = 2;
 		}
-		else
+		else if (isResult == 0)
 		{
 			GUI.DrawTexture(rect, _tex.backgroundButton1);
 			_guiSkin.label.normal.textColor = new Color(1f, 1f, 1f, 1f);

@@ -598,6 +598,7 @@ public class Console : MonoBehaviour
 					for (int i = 0; i < ffo.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
+						temp.data = ffo[i];
 						try {
 							object v = ffo[i].GetValue(_lastOpenObject1);
 							if (v != null)
@@ -607,7 +608,6 @@ public class Console : MonoBehaviour
 								{
 									temp.text = _lastOpenObject4TextEdit;
 								}
-								temp.data = ffo[i];
 							}
 							
 							lgos.Add(temp);
@@ -621,17 +621,16 @@ public class Console : MonoBehaviour
 					for (int i = 0; i < fpo.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
-						
+						temp.data = fpo[i];
 						try {
 							object v = fpo[i].GetValue(_lastOpenObject1, null);
 							if (v != null)
 							{
 								temp.text = v.ToString();
-								if (_lastOpenObject4TextEditIndex == i)
+								if (_lastOpenObject4TextEditIndex == ffo.Length + i)
 								{
 									temp.text = _lastOpenObject4TextEdit;
 								}
-								temp.data = fpo[i];
 							}
 							
 							lgos.Add(temp);
@@ -658,7 +657,7 @@ public class Console : MonoBehaviour
 								System.Type Type1 = prop.PropertyType;
 								object Val = _InParse(_lastOpenObject4TextEdit, Type1);
 								try{
-									prop.SetValue(_lastOpenObject1, Val, null);
+									if (Val != null || !Type1.IsValueType) prop.SetValue(_lastOpenObject1, Val, null);
 								}
 								catch(System.Exception){
 									DebugConsole.LogConsole("Can't set value:" + Val);
@@ -670,7 +669,7 @@ public class Console : MonoBehaviour
 								System.Type Type1 = prop.FieldType;
 								object Val = _InParse(_lastOpenObject4TextEdit, Type1);
 								try{
-									prop.SetValue(_lastOpenObject1, Val);
+									if (Val != null || !Type1.IsValueType) prop.SetValue(_lastOpenObject1, Val);
 								}
 								catch(System.Exception){
 									DebugConsole.LogConsole("Can't set value:" + Val);
@@ -820,7 +819,15 @@ public class Console : MonoBehaviour
 				UnityEngine.GameObject go = GameObject.Find(text);
 				return go;
 
+			case "String":
+				return text;
 			case "Vector3":
+				string[] xyz = text.Trim(new char[]{'(', ')'}).Split(',');
+				Vector3 valVector3;
+				if(xyz.Length == 3 && System.Single.TryParse(xyz[0], out valVector3.x) && System.Single.TryParse(xyz[1], out valVector3.y) && System.Single.TryParse(xyz[2], out valVector3.z))
+				{
+					return valVector3;
+				}
 				break;
 			
 		}
@@ -974,7 +981,7 @@ public class Console : MonoBehaviour
 		midlip.x = 0;
 		midlip.y += heiLine / 2;
 		float midliprem = 0;
-		HashSet<int> openLog = new HashSet<int>();
+		HashSet<int> openLog = new HashSet<int>(_openLog);
 
 		float tempStart = (_logDeltaY / (heiLine + heiLine2));
 		int start = (int)Mathf.Floor(tempStart);
