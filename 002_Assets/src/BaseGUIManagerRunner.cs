@@ -149,8 +149,8 @@ public class BaseGUIManagerRunner : MonoBehaviourUtils {
 				v.y,
 				ref velocityY, factor, Mathf.Infinity, _deltaTime);
 			
-			if (Mathf.Abs(positionTemp.x)<=2) positionTemp.x = v.x;
-			if (Mathf.Abs(positionTemp.y)<=2) positionTemp.y = v.y;
+			if (Mathf.Abs(positionTemp.x - v.x)<=2) positionTemp.x = v.x;
+			if (Mathf.Abs(positionTemp.y - v.y)<=2) positionTemp.y = v.y;
 			
 			position = positionTemp;
 			

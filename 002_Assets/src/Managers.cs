@@ -48,6 +48,7 @@ public class Managers : MonoBehaviour {
 			}
 			else {
 				Destroy(gameObject);
+				return;
 			}
 			DontDestroyOnLoad(gameObject);
 		}

@@ -187,4 +187,16 @@ public class ConsoleTests
 		Assert.Equal(120u, Managers.GetApp().GetTotalScore());
 		Assert.Equal(5, GameObject.Find("Debug.Console").layer);
 	}
+
+	// The platform side's reset (AppManager.ClearAll through the JavaBridge) forgets the won levels and the best scores.
+	[Fact]
+	public void TheBridgesResetForgetsWonLevelsAndBestScores()
+	{
+		Session.Start("Menu_Screen", Session.Won("Forest glade", 1, 2).Append(Session.Saved("Locations/Forest glade/totalScore", 500)).ToArray());
+		Assert.True(Managers.GetApp().IsCompleteLevel(1, 2u));
+		Assert.Equal(500u, Managers.GetApp().GetLocationScoreBest(1u));
+		Player.Do("invoke AppManager.ClearAll()", new StringWriter());
+		Assert.False(Managers.GetApp().IsCompleteLevel(1, 2u));
+		Assert.Equal(0u, Managers.GetApp().GetLocationScoreBest(1u));
+	}
 }

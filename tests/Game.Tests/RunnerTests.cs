@@ -29,6 +29,7 @@ public class RunnerTests
 		Player.Run(0.5f);
 		x = fox.position.x;
 		Assert.True(Player.Click(HUD + "upLeftContainer/settingButton"));
+		Assert.NotNull(Player.Find("GameScreenRunner"));	// the screen it came from stays up while the view slides
 		Player.Run(0.5f);
 		Assert.Equal("SettingScreen", ManagersRunner.GetGUI().state);
 		Assert.True(Player.Click("BackButton"));

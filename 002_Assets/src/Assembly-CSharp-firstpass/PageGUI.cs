@@ -157,7 +157,7 @@ public partial class PageGUI : IDisposable {
 	}
 
 	public virtual MovieClip CreateRootMC(string path, string symbol) {
-		return CreateRootMC(path, symbol, _position);
+		return CreateRootMC(path, symbol, Vector2.zero);
 	}
 
 	public virtual MovieClip CreateRootMC(string path, string symbol, Vector2 pos) {
@@ -270,7 +270,7 @@ public partial class PageGUI : IDisposable {
 	}
 
 	public virtual void ColorFromTo(MovieClip mc, Color from, Color to, float time, Action<MovieClip> completeDelegate) {
-		_listPlay.Add(mc, new ListPlayOpt(mc, from, to, 1f / time, completeDelegate));
+		if (!_listPlay.ContainsKey(mc)) _listPlay.Add(mc, new ListPlayOpt(mc, from, to, 1f / time, completeDelegate));
 		SetColor(mc, from);
 	}
 
@@ -450,8 +450,9 @@ public partial class PageGUI : IDisposable {
 
 		for (int i = 0; i < _timers.Count; i++) {
 			if (_timers[i].time < 0) {
-				_timers[i].callback(_timers[i].userData);
+				ListTimerOpt timer = _timers[i];
 				_timers.RemoveAt(i--);
+				timer.callback(timer.userData);
 			} else {
 				_timers[i].time -= (!_timers[i].useTimeScale) ? deltaTime : Time.deltaTime;
 			}

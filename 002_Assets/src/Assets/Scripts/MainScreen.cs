@@ -64,8 +64,8 @@ public class MainScreen : PageGUI
 	{
 		base.InFocusMenu (state);
 		if (GUIManager2.isSplashesLoaded) {
-			if (state == "MainScreen" && !AdsPlugin.isAdActive) {
-				AdsPlugin.ShowAd ();
+			if (state == "MainScreen") {
+				if (!AdsPlugin.isAdActive) AdsPlugin.ShowAd ();
 			} else {
 				AdsPlugin.HideAd ();
 			}

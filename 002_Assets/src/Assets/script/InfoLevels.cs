@@ -630,12 +630,15 @@ public class LevelsInfo
 		for (int i = 0; i < _levelsIndex.Count; i++) 
 		{
 			infoLevel = _levels[_levelsIndex[i]];
+			_locations[_levelsIndex[i]].scoreBest = 0;
 			for (int j = 0; j < infoLevel.Count; j++) {
 				infoLevel[j].isLock = true;
+				infoLevel[j].isComplete = false;
 				infoLevel[j].star = 0;	
 				infoLevel[j].scoreBest = 0;
 			}
 		}
+		_totalScore = 0;
 		
 		_levels[_levelsIndex[0]][0].isLock = false;//первый уровень всегда открыт
 	}

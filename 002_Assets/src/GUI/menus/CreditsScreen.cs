@@ -81,8 +81,7 @@ public partial class CreditsScreen : PageGUI {
         if (_fingerId == e.touch.fingerId) {
             _AdditionSeg(new Vector2(0, -deltaY));
             _kinectInteration++;
-            _kinect += new Vector2(0, -deltaY / Mathf.Clamp(deltaTime, 0.005f, Mathf.Infinity) * _kinectImpulseFactor.y);
-            _kinect /= _kinectInteration;
+            _kinect += (new Vector2(0, -deltaY / Mathf.Clamp(deltaTime, 0.005f, Mathf.Infinity) * _kinectImpulseFactor.y) - _kinect) / _kinectInteration;
         }
     }
 
@@ -108,7 +107,7 @@ public partial class CreditsScreen : PageGUI {
         if (isNowMyState) {
             if (isBlock) return;
             if (_fingerId == -1) {
-                if (_isUseSpeedModificator) _kinect.y += Mathf.Clamp(_kinect.y - _speedModificator.y, -_kinectFriction.y, _kinectFriction.y);
+                if (_isUseSpeedModificator) _kinect.y += Mathf.Clamp(_speedModificator.y - _kinect.y, _kinectFriction.y, -_kinectFriction.y);
                 _AdditionSeg(_kinect * deltaTime);
             }
             _AlignmentSeg();

@@ -740,7 +740,7 @@ public partial class Helper : MonoBehaviour
 		if (int.TryParse(name, out v)) return v;
 
 		float fv = 0;
-		if (float.TryParse(name, out fv)) return fv;
+		if (float.TryParse(name, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fv)) return fv;
 
 		if (name[0] == '\'' && name[name.Length - 1] == '\'')
 			// Это строка
@@ -788,7 +788,7 @@ public partial class Helper : MonoBehaviour
 
 				ch = lines[i][n];
 
-				if (ch == tch[2] && lines[i][n + 1] == tch[2])
+				if (ch == tch[2] && !inString && n + 1 < nL && lines[i][n + 1] == tch[2])
 				{
 					if (t.Length > 0) oneLine.Add(t);
 					break;

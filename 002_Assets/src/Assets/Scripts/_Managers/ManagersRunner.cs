@@ -35,6 +35,7 @@ public class ManagersRunner : MonoBehaviour{
 				instance = this;
 			} else {
 				Destroy (this.gameObject);
+				return;
 			}
 
 			DontDestroyOnLoad (this.gameObject);

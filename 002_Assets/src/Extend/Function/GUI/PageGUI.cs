@@ -149,7 +149,7 @@ public partial class PageGUI : IDisposable
 
 	public virtual MovieClip CreateRootMC(string path, string symbol)
 	{
-		return this.CreateRootMC(path, symbol, this._position);
+		return this.CreateRootMC(path, symbol, Vector2.zero);
 	}
 
 	public virtual MovieClip CreateRootMC(string path, string symbol, Vector2 pos)
@@ -299,7 +299,10 @@ public partial class PageGUI : IDisposable
 
 	public virtual void ColorFromTo(MovieClip mc, Color from, Color to, float time, Action<MovieClip> completeDelegate)
 	{
-		this._listPlay.Add(mc, new ListPlayOpt(mc, from, to, 1f / time, completeDelegate));
+		if (!this._listPlay.ContainsKey(mc))
+		{
+			this._listPlay.Add(mc, new ListPlayOpt(mc, from, to, 1f / time, completeDelegate));
+		}
 		this.SetColor(mc, from);
 	}
 
@@ -549,11 +552,12 @@ public partial class PageGUI : IDisposable
 			}
 			else
 			{
-				this._timers[j].callback(this._timers[j].userData);
+				ListTimerOpt timer = this._timers[j];
 				List<ListTimerOpt> listTimerOpts1 = this._timers;
 				int num2 = j;
 				j = num2 - 1;
 				listTimerOpts1.RemoveAt(num2);
+				timer.callback(timer.userData);
 			}
 		}
 
@@ -912,7 +916,7 @@ public partial class PageGUI : IDisposable
 	{
 		get
 		{
-			return this._name == (!this.isAltManager ? BaseGUIManager.GetGUI().befoState : BaseGUIManagerRunner.GetGUI().state);
+			return this._name == (!this.isAltManager ? BaseGUIManager.GetGUI().befoState : BaseGUIManagerRunner.GetGUI().befoState);
 		}
 	}
 

@@ -335,7 +335,7 @@ public partial class GameScreen : PageGUI {
     private void _Arrow_Update() {
         for (int i = 0; i < this._arrows.Count; i++) {
             if (this._arrows[i].isNullTarget) {
-                this.RemoveArrow(this._arrows[i]);
+                this.RemoveArrow(this._arrows[i--]);
                 continue;
             }
             (this._arrows[i] as MArrow).Extern_Update();

@@ -195,9 +195,9 @@ public class BaseGUIManager : MonoBehaviourUtils
 		if(this._positionsCamera.TryGetValue(this._state, out temp)){
 			this._positionTemp.x = Mathf.SmoothDamp(this._positionTemp.x, temp.x, ref this._velocityX, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
 			this._positionTemp.y = Mathf.SmoothDamp(this._positionTemp.y, temp.y, ref this._velocityY, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
-			if (!(Mathf.Abs(this._positionTemp.x) > (float)2))
+			if (!(Mathf.Abs(this._positionTemp.x - temp.x) > (float)2))
 				this._positionTemp.x = temp.x;
-			if (!(Mathf.Abs(this._positionTemp.y) > (float)2))
+			if (!(Mathf.Abs(this._positionTemp.y - temp.y) > (float)2))
 				this._positionTemp.y = temp.y;
 			this.position = this._positionTemp;
 			if(this._stateTemp != this._state && this.position == temp){

@@ -93,7 +93,7 @@ public static class Helpers
 		{
 			object o = item;
 			UnityEngine.Object uo = o as UnityEngine.Object;
-			return o == null || (uo != null && uo == null);
+			return o == null || ((object)uo != null && uo == null);
 		});
 		return list;
 	}

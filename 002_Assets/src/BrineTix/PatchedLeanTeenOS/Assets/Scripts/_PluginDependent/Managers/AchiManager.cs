@@ -355,6 +355,7 @@ public partial class AchiManager : MonoBehaviour
             for (int i = 0; i < static_achi.Length; i++)
             {
                 static_achi[i].isComplete = false;
+                static_achi[i].stateCompleteBefore = 0;
                 static_achi[i].isSubActive = true;
             }
 

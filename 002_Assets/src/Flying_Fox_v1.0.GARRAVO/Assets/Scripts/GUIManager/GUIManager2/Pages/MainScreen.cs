@@ -74,9 +74,10 @@ public class MainScreen : PageGUI
 		base.InFocusMenu(state);
 
 		if ( GUIManager2.isSplashesLoaded && this.app.IsAdvertsActivated )
-		if ( state == "MainScreen" && AdsPlugin.isAdActive == false )
+		if ( state == "MainScreen" ) {
+		if ( AdsPlugin.isAdActive == false )
 		AdsPlugin.ShowAd();
-		else
+		} else
 		AdsPlugin.HideAd();
 	}
 
