@@ -223,10 +223,10 @@ public Action<Collision> destroy;
 			float num = 0;
 			float num2 = 0;
 			if (this.thisRigidbody != null) {
-				num2 = Mathf.Pow(rigidbody.velocity.magnitude + this.thisRigidbody.velocity.magnitude, 2);
+				num2 = Mathf.Pow((((bool)rigidbody) ? rigidbody.velocity.magnitude : 0) + this.thisRigidbody.velocity.magnitude, 2);
 			}
 			else {
-				num2 = Mathf.Pow(rigidbody.velocity.magnitude, 2);
+				num2 = Mathf.Pow((((bool)rigidbody) ? rigidbody.velocity.magnitude : 0), 2);
 			}
 			if (((bool)rigidbody)) {
 				num = rigidbody.mass * num2 * 0.5f;
