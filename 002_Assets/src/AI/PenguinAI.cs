@@ -288,9 +288,9 @@ public partial class PenguinAI : AnimalAI {
         if (state == AIState.alert || state == AIState.run || state == AIState.fly || state == AIState.slide || state == AIState.cargo) return;
         var rayHit = new UnityEngine.RaycastHit();
         UnityEngine.Physics.Raycast(thisTransform.position, -thisTransform.right, out rayHit, Mathf.Infinity);
-        var distanceLeft = rayHit.distance;
+        var distanceLeft = rayHit.collider != null ? rayHit.distance : Mathf.Infinity;
         UnityEngine.Physics.Raycast(thisTransform.position, thisTransform.right, out rayHit, Mathf.Infinity);
-        var distanceRight = rayHit.distance;
+        var distanceRight = rayHit.collider != null ? rayHit.distance : Mathf.Infinity;
         if (msg.hunter) if (distanceLeft > distanceRight) ChangeDirection(DirectionType.left, false); else if (distanceLeft < distanceRight) ChangeDirection(DirectionType.right, false);
         RestartDecision(AIState.alert, 0, DecisionMode.manual);
     }

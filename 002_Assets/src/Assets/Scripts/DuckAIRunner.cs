@@ -409,9 +409,9 @@ public class DuckAIRunner : AnimalAI
         {
             RaycastHit hit = new RaycastHit();
             Physics.Raycast(thisTransform.position, -thisTransform.right, out hit, Mathf.Infinity);
-            float distanceLeft = hit.distance;
+            float distanceLeft = hit.collider != null ? hit.distance : Mathf.Infinity;
             Physics.Raycast(thisTransform.position, thisTransform.right, out hit, Mathf.Infinity);
-            float distanceRight = hit.distance;
+            float distanceRight = hit.collider != null ? hit.distance : Mathf.Infinity;
 
             if (msg.hunter && distanceLeft > distanceRight) { ChangeDirection(AI.DirectionType.left, false); }
             else if (msg.hunter && distanceLeft < distanceRight) { ChangeDirection(AI.DirectionType.right, false); }

@@ -383,9 +383,9 @@ public partial class ChickenAIRunner : AnimalAI {
 		
 		var hit = new RaycastHit();
 		Physics.Raycast(thisTransform.position, -thisTransform.right, out hit, Mathf.Infinity);
-		var disLeft = hit.distance;
+		var disLeft = hit.collider != null ? hit.distance : Mathf.Infinity;
 		Physics.Raycast(thisTransform.position, thisTransform.right, out hit, Mathf.Infinity);
-		var disRight = hit.distance;
+		var disRight = hit.collider != null ? hit.distance : Mathf.Infinity;
 		if (msg.hunter && disLeft > disRight) ChangeDirection(DirectionType.left, false);	//убегать от охотника
 		
 		else if (msg.hunter && disLeft < disRight) ChangeDirection(DirectionType.right, false);	//убегать от охотника

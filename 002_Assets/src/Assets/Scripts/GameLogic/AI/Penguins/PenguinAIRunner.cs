@@ -358,10 +358,10 @@ public class PenguinAIRunner : AnimalAI
 			return;
 		RaycastHit hit = new RaycastHit();
 		Physics.Raycast(thisTransform.position, -thisTransform.right, out hit, Mathf.Infinity); 
-		float dist_1 = hit.distance;
+		float dist_1 = hit.collider != null ? hit.distance : Mathf.Infinity;
 			
 		Physics.Raycast(thisTransform.position, thisTransform.right, out hit, Mathf.Infinity); 
-		float dist_2 = hit.distance;
+		float dist_2 = hit.collider != null ? hit.distance : Mathf.Infinity;
 				
 		if (msg.hunter != null && dist_1 > dist_2)
 			ChangeDirection(DirectionType.left, false);

@@ -386,11 +386,11 @@ public partial class DuckAI : AnimalAI
 
     RaycastHit rightHit = new RaycastHit ();
     Physics.Raycast (thisTransform.position, -thisTransform.right, out rightHit, Mathf.Infinity);
-    float distanceRight = rightHit.distance;
+    float distanceRight = rightHit.collider != null ? rightHit.distance : Mathf.Infinity;
 
     RaycastHit leftHit = new RaycastHit ();
     Physics.Raycast (thisTransform.position, thisTransform.right, out leftHit, Mathf.Infinity);
-    float distanceLeft = leftHit.distance;
+    float distanceLeft = leftHit.collider != null ? leftHit.distance : Mathf.Infinity;
 
     if (msg.hunter && (distanceRight > distanceLeft)) 
       ChangeDirection (DirectionType.left, false); 

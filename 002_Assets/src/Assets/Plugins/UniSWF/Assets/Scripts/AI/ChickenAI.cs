@@ -289,9 +289,9 @@ public class ChickenAI : AnimalAI {
         }
         RaycastHit hit = new RaycastHit();
         Physics.Raycast(thisTransform.position, -thisTransform.right, out hit, float.PositiveInfinity);
-        float leftDistance = hit.distance;
+        float leftDistance = hit.collider != null ? hit.distance : float.PositiveInfinity;
         Physics.Raycast(thisTransform.position, thisTransform.right, out hit, float.PositiveInfinity);
-        float rightDistance = hit.distance;
+        float rightDistance = hit.collider != null ? hit.distance : float.PositiveInfinity;
         if (msg.hunter && leftDistance > rightDistance) {
             ChangeDirection(DirectionType.left, false);
         }
