@@ -556,7 +556,7 @@ public class FoxAIRunner: AI
 				var maxFramerate = 20;
 				var speedRange = 15;
 				
-				var framerate = (int)(minFramerate + thisRigidbody.velocity.x / speedRange * (maxFramerate - minFramerate));
+				var framerate = (int)(minFramerate + Mathf.Abs(thisRigidbody.velocity.x) / speedRange * (maxFramerate - minFramerate));
 				framerate = Mathf.Clamp(framerate, minFramerate, maxFramerate);
 				framerate = Mathf.RoundToInt(framerate);
 				
