@@ -757,7 +757,7 @@ public class FoxAIRunner: AI
 			thisTransform.localScale = new Vector3(-1,
 			                                       thisTransform.localScale.y,
 			                                       thisTransform.localScale.z);
-			SetState(AIState.throwHorizontal);
+			if (dropDirection.x != 0) SetState(AIState.throwHorizontal);
 			
 			var tmp = -dropDirection * 30;
 			if (dropDirection == Vector3.zero)
