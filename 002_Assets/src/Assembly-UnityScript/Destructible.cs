@@ -68,7 +68,7 @@ public Action<Collision> destroy;
 		this.sprite = (PackedSprite) this.GetComponent(typeof(PackedSprite));
 		this.destruction = 0;
 		if (((bool)this.sprite) && (this.sprite.GetAnim("states") != null)) {
-			this.destructionStep = this.durability / this.sprite.GetAnim("states").GetFrameCount();
+			this.destructionStep = (float) this.durability / this.sprite.GetAnim("states").GetFrameCount();
 		}
 		else {
 			this.destructionStep = this.durability / 1;
@@ -94,7 +94,7 @@ public Action<Collision> destroy;
 		float num2 = (this.destruction = num + energy);
 		this.destruction = Mathf.Clamp(this.destruction, 0, this.durability);
 		if (((bool)this.sprite) && (this.sprite.GetAnim("states") != null)) {
-			int destructionIndex = Mathf.FloorToInt(this.destruction / this.destructionStep);
+			int destructionIndex = Mathf.Min(Mathf.FloorToInt(this.destruction / this.destructionStep), this.sprite.GetAnim("states").GetFrameCount() - 1);
 			this.sprite.PlayAnim("states", destructionIndex);
 			this.sprite.PauseAnim();
 		}

@@ -85,7 +85,7 @@ public class DestructibleRunner : MonoBehaviour
 
 		// выбираем состояние разрушения по index-значению animation frame и ставим на паузу
 		if(sprite && sprite.GetAnim("states") != null){
-			int destructionIndex = Mathf.FloorToInt(destruction / destructionStep);
+			int destructionIndex = Mathf.Min(Mathf.FloorToInt(destruction / destructionStep), sprite.GetAnim("states").GetFrameCount() - 1);
 			sprite.PlayAnim("states", destructionIndex);
 			sprite.PauseAnim();
 		}
