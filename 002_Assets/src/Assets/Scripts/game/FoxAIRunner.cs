@@ -556,7 +556,7 @@ public class FoxAIRunner: AI
 				var maxFramerate = 20;
 				var speedRange = 15;
 				
-				var framerate = (int)(minFramerate + thisRigidbody.velocity.x / speedRange * (maxFramerate - minFramerate));
+				var framerate = (int)(minFramerate + Mathf.Abs(thisRigidbody.velocity.x) / speedRange * (maxFramerate - minFramerate));
 				framerate = Mathf.Clamp(framerate, minFramerate, maxFramerate);
 				framerate = Mathf.RoundToInt(framerate);
 				
@@ -757,7 +757,7 @@ public class FoxAIRunner: AI
 			thisTransform.localScale = new Vector3(-1,
 			                                       thisTransform.localScale.y,
 			                                       thisTransform.localScale.z);
-			SetState(AIState.throwHorizontal);
+			if (dropDirection.x != 0) SetState(AIState.throwHorizontal);
 			
 			var tmp = -dropDirection * 30;
 			if (dropDirection == Vector3.zero)
