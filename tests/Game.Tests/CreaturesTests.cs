@@ -86,6 +86,7 @@ public class CreaturesTests
 		DropLoad();
 		Assert.True(Session.RunUntil(() => chicken.GetComponent<ChickenAI>().GetState() == AIState.sink, 6f));
 		Assert.True(Session.RunUntil(() => chicken == null, 4f));
+		Assert.DoesNotContain(Host.Exceptions, x => x.StackTrace.Contains("WaterZone."));	// the water's steps all ran
 
 		Assert.Equal(2, level.GetTotalChickens());
 		Assert.Equal(level.GetTotalChickens(), GameObject.FindGameObjectsWithTag("Prey").Length);

@@ -53,7 +53,7 @@ public class WaterZone : MonoBehaviour
 			public LevelObject levelObject;
 			public float origDrag;
 			public float origAngularDrag;
-			public List<Vector3> surfacePoints;
+			public List<Vector3> surfacePoints = new List<Vector3>();
 			public int underwaterPointsNum;
 	    }
 	
