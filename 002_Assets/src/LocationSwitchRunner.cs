@@ -23,6 +23,7 @@ public class LocationSwitchRunner : MonoBehaviour
             this._index = index;
 
             this._locations[this._index].SetActive(true);
+            this._anims.RemoveAll(anim => anim.index == this._index);
             this._PlayAnim(this._index, true, this._lastIndex == -1 ? false : true);
             if (this._lastIndex != -1)
                 this._PlayAnim(this._lastIndex, false, true);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using pumpkin.text;
 using Xunit;
@@ -91,6 +92,35 @@ public class RunnerTests
 		Assert.Equal("200", Text("upRightContainer/highScore"));
 		Assert.True(ManagersRunner.GetApp().isPlay);
 		Assert.True(GameObject.Find("Fox").transform.position.x < 5f, "the fox starts again");
+	}
+
+	// Back to a location before its fade-out has ended: it stays shown.
+	[Fact]
+	public void ALocationChosenAgainDuringItsFadeOutStaysShown()
+	{
+		Session.Start(Scenes.RUNNER);
+		GameObject backdrop = GameObject.Find("Backdrop"), first = backdrop.transform.Find("Location_0").gameObject;
+		var locations = backdrop.GetComponent<LocationSwitchRunner>();
+		Player.Run(0.1f);
+		locations.SetActiveLocation(1);
+		Player.Run(0.3f);
+		locations.SetActiveLocation(0);
+		Player.Run(1.5f);
+		Assert.True(first.activeSelf);
+	}
+
+	// The fourth backdrop location's wind blows to and fro about where it was put, as far right as left.
+	[Fact]
+	public void TheWindGoesToAndFroAboutItsPlace()
+	{
+		Session.Start(Scenes.RUNNER);
+		ManagersRunner.GetLevel().activeLocation = 3;
+		Transform wind = null, cam = GameObject.Find("_MainCameraRunner").transform;
+		Assert.True(Session.RunUntil(() => (wind = Object.FindObjectsOfType(typeof(BlizzardRunner)).Select(b => ((BlizzardRunner)b).transform)
+			.FirstOrDefault(t => t.position.x > cam.position.x + 12f)) != null, 6f));	// one put ahead of the screen
+		float x = wind.position.x, left = x, right = x;
+		for (int i = 0; i < 60 && wind != null; i++, Player.Run(0.1f)) { left = Mathf.Min(left, wind.position.x); right = Mathf.Max(right, wind.position.x); }
+		Assert.True(left < x - 1.5f && right > x + 1f, left + " .. " + right + " about " + x);
 	}
 
 	// The third backdrop location's ground brings a log, then thorns: the fox picks the log up and the thorns prick

@@ -16,6 +16,7 @@ public class BlizzardRunner : MonoBehaviour {
 
 	private int _sideN;
 	private Vector3 _target;
+	private Vector3 _origin;
 	private PackedSprite _sprite;
 
 	private Transform _transform;
@@ -26,6 +27,7 @@ public class BlizzardRunner : MonoBehaviour {
 		this._sprite = this.GetComponent<PackedSprite> ();
 
 		this._transform = this.transform;
+		this._origin = this._transform.position;
 
 		this._SwitchSide ();
 	}
@@ -68,9 +70,9 @@ public class BlizzardRunner : MonoBehaviour {
 		this._sideN = this.side == BlizzardRunner.Side.Left ? -1 : +1;
 
 		if(this.start.x < this.end.x)
-			this._target = this._transform.localPosition + (this.side == BlizzardRunner.Side.Left ? this.start : this.end);
+			this._target = this._origin + (this.side == BlizzardRunner.Side.Left ? this.start : this.end);
 		else
-			this._target = this._transform.localPosition + (this.side == BlizzardRunner.Side.Left ? this.end : this.start);
+			this._target = this._origin + (this.side == BlizzardRunner.Side.Left ? this.end : this.start);
 
 		this.speedVector = (this._target - this._transform.position).normalized * speed;
 	}
