@@ -97,7 +97,7 @@ public class Assistant : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		foreach (TimeIsUpStruct t in _timeIsUp) {
+		if (_timeIsUp != null) foreach (TimeIsUpStruct t in _timeIsUp) {
 			if (Managers.GetLevel().GetCurrentTime() < t.timeLeft && !t.isTimeReached) {
 				t.isTimeReached = true;
 				if (_IsPlayVoiceTutorial() == false) {
