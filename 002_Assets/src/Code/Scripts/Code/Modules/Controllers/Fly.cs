@@ -70,7 +70,7 @@ public class Fly : MonoBehaviour
 			if (thresholdValue > 0) {
 				float onHeight = startPos.y - thisTransform.position.y;
 				thisRigidbody.AddForce(new Vector3(0, onHeight * thresholdValuePower, 0), ForceMode.VelocityChange);
-				if (Mathf.Abs(onHeight) > thresholdValue) startPos.y -= (onHeight - thresholdValue);
+				if (Mathf.Abs(onHeight) > thresholdValue) startPos.y -= (onHeight - Mathf.Sign(onHeight) * thresholdValue);
 			}
 		}
 	}
