@@ -29,6 +29,6 @@ public class Math {
 	}
 	
 	public static Vector3 RotateAroundPivot(Vector3 pivot, Vector3 vector, float angle, Vector3 axis) {
-		return RotateVector3(pivot - vector, angle, axis) + pivot;
+		return RotateVector3(vector - pivot, angle, axis) + pivot;
 	}
 }
