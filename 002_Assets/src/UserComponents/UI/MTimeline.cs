@@ -65,7 +65,11 @@ public class MTimeline : MovieClipGUI
 		}
 		
 		for( i = 0; i < _lines.Length; i++ )
-			if( _factorLine[i] < _value ) _lines[i].clipRect = new Rect( 0, 0, _lines[i].width * _factorLine[i], _lines[i].height );
+			if( _factorLine[i] < _value )
+			{
+				_lines[i].visible = true;
+				_lines[i].clipRect = new Rect( 0, 0, _lines[i].width * _factorLine[i], _lines[i].height );
+			}
 			else
 			{
 				_lines[i].visible = true;
