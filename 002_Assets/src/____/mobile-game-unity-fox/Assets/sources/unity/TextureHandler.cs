@@ -18,7 +18,7 @@ public class TextureHandler : MonoBehaviour
         thisRenderer = renderer;
         clonedMaterial = new Material(thisRenderer.sharedMaterial);
 
-        if (!Helpers.IsHD())
+        if (Helpers.IsHD())
             return;
 
         if (textureSD)
@@ -26,6 +26,11 @@ public class TextureHandler : MonoBehaviour
             clonedMaterial.mainTexture = textureSD;
             thisRenderer.sharedMaterial = clonedMaterial;
         }
+    }
+
+    public virtual void OnDestroy()
+    {
+        Destroy(clonedMaterial);
     }
     #endregion
 }
