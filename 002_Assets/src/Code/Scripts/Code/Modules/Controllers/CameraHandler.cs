@@ -176,7 +176,7 @@ public class CameraHandler : MonoBehaviour
 			}
 		}
 
-		if ((Managers.GetApp() != null && Managers.GetApp().isPause == true) || targetObjectTransform == null) {
+		if ((Managers.GetApp() == null || Managers.GetApp().isPause == true) || targetObjectTransform == null) {
 			ClampCameraPosition();
 		} else {		
 			float x = Mathf.Lerp(thisTransform.position.x, targetPointTransform.position.x, smoothSpeed * _deltaTime);
