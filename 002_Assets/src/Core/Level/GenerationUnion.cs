@@ -68,7 +68,7 @@ public class GenerationUnionRunner : MonoBehaviour
 
       Bounds cameraBounds = ManagersRunner.GetCamera().cameraBounds;
 
-      _screenHeight = cameraBounds.size.y * 2;
+      _screenHeight = cameraBounds.size.y;
 
       if(_downPoint != null)
       {
