@@ -18,7 +18,7 @@ public class RotateTo : MonoBehaviour {
 		}
 	}
 	public virtual void Update() {
-		thisTransform.LookAt(targetPointTransform, Vector3.forward);
+		if (moving && targetPointTransform != null) thisTransform.LookAt(targetPointTransform, Vector3.forward);
 	}
 	
 	public virtual void Go() {moving = true;}
