@@ -222,11 +222,12 @@ public Action<Collision> destroy;
 			LevelObject levelObject = (LevelObject) msg.sender.GetComponent(typeof(LevelObject));
 			float num = 0;
 			float num2 = 0;
+			float speed = ((bool)rigidbody) ? rigidbody.velocity.magnitude : 0;
 			if (this.thisRigidbody != null) {
-				num2 = Mathf.Pow((((bool)rigidbody) ? rigidbody.velocity.magnitude : 0) + this.thisRigidbody.velocity.magnitude, 2);
+				num2 = Mathf.Pow(speed + this.thisRigidbody.velocity.magnitude, 2);
 			}
 			else {
-				num2 = Mathf.Pow((((bool)rigidbody) ? rigidbody.velocity.magnitude : 0), 2);
+				num2 = Mathf.Pow(speed, 2);
 			}
 			if (((bool)rigidbody)) {
 				num = rigidbody.mass * num2 * 0.5f;

@@ -65,20 +65,18 @@ public class MTimeline : MovieClipGUI
 		}
 		
 		for( i = 0; i < _lines.Length; i++ )
-			if( _factorLine[i] < _value )
-			{
-				_lines[i].visible = true;
-				_lines[i].clipRect = new Rect( 0, 0, _lines[i].width * _factorLine[i], _lines[i].height );
-			}
+		{
+			_lines[i].visible = true;
+			if( _factorLine[i] < _value ) _lines[i].clipRect = new Rect( 0, 0, _lines[i].width * _factorLine[i], _lines[i].height );
 			else
 			{
-				_lines[i].visible = true;
 				_lines[i].clipRect = new Rect( 0, 0, _lines[i].width * _value, _lines[i].height );
 				
 				//hide all others
 				for( int other = i+1; other < _lines.Length; other++ ) _lines[other].visible = false;
 				return;
 			}
+		}
 	}
 	
 	public virtual void Extern_Update()
