@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// The field half of Helper (__Helper.cs holds the methods): the Inspector script and its named
+// The field half of Helper (Helper.cs holds the methods): the Inspector script and its named
 // references, the compiled stream, the registers, and the nested data classes' fields.
 public partial class Helper
 {
