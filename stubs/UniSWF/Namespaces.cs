@@ -11,4 +11,3 @@ namespace pumpkin.media { internal static class NamespaceMarker { } }
 namespace pumpkin.sound { internal static class NamespaceMarker { } }
 namespace pumpkin.utils { internal static class NamespaceMarker { } }
 namespace pumpkin.xml { internal static class NamespaceMarker { } }
-namespace LibUniSWF { internal static class NamespaceMarker { } }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LibUniSWF;
 using MiniJSON;
 
 #region Phrase and language info
