@@ -2,7 +2,6 @@
 // project only names in using lines; a namespace exists only with a type in it, hence one marker each.
 namespace pumpkin.anim { internal static class NamespaceMarker { } }
 namespace pumpkin.animations { internal static class NamespaceMarker { } }
-namespace pumpkin.deezer { internal static class NamespaceMarker { } }
 namespace pumpkin.display.containers { internal static class NamespaceMarker { } }
 namespace pumpkin.filesystem { internal static class NamespaceMarker { } }
 namespace pumpkin.flash { internal static class NamespaceMarker { } }

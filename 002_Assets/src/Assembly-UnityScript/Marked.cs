@@ -15,7 +15,6 @@ using pumpkin.display.containers;
 using pumpkin.sound;
 using pumpkin.animations;
 using pumpkin.utils;
-using pumpkin.deezer;
 using pumpkin.flash;
 using pumpkin.managers;
 using pumpkin.media;
