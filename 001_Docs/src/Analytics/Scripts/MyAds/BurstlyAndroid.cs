@@ -12,8 +12,8 @@ public class BurstlyAndroid
 			return;
 		}
 
-		using(AndroidJavaClass piggyBank = new AndroidJavaClass("ru.zenmenix.burstly.BurstlyPlugin")) {
-			plugin = piggyBank.CallStatic<AndroidJavaObject>("getInstance");
+		using(AndroidJavaClass pluginClass = new AndroidJavaClass("ru.zenmenix.burstly.BurstlyPlugin")) {
+			plugin = pluginClass.CallStatic<AndroidJavaObject>("getInstance");
 		}
 	}
 
