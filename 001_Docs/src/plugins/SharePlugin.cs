@@ -49,9 +49,9 @@ public class SharePlugin : MonoBehaviour
         Share(lastSharedText, screenshot);
     }
 
-    private static string GetVerboseActivityType(ShareITControlManager.ShareITReturnTypes activatyType)
+    private static string GetVerboseActivityType(ShareITControlManager.ShareITReturnTypes activityType)
     {
-        switch (activatyType)
+        switch (activityType)
         {
             case ShareITControlManager.ShareITReturnTypes.AssignToContact:
                 return "Contact";
