@@ -247,9 +247,9 @@ public class SoundManager2 : MonoBehaviour
         return PlayAudio(type, clip, _transform, volume, loop, allowClone);
     }
 
-    public Transform PlayAudio(SoundType type, AudioClip clip, Transform sourcetObj, bool loop, bool allowClone)
+    public Transform PlayAudio(SoundType type, AudioClip clip, Transform sourceObj, bool loop, bool allowClone)
     {
-        return PlayAudio(type, clip, sourcetObj, 1, loop, allowClone);
+        return PlayAudio(type, clip, sourceObj, 1, loop, allowClone);
     }
     
 	public Transform PlayAudio(SoundType type, AudioClip clip, Transform sourceObj, float volume, bool loop)
