@@ -72,7 +72,7 @@ internal class ConsoleTexture
 
 	private Texture2D _CreateTextureFromStringMask(string mask)
 	{
-		Texture2D isResult = new Texture2D((int)sizeTexButon.x, (int)sizeTexButon.y);
+		Texture2D texture = new Texture2D((int)sizeTexButon.x, (int)sizeTexButon.y);
 		int	x = 0;
 		int	y = 0;
 		int idMask;
@@ -89,11 +89,11 @@ internal class ConsoleTexture
 			}
 			idPalette = mask[idMask] - '0';
 			pixel = this.palette[idPalette];
-			isResult.SetPixel(x, y, pixel);
+			texture.SetPixel(x, y, pixel);
 			++x;
 		}
-		isResult.Apply();
-		isResult.wrapMode = TextureWrapMode.Repeat;
-		return isResult;
+		texture.Apply();
+		texture.wrapMode = TextureWrapMode.Repeat;
+		return texture;
 	}
 }

@@ -55,14 +55,14 @@ internal class Manipulator
     public Vector2 GetManipulatorDelta()
     {
         Vector2? inPos = this.GetManipulatorPosition();
-        Vector2 isResult;
+        Vector2 delta;
 
         if (inPos != null)
         {
             if (_flagPosTemp == false) _posTemp = inPos.Value;
-            isResult = inPos.Value - _posTemp;
-            isResult.y = -isResult.y;
-            return isResult;
+            delta = inPos.Value - _posTemp;
+            delta.y = -delta.y;
+            return delta;
         }
 
         return Vector2.zero;

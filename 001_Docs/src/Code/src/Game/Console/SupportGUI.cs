@@ -82,7 +82,7 @@ internal class SupportGUI
     }
     public int Button(Rect rect, Rect reactZone, string title, int sizeFont, bool clickMode = false)
     {
-        int isResult = 0;
+        int result = 0;
 
         _guiSkin.label.alignment = TextAnchor.MiddleCenter;
         _guiSkin.label.font = _fonts[sizeFont];
@@ -92,22 +92,22 @@ internal class SupportGUI
 			GUI.DrawTexture(rect, _tex.backgroundButton2);
 			_guiSkin.label.normal.textColor = new Color(0f, 0f, 0f, 1f);
 			GUI.Label(rect, title, _guiSkin.label);
-			isResult = 1;
+			result = 1;
 		}
         if ((!clickMode && _input.IsUpManipulator(reactZone)) || (clickMode && _input.IsClickManipulator(reactZone)))
 		{
 			GUI.DrawTexture(rect, _tex.backgroundButton1);
 			_guiSkin.label.normal.textColor = new Color(1f, 1f, 1f, 1f);
 			GUI.Label(rect, title, _guiSkin.label);
-			isResult = 2;
+			result = 2;
 		}
-		else if (isResult == 0)
+		else if (result == 0)
 		{
 			GUI.DrawTexture(rect, _tex.backgroundButton1);
 			_guiSkin.label.normal.textColor = new Color(1f, 1f, 1f, 1f);
 			GUI.Label(rect, title, _guiSkin.label);
 		}
-        return isResult;
+        return result;
     }
     public void Button_Label(Rect rect, string title)
     {
@@ -250,7 +250,7 @@ internal class SupportGUI
         Vector2 indent = new Vector2(2f, 2f);
         float sizeLine = buttonHeight * _scale;
         float penai = 2f;
-        int isResult = -1;
+        int result = -1;
 
         GUI.DrawTexture(rect, _tex.backgroundButton1);
 
@@ -304,12 +304,12 @@ internal class SupportGUI
             {
                 if (this.Log_Line(rectLine, ref log, messOption, offsetAlpha, rect, clickCoof: 1f, typeFon: 2, typePoint: texOption, editable: editable))
                 {
-                    isResult = i;
+                    result = i;
                     text = log;
                 }
                 if (log != (list[i].text ?? string.Empty))
                 {
-                    isResult = i;
+                    result = i;
                     text = log;
                 }
             }
@@ -317,13 +317,13 @@ internal class SupportGUI
             {
                 if (this.Log_Line(rectLine, ref log, messOption, offsetAlpha, rect, clickCoof: 1f, typeFon: list[i].selected ? 1 : 0, typePoint: texOption, editable: editable))
                 {
-                    isResult = i; 
+                    result = i; 
                 }
             }
         }
 
         GUI.EndGroup();
-        return isResult;
+        return result;
     }
 	public struct FormatingGUIList
 	{
