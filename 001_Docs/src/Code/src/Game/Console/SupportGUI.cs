@@ -40,7 +40,7 @@ internal class SupportGUI
         Vector2 ssBarSize = new Vector2(rectBack.width - band * 2f, (rectBack.height - band * 2f) * fullCoof);
         if (ssBarSize.y < 2f) ssBarSize.y = 2f;
 
-        float posBar = rectBack.y + band + (rectBack.height - band * 2f) * (float)(val / valMax);
+        float posBar = rectBack.y + band + (rectBack.height - band * 2f) * (val / valMax);
 
         Rect rectBar = new Rect(rectBack.x + (rectBack.width- ssBarSize.x) / 2f, posBar, ssBarSize.x, ssBarSize.y);
         GUI.DrawTexture(rectBar, _tex.backgroundButton2);
@@ -51,7 +51,7 @@ internal class SupportGUI
             Vector2? pos = _input.GetManipulatorPosition();
             if (pos != null)
             {
-                val = ((pos.Value.y - (rectGroundClick.y + ssBarSize.y / 2f)) / rectGroundClick.height) * (float)valMax;
+                val = ((pos.Value.y - (rectGroundClick.y + ssBarSize.y / 2f)) / rectGroundClick.height) * valMax;
                 val = Mathf.Clamp(val, 0f, valMax);
             }
         }
@@ -65,7 +65,7 @@ internal class SupportGUI
         Rect rectButtonBottom = new Rect(rect.x, rect.y + rect.height - rect.width + band, rect.width, rect.width);
         if (this.Button(rectButtonBottom, rectButtonBottom, string.Empty, 1, true) == 2)
         {
-            val = (float)valMax;
+            val = valMax;
             buttonState = 2;
         }
         if (sync)
@@ -249,7 +249,7 @@ internal class SupportGUI
     {
         Vector2 indent = new Vector2(2f, 2f);
         float sizeLine = buttonHeight * _scale;
-        float penai = 2f;
+        float gap = 2f;
         int result = -1;
 
         GUI.DrawTexture(rect, _tex.backgroundButton1);
@@ -259,18 +259,18 @@ internal class SupportGUI
         GUI.BeginGroup(rect);
 
         float posY = 0f;
-        float posStart = deltaY / (sizeLine + penai);
+        float posStart = deltaY / (sizeLine + gap);
         int iStart = (int)Mathf.Floor(posStart);
         float offset = 1f - (posStart - iStart);
         if (iStart < 0) iStart = 0;
 
-        float number = (float)rect.height / (sizeLine + penai);
+        float number = rect.height / (sizeLine + gap);
         int iStop = iStart + (int)Mathf.Ceil(number);
         if (iStop >= list.Count) iStop = list.Count;
 
-        posY = (sizeLine + penai) * iStart;
+        posY = (sizeLine + gap) * iStart;
 
-        float maxDis = (sizeLine + penai) * list.Count + sizeLine;
+        float maxDis = (sizeLine + gap) * list.Count + sizeLine;
         if (deltaY > maxDis - rect.height) deltaY = maxDis - rect.height;
         if (deltaY < 0f) deltaY = 0f;
 
@@ -280,7 +280,7 @@ internal class SupportGUI
 
             float offsetAlpha = 1f;
             if (i == iStart) offsetAlpha = offset;
-            posY += sizeLine + penai;
+            posY += sizeLine + gap;
             LogDetail.MessType messOption = LogDetail.MessType.None;
             int texOption = 0;
             switch (list[i].opt)
