@@ -50,11 +50,11 @@ public class Console : MonoBehaviour
 
 	private HashSet<int>                                _openLog = null;
 
-	private int                                         _lastOpenObject4TextEditIndex = -1;
-	private GameObjectTree                              _lastOpenObject0 = null;
-	private Component                                   _lastOpenObject1 = null;
-	private MemberInfo                                  _lastOpenObject2 = null;
-	private string                                      _lastOpenObject4TextEdit = null;
+	private int                                         _editedValueIndex = -1;
+	private GameObjectTree                              _selectedObject = null;
+	private Component                                   _selectedComponent = null;
+	private MemberInfo                                  _selectedMember = null;
+	private string                                      _editedValue = null;
 	private HashSet<GameObjectTree>                     _openObject = null;
 
 	private List<SupportGUI.FormatingGUIList>           _formatingGUIListGameObjectTree = null;
@@ -313,7 +313,7 @@ public class Console : MonoBehaviour
 						}
 						_listGameObjectTree = _GameObjectTreeCreate(new GameObjectTree(), allFirstLvl.ToArray())[0];
 						_formatingGUIListGameObjectTree.Clear();
-						_ListFormating(_listGameObjectTree, _formatingGUIListGameObjectTree, 0, _lastOpenObject0);
+						_ListFormating(_listGameObjectTree, _formatingGUIListGameObjectTree, 0, _selectedObject);
 					}
 				}	break;
 			}
@@ -499,11 +499,11 @@ public class Console : MonoBehaviour
 					}
 				}
 
-				if (_lastOpenObject0 != null && !_lastOpenObject0.Equals(selected) || _lastOpenObject0 == null)
+				if (_selectedObject != null && !_selectedObject.Equals(selected) || _selectedObject == null)
 				{
-					_lastOpenObject1 = null;
+					_selectedComponent = null;
 				}
-				_lastOpenObject0 = selected;
+				_selectedObject = selected;
 			}
 	
 
@@ -512,21 +512,21 @@ public class Console : MonoBehaviour
 			posC.x += posLGO.width + boffset.x;
 			posC.width /= 1.5f;
 			
-			if (_lastOpenObject0 != null && _lastOpenObject0.go == null)
+			if (_selectedObject != null && _selectedObject.go == null)
 			{
-				_lastOpenObject0 = null;
+				_selectedObject = null;
 			}
 
-			if (_lastOpenObject0 != null)
+			if (_selectedObject != null)
 			{
 				
-				Component[] comps = _lastOpenObject0.go.GetComponents<Component>();
+				Component[] comps = _selectedObject.go.GetComponents<Component>();
 				List<SupportGUI.FormatingGUIList> components = new List<SupportGUI.FormatingGUIList>();
 				for (int i = 0; i < comps.Length; i++)
 				{
 					SupportGUI.FormatingGUIList tempFormat = new SupportGUI.FormatingGUIList();
 					tempFormat.text = comps[i].GetType().Name;
-					tempFormat.selected = (_lastOpenObject1 == comps[i]);
+					tempFormat.selected = (_selectedComponent == comps[i]);
 					tempFormat.data = comps[i];
 					if (!(comps[i] is MonoBehaviour))
 					{
@@ -545,21 +545,21 @@ public class Console : MonoBehaviour
 				{
 					// get script on selected object
 					Component c = components[select].data as Component;
-					_lastOpenObject1 = c;
+					_selectedComponent = c;
 				}
 
-				if (_lastOpenObject1 == null)
+				if (_selectedComponent == null)
 				{
-					_lastOpenObject2 = null;
-					_lastOpenObject4TextEditIndex = -1;
+					_selectedMember = null;
+					_editedValueIndex = -1;
 				}
 
-				if (_lastOpenObject1 != null)   
+				if (_selectedComponent != null)   
 				{
 					Rect posOF = posC;
 					posOF.x += posC.width + boffset.x;
 
-					Type op = _lastOpenObject1.GetType();
+					Type op = _selectedComponent.GetType();
 					PropertyInfo[] fpo = op.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 					FieldInfo[] ffo = op.GetFields();
 		
@@ -570,7 +570,7 @@ public class Console : MonoBehaviour
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
 						temp.text = ffo[i].Name;
 						temp.data = ffo[i];
-						temp.selected = (_lastOpenObject2 == ffo[i]);
+						temp.selected = (_selectedMember == ffo[i]);
 						fp.Add(temp);
 					}
 
@@ -579,7 +579,7 @@ public class Console : MonoBehaviour
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
 						temp.text = fpo[i].Name;
 						temp.data = fpo[i];
-						temp.selected = (_lastOpenObject2 == fpo[i]);
+						temp.selected = (_selectedMember == fpo[i]);
 						fp.Add(temp);
 					}
 
@@ -600,13 +600,13 @@ public class Console : MonoBehaviour
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
 						temp.data = ffo[i];
 						try {
-							object v = ffo[i].GetValue(_lastOpenObject1);
+							object v = ffo[i].GetValue(_selectedComponent);
 							if (v != null)
 							{
 								temp.text = v.ToString();
-								if (_lastOpenObject4TextEditIndex == i)
+								if (_editedValueIndex == i)
 								{
-									temp.text = _lastOpenObject4TextEdit;
+									temp.text = _editedValue;
 								}
 							}
 							
@@ -623,13 +623,13 @@ public class Console : MonoBehaviour
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
 						temp.data = fpo[i];
 						try {
-							object v = fpo[i].GetValue(_lastOpenObject1, null);
+							object v = fpo[i].GetValue(_selectedComponent, null);
 							if (v != null)
 							{
 								temp.text = v.ToString();
-								if (_lastOpenObject4TextEditIndex == ffo.Length + i)
+								if (_editedValueIndex == ffo.Length + i)
 								{
-									temp.text = _lastOpenObject4TextEdit;
+									temp.text = _editedValue;
 								}
 							}
 							
@@ -646,18 +646,18 @@ public class Console : MonoBehaviour
 
 					if (select2 != -1)
 					{
-						_lastOpenObject4TextEditIndex = select2;
-						_lastOpenObject4TextEdit = fd;
+						_editedValueIndex = select2;
+						_editedValue = fd;
 
-						if (_lastOpenObject4TextEdit.IndexOf('\n') != -1)
+						if (_editedValue.IndexOf('\n') != -1)
 						{
-							if (lgos[_lastOpenObject4TextEditIndex].data is PropertyInfo)
+							if (lgos[_editedValueIndex].data is PropertyInfo)
 							{
-								PropertyInfo prop = (lgos[_lastOpenObject4TextEditIndex].data as PropertyInfo);
+								PropertyInfo prop = (lgos[_editedValueIndex].data as PropertyInfo);
 								System.Type Type1 = prop.PropertyType;
-								object Val = _InParse(_lastOpenObject4TextEdit, Type1);
+								object Val = _InParse(_editedValue, Type1);
 								try{
-									if (Val != null || !Type1.IsValueType) prop.SetValue(_lastOpenObject1, Val, null);
+									if (Val != null || !Type1.IsValueType) prop.SetValue(_selectedComponent, Val, null);
 								}
 								catch(System.Exception){
 									DebugConsole.LogConsole("Can't set value:" + Val);
@@ -665,11 +665,11 @@ public class Console : MonoBehaviour
 							}
 							else
 							{
-								FieldInfo prop = (lgos[_lastOpenObject4TextEditIndex].data as FieldInfo);
+								FieldInfo prop = (lgos[_editedValueIndex].data as FieldInfo);
 								System.Type Type1 = prop.FieldType;
-								object Val = _InParse(_lastOpenObject4TextEdit, Type1);
+								object Val = _InParse(_editedValue, Type1);
 								try{
-									if (Val != null || !Type1.IsValueType) prop.SetValue(_lastOpenObject1, Val);
+									if (Val != null || !Type1.IsValueType) prop.SetValue(_selectedComponent, Val);
 								}
 								catch(System.Exception){
 									DebugConsole.LogConsole("Can't set value:" + Val);
@@ -677,7 +677,7 @@ public class Console : MonoBehaviour
 							}
 
 							GUI.FocusControl(string.Empty);
-							_lastOpenObject4TextEditIndex = -1;
+							_editedValueIndex = -1;
 						}
 					}
 
@@ -704,24 +704,24 @@ public class Console : MonoBehaviour
 			int mbcf = 3;
 
 			object oterd = null;
-			if (_lastOpenObject1 != null)
+			if (_selectedComponent != null)
 			{
-				oterd = _lastOpenObject1;
+				oterd = _selectedComponent;
 			}
-			else if (_lastOpenObject0 != null)
+			else if (_selectedObject != null)
 			{
-				oterd = _lastOpenObject0.go;
+				oterd = _selectedObject.go;
 			}
 			
 			if (oterd != null)
 			{
 				for (int i = 0; i < mbcf; i++)
 				{
-					if (_lastOpenObject1 != null && i >= 2)
+					if (_selectedComponent != null && i >= 2)
 					{
 						continue;
 					}
-					if (_lastOpenObject2 != null)
+					if (_selectedMember != null)
 					{
 						continue;
 					}
