@@ -560,32 +560,32 @@ public class Console : MonoBehaviour
 					posOF.x += posC.width + boffset.x;
 
 					Type op = _selectedComponent.GetType();
-					PropertyInfo[] fpo = op.GetProperties(BindingFlags.Instance | BindingFlags.Public);
-					FieldInfo[] ffo = op.GetFields();
+					PropertyInfo[] properties = op.GetProperties(BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo[] fields = op.GetFields();
 		
-					List<SupportGUI.FormatingGUIList> fp = new List<SupportGUI.FormatingGUIList>();
+					List<SupportGUI.FormatingGUIList> memberNames = new List<SupportGUI.FormatingGUIList>();
 
-					for (int i = 0; i < ffo.Length; i++)
+					for (int i = 0; i < fields.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
-						temp.text = ffo[i].Name;
-						temp.data = ffo[i];
-						temp.selected = (_selectedMember == ffo[i]);
-						fp.Add(temp);
+						temp.text = fields[i].Name;
+						temp.data = fields[i];
+						temp.selected = (_selectedMember == fields[i]);
+						memberNames.Add(temp);
 					}
 
-					for (int i = 0; i < fpo.Length; i++)
+					for (int i = 0; i < properties.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
-						temp.text = fpo[i].Name;
-						temp.data = fpo[i];
-						temp.selected = (_selectedMember == fpo[i]);
-						fp.Add(temp);
+						temp.text = properties[i].Name;
+						temp.data = properties[i];
+						temp.selected = (_selectedMember == properties[i]);
+						memberNames.Add(temp);
 					}
 
-					if (ffo != null && fpo != null)
+					if (fields != null && properties != null)
 					{
-						select = _gui.List(posOF, fp, out _isObjectDrag[2], ref _objectDeltaY[2], ref des, 45);
+						select = _gui.List(posOF, memberNames, out _isObjectDrag[2], ref _objectDeltaY[2], ref des, 45);
 					}
 
 					// 2 child scripts - field/property pairs and data
@@ -593,14 +593,14 @@ public class Console : MonoBehaviour
 					posP.x += posOF.width + boffset.x / 2;
 					posP.width = _sizeScreen.x - posP.x - boffset.x + _screenDeltaX + offsetX;
 
-					List<SupportGUI.FormatingGUIList> lgos = new List<SupportGUI.FormatingGUIList>();
+					List<SupportGUI.FormatingGUIList> memberValues = new List<SupportGUI.FormatingGUIList>();
 
-					for (int i = 0; i < ffo.Length; i++)
+					for (int i = 0; i < fields.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
-						temp.data = ffo[i];
+						temp.data = fields[i];
 						try {
-							object v = ffo[i].GetValue(_selectedComponent);
+							object v = fields[i].GetValue(_selectedComponent);
 							if (v != null)
 							{
 								temp.text = v.ToString();
@@ -610,69 +610,69 @@ public class Console : MonoBehaviour
 								}
 							}
 							
-							lgos.Add(temp);
+							memberValues.Add(temp);
 						}
 						catch (System.Exception) {
 							temp.text = "CAN'T GET VALUE";
-							lgos.Add(temp);
+							memberValues.Add(temp);
 						}
 					}
 
-					for (int i = 0; i < fpo.Length; i++)
+					for (int i = 0; i < properties.Length; i++)
 					{
 						SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
-						temp.data = fpo[i];
+						temp.data = properties[i];
 						try {
-							object v = fpo[i].GetValue(_selectedComponent, null);
+							object v = properties[i].GetValue(_selectedComponent, null);
 							if (v != null)
 							{
 								temp.text = v.ToString();
-								if (_editedValueIndex == ffo.Length + i)
+								if (_editedValueIndex == fields.Length + i)
 								{
 									temp.text = _editedValue;
 								}
 							}
 							
-							lgos.Add(temp);
+							memberValues.Add(temp);
 						}
 						catch (System.Exception) {
 							temp.text = "CAN'T GET VALUE";
-							lgos.Add(temp);
+							memberValues.Add(temp);
 						}
 					}
 					
-					string fd = string.Empty;
-					int select2 = _gui.List(posP, lgos, out _isObjectDrag[3], ref _objectDeltaY[3], ref fd, 45, true);
+					string editedText = string.Empty;
+					int select2 = _gui.List(posP, memberValues, out _isObjectDrag[3], ref _objectDeltaY[3], ref editedText, 45, true);
 
 					if (select2 != -1)
 					{
 						_editedValueIndex = select2;
-						_editedValue = fd;
+						_editedValue = editedText;
 
 						if (_editedValue.IndexOf('\n') != -1)
 						{
-							if (lgos[_editedValueIndex].data is PropertyInfo)
+							if (memberValues[_editedValueIndex].data is PropertyInfo)
 							{
-								PropertyInfo prop = (lgos[_editedValueIndex].data as PropertyInfo);
-								System.Type Type1 = prop.PropertyType;
-								object Val = _InParse(_editedValue, Type1);
+								PropertyInfo prop = (memberValues[_editedValueIndex].data as PropertyInfo);
+								System.Type memberType = prop.PropertyType;
+								object value = _InParse(_editedValue, memberType);
 								try{
-									if (Val != null || !Type1.IsValueType) prop.SetValue(_selectedComponent, Val, null);
+									if (value != null || !memberType.IsValueType) prop.SetValue(_selectedComponent, value, null);
 								}
 								catch(System.Exception){
-									DebugConsole.LogConsole("Can't set value:" + Val);
+									DebugConsole.LogConsole("Can't set value:" + value);
 								}
 							}
 							else
 							{
-								FieldInfo prop = (lgos[_editedValueIndex].data as FieldInfo);
-								System.Type Type1 = prop.FieldType;
-								object Val = _InParse(_editedValue, Type1);
+								FieldInfo prop = (memberValues[_editedValueIndex].data as FieldInfo);
+								System.Type memberType = prop.FieldType;
+								object value = _InParse(_editedValue, memberType);
 								try{
-									if (Val != null || !Type1.IsValueType) prop.SetValue(_selectedComponent, Val);
+									if (value != null || !memberType.IsValueType) prop.SetValue(_selectedComponent, value);
 								}
 								catch(System.Exception){
-									DebugConsole.LogConsole("Can't set value:" + Val);
+									DebugConsole.LogConsole("Can't set value:" + value);
 								}
 							}
 
@@ -701,21 +701,21 @@ public class Console : MonoBehaviour
 
 			_gui.DrawTexture(mo, _tex.backgroundButton1);
 			
-			int mbcf = 3;
+			int buttonCount = 3;
 
-			object oterd = null;
+			object target = null;
 			if (_selectedComponent != null)
 			{
-				oterd = _selectedComponent;
+				target = _selectedComponent;
 			}
 			else if (_selectedObject != null)
 			{
-				oterd = _selectedObject.go;
+				target = _selectedObject.go;
 			}
 			
-			if (oterd != null)
+			if (target != null)
 			{
-				for (int i = 0; i < mbcf; i++)
+				for (int i = 0; i < buttonCount; i++)
 				{
 					if (_selectedComponent != null && i >= 2)
 					{
@@ -726,16 +726,16 @@ public class Console : MonoBehaviour
 						continue;
 					}
 
-					Rect rebutrtc = new Rect(back.x + i * (back.width / mbcf) + boffset.x / 2, back.y, back.width / mbcf - boffset.x, back.height);
+					Rect buttonRect = new Rect(back.x + i * (back.width / buttonCount) + boffset.x / 2, back.y, back.width / buttonCount - boffset.x, back.height);
 					
-					if (_gui.Button(rebutrtc, rebutrtc, choise[i], 0, true) == 2)
+					if (_gui.Button(buttonRect, buttonRect, choise[i], 0, true) == 2)
 					{
 						switch (i)
 						{
 							// delete
 							case 0:
 							{	
-								UnityEngine.Object temp = oterd as UnityEngine.Object;
+								UnityEngine.Object temp = target as UnityEngine.Object;
 								if (temp != null)
 								{
 									DestroyObject(temp);
@@ -744,7 +744,7 @@ public class Console : MonoBehaviour
 							// act
 							case 1:
 							{
-							UnityEngine.Object temp = oterd as UnityEngine.Object;
+							UnityEngine.Object temp = target as UnityEngine.Object;
 								if (temp != null)
 								{
 									if (temp is MonoBehaviour)
@@ -760,7 +760,7 @@ public class Console : MonoBehaviour
 							// clone
 							case 2:
 							{
-								GameObject temp = oterd as GameObject;
+								GameObject temp = target as GameObject;
 								if (temp != null)
 								{
 									Instantiate(temp, temp.transform.position, temp.transform.rotation);
@@ -885,11 +885,11 @@ public class Console : MonoBehaviour
 		Vector2 tcenter = new Vector2(posBack.x + (posBack.width - x * bsize.x) / 2, posBack.y + (posBack.height - y * bsize.y) / 2);
 		_gui.Log_Back(posBack);
 
-		float c1 = 0;
-		float c2 = 0;
+		float column = 0;
+		float row = 0;
 		for (int i = 0; i < names.Length; i++)
 		{
-			Rect posBut = new Rect(tcenter.x + c1 * bsize.x + boffset.x / 2, tcenter.y + c2 * bsize.y + boffset.y / 2, bsize.x - boffset.x, bsize.y - boffset.y);
+			Rect posBut = new Rect(tcenter.x + column * bsize.x + boffset.x / 2, tcenter.y + row * bsize.y + boffset.y / 2, bsize.x - boffset.x, bsize.y - boffset.y);
 			if (_gui.Button(posBut, posBut, names[i], 0, true) == 2)
 			{
 				System.Nullable<CommandConsoleControl.DetailCommand> dc = _command.GetDetailCommand(names[i]);
@@ -915,11 +915,11 @@ public class Console : MonoBehaviour
 					_command.DoCommand(new string[] { names[i] });
 				}
 			}
-			c1++;
-			if (c1 >= x)
+			column++;
+			if (column >= x)
 			{
-				c1 = 0;
-				c2++;
+				column = 0;
+				row++;
 			}
 		}
 
@@ -950,17 +950,17 @@ public class Console : MonoBehaviour
 		GUI.BeginGroup(logArea);
 
 		float logareaheight = (heiLine + heiLine2) * logs.Count + heiLine + _openLog.Count * (heiLine * 3 + heiLine2);
-		int uch;
+		int scrollButton;
 
 		float oldDeltaY = _logDeltaY;
-		_logDeltaY = _gui.ScrollBar(new Rect(posBack.width + boffset.x, 0, scrollbarWidth, posBack.height), _logDeltaY, logareaheight, posBack.height / logareaheight, out uch, _logDeltaYSync, logArea);
+		_logDeltaY = _gui.ScrollBar(new Rect(posBack.width + boffset.x, 0, scrollbarWidth, posBack.height), _logDeltaY, logareaheight, posBack.height / logareaheight, out scrollButton, _logDeltaYSync, logArea);
 
 		if (oldDeltaY != _logDeltaY)
 		{
 			_logDeltaYSync = false;
 		}
 
-		if (uch == 2)
+		if (scrollButton == 2)
 		{
 			_logDeltaYSync = true;
 		}
@@ -977,10 +977,10 @@ public class Console : MonoBehaviour
 
 		_isLogDrag = _input.IsContainManipulator(posBack);
 
-		Rect midlip = posBack;
-		midlip.x = 0;
-		midlip.y += heiLine / 2;
-		float midliprem = 0;
+		Rect linesRect = posBack;
+		linesRect.x = 0;
+		linesRect.y += heiLine / 2;
+		float lineY = 0;
 		HashSet<int> openLog = new HashSet<int>(_openLog);
 
 		float tempStart = (_logDeltaY / (heiLine + heiLine2));
@@ -993,7 +993,7 @@ public class Console : MonoBehaviour
 			start = 0;
 		}
 
-		float tempEnd = midlip.height / (heiLine + heiLine2);
+		float tempEnd = linesRect.height / (heiLine + heiLine2);
 		int end = start + (int)Mathf.Ceil(tempEnd);
 
 		
@@ -1002,7 +1002,7 @@ public class Console : MonoBehaviour
 			end = logs.Count;
 		}
 
-		midliprem = (heiLine + heiLine2) * start;
+		lineY = (heiLine + heiLine2) * start;
 
 		// draw the list of logs
 		for (int i = start; i < end; i++)
@@ -1014,14 +1014,14 @@ public class Console : MonoBehaviour
 				openLog.Add(i);
 			}
 
-			Rect posL = new Rect(midlip.x + heiLine2, midlip.y + midliprem - _logDeltaY, midlip.width - heiLine2 * 2, height);
+			Rect posL = new Rect(linesRect.x + heiLine2, linesRect.y + lineY - _logDeltaY, linesRect.width - heiLine2 * 2, height);
 
 			float mul = 1;
 			if (i == start)
 			{
 				mul = startMul;
 			}
-			midliprem += height + heiLine2;
+			lineY += height + heiLine2;
 			string temp = logs[i].message;
             if (_gui.Log_Line(posL, ref temp, logs[i].type, mul, logArea, 3, 0, 0, false) && _isScreenSnap) {
                 if (openLog.Contains(i))
@@ -1103,11 +1103,11 @@ public class Console : MonoBehaviour
 		Rect posBackCmd = _DrawQuickCommand(offsetX, -100 * _scale);
 
 		Rect posSpaceConsole = new Rect(boffset.x + _screenDeltaX + offsetX, posBackCmd.y - boffset.y - textHeight, _sizeScreen.x - boffset.x * 2 - buttonWidth, textHeight);
-		string tst = _gui.Console_Label(posSpaceConsole, _commandStrCache, string.Empty, !string.IsNullOrEmpty(_error), _selectScreen == 0);
-		if (tst != _commandStrCache)
+		string typed = _gui.Console_Label(posSpaceConsole, _commandStrCache, string.Empty, !string.IsNullOrEmpty(_error), _selectScreen == 0);
+		if (typed != _commandStrCache)
 		{
-			_commandChar = new List<char>(tst.ToCharArray());
-			_commandStrCache = tst;
+			_commandChar = new List<char>(typed.ToCharArray());
+			_commandStrCache = typed;
 		}
 
 		Rect posSpaceButton = posSpaceConsole;
@@ -1127,26 +1127,26 @@ public class Console : MonoBehaviour
 	char _DrawVirtualKey(float offsetX)
 	{
 		Vector2 boffset = new Vector2(10, 10) * _scale;
-		float heiKycB = 20 * _scale;
+		float hintMargin = 20 * _scale;
 		
 
-		TextEditor trr;
+		TextEditor editor;
 
-		Vector2 vspVirtKry = default(Vector2);
-		char xyz = _charInter;
+		Vector2 keyboardSize = default(Vector2);
+		char pressed = _charInter;
 
-		float vspAspect = 0;
+		float maxColumns = 0;
 		for (int i = 0; i < _key.GetRowLength(); i++)
 		{
-			if (_key.GetColLength(i) > vspAspect)
+			if (_key.GetColLength(i) > maxColumns)
 			{
-				vspAspect = _key.GetColLength(i);
+				maxColumns = _key.GetColLength(i);
 			}
 		}
-		float sizeButton = _sizeScreen.x / vspAspect;
+		float sizeButton = _sizeScreen.x / maxColumns;
 		float heightButton = sizeButton * 1.1f;
-		vspVirtKry.x = _sizeScreen.x;
-		vspVirtKry.y = heightButton * _key.GetRowLength();
+		keyboardSize.x = _sizeScreen.x;
+		keyboardSize.y = heightButton * _key.GetRowLength();
 
 		int lenJ = 0;
 		// parsing string 
@@ -1163,23 +1163,23 @@ public class Console : MonoBehaviour
 			_textPositionConsoleInsert = _textPositionConsole - _commandPrefix.Length;
 		}
 
-		trr = GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl) as TextEditor;
-		trr.selectPos = _textPositionConsole;
-		trr.pos = _textPositionConsole;
-		string tst = _gui.Console_Label(new Rect(boffset.x + _screenDeltaX + offsetX, _sizeScreen.y - vspVirtKry.y - heightButton * 0.8f - boffset.y, _sizeScreen.x - boffset.x * 2, heightButton * 0.8f), _commandStrCache, _commandPrefix, !string.IsNullOrEmpty(_error), _selectScreen == 0);
-		if (tst != _commandStrCache)
+		editor = GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl) as TextEditor;
+		editor.selectPos = _textPositionConsole;
+		editor.pos = _textPositionConsole;
+		string typed = _gui.Console_Label(new Rect(boffset.x + _screenDeltaX + offsetX, _sizeScreen.y - keyboardSize.y - heightButton * 0.8f - boffset.y, _sizeScreen.x - boffset.x * 2, heightButton * 0.8f), _commandStrCache, _commandPrefix, !string.IsNullOrEmpty(_error), _selectScreen == 0);
+		if (typed != _commandStrCache)
 		{
-			_commandChar = new List<char>(tst.ToCharArray());
-			_commandStrCache = tst;
+			_commandChar = new List<char>(typed.ToCharArray());
+			_commandStrCache = typed;
 		}
 
-		trr = GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl) as TextEditor;
-		if (trr.pos != 0)
+		editor = GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl) as TextEditor;
+		if (editor.pos != 0)
 		{
 			// set new caret position
-			if (_textPositionConsole != trr.pos)
+			if (_textPositionConsole != editor.pos)
 			{
-				_textPositionConsole = trr.pos;
+				_textPositionConsole = editor.pos;
 
 				if (_textPositionConsole < _commandPrefix.Length)
 				{
@@ -1194,7 +1194,7 @@ public class Console : MonoBehaviour
 			float length = sizeButton * _key.GetColLength(i);
 			
 			float deltaTop = (_sizeScreen.x - length) / 2;
-			float defTop = _sizeScreen.y - vspVirtKry.y;
+			float defTop = _sizeScreen.y - keyboardSize.y;
 			for (int j = 0; j < _key.GetColLength(i); j++)
 			{				
 				if (!_key.IsSpecial(i, j))
@@ -1209,18 +1209,18 @@ public class Console : MonoBehaviour
 					tbutB.width -= boffset.x;
 					tbutB.height -= boffset.y;
 					lenJ = 0;
-					int buteb = _gui.Button(tbutB, backB, _key.GetName(i, j), 1, false);
+					int buttonState = _gui.Button(tbutB, backB, _key.GetName(i, j), 1, false);
 					
-					if (buteb == 2)
+					if (buttonState == 2)
 					{
-						xyz = _key.GetCode(i, j);
+						pressed = _key.GetCode(i, j);
 					}
-					else if (buteb == 1)
+					else if (buttonState == 1)
 					{
 						if (_scale <= 1)
 						{
-							Rect rpzv = new Rect(tbutB);
-							rpzv.y -= heightButton + boffset.y * 3;
+							Rect hintRect = new Rect(tbutB);
+							hintRect.y -= heightButton + boffset.y * 3;
 							
 							float heiAsp = 1;
 							if (_key.GetName(i, j).Length > 2)
@@ -1228,11 +1228,11 @@ public class Console : MonoBehaviour
 								heiAsp = 3;
 							}
 							
-							rpzv.x -= heiKycB * heiAsp;
-							rpzv.y -= heiKycB;
-							rpzv.width += heiKycB * 2 * heiAsp;
-							rpzv.height += heiKycB * 2;
-							_gui.Button_Label(rpzv, _key.GetName(i, j));
+							hintRect.x -= hintMargin * heiAsp;
+							hintRect.y -= hintMargin;
+							hintRect.width += hintMargin * 2 * heiAsp;
+							hintRect.height += hintMargin * 2;
+							_gui.Button_Label(hintRect, _key.GetName(i, j));
 						}
 					}
 				}
@@ -1246,7 +1246,7 @@ public class Console : MonoBehaviour
 			}
 		}
 
-		return xyz;
+		return pressed;
 	}
 
 #endregion
