@@ -285,13 +285,13 @@ internal class SupportGUI
             int texOption = 0;
             switch (list[i].opt)
             {
-                case 0:
+                case FormatingGUIList.Color.DEFAULT:
                     messOption = LogDetail.MessType.None;
                     break;
-                case 1:
+                case FormatingGUIList.Color.GRAY:
                     messOption = LogDetail.MessType.Message;
                     break;
-                case 2:
+                case FormatingGUIList.Color.DARKGRAY:
                     messOption = LogDetail.MessType.ConsoleMessage;
                     texOption = 1;
                     break;
