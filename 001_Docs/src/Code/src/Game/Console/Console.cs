@@ -476,7 +476,7 @@ public class Console : MonoBehaviour
 		float height = _sizeScreen.y - 80 * _scale;
 
 
-		// g list of object
+		// list of objects
 		if (_listGameObjectTree != null)
 		{
 			Rect posLGO = new Rect(boffset.x + offsetX + _screenDeltaX, boffset.y, _sizeScreen.x / 3 - boffset.x * 2, height - boffset.y * 2);
@@ -507,7 +507,7 @@ public class Console : MonoBehaviour
 			}
 	
 
-			// c
+			// components of the selected object
 			Rect posC = posLGO;
 			posC.x += posLGO.width + boffset.x;
 			posC.width /= 1.5f;
@@ -693,7 +693,7 @@ public class Console : MonoBehaviour
 				}
 			}
 
-			// console 
+			// Delete, Act/Deact and Clone buttons
 			Rect mo = new Rect(posLGO.x, posLGO.height + boffset.y * 2, posLGO.width, _sizeScreen.y - posLGO.height - boffset.y * 3);
 			Rect back = new Rect(mo.x + boffset.x / 2, mo.y + boffset.y / 2, mo.width - boffset.x, mo.height - boffset.y);
 
