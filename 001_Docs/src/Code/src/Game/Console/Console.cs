@@ -1071,13 +1071,13 @@ public class Console : MonoBehaviour
 	string _AddChar(char ch)
 	{
 		// Enter = 13
-		if (ch == 13)
+		if (ch == (char)KeyCode.Return)
 		{
 			string temp = new string(_commandChar.ToArray());
 			_commandChar = new List<char>();
 			return temp;
 		}	
-		if (ch == 8)// Back
+		if (ch == (char)KeyCode.Backspace)// Back
 		{
 			if (_commandChar.Count > 0 && _textPositionConsoleInsert > 0 && _textPositionConsoleInsert <= _commandChar.Count)
 			{
@@ -1088,7 +1088,7 @@ public class Console : MonoBehaviour
 		{
 			if (_textPositionConsoleInsert >= 0 && _textPositionConsoleInsert <= _commandChar.Count)
 			{
-				_commandChar.Insert(_textPositionConsoleInsert, (char)ch);
+				_commandChar.Insert(_textPositionConsoleInsert, ch);
 			}
 		}
 		return null;
