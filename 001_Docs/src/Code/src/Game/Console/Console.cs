@@ -559,9 +559,9 @@ public class Console : MonoBehaviour
 					Rect posOF = posC;
 					posOF.x += posC.width + boffset.x;
 
-					Type op = _selectedComponent.GetType();
-					PropertyInfo[] properties = op.GetProperties(BindingFlags.Instance | BindingFlags.Public);
-					FieldInfo[] fields = op.GetFields();
+					Type componentType = _selectedComponent.GetType();
+					PropertyInfo[] properties = componentType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
+					FieldInfo[] fields = componentType.GetFields();
 		
 					List<SupportGUI.FormatingGUIList> memberNames = new List<SupportGUI.FormatingGUIList>();
 
@@ -642,11 +642,11 @@ public class Console : MonoBehaviour
 					}
 					
 					string editedText = string.Empty;
-					int select2 = _gui.List(posP, memberValues, out _isObjectDrag[3], ref _objectDeltaY[3], ref editedText, 45, true);
+					int editedIndex = _gui.List(posP, memberValues, out _isObjectDrag[3], ref _objectDeltaY[3], ref editedText, 45, true);
 
-					if (select2 != -1)
+					if (editedIndex != -1)
 					{
-						_editedValueIndex = select2;
+						_editedValueIndex = editedIndex;
 						_editedValue = editedText;
 
 						if (_editedValue.IndexOf('\n') != -1)
@@ -694,12 +694,12 @@ public class Console : MonoBehaviour
 			}
 
 			// Delete, Act/Deact and Clone buttons
-			Rect mo = new Rect(posLGO.x, posLGO.height + boffset.y * 2, posLGO.width, _sizeScreen.y - posLGO.height - boffset.y * 3);
-			Rect back = new Rect(mo.x + boffset.x / 2, mo.y + boffset.y / 2, mo.width - boffset.x, mo.height - boffset.y);
+			Rect actionsRect = new Rect(posLGO.x, posLGO.height + boffset.y * 2, posLGO.width, _sizeScreen.y - posLGO.height - boffset.y * 3);
+			Rect back = new Rect(actionsRect.x + boffset.x / 2, actionsRect.y + boffset.y / 2, actionsRect.width - boffset.x, actionsRect.height - boffset.y);
 
 			string[] choise = new string[]{"Delete", "Act/Deact", "Clone"};
 
-			_gui.DrawTexture(mo, _tex.backgroundButton1);
+			_gui.DrawTexture(actionsRect, _tex.backgroundButton1);
 			
 			int buttonCount = 3;
 
@@ -933,7 +933,7 @@ public class Console : MonoBehaviour
 		float scrollbarWidth = 40 * _scale;
 		Vector2 boffset = new Vector2(10, 10) * _scale;
 		float heiLine = 25;
-		float heiLine2 = 2;
+		float lineGap = 2;
 
 		Rect posBackCmd = _DrawQuickCommand(offsetX);
 
@@ -945,11 +945,11 @@ public class Console : MonoBehaviour
 
 		Rect logArea = posBack;
 		logArea.width += scrollbarWidth + boffset.x;
-		logArea.height -= heiLine2;
+		logArea.height -= lineGap;
 
 		GUI.BeginGroup(logArea);
 
-		float logareaheight = (heiLine + heiLine2) * logs.Count + heiLine + _openLog.Count * (heiLine * 3 + heiLine2);
+		float logareaheight = (heiLine + lineGap) * logs.Count + heiLine + _openLog.Count * (heiLine * 3 + lineGap);
 		int scrollButton;
 
 		float oldDeltaY = _logDeltaY;
@@ -983,7 +983,7 @@ public class Console : MonoBehaviour
 		float lineY = 0;
 		HashSet<int> openLog = new HashSet<int>(_openLog);
 
-		float tempStart = (_logDeltaY / (heiLine + heiLine2));
+		float tempStart = (_logDeltaY / (heiLine + lineGap));
 		int start = (int)Mathf.Floor(tempStart);
 
 		float startMul = 1 - (tempStart - start);
@@ -993,7 +993,7 @@ public class Console : MonoBehaviour
 			start = 0;
 		}
 
-		float tempEnd = linesRect.height / (heiLine + heiLine2);
+		float tempEnd = linesRect.height / (heiLine + lineGap);
 		int end = start + (int)Mathf.Ceil(tempEnd);
 
 		
@@ -1002,7 +1002,7 @@ public class Console : MonoBehaviour
 			end = logs.Count;
 		}
 
-		lineY = (heiLine + heiLine2) * start;
+		lineY = (heiLine + lineGap) * start;
 
 		// draw the list of logs
 		for (int i = start; i < end; i++)
@@ -1014,14 +1014,14 @@ public class Console : MonoBehaviour
 				openLog.Add(i);
 			}
 
-			Rect posL = new Rect(linesRect.x + heiLine2, linesRect.y + lineY - _logDeltaY, linesRect.width - heiLine2 * 2, height);
+			Rect posL = new Rect(linesRect.x + lineGap, linesRect.y + lineY - _logDeltaY, linesRect.width - lineGap * 2, height);
 
 			float mul = 1;
 			if (i == start)
 			{
 				mul = startMul;
 			}
-			lineY += height + heiLine2;
+			lineY += height + lineGap;
 			string temp = logs[i].message;
             if (_gui.Log_Line(posL, ref temp, logs[i].type, mul, logArea, 3, 0, 0, false) && _isScreenSnap) {
                 if (openLog.Contains(i))
