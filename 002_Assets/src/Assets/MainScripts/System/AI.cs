@@ -19,7 +19,7 @@ public class AI : MonoBehaviour
     protected AI.DirectionType moveDirection;
     protected AI.DirectionType prevMoveDirection;
 
-    // Compoint
+    // Components
     protected GameObject thisGameObject;
     protected Transform thisTransform;
     protected Rigidbody thisRigidbody;
@@ -36,7 +36,7 @@ public class AI : MonoBehaviour
     protected CombinedSprite superSprite;
     
     public virtual void Awake(){
-        // Compoint
+        // Components
         thisGameObject = gameObject;
         thisTransform = transform;
         thisRigidbody = rigidbody;
