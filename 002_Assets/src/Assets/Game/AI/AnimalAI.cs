@@ -79,9 +79,8 @@ public class AnimalAI : AI
 		sprite.DoAnim("fly");
 		if (panicLevel == PanicType.high)
 		{
-			float y = jumpForce;
 			Vector3 velocity = thisRigidbody.velocity;
-			velocity.y = y;
+			velocity.y = jumpForce;
 			thisRigidbody.velocity = velocity;
 		}
 		if (grounded && panicLevel != PanicType.high)
@@ -262,27 +261,27 @@ public class AnimalAI : AI
 	{
 		Collider[] nearItems = Physics.OverlapSphere(thisCollider.bounds.center, thisCollider.bounds.extents.x, 1 << (LayerMask.NameToLayer("Physics")));
 		List<GameObject> objects = new List<GameObject>();
-		GameObject theEnd = null;
+		GameObject physicItem = null;
 		foreach (Collider item in nearItems)
 		{
-			GameObject l = item.gameObject;
+			GameObject nearObject = item.gameObject;
 			for (int i = physicItems.Count - 1; i >= 0; i--)
 			{
-				theEnd = physicItems[i];
-				if (!theEnd)
+				physicItem = physicItems[i];
+				if (!physicItem)
 					physicItems.RemoveAt(i);
-				if (l == theEnd)
-					objects.Add(theEnd);
+				if (nearObject == physicItem)
+					objects.Add(physicItem);
 			}
 		}
 		if (objects.Count == 0)
 		{
 			foreach (GameObject item in physicItems)
 			{
-				theEnd = item as GameObject;
-				if (theEnd)
+				physicItem = item;
+				if (physicItem)
 				{
-					Physics.IgnoreCollision(theEnd.collider, thisCollider, false);
+					Physics.IgnoreCollision(physicItem.collider, thisCollider, false);
 				}
 			}
 			physicItems.Clear();
@@ -292,14 +291,13 @@ public class AnimalAI : AI
 	
 	protected virtual void ProduceNoise()
 	{
-		bool val = true;
 		if (state == AIState.run && isRun == false)
 		{
 			isRun = true;
 			if (Managers.GetLevel().isNoise)
 				Managers.GetLevel().fixedNoise += alertNoise;
 		}
-		else if (state != AIState.run && isRun == val)
+		else if (state != AIState.run && isRun == true)
 		{
 			isRun = false;
 			if (Managers.GetLevel().isNoise)
@@ -437,13 +435,13 @@ public class AnimalAI : AI
 			return;
 		if (state == AIState.dive || state == AIState.hide || state == AIState.slide)
 			return;
-		bool flag = false;
+		bool objMovingFast = false;
 		if (obj_rigb)
 			if (obj_rigb.velocity.sqrMagnitude > 2)
-				flag = true;
+				objMovingFast = true;
 		if (canFly && obj.layer == LayerMask.NameToLayer("Physics"))
 		{
-			if (flag)
+			if (objMovingFast)
 			{
 				Physics.IgnoreCollision(thisCollider, collision.collider);
 				if (!physicItems.Contains(obj))
