@@ -182,9 +182,7 @@ public class ChickenAI : AnimalAI {
     }
 
     public override void Move(AI.DirectionType d) {
-        bool n = true;
         int direction;
-        direction = new int();
         if (d == AI.DirectionType.left) {
             direction = -1;
         } else if (d == AI.DirectionType.right) {
@@ -195,7 +193,7 @@ public class ChickenAI : AnimalAI {
         DetectPits();
         DetectObstacles();
 
-        if (sprite.IsAnimating() == n && sprite.GetCurAnim().name == "turn") {
+        if (sprite.IsAnimating() && sprite.GetCurAnim().name == "turn") {
             return;
         }
         if (state == AIState.move || state == AIState.run) {
@@ -249,9 +247,7 @@ public class ChickenAI : AnimalAI {
         sprite.DoAnim("stand");
     }
     public override void Stand() {
-        bool n = true;
-
-        if (sprite.IsAnimating() == n && sprite.GetCurAnim().name != "stand") {
+        if (sprite.IsAnimating() && sprite.GetCurAnim().name != "stand") {
             return;
         }
         sprite.DoAnim("stand");

@@ -215,8 +215,6 @@ public partial class DuckAI : AnimalAI
 
   public override void Move (DirectionType d)
   {
-    bool hasNoAnim = true;
-
     int directionValue;
     if (d == DirectionType.left)
       directionValue = -1;
@@ -228,7 +226,7 @@ public partial class DuckAI : AnimalAI
     if (state == AIState.move || state == AIState.run) DetectPits ();
     DetectObstacles ();
 
-    if (sprite.IsAnimating () == hasNoAnim && sprite.GetCurAnim ().name == "turn")
+    if (sprite.IsAnimating () && sprite.GetCurAnim ().name == "turn")
       return;
 
     if (state == AIState.move || state == AIState.run || state == AIState.swim) {
@@ -263,8 +261,7 @@ public partial class DuckAI : AnimalAI
 
   public override void Stand ()
   {
-    bool hasNoAnim = true;
-    if (sprite.IsAnimating () == hasNoAnim && sprite.GetCurAnim ().name != "stand")
+    if (sprite.IsAnimating () && sprite.GetCurAnim ().name != "stand")
       return;
 
     sprite.DoAnim ("stand");

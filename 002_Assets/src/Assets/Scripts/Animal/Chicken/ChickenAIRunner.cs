@@ -222,7 +222,6 @@ public partial class ChickenAIRunner : AnimalAI {
 		
 	public override void Move(DirectionType d)
 	{
-		bool _true = true;
 		var dir = 0;
 		if (d == DirectionType.left) dir = -1;
 		else if (d == DirectionType.right) dir =  1;
@@ -233,7 +232,7 @@ public partial class ChickenAIRunner : AnimalAI {
 		DetectObstacles();
 		
 		//отмена движения во время разворота
-		if (sprite.IsAnimating() == _true && sprite.GetCurAnim().name == "turn") return;
+		if (sprite.IsAnimating() && sprite.GetCurAnim().name == "turn") return;
 		
 		
 		if (state == AIState.move || state == AIState.run)
@@ -314,8 +313,7 @@ public partial class ChickenAIRunner : AnimalAI {
 	
 	public override void Stand()
 	{
-		bool _true = true;
-		if (sprite.IsAnimating() == _true && sprite.GetCurAnim().name != "stand") return;
+		if (sprite.IsAnimating() && sprite.GetCurAnim().name != "stand") return;
 		
 		sprite.DoAnim("stand");
 	}
