@@ -278,7 +278,7 @@ public class DuckAIRunner : AnimalAI
 
     override public void Stand()
     {
-        if (sprite.IsAnimating() == true && ((AutoSpriteBase)sprite).GetCurAnim().name != "stand") { return; }
+        if (sprite.IsAnimating() == true && sprite.GetCurAnim().name != "stand") { return; }
         sprite.DoAnim("stand");
     }
 
@@ -435,7 +435,7 @@ public class DuckAIRunner : AnimalAI
         RestartDecision(AIState.cargo, 0, DecisionMode.manual);
         ProduceFeathers();
 
-        MessageOnCheckpointEnter mess = new MessageOnCheckpointEnter(msg.prey);
+        new MessageOnCheckpointEnter(msg.prey);
     }
 
 
@@ -453,7 +453,7 @@ public class DuckAIRunner : AnimalAI
         if (state == AIState.cargo)
         {
             ManagersRunner.GetSound().PlayAudioAtPoint(SoundType.Sfx, sounds.score, thisCollider.bounds.center);
-            MessageOnScorePrey mess = new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
+            new MessageOnScorePrey(msg.prey, msg.hunter, scoreItem.score);
             ProduceFeathers();
             ProduceSparkle();
             Component.Destroy(msg.prey);
