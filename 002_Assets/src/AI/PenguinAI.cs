@@ -321,7 +321,6 @@ public partial class PenguinAI : AnimalAI {
     }
 
     public override void _OnSlideZoneEnter(MessageOnSlideZoneEnter msg) {
-        var useSpeedBoost = true;
         if (thisGameObject != msg.gameObject) return;
         if (state != AIState.move && state != AIState.run && state != AIState.slide) return;
         if (state == AIState.slide && !msg.booster) return;
@@ -332,7 +331,7 @@ public partial class PenguinAI : AnimalAI {
         slideVector = msg.slideVector;
         thisCollider.material = physicMaterials.slide;
         new MessageOnSlideZoneUsed(msg.slideZoneCollider);
-        if (msg.booster == useSpeedBoost && slideState == SlideState.process) slideState = SlideState.boost;
+        if (msg.booster == true && slideState == SlideState.process) slideState = SlideState.boost;
         else RestartDecision(AIState.slide, 0, DecisionMode.manual);
     }
 

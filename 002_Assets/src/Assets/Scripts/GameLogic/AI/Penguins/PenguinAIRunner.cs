@@ -358,14 +358,14 @@ public class PenguinAIRunner : AnimalAI
 			return;
 		RaycastHit hit = new RaycastHit();
 		Physics.Raycast(thisTransform.position, -thisTransform.right, out hit, Mathf.Infinity); 
-		float dist_1 = hit.collider != null ? hit.distance : Mathf.Infinity;
+		float distanceLeft = hit.collider != null ? hit.distance : Mathf.Infinity;
 			
 		Physics.Raycast(thisTransform.position, thisTransform.right, out hit, Mathf.Infinity); 
-		float dist_2 = hit.collider != null ? hit.distance : Mathf.Infinity;
+		float distanceRight = hit.collider != null ? hit.distance : Mathf.Infinity;
 				
-		if (msg.hunter != null && dist_1 > dist_2)
+		if (msg.hunter != null && distanceLeft > distanceRight)
 			ChangeDirection(DirectionType.left, false);
-		else if (msg.hunter != null && dist_1 < dist_2)
+		else if (msg.hunter != null && distanceLeft < distanceRight)
 			ChangeDirection(DirectionType.right, false);
 		
 		
