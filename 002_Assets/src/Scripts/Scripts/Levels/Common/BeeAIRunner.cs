@@ -229,18 +229,18 @@ public class BeeAIRunner: BeeAI {
 	{
 
 		var dir = (point - this.thisTransform.position).normalized;
-		var speed = 1f;
+		var sensitivity = 1f;
 
 		switch (this.moveOption) 
 		{
 		case BeeAIOpt.ToFox:
-			speed = 1f;
+			sensitivity = 1f;
 			break;
 		}
 
-		this.thisRigidbody.velocity = this.thisRigidbody.velocity + dir * (this.speed * Time.deltaTime * 10) * speed;
+		this.thisRigidbody.velocity = this.thisRigidbody.velocity + dir * (this.speed * Time.deltaTime * 10) * sensitivity;
 
-		var speedMax = this.speedMax * speed;
+		var speedMax = this.speedMax * sensitivity;
 
 		if(this.thisRigidbody.velocity.sqrMagnitude > speedMax * speedMax){
 			this.thisRigidbody.velocity = this.thisRigidbody.velocity.normalized * speedMax;
