@@ -206,10 +206,7 @@ public class FoxAI : AI
 			return;
 		}
 		PlaceOnGround();
-		float y = 0.66f;
-		Vector3 propellerPosition = this.propellerTransform.localPosition;
-		float num = y;
-		this.propellerTransform.localPosition = (propellerPosition = new Vector3(this.propellerTransform.localPosition.x, num, this.propellerTransform.localPosition.z));
+		this.propellerTransform.localPosition = new Vector3(this.propellerTransform.localPosition.x, 0.66f, this.propellerTransform.localPosition.z);
 		if (this.state == AIState.stand || this.state == AIState.land)
 		{
 			this.propellerTransform.localPosition = new Vector3(this.propellerTransform.localPosition.x, 0.45f, this.propellerTransform.localPosition.z);
@@ -221,8 +218,7 @@ public class FoxAI : AI
 				this.propellerTransform.localPosition = new Vector3(this.propellerTransform.localPosition.x, 1.11f, this.propellerTransform.localPosition.z);
 			}
 		}
-		AIState aIState = this.state;
-		switch (aIState)
+		switch (this.state)
 		{
 		case AIState.idle:
 			Turn();
@@ -309,8 +305,7 @@ public class FoxAI : AI
 	{
 		float localScaleX = this.thisTransform.localScale.x * -1f;
 		Vector3 vector = this.thisTransform.localScale;
-		float num = localScaleX;
-		this.thisTransform.localScale = (vector = new Vector3(localScaleX, vector.y, vector.z));
+		this.thisTransform.localScale = new Vector3(localScaleX, vector.y, vector.z);
 		this.sprite = this.superSprite.GetSprite(0);
 		this.sprite.offset.z = this.offset.zDefault;
 		this.sprite.SetAnimCompleteDelegate(null);
@@ -324,15 +319,13 @@ public class FoxAI : AI
 		{
 			float localScaleX = this.thisTransform.localScale.x * -1f;
 			Vector3 vector = this.thisTransform.localScale;
-			float num = localScaleX;
-			this.thisTransform.localScale = (vector = new Vector3(localScaleX, vector.y, vector.z));
+			this.thisTransform.localScale = new Vector3(localScaleX, vector.y, vector.z);
 			Trace("Fox direction was corrected");
 		}
 	}
 
 	private void Swing()
 	{
-		bool animating = true;
 		this.sprite = this.superSprite.GetSprite(0);
 		this.sprite.offset.z = this.offset.zDefault;
 		if (Vector3.Angle(this.foxHandler.GetDir(), Vector3.up) <= 15f)
@@ -346,7 +339,7 @@ public class FoxAI : AI
 				this.sprite.DoAnim("updown");
 			}
 		}
-		if (this.sprite.IsAnimating() == animating && this.sprite.GetCurAnim().name != "tail")
+		if (this.sprite.IsAnimating() && this.sprite.GetCurAnim().name != "tail")
 		{
 			return;
 		}
@@ -355,7 +348,7 @@ public class FoxAI : AI
 		{
 			float num = 1f / this.foxHandler.speedMax;
 			float currentControlSensitivity = Managers.GetApp().GetCurrentControlSensitivity();
-			if ((double)currentControlSensitivity < 1.0)
+			if (currentControlSensitivity < 1f)
 			{
 				num /= currentControlSensitivity;
 			}
@@ -389,14 +382,14 @@ public class FoxAI : AI
 	{
 		this.isCatchAnimComplete = false;
 		RaycastHit raycastHit = default(RaycastHit);
-		bool flag = false;
+		bool hasHit = false;
 		if (Managers.GetApp().isMtpActive)
 		{
 			if (this.selectedTarget)
 			{
-				Vector3 vector = this.selectedTarget.collider.bounds.center - this.thisCollider.bounds.center;
-				flag = Physics.SphereCast(this.thisCollider.bounds.center, this.thisCollider.bounds.extents.x, vector, out raycastHit, float.PositiveInfinity, ((1 << LayerMask.NameToLayer("Physics")) | (1 << LayerMask.NameToLayer("Preys"))) | (1 << LayerMask.NameToLayer("UnderwaterBound")) | (1 << LayerMask.NameToLayer("IntangibleItem")));
-				if (flag && raycastHit.distance > 0f && raycastHit.distance < 1f)
+				Vector3 direction = this.selectedTarget.collider.bounds.center - this.thisCollider.bounds.center;
+				hasHit = Physics.SphereCast(this.thisCollider.bounds.center, this.thisCollider.bounds.extents.x, direction, out raycastHit, float.PositiveInfinity, ((1 << LayerMask.NameToLayer("Physics")) | (1 << LayerMask.NameToLayer("Preys"))) | (1 << LayerMask.NameToLayer("UnderwaterBound")) | (1 << LayerMask.NameToLayer("IntangibleItem")));
+				if (hasHit && raycastHit.distance > 0f && raycastHit.distance < 1f)
 				{
 					this.thisRigidbody.velocity *= raycastHit.distance * 0.25f;
 				}
@@ -408,21 +401,19 @@ public class FoxAI : AI
 		{
 			if (this.rushReady)
 			{
-				flag = Physics.SphereCast(this.thisCollider.bounds.center, this.thisCollider.bounds.extents.x, Vector3.down, out raycastHit, float.PositiveInfinity, ((1 << LayerMask.NameToLayer("Physics")) | (1 << LayerMask.NameToLayer("Preys"))) | (1 << LayerMask.NameToLayer("UnderwaterBound")) | (1 << LayerMask.NameToLayer("IntangibleItem")));
-				if (flag && raycastHit.distance > 0f)
+				hasHit = Physics.SphereCast(this.thisCollider.bounds.center, this.thisCollider.bounds.extents.x, Vector3.down, out raycastHit, float.PositiveInfinity, ((1 << LayerMask.NameToLayer("Physics")) | (1 << LayerMask.NameToLayer("Preys"))) | (1 << LayerMask.NameToLayer("UnderwaterBound")) | (1 << LayerMask.NameToLayer("IntangibleItem")));
+				if (hasHit && raycastHit.distance > 0f)
 				{
 					if (this.thisRigidbody.velocity.sqrMagnitude > this.rushSpeedMax * this.rushSpeedMax)
 					{
 						this.thisRigidbody.velocity = this.thisRigidbody.velocity.normalized * this.rushSpeedMax;
 					}
 					float num = this.thisRigidbody.velocity.y - this.rushSpeed * Time.deltaTime * 100f;
-					Vector3 vector;
-					this.thisRigidbody.velocity = (vector = new Vector3(this.thisRigidbody.velocity.x, num, this.thisRigidbody.velocity.z));
+					this.thisRigidbody.velocity = new Vector3(this.thisRigidbody.velocity.x, num, this.thisRigidbody.velocity.z);
 					if (raycastHit.distance < 1f)
 					{
 						float y = this.thisRigidbody.velocity.y * raycastHit.distance;
-						Vector3 vector2;
-						this.thisRigidbody.velocity = (vector2 = new Vector3(this.thisRigidbody.velocity.x, y, this.thisRigidbody.velocity.z));
+						this.thisRigidbody.velocity = new Vector3(this.thisRigidbody.velocity.x, y, this.thisRigidbody.velocity.z);
 						if (raycastHit.distance < 0.3f)
 						{
 							this.rushReady = false;
@@ -531,10 +522,9 @@ public class FoxAI : AI
 
 	private void Dangle()
 	{
-		bool animating = true;
 		this.sprite = this.superSprite.GetSprite(0);
 		this.sprite.offset.z = this.offset.zDefault;
-		if (this.sprite.IsAnimating() == animating && this.sprite.GetCurAnim().name == "hang")
+		if (this.sprite.IsAnimating() && this.sprite.GetCurAnim().name == "hang")
 		{
 			return;
 		}
@@ -543,7 +533,6 @@ public class FoxAI : AI
 
 	private void CheckDangling()
 	{
-		bool animating = true;
 		if (this.state != FoxAI.AIState.idle && this.state != FoxAI.AIState.dangle)
 		{
 			return;
@@ -560,7 +549,7 @@ public class FoxAI : AI
 		{
 			this.dangleTimer = 0f;
 			this.sprite = this.superSprite.GetSprite(0);
-			if (this.sprite.IsAnimating() == animating && this.sprite.GetCurAnim().name == "hang")
+			if (this.sprite.IsAnimating() && this.sprite.GetCurAnim().name == "hang")
 			{
 				this.sprite.StopAnim();
 			}
@@ -660,9 +649,8 @@ public class FoxAI : AI
 
 	private void Stand()
 	{
-		bool animating = true;
 		this.sprite = this.superSprite.GetSprite(0);
-		if (this.sprite.IsAnimating() == animating && this.sprite.GetCurAnim().name == "turn")
+		if (this.sprite.IsAnimating() && this.sprite.GetCurAnim().name == "turn")
 		{
 			return;
 		}
@@ -801,14 +789,14 @@ public class FoxAI : AI
 		{
 			this.contactNormals.RemoveAt(0);
 		}
-		Vector3 vector = Vector3.zero;
+		Vector3 sum = Vector3.zero;
 		foreach (Vector3 current in this.contactNormals)
 		{
-			vector += current;
+			sum += current;
 		}
-		if (vector != this.contactNormalSum)
+		if (sum != this.contactNormalSum)
 		{
-			this.contactNormalSum = vector;
+			this.contactNormalSum = sum;
 		}
 		if (this.contactNormalSum != Vector3.zero)
 		{
@@ -873,10 +861,8 @@ public class FoxAI : AI
 			if (dropDirection.x < 0f)
 			{
 				SetDirection(AI.DirectionType.left);
-				int num = 1;
 				Vector3 vector = this.thisTransform.localScale;
-				float num2 = (float)num;
-				this.thisTransform.localScale = (vector = new Vector3(num2, vector.y, vector.z));
+				this.thisTransform.localScale = new Vector3(1f, vector.y, vector.z);
 				SetState(FoxAI.AIState.throwHorizontal);
 			}
 			else
@@ -884,10 +870,8 @@ public class FoxAI : AI
 				if (dropDirection.x > 0f)
 				{
 					SetDirection(AI.DirectionType.right);
-					int num3 = -1;
 					Vector3 vector2 = this.thisTransform.localScale;
-					float num2 = (float)num3;
-					this.thisTransform.localScale = (vector2 = new Vector3(num2, vector2.y, vector2.z));
+					this.thisTransform.localScale = new Vector3(-1f, vector2.y, vector2.z);
 					SetState(FoxAI.AIState.throwHorizontal);
 				}
 			}
@@ -969,19 +953,19 @@ public class FoxAI : AI
 		}
 		if (collision.gameObject.layer == LayerMask.NameToLayer("Physics"))
 		{
-			Vector3 b;
+			Vector3 normal;
 			int i = 0;
 			ContactPoint[] contacts = collision.contacts;
 			int length = contacts.Length;
 			while (i < length)
 			{
-				b = default(Vector3);
-				b.x = (float)System.Math.Round((double)contacts[i].normal.x, 2);
-				b.y = (float)System.Math.Round((double)contacts[i].normal.y, 2);
-				b.z = (float)System.Math.Round((double)contacts[i].normal.z, 2);
-				if (Vector3.Angle(b, Vector3.up) < 135f && !this.contactNormals.Contains(b))
+				normal = default(Vector3);
+				normal.x = (float)System.Math.Round(contacts[i].normal.x, 2);
+				normal.y = (float)System.Math.Round(contacts[i].normal.y, 2);
+				normal.z = (float)System.Math.Round(contacts[i].normal.z, 2);
+				if (Vector3.Angle(normal, Vector3.up) < 135f && !this.contactNormals.Contains(normal))
 				{
-					this.contactNormals.Add(b);
+					this.contactNormals.Add(normal);
 				}
 				i++;
 			}
@@ -1034,11 +1018,10 @@ public class FoxAI : AI
 			this.ResetTargets();
 			float zoomedMainFingerTargetRadius = Managers.GetGUI().GetZoomedMainFingerTargetRadius();
 			Vector3 vector = this.thisCamera.ScreenToWorldPoint(new Vector3(position.x, position.y, this.thisCollider.bounds.center.z));
-			Collider[] array = Physics.OverlapSphere(vector, zoomedMainFingerTargetRadius, 1 << LayerMask.NameToLayer("Physics") | 1 << LayerMask.NameToLayer("Preys"));
-			Collider[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			Collider[] nearColliders = Physics.OverlapSphere(vector, zoomedMainFingerTargetRadius, 1 << LayerMask.NameToLayer("Physics") | 1 << LayerMask.NameToLayer("Preys"));
+			for (int i = 0; i < nearColliders.Length; i++)
 			{
-				Collider collider = array2[i];
+				Collider collider = nearColliders[i];
 				if (collider.tag == "Prey" || collider.tag == "Item")
 				{
 					this.fingerTargets.Add(collider.gameObject);
@@ -1222,7 +1205,7 @@ public class FoxAI : AI
 		float zoomedMainFingerZoneRadius = Managers.GetGUI().GetZoomedMainFingerZoneRadius();
 		if (!Math.CheckSphere(pos, this.thisCollider.bounds.center, zoomedMainFingerZoneRadius))
 		{
-			Transform transform = PoolManager.Pools["Particles"].Spawn(this.touchSelectionSfx, pos + new Vector3(0f, 0f, -1f), Quaternion.identity);
+			PoolManager.Pools["Particles"].Spawn(this.touchSelectionSfx, pos + new Vector3(0f, 0f, -1f), Quaternion.identity);
 		}
 	}
 
@@ -1234,9 +1217,8 @@ public class FoxAI : AI
 
 	private GameObject GetTargetItem(List<GameObject> list, Vector3 point, bool obstacleCheck)
 	{
-		float num = float.PositiveInfinity;
-		float num2;
-		num2 = default(float);
+		float minDistance = float.PositiveInfinity;
+		float distance;
 		GameObject result = null;
 		using (List<GameObject>.Enumerator enumerator = list.GetEnumerator())
 		{
@@ -1249,19 +1231,19 @@ public class FoxAI : AI
 					{
 						continue;
 					}
-					num2 = (point - current.collider.bounds.center).sqrMagnitude;
+					distance = (point - current.collider.bounds.center).sqrMagnitude;
 					if (result && result.tag == "Item" && current.tag == "Prey")
 					{
-						num = num2;
+						minDistance = distance;
 						result = current;
 					}
 					else
 					{
 						if (!(result && result.tag == "Prey" && current.tag == "Item"))
 						{
-							if (num2 < num)
+							if (distance < minDistance)
 							{
-								num = num2;
+								minDistance = distance;
 								result = current;
 							}
 						}
