@@ -167,8 +167,8 @@ public class FoxAIRunner: AI
 		var currentState = state;
 		var defaultPropellerY = 0.66F;
 		
-		Vector3 tmp = propellerTransform.localPosition;
-		propellerTransform.localPosition = tmp = new Vector3(tmp.x, defaultPropellerY, tmp.z);
+		Vector3 propellerPosition = propellerTransform.localPosition;
+		propellerTransform.localPosition = new Vector3(propellerPosition.x, defaultPropellerY, propellerPosition.z);
 		
 		propellerTransform.localPosition = state != AIState.stand && state != AIState.land ? (state == AIState.cargo ? (new Vector3(propellerTransform.localPosition.x, 1.11f, propellerTransform.localPosition.z)) : (propellerTransform.localPosition)) : new Vector3(propellerTransform.localPosition.x, 0.45f, propellerTransform.localPosition.z);
 		
@@ -273,7 +273,6 @@ public class FoxAIRunner: AI
 	
 	private void Swing()
 	{
-		var animating = true;
 		sprite = superSprite.GetSprite(0);
 		sprite.offset.z = offset.zDefault;
 		
@@ -286,7 +285,7 @@ public class FoxAIRunner: AI
 			sprite.DoAnim("updown");
 		}
 		
-		if (sprite.IsAnimating() == animating && sprite.GetCurAnim().name != "tail")
+		if (sprite.IsAnimating() && sprite.GetCurAnim().name != "tail")
 		{
 			return;
 		}
@@ -394,20 +393,19 @@ public class FoxAIRunner: AI
 		sprite = superSprite.GetSprite(2);
 		sprite.offset.y = offset.yDefault;
 		sprite.offset.z = offset.zCargo;
-		var animation_ = sprite.GetAnim("cargo");
-		if (animation_ != null)
+		var anim = sprite.GetAnim("cargo");
+		if (anim != null)
 		{
-			sprite.DoAnim(animation_);
+			sprite.DoAnim(anim);
 		}
 	}
 	
 	private void Dangle()
 	{
-		var animating = true;
 		sprite = superSprite.GetSprite(0);
 		sprite.offset.z = offset.zDefault;
 		
-		if (sprite.IsAnimating() == animating && sprite.GetCurAnim().name == "hang")
+		if (sprite.IsAnimating() && sprite.GetCurAnim().name == "hang")
 		{
 			return;
 		}
@@ -422,14 +420,12 @@ public class FoxAIRunner: AI
 			return;
 		}
 		
-		var animating = true;
-		
 		if (thisRigidbody.velocity.sqrMagnitude >= Mathf.Pow(4 * sensitivity, 2))
 		{
 			dangleTimer = 0;
 			sprite = superSprite.GetSprite(0);
 			
-			if (sprite.IsAnimating() == animating && sprite.GetCurAnim().name == "hang")
+			if (sprite.IsAnimating() && sprite.GetCurAnim().name == "hang")
 			{
 				sprite.StopAnim();
 			}
@@ -528,10 +524,9 @@ public class FoxAIRunner: AI
 	
 	private void Stand()
 	{
-		var animating = true;
 		sprite = superSprite.GetSprite(0);
 		
-		if (sprite.IsAnimating() == animating && sprite.GetCurAnim().name == "turn")
+		if (sprite.IsAnimating() && sprite.GetCurAnim().name == "turn")
 		{
 			return;
 		}
@@ -662,18 +657,18 @@ public class FoxAIRunner: AI
 	{
 		if (contactNormals.Count > contactNormalsMax) contactNormals.RemoveAt(0);
 		
-		float tmpA = 0.0F;
-		float tmpB = 0.0F;
-		float tmpC = 0.0F;
+		float sumX = 0.0F;
+		float sumY = 0.0F;
+		float sumZ = 0.0F;
 		
 		foreach (Vector3 normal in contactNormals)
 		{
-			tmpA += normal.x;
-			tmpB += normal.y;
-			tmpC += normal.z;
+			sumX += normal.x;
+			sumY += normal.y;
+			sumZ += normal.z;
 		}
 		
-		var sum = new Vector3(tmpA, tmpB, tmpC);
+		var sum = new Vector3(sumX, sumY, sumZ);
 		
 		if (sum != contactNormalSum)
 		{
@@ -759,13 +754,13 @@ public class FoxAIRunner: AI
 			                                       thisTransform.localScale.z);
 			if (dropDirection.x != 0) SetState(AIState.throwHorizontal);
 			
-			var tmp = -dropDirection * 30;
+			var recoil = -dropDirection * 30;
 			if (dropDirection == Vector3.zero)
 			{
-				tmp = Vector3.up * 30;
+				recoil = Vector3.up * 30;
 			}
 			
-			thisRigidbody.AddForce(tmp, ForceMode.Impulse);
+			thisRigidbody.AddForce(recoil, ForceMode.Impulse);
 			new MessageOnDropPrey(getItem, thisGameObject, dropDirection * shotForce);
 			getItem = null;
 		}
@@ -788,10 +783,10 @@ public class FoxAIRunner: AI
 		GameObject obj = collision.gameObject;
 		if (obj.layer == LayerMask.NameToLayer("Physics"))
 		{
-			Vector3 n = collision.contacts[0].normal;
+			Vector3 normal = collision.contacts[0].normal;
 			
-			smashed = IsSmashed(n);
-			landed = IsLanded(n);
+			smashed = IsSmashed(normal);
+			landed = IsLanded(normal);
 			
 			if (collision.relativeVelocity.sqrMagnitude > 100)
 			{
@@ -908,12 +903,12 @@ public class FoxAIRunner: AI
 	
 	public virtual void _OnPickableZoneEnter(MessageOnPickableZoneEnter msg)
 	{
-		GameObject objA = msg.prey;
-		if (objA.tag == "Prey" || objA.tag == "Immortal" || objA.tag == "Item")
+		GameObject prey = msg.prey;
+		if (prey.tag == "Prey" || prey.tag == "Immortal" || prey.tag == "Item")
 		{
-			if (!pickableItems.Contains(objA))
+			if (!pickableItems.Contains(prey))
 			{
-				pickableItems.Add(objA);
+				pickableItems.Add(prey);
 				Trace(string.Format("[FoxAI] OnTriggerEnter: Potential preys count: {0}", pickableItems.Count));
 			}
 		}
@@ -926,10 +921,10 @@ public class FoxAIRunner: AI
 	
 	public virtual void _OnPickableZoneExit(MessageOnPickableZoneExit msg)
 	{
-		GameObject objA = msg.prey;
-		if (objA.tag == "Prey" || objA.tag == "Immortal" || objA.tag == "Item")
+		GameObject prey = msg.prey;
+		if (prey.tag == "Prey" || prey.tag == "Immortal" || prey.tag == "Item")
 		{
-			pickableItems.Remove(objA);
+			pickableItems.Remove(prey);
 			Trace("[FoxAI] OnTriggerExit: Potential preys count: " + pickableItems.Count);
 		}
 		
