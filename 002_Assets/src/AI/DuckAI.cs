@@ -381,17 +381,17 @@ public partial class DuckAI : AnimalAI
       return;
     }
 
-    RaycastHit rightHit = new RaycastHit ();
-    Physics.Raycast (thisTransform.position, -thisTransform.right, out rightHit, Mathf.Infinity);
-    float distanceRight = rightHit.collider != null ? rightHit.distance : Mathf.Infinity;
-
     RaycastHit leftHit = new RaycastHit ();
-    Physics.Raycast (thisTransform.position, thisTransform.right, out leftHit, Mathf.Infinity);
+    Physics.Raycast (thisTransform.position, -thisTransform.right, out leftHit, Mathf.Infinity);
     float distanceLeft = leftHit.collider != null ? leftHit.distance : Mathf.Infinity;
 
-    if (msg.hunter && (distanceRight > distanceLeft)) 
+    RaycastHit rightHit = new RaycastHit ();
+    Physics.Raycast (thisTransform.position, thisTransform.right, out rightHit, Mathf.Infinity);
+    float distanceRight = rightHit.collider != null ? rightHit.distance : Mathf.Infinity;
+
+    if (msg.hunter && (distanceLeft > distanceRight)) 
       ChangeDirection (DirectionType.left, false); 
-    else if (msg.hunter && (distanceRight < distanceLeft)) 
+    else if (msg.hunter && (distanceLeft < distanceRight)) 
       ChangeDirection (DirectionType.right, false);
 
     RestartDecision (AIState.alert, 0, DecisionMode.manual);
