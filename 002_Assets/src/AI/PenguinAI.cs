@@ -180,15 +180,15 @@ public partial class PenguinAI : AnimalAI {
     }
 
     public override void Move(DirectionType d) {
-        var correctDirection = 0;
-        if (d == DirectionType.left) correctDirection = -1;
-        else if (d == DirectionType.right) correctDirection = 1;
-        else correctDirection = 0;
+        var direction = 0;
+        if (d == DirectionType.left) direction = -1;
+        else if (d == DirectionType.right) direction = 1;
+        else direction = 0;
         DetectPits();
         DetectObstacles();
         if (sprite.IsAnimating() == true) if (sprite.GetCurAnim().name == "turn") return;
         if (state == AIState.move || state == AIState.run) {
-            var step = thisTransform.right * moveSpeed * correctDirection * speedMultiplier;
+            var step = thisTransform.right * moveSpeed * direction * speedMultiplier;
             thisRigidbody.MovePosition(thisRigidbody.position + step * UnityEngine.Time.deltaTime);
             UnityEngine.Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + step, UnityEngine.Color.yellow);
         }
