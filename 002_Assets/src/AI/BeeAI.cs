@@ -230,7 +230,7 @@ public class BeeAI : AI
     }
     
     private void MoveToPoint(Vector3 point){
-        Vector3 direction = (point - thisTransform.position).normalized;
+        Vector3 pointDirection = (point - thisTransform.position).normalized;
         float sensitivity;
         float moveBounds;
 
@@ -245,7 +245,7 @@ public class BeeAI : AI
                 break;
         }
         
-        thisRigidbody.velocity += direction * (speed * Time.deltaTime * 10f) * sensitivity;
+        thisRigidbody.velocity += pointDirection * (speed * Time.deltaTime * 10f) * sensitivity;
         moveBounds = speedMax*sensitivity;
         
         if(thisRigidbody.velocity.sqrMagnitude > moveBounds*moveBounds)
