@@ -346,13 +346,13 @@ public class FoxAI : AI
 		UVAnimation uVAnimation = this.sprite.GetAnim("tail");
 		if (uVAnimation != null)
 		{
-			float num = 1f / this.foxHandler.speedMax;
+			float speedFactor = 1f / this.foxHandler.speedMax;
 			float currentControlSensitivity = Managers.GetApp().GetCurrentControlSensitivity();
 			if (currentControlSensitivity < 1f)
 			{
-				num /= currentControlSensitivity;
+				speedFactor /= currentControlSensitivity;
 			}
-			float frame = Mathf.FloorToInt(Mathf.Abs(this.thisRigidbody.velocity.x * num * (float)(uVAnimation.GetFrameCount() - 1)));
+			float frame = Mathf.FloorToInt(Mathf.Abs(this.thisRigidbody.velocity.x * speedFactor * (float)(uVAnimation.GetFrameCount() - 1)));
 			frame = Mathf.Clamp(frame, 0f, (float)(uVAnimation.GetFrameCount() - 1));
 			PoseAnim(this.sprite, "tail", (int)frame);
 		}
@@ -408,8 +408,8 @@ public class FoxAI : AI
 					{
 						this.thisRigidbody.velocity = this.thisRigidbody.velocity.normalized * this.rushSpeedMax;
 					}
-					float num = this.thisRigidbody.velocity.y - this.rushSpeed * Time.deltaTime * 100f;
-					this.thisRigidbody.velocity = new Vector3(this.thisRigidbody.velocity.x, num, this.thisRigidbody.velocity.z);
+					float velocityY = this.thisRigidbody.velocity.y - this.rushSpeed * Time.deltaTime * 100f;
+					this.thisRigidbody.velocity = new Vector3(this.thisRigidbody.velocity.x, velocityY, this.thisRigidbody.velocity.z);
 					if (raycastHit.distance < 1f)
 					{
 						float y = this.thisRigidbody.velocity.y * raycastHit.distance;
@@ -913,8 +913,8 @@ public class FoxAI : AI
 		{
 			this.isPedantAchi = false;
 		}
-		GameObject gameObject = collision.gameObject;
-		if (gameObject.layer == LayerMask.NameToLayer("Physics"))
+		GameObject obj = collision.gameObject;
+		if (obj.layer == LayerMask.NameToLayer("Physics"))
 		{
 			Vector3 normal = collision.contacts[0].normal;
 			this.smashed = this.IsSmashed(normal);
@@ -930,9 +930,9 @@ public class FoxAI : AI
 					SetState(FoxAI.AIState.smash);
 				}
 			}
-			if ((this.landed || this.smashed) && !this.bottomObjects.Contains(gameObject))
+			if ((this.landed || this.smashed) && !this.bottomObjects.Contains(obj))
 			{
-				this.bottomObjects.Add(gameObject);
+				this.bottomObjects.Add(obj);
 			}
 			if (this.landed && this.state != FoxAI.AIState.land && this.state != FoxAI.AIState.stand && this.state != FoxAI.AIState.catching && this.state != FoxAI.AIState.cargo)
 			{
@@ -974,8 +974,8 @@ public class FoxAI : AI
 
 	public override void OnCollisionExit(Collision collision)
 	{
-		GameObject gameObject = collision.gameObject;
-		this.bottomObjects.Remove(gameObject);
+		GameObject obj = collision.gameObject;
+		this.bottomObjects.Remove(obj);
 		if ((this.bottomObjects.Count == 0 && this.state != FoxAI.AIState.smash) && this.state != FoxAI.AIState.catching && this.state != FoxAI.AIState.cargo)
 		{
 			this.contactNormals.Clear();
