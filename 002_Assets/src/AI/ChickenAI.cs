@@ -197,9 +197,9 @@ public class ChickenAI : AnimalAI {
             return;
         }
         if (state == AIState.move || state == AIState.run) {
-            Vector3 V = thisTransform.right * moveSpeed * (direction) * speedMultiplier;
-            thisRigidbody.MovePosition(thisRigidbody.position + V * Time.deltaTime);
-            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + V, Color.yellow);
+            Vector3 movement = thisTransform.right * moveSpeed * (direction) * speedMultiplier;
+            thisRigidbody.MovePosition(thisRigidbody.position + movement * Time.deltaTime);
+            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + movement, Color.yellow);
         }
         if (state == AIState.move) {
             DoAudio(sounds.move);

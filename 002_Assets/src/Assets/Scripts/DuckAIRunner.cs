@@ -244,9 +244,9 @@ public class DuckAIRunner : AnimalAI
 
         if (state == AIState.move || state == AIState.run || state == AIState.swim) 
         {
-            Vector3 force = (thisTransform.right) * moveSpeed * directionOfMove * speedMultiplier;
-            thisRigidbody.MovePosition(thisRigidbody.position + force * Time.deltaTime);
-            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + force, Color.yellow);
+            Vector3 movement = (thisTransform.right) * moveSpeed * directionOfMove * speedMultiplier;
+            thisRigidbody.MovePosition(thisRigidbody.position + movement * Time.deltaTime);
+            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + movement, Color.yellow);
         }
 
         switch (state)

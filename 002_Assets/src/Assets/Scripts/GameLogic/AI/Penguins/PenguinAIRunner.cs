@@ -191,12 +191,12 @@ public class PenguinAIRunner : AnimalAI
 		
 		if (state == AIState.move || state == AIState.run)
 		{
-			Vector3 v = thisTransform.right * moveSpeed * direction *
+			Vector3 movement = thisTransform.right * moveSpeed * direction *
 				        speedMultiplier;
 				
-			thisRigidbody.MovePosition(thisRigidbody.position + v * Time.deltaTime);	
+			thisRigidbody.MovePosition(thisRigidbody.position + movement * Time.deltaTime);	
 			
-			Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + v, Color.yellow);
+			Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + movement, Color.yellow);
 		}
 		
 		if (state == AIState.move)
