@@ -1017,8 +1017,8 @@ public class FoxAI : AI
 			this.foxHandler.SetUseMtpDoubleTapSpeedCoof(false);
 			this.ResetTargets();
 			float zoomedMainFingerTargetRadius = Managers.GetGUI().GetZoomedMainFingerTargetRadius();
-			Vector3 vector = this.thisCamera.ScreenToWorldPoint(new Vector3(position.x, position.y, this.thisCollider.bounds.center.z));
-			Collider[] nearColliders = Physics.OverlapSphere(vector, zoomedMainFingerTargetRadius, 1 << LayerMask.NameToLayer("Physics") | 1 << LayerMask.NameToLayer("Preys"));
+			Vector3 tapPoint = this.thisCamera.ScreenToWorldPoint(new Vector3(position.x, position.y, this.thisCollider.bounds.center.z));
+			Collider[] nearColliders = Physics.OverlapSphere(tapPoint, zoomedMainFingerTargetRadius, 1 << LayerMask.NameToLayer("Physics") | 1 << LayerMask.NameToLayer("Preys"));
 			for (int i = 0; i < nearColliders.Length; i++)
 			{
 				Collider collider = nearColliders[i];
@@ -1027,7 +1027,7 @@ public class FoxAI : AI
 					this.fingerTargets.Add(collider.gameObject);
 				}
 			}
-			this.selectedTarget = GetTargetItem(this.fingerTargets, vector);
+			this.selectedTarget = GetTargetItem(this.fingerTargets, tapPoint);
 			if (this.state == FoxAI.AIState.cargo)
 			{
 				this.isSwipeThrowReady = false;
