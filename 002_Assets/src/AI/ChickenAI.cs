@@ -182,9 +182,7 @@ public class ChickenAI : AnimalAI {
     }
 
     public override void Move(AI.DirectionType d) {
-        bool n = true;
         int direction;
-        direction = new int();
         if (d == AI.DirectionType.left) {
             direction = -1;
         } else if (d == AI.DirectionType.right) {
@@ -195,13 +193,13 @@ public class ChickenAI : AnimalAI {
         DetectPits();
         DetectObstacles();
 
-        if (sprite.IsAnimating() == n && sprite.GetCurAnim().name == "turn") {
+        if (sprite.IsAnimating() && sprite.GetCurAnim().name == "turn") {
             return;
         }
         if (state == AIState.move || state == AIState.run) {
-            Vector3 V = thisTransform.right * moveSpeed * (direction) * speedMultiplier;
-            thisRigidbody.MovePosition(thisRigidbody.position + V * Time.deltaTime);
-            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + V, Color.yellow);
+            Vector3 movement = thisTransform.right * moveSpeed * (direction) * speedMultiplier;
+            thisRigidbody.MovePosition(thisRigidbody.position + movement * Time.deltaTime);
+            Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + movement, Color.yellow);
         }
         if (state == AIState.move) {
             DoAudio(sounds.move);
@@ -249,9 +247,7 @@ public class ChickenAI : AnimalAI {
         sprite.DoAnim("stand");
     }
     public override void Stand() {
-        bool n = true;
-
-        if (sprite.IsAnimating() == n && sprite.GetCurAnim().name != "stand") {
+        if (sprite.IsAnimating() && sprite.GetCurAnim().name != "stand") {
             return;
         }
         sprite.DoAnim("stand");

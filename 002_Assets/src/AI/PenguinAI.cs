@@ -180,15 +180,15 @@ public partial class PenguinAI : AnimalAI {
     }
 
     public override void Move(DirectionType d) {
-        var correctDirection = 0;
-        if (d == DirectionType.left) correctDirection = -1;
-        else if (d == DirectionType.right) correctDirection = 1;
-        else correctDirection = 0;
+        var direction = 0;
+        if (d == DirectionType.left) direction = -1;
+        else if (d == DirectionType.right) direction = 1;
+        else direction = 0;
         DetectPits();
         DetectObstacles();
         if (sprite.IsAnimating() == true) if (sprite.GetCurAnim().name == "turn") return;
         if (state == AIState.move || state == AIState.run) {
-            var step = thisTransform.right * moveSpeed * correctDirection * speedMultiplier;
+            var step = thisTransform.right * moveSpeed * direction * speedMultiplier;
             thisRigidbody.MovePosition(thisRigidbody.position + step * UnityEngine.Time.deltaTime);
             UnityEngine.Debug.DrawLine(thisRigidbody.position, thisRigidbody.position + step, UnityEngine.Color.yellow);
         }
@@ -321,7 +321,6 @@ public partial class PenguinAI : AnimalAI {
     }
 
     public override void _OnSlideZoneEnter(MessageOnSlideZoneEnter msg) {
-        var useSpeedBoost = true;
         if (thisGameObject != msg.gameObject) return;
         if (state != AIState.move && state != AIState.run && state != AIState.slide) return;
         if (state == AIState.slide && !msg.booster) return;
@@ -332,7 +331,7 @@ public partial class PenguinAI : AnimalAI {
         slideVector = msg.slideVector;
         thisCollider.material = physicMaterials.slide;
         new MessageOnSlideZoneUsed(msg.slideZoneCollider);
-        if (msg.booster == useSpeedBoost && slideState == SlideState.process) slideState = SlideState.boost;
+        if (msg.booster == true && slideState == SlideState.process) slideState = SlideState.boost;
         else RestartDecision(AIState.slide, 0, DecisionMode.manual);
     }
 
