@@ -79,25 +79,17 @@ public partial class PageGUI : IDisposable
 
 	public virtual void SetColor(MovieClip mc, Color col)
 	{
-		float single = col.a;
 		Color color = mc.colorTransform;
-		float single1 = single;
-		color.a = single1;
+		color.a = col.a;
 		mc.colorTransform = color;
-		float single2 = col.r;
 		Color color1 = mc.colorTransform;
-		float single3 = single2;
-		color1.r = single3;
+		color1.r = col.r;
 		mc.colorTransform = color1;
-		float single4 = col.g;
 		Color color2 = mc.colorTransform;
-		float single5 = single4;
-		color2.g = single5;
+		color2.g = col.g;
 		mc.colorTransform = color2;
-		float single6 = col.b;
 		Color color3 = mc.colorTransform;
-		float single7 = single6;
-		color3.b = single7;
+		color3.b = col.b;
 		mc.colorTransform = color3;
 	}
 
@@ -157,8 +149,8 @@ public partial class PageGUI : IDisposable
 		MovieClip movieClip = PageGUI.CreateMovieClip(string.Concat(BaseGUIManager.PATH_TO_SWF, path), symbol);
 		if (this.isMoviable)
 		{
-			movieClip.x = (float)Mathf.Round(pos.x + this._position.x);
-			movieClip.y = (float)Mathf.Round(pos.y + this._position.y);
+			movieClip.x = Mathf.Round(pos.x + this._position.x);
+			movieClip.y = Mathf.Round(pos.y + this._position.y);
 		}
 		if (this._isActivate)
 		{
@@ -628,7 +620,7 @@ public partial class PageGUI : IDisposable
 
 	private void _RefreshPosition(Vector2 p)
 	{
-		p = new Vector2((float)Mathf.Floor(p.x), (float)Mathf.Floor(p.y));
+		p = new Vector2(Mathf.Floor(p.x), Mathf.Floor(p.y));
 		this._positionLast = this._position;
 		this._position = p;
 		if (this.isMoviable)
