@@ -317,24 +317,23 @@ public partial class PageGUI : IDisposable
 	{
 		if (!this._listPlay.ContainsKey(mc))
 		{
-			int num = 0;
-			int num1 = 0;
-			string str = null;
+			int fromFrame = 0;
+			int toFrame = 0;
+			string label = null;
 			if (from.GetType() == typeof(string))
 			{
-				str = from as string;
-				string str1 = str;
-				if (str1 == "_START")
+				label = from as string;
+				if (label == "_START")
 				{
-					num = 1;
+					fromFrame = 1;
 				}
-				else if (str1 == "_CURRENT")
+				else if (label == "_CURRENT")
 				{
-					num = mc.currentFrame;
+					fromFrame = mc.currentFrame;
 				}
 				else
 				{
-					num = mc.getFrameLabel(str);
+					fromFrame = mc.getFrameLabel(label);
 				}
 			}
 			else if (from.GetType() != typeof(int))
@@ -343,27 +342,22 @@ public partial class PageGUI : IDisposable
 			}
 			else
 			{
-				num = (int)from;
+				fromFrame = (int)from;
 			}
 			if (to.GetType() == typeof(string))
 			{
-				str = to as string;
-				string str2 = str;
-				if (str2 == "_END")
+				label = to as string;
+				if (label == "_END")
 				{
-					int num2 = mc.getTotalFrames();
-					int num3 = (inclusive ? 0 : 1);
-					num1 = num2 + num3;
+					toFrame = mc.getTotalFrames() + (inclusive ? 0 : 1);
 				}
-				else if (str2 == "_CURRENT")
+				else if (label == "_CURRENT")
 				{
-					int num4 = mc.currentFrame;
-					int num5 = (inclusive ? 0 : 1);
-					num1 = num4 + num5;
+					toFrame = mc.currentFrame + (inclusive ? 0 : 1);
 				}
 				else
 				{
-					num1 = mc.getFrameLabel(str);
+					toFrame = mc.getFrameLabel(label);
 				}
 			}
 			else if (to.GetType() != typeof(int))
@@ -372,33 +366,31 @@ public partial class PageGUI : IDisposable
 			}
 			else
 			{
-				num1 = (int)to;
+				toFrame = (int)to;
 			}
-			int num7 = num1;
-			int num8 = (inclusive ? 0 : 1);
-			num1 = num7 - num8;
-			if (num >= num1)
+			toFrame = toFrame - (inclusive ? 0 : 1);
+			if (fromFrame >= toFrame)
 			{
-				mc.gotoAndStop(num);
+				mc.gotoAndStop(fromFrame);
 				if (completeDelegate != null)
 				{
 					// complete on the next update, not re-entrantly: a delegate that loops the clip would recurse without end
-					this._listPlay.Add(mc, new ListPlayOpt(mc, num, num, completeDelegate));
+					this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, fromFrame, completeDelegate));
 				}
 			}
 			else if (mc.stage == null)
 			{
-				mc.gotoAndStop(num1);
-				this._listPlay.Add(mc, new ListPlayOpt(mc, num, num1, completeDelegate));
+				mc.gotoAndStop(toFrame);
+				this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, toFrame, completeDelegate));
 			}
-			else if (num < num1)
+			else if (fromFrame < toFrame)
 			{
-				this._listPlay.Add(mc, new ListPlayOpt(mc, num, num1, completeDelegate));
-				mc.gotoAndPlay(num);
+				this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, toFrame, completeDelegate));
+				mc.gotoAndPlay(fromFrame);
 			}
 			else
 			{
-				mc.gotoAndStop(num);
+				mc.gotoAndStop(fromFrame);
 				if (completeDelegate != null)
 				{
 					completeDelegate(mc);
