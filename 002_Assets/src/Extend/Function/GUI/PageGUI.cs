@@ -483,64 +483,56 @@ public partial class PageGUI : IDisposable
 
 	public virtual void Extern_Update()
 	{
-		PageGUI pageGUI = this;
-		List<ListPlayOpt> listPlayOpts = new List<ListPlayOpt>();
-		foreach (KeyValuePair<MovieClip, ListPlayOpt> _listPlay in this._listPlay)
+		List<ListPlayOpt> endOpt = new List<ListPlayOpt>();
+		foreach (KeyValuePair<MovieClip, ListPlayOpt> opt in this._listPlay)
 		{
-			MovieClip key = _listPlay.Value.mc;
-			int num = _listPlay.Value.type;
-			if (num == 0)
+			MovieClip mc = opt.Value.mc;
+			int animType = opt.Value.type;
+			if (animType == 0)
 			{
-				int num1 = _listPlay.Value.endFrame;
-				if (key.currentFrame >= num1 || key.stage == null)
+				int endFrame = opt.Value.endFrame;
+				if (mc.currentFrame >= endFrame || mc.stage == null)
 				{
-					listPlayOpts.Add(_listPlay.Value);
+					endOpt.Add(opt.Value);
 				}
 			}
-			else if (num == 1)
+			else if (animType == 1)
 			{
-				float single = _listPlay.Value.complete;
-				if (single > 1f)
+				float complete = opt.Value.complete;
+				if (complete > 1f)
 				{
-					listPlayOpts.Add(_listPlay.Value);
+					endOpt.Add(opt.Value);
 				}
-				Color color = _listPlay.Value.startColor;
-				Color color1 = _listPlay.Value.endColor;
-				this.SetColor(key, Color.Lerp(color, color1, single));
-				_listPlay.Value.complete = _listPlay.Value.complete + _listPlay.Value.step * this.deltaTime;
+				this.SetColor(mc, Color.Lerp(opt.Value.startColor, opt.Value.endColor, complete));
+				opt.Value.complete = opt.Value.complete + opt.Value.step * this.deltaTime;
 			}
 		}
-		if (listPlayOpts.Count > 0)
+		if (endOpt.Count > 0)
 		{
-			for (int i = 0; i < listPlayOpts.Count; i++)
+			for (int i = 0; i < endOpt.Count; i++)
 			{
-				pageGUI._EndAnim(listPlayOpts[i]);
+				this._EndAnim(endOpt[i]);
 			}
 		}
 		for (int j = 0; j < this._timers.Count; j++)
 		{
 			if (this._timers[j].time >= 0f)
 			{
-				List<ListTimerOpt> listTimerOpts = this._timers;
-				float single1 = listTimerOpts[j].time;
-				float single2;
+				float step;
 				if (!this._timers[j].useTimeScale)
 				{
-					single2 = this.deltaTime;
+					step = this.deltaTime;
 				}
 				else
 				{
-					single2 = UnityEngine.Time.deltaTime;
+					step = UnityEngine.Time.deltaTime;
 				}
-				listTimerOpts[j].time = single1 - single2;
+				this._timers[j].time -= step;
 			}
 			else
 			{
 				ListTimerOpt timer = this._timers[j];
-				List<ListTimerOpt> listTimerOpts1 = this._timers;
-				int num2 = j;
-				j = num2 - 1;
-				listTimerOpts1.RemoveAt(num2);
+				this._timers.RemoveAt(j--);
 				timer.callback(timer.userData);
 			}
 		}
@@ -557,7 +549,7 @@ public partial class PageGUI : IDisposable
             }
         }        
 
-        pageGUI._CheckLanguage();
+        this._CheckLanguage();
 	}
 
 	public virtual void AddTextLink(MovieClip @base, string path, string key, string font)
@@ -576,10 +568,7 @@ public partial class PageGUI : IDisposable
 				PageGUI.LanguageTextInfo languageTextInfo = new PageGUI.LanguageTextInfo(item.path, textField, item.key, item.font);
 				this._languageText.Add(languageTextInfo);
 				this._changelanguageText.Add(languageTextInfo);
-				List<BufferLanguageInfo> bufferLanguageInfos = this._bufferPathLanguageText;
-				int num = i;
-				i = num - 1;
-				bufferLanguageInfos.RemoveAt(num);
+				this._bufferPathLanguageText.RemoveAt(i--);
 			}
 		}
 		for (int j = 0; j < this._changelanguageText.Count; j++)
@@ -587,10 +576,7 @@ public partial class PageGUI : IDisposable
 			if (this._changelanguageText[j].text.stage != null)
 			{
 				this.LocSet(this._changelanguageText[j].text, this._changelanguageText[j].key, this._changelanguageText[j].font);
-				List<LanguageTextInfo> languageTextInfos = this._changelanguageText;
-				int num1 = j;
-				j = num1 - 1;
-				languageTextInfos.RemoveAt(num1);
+				this._changelanguageText.RemoveAt(j--);
 			}
 		}
 	}
