@@ -65,13 +65,13 @@ public partial class PageGUI : IDisposable
 
 	private DisplayObject _GET(DisplayObject dob, string name)
 	{
-		string[] strArrays = name.Split("/".ToCharArray());
+		string[] path = name.Split("/".ToCharArray());
 		DisplayObject displayObject = dob;
-		for (int i = 0; i < strArrays.Length; i++)
+		for (int i = 0; i < path.Length; i++)
 		{
 			if (displayObject != null)
 			{
-				displayObject = displayObject.getChildByName(strArrays[i]) as DisplayObject;
+				displayObject = displayObject.getChildByName(path[i]) as DisplayObject;
 			}
 		}
 		return displayObject;
@@ -131,12 +131,12 @@ public partial class PageGUI : IDisposable
 
 	public virtual bool ConAndRemElement(string name)
 	{
-		bool flag = this._guis.ContainsKey(name);
-		if (flag)
+		bool contains = this._guis.ContainsKey(name);
+		if (contains)
 		{
 			this._guis.Remove(name);
 		}
-		return flag;
+		return contains;
 	}
 
 	public virtual MovieClip CreateRootMC(string path, string symbol)
@@ -187,53 +187,53 @@ public partial class PageGUI : IDisposable
 
 	public virtual Vector2 LocalToGlobal(DisplayObject dobj)
 	{
-		Vector2 vector2 = Vector2.zero;
-		for (DisplayObject i = dobj; i != null; i = i.parent)
+		Vector2 pos = Vector2.zero;
+		for (DisplayObject d = dobj; d != null; d = d.parent)
 		{
-			vector2 += new Vector2(i.x, i.y);
+			pos += new Vector2(d.x, d.y);
 		}
-		return vector2;
+		return pos;
 	}
 
 	public virtual void SideTo(DisplayObject mc, PageGUI.Side side)
 	{
-		Vector2 displayObject = this.LocalToGlobal(mc) - new Vector2(mc.x, mc.y) - this._position;
+		Vector2 parentPos = this.LocalToGlobal(mc) - new Vector2(mc.x, mc.y) - this._position;
 		if ((side & PageGUI.Side.BOTTOM) != PageGUI.Side.NONE)
 		{
-			mc.y = Mathf.Ceil(-displayObject.y + this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y);
+			mc.y = Mathf.Ceil(-parentPos.y + this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y);
 		}
 		if ((side & PageGUI.Side.TOP) != PageGUI.Side.NONE)
 		{
-			mc.y = Mathf.Ceil(-displayObject.y);
+			mc.y = Mathf.Ceil(-parentPos.y);
 		}
 		if ((side & PageGUI.Side.BOTTOM) != PageGUI.Side.NONE || (side & PageGUI.Side.TOP) != PageGUI.Side.NONE)
 		{
 			if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 			{
-				mc.x = Mathf.Ceil(-displayObject.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
+				mc.x = Mathf.Ceil(-parentPos.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
 				return;
 			}
 		}
 		if ((side & PageGUI.Side.RIGHT) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x + this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x);
+			mc.x = Mathf.Ceil(-parentPos.x + this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x);
 		}
 		if ((side & PageGUI.Side.LEFT) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x);
+			mc.x = Mathf.Ceil(-parentPos.x);
 		}
 		if ((side & PageGUI.Side.LEFT) != PageGUI.Side.NONE || (side & PageGUI.Side.RIGHT) != PageGUI.Side.NONE)
 		{
 			if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 			{
-				mc.y = Mathf.Ceil(-displayObject.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
+				mc.y = Mathf.Ceil(-parentPos.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
 				return;
 			}
 		}
 		else if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
-			mc.y = Mathf.Ceil(-displayObject.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
+			mc.x = Mathf.Ceil(-parentPos.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
+			mc.y = Mathf.Ceil(-parentPos.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
 		}
 	}
 
@@ -440,23 +440,23 @@ public partial class PageGUI : IDisposable
 
 	public virtual Vector2 PagePosition(PageGUI.Side xS, PageGUI.Side yS)
 	{
-		float single = 0f;
-		float single1 = 0f;
+		float x = 0f;
+		float y = 0f;
 		switch (xS)
 		{
 			case PageGUI.Side.LEFT:
 			{
-				single = 0f;
+				x = 0f;
 				break;
 			}
 			case PageGUI.Side.CENTER:
 			{
-				single = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale) / 2f;
+				x = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale) / 2f;
 				break;
 			}
 			case PageGUI.Side.RIGHT:
 			{
-				single = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale);
+				x = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale);
 				break;
 			}
 		}
@@ -464,21 +464,21 @@ public partial class PageGUI : IDisposable
 		{
 			case PageGUI.Side.TOP:
 			{
-				single1 = 0f;
+				y = 0f;
 				break;
 			}
 			case PageGUI.Side.CENTER:
 			{
-				single1 = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale) / 2f;
+				y = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale) / 2f;
 				break;
 			}
 			case PageGUI.Side.BOTTOM:
 			{
-				single1 = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale);
+				y = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale);
 				break;
 			}
 		}
-		return new Vector2(single, single1) / BaseGUIManager.scale;
+		return new Vector2(x, y) / BaseGUIManager.scale;
 	}
 
 	public virtual void Extern_Update()
@@ -603,11 +603,11 @@ public partial class PageGUI : IDisposable
 		this._position = p;
 		if (this.isMoviable)
 		{
-			Vector2 vector2 = p - this._positionLast;
+			Vector2 delta = p - this._positionLast;
 			for (int i = 0; i < this._listMovieClip.Count; i++)
 			{
-				this._listMovieClip[i].x = this._listMovieClip[i].x + vector2.x;
-				this._listMovieClip[i].y = this._listMovieClip[i].y + vector2.y;
+				this._listMovieClip[i].x = this._listMovieClip[i].x + delta.x;
+				this._listMovieClip[i].y = this._listMovieClip[i].y + delta.y;
 			}
 		}
 	}
@@ -618,10 +618,10 @@ public partial class PageGUI : IDisposable
 		{
 			this.Deactivate();
 		}
-		Dictionary<string, MovieClipGUI> strs = new Dictionary<string, MovieClipGUI>(this._guis);
-		foreach (KeyValuePair<string, MovieClipGUI> value in strs)
+		Dictionary<string, MovieClipGUI> guis = new Dictionary<string, MovieClipGUI>(this._guis);
+		foreach (KeyValuePair<string, MovieClipGUI> pair in guis)
 		{
-			value.Value.Dispose();
+			pair.Value.Dispose();
 		}
 		this._guis.Clear();
 		this._timers.Clear();
@@ -768,13 +768,12 @@ public partial class PageGUI : IDisposable
 	{
 		if (this._onlyLifeInSelfState)
 		{
-			PageGUI pageGUI = this;
 			bool nowMyState = this.isNowMyState;
 			if (!nowMyState)
 			{
 				nowMyState = this.isBefoMyState;
 			}
-			pageGUI.isActivate = nowMyState;
+			this.isActivate = nowMyState;
 		}
 		this.ChangeMenuEvent(state);
 	}
@@ -821,8 +820,7 @@ public partial class PageGUI : IDisposable
 		}
 		set
 		{
-			PageGUI pageGUI = this;
-			pageGUI._RefreshPosition(value);
+			this._RefreshPosition(value);
 		}
 	}
 
@@ -932,13 +930,12 @@ public partial class PageGUI : IDisposable
 			if (this._onlyLifeInSelfState != value)
 			{
 				this._onlyLifeInSelfState = value;
-				PageGUI pageGUI = this;
 				bool nowMyState = this.isNowMyState;
 				if (!nowMyState)
 				{
 					nowMyState = !this._onlyLifeInSelfState;
 				}
-				pageGUI.isActivate = nowMyState;
+				this.isActivate = nowMyState;
 			}
 		}
 	}
