@@ -101,15 +101,13 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	private void _LoadingActivate()
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-		
-		if (string.IsNullOrEmpty(o_BaseGUIManager.initLoadingPage))
+		if (string.IsNullOrEmpty(this.initLoadingPage))
 			return;
 		
-		if (RuntimeServices.EqualityOperator(o_BaseGUIManager._loadingPage, null))
+		if (RuntimeServices.EqualityOperator(this._loadingPage, null))
 		{
-			o_BaseGUIManager._loadingPage = o_BaseGUIManager._ActivatePage(o_BaseGUIManager.initLoadingPage);
-			o_BaseGUIManager._loadingPage.isMoviable = false;
+			this._loadingPage = this._ActivatePage(this.initLoadingPage);
+			this._loadingPage.isMoviable = false;
 			if (BaseGUIManager.isMenuShowFirst)
 				if (Helpers.IsiPad())
 					this.LateCall(this.timeShowZenmeNix, _Event_Timer_Deactivate, null, false);
@@ -119,7 +117,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 				this.GapCall(_Event_Timer_Deactivate);
 		}
 
-		o_BaseGUIManager.isBlock = true;
+		this.isBlock = true;
 	}
 
 	private void _LoadingDeactivate()
@@ -132,11 +130,9 @@ public class BaseGUIManager : MonoBehaviourUtils
 	}
 	
 	private void _LoadingDeactivateImmediate(object obj){
-		BaseGUIManager o_BaseGUIManager = this;
-
-		o_BaseGUIManager._DeactivatePage(o_BaseGUIManager._loadingPage); 
-		o_BaseGUIManager._loadingPage = null;
-		o_BaseGUIManager.isBlock = false;
+		this._DeactivatePage(this._loadingPage); 
+		this._loadingPage = null;
+		this.isBlock = false;
 		BaseGUIManager.isMenuShowFirst = false;
 	}
 
@@ -148,22 +144,18 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	protected override void StartActivePage()
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		if (!RuntimeServices.EqualityOperator(o_BaseGUIManager.initPage, null))
+		if (!RuntimeServices.EqualityOperator(this.initPage, null))
 		{
-			for (int i = 0; i < o_BaseGUIManager.initPage.Count; i++)
+			for (int i = 0; i < this.initPage.Count; i++)
 			{
-				PageGUI p = o_BaseGUIManager._ActivatePage(o_BaseGUIManager.initPage[i]);
+				PageGUI p = this._ActivatePage(this.initPage[i]);
 				p.position += this._position;
 			}
 		}
-		o_BaseGUIManager._LoadingActivate();
+		this._LoadingActivate();
 	}
 
 	protected override void Update() {
-		BaseGUIManager o_BaseGUIManager = this;
-		
 		base.Update();
 
 		BaseGUIManager._deltaTime = (Environment.TickCount - this._deltaTimeTemp) / 1000f;
@@ -172,7 +164,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 		for (int i = 0; i < this._pages.Count; i++) 
 			this._pages[i].Extern_Update();
 
-		o_BaseGUIManager._SetPositionCamera(this.speedChangePage);
+		this._SetPositionCamera(this.speedChangePage);
 	}
 
 	public override void SetStateImmediatly(string state)
@@ -183,9 +175,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 	
 	public override void SetPositionCameraImmediatly()
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		o_BaseGUIManager._SetPositionCamera(0);
+		this._SetPositionCamera(0);
 	}
 
 	private void _SetPositionCamera(float factor)
@@ -195,9 +185,9 @@ public class BaseGUIManager : MonoBehaviourUtils
 		if(this._positionsCamera.TryGetValue(this._state, out temp)){
 			this._positionTemp.x = Mathf.SmoothDamp(this._positionTemp.x, temp.x, ref this._velocityX, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
 			this._positionTemp.y = Mathf.SmoothDamp(this._positionTemp.y, temp.y, ref this._velocityY, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
-			if (!(Mathf.Abs(this._positionTemp.x - temp.x) > (float)2))
+			if (!(Mathf.Abs(this._positionTemp.x - temp.x) > 2f))
 				this._positionTemp.x = temp.x;
-			if (!(Mathf.Abs(this._positionTemp.y - temp.y) > (float)2))
+			if (!(Mathf.Abs(this._positionTemp.y - temp.y) > 2f))
 				this._positionTemp.y = temp.y;
 			this.position = this._positionTemp;
 			if(this._stateTemp != this._state && this.position == temp){
@@ -209,25 +199,19 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	public override PageGUI ActivatePage(string name)
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		PageGUI pg = o_BaseGUIManager._ActivatePage(name);
+		PageGUI pg = this._ActivatePage(name);
 		pg.position = pg.position + this._position;
 		return pg;
 	}
 	
 	public override void DeactivatePage(PageGUI pg)
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		o_BaseGUIManager._DeactivatePage(pg);
+		this._DeactivatePage(pg);
 	}
 	
 	private PageGUI _ActivatePage(string name)
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		return o_BaseGUIManager._ActivatePage(Type.GetType(name));
+		return this._ActivatePage(Type.GetType(name));
 	}
 	
 	private PageGUI _ActivatePage(Type type)
@@ -254,9 +238,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	public override void _StartLoadLevel(MessageStartLoadLevel msg)
 	{
-		BaseGUIManager o_BaseGUIManager = this;
-
-		o_BaseGUIManager._LoadingActivate();
+		this._LoadingActivate();
 	}
 
 	public override bool IsLoaded()
@@ -427,9 +409,7 @@ public class BaseGUIManager : MonoBehaviourUtils
 		}
 		set
 		{
-			BaseGUIManager o_BaseGUIManager = this;
-
-			o_BaseGUIManager._RefreshPosition(value);
+			this._RefreshPosition(value);
 		}
 	}
 
