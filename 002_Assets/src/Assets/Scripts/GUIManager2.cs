@@ -140,8 +140,6 @@ public class GUIManager2 : BaseGUIManager {
 	}
 	
 	public override bool TutorialActivate(bool useHideTutorial, bool isActivate) {
-		GUIManager2 m=this;
-		
 	    Control control=_appManager.GetControl();
 	    Dictionary<string, LevelInfoStructTi> tutorialDict=_appManager.GetTipsForThisLevel();
 	
@@ -155,7 +153,7 @@ public class GUIManager2 : BaseGUIManager {
 		                  	
 		          if(data.Key.Length==1) {
 		            if (isActivate)
-			            new MessageOnTutorial(tutorial.body, tutorial.head, m._GetSoundFromStringAssistant(tutorial.sound));
+			            new MessageOnTutorial(tutorial.body, tutorial.head, this._GetSoundFromStringAssistant(tutorial.sound));
 		            isTutorialSpawn=true;
 		          } else {
 		          	if (!useHideTutorial && data.Key.IndexOf("H")!=-1) continue;
@@ -166,7 +164,7 @@ public class GUIManager2 : BaseGUIManager {
 		               	(joyFlag && control==Control.Joystick)||
 		                (accFlag && control==Control.Accelerometer)) {
 		               if (isActivate)
-		            			new MessageOnTutorial(tutorial.body, tutorial.head, m._GetSoundFromStringAssistant(tutorial.sound));
+		            			new MessageOnTutorial(tutorial.body, tutorial.head, this._GetSoundFromStringAssistant(tutorial.sound));
 		               isTutorialSpawn=true;
 		            }
 		          }
@@ -320,19 +318,15 @@ public class GUIManager2 : BaseGUIManager {
 	}
 	
 	private void OnTap(TapGesture gesture) {
-		GUIManager2 m=this;
-		m.SyncMainFingerWithPosition (gesture.Position);
+		this.SyncMainFingerWithPosition (gesture.Position);
 	}
 	private void OnDoubleTap(TapGesture gesture) {
-		GUIManager2 m=this;
-		m.SyncMainFingerWithPosition (gesture.Position);
+		this.SyncMainFingerWithPosition (gesture.Position);
 	}
 	
 	private void OnDrag(DragGesture gesture) {
-		GUIManager2 m=this;
-				
 		if (gesture.Phase == ContinuousGesturePhase.Updated && gesture.Fingers[0].IsMoving){
-			m.SyncMainFingerWithPosition(gesture.Position);
+			this.SyncMainFingerWithPosition(gesture.Position);
 		}
 	}
 	
