@@ -150,7 +150,7 @@ public class MArrow : MovieClipGUI
 		{
 			_figureEnd = _CreateMC("GameScreen.swf", "PointEnd");
 			_figureEnd.gotoAndStop("rect");
-			_textField = (TextField)(object)_figureEnd.getChildByName("label");
+			_textField = (TextField)_figureEnd.getChildByName("label");
 			RefreshLocalizationText();
 		}
 		_figureEnd.x = pos1.x;
@@ -164,7 +164,7 @@ public class MArrow : MovieClipGUI
 		{
 			_figureEnd = _CreateMC("GameScreen.swf", "PointEnd");
 			_figureEnd.gotoAndStop("circle");
-			_textField = (TextField)(object)_figureEnd.getChildByName("label");
+			_textField = (TextField)_figureEnd.getChildByName("label");
 			RefreshLocalizationText();
 		}
 		_figureEnd.x = pos1.x;
@@ -178,7 +178,7 @@ public class MArrow : MovieClipGUI
 		{
 			_figureEnd = _CreateMC("GameScreen.swf", "PointEnd");
 			_figureEnd.gotoAndStop("text");
-			_textField = (TextField)(object)_figureEnd.getChildByName("label");
+			_textField = (TextField)_figureEnd.getChildByName("label");
 			RefreshLocalizationText();
 		}
 		_figureEnd.x = pos1.x;
@@ -237,19 +237,19 @@ public class MArrow : MovieClipGUI
 		return countMC >= _movieClipCachePoint.Count ? _CreateCacheMC("GameScreen.swf", "Point") : _movieClipCachePoint[countMC];
 	}
 
-	private MovieClip _CreateMC(string mcName, string symbol)
+	private MovieClip _CreateMC(string swfName, string symbol)
 	{
-		MovieClip swf = PageGUI.CreateMovieClip(_page.PathToSWF(mcName), symbol);
-		_mc.addChild(swf);
-		return swf;
+		MovieClip clip = PageGUI.CreateMovieClip(_page.PathToSWF(swfName), symbol);
+		_mc.addChild(clip);
+		return clip;
 	}
 
-	private MovieClip _CreateCacheMC(string mcName, string symbol)
+	private MovieClip _CreateCacheMC(string swfName, string symbol)
 	{
-		MovieClip swf = PageGUI.CreateMovieClip(_page.PathToSWF(mcName), symbol);
-		_mc.addChild(swf);
-		_movieClipCachePoint.Add(swf);
-		return swf;
+		MovieClip clip = PageGUI.CreateMovieClip(_page.PathToSWF(swfName), symbol);
+		_mc.addChild(clip);
+		_movieClipCachePoint.Add(clip);
+		return clip;
 	}
 
 	public virtual bool isNullTarget
