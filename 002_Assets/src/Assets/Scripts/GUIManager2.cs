@@ -51,18 +51,18 @@ public class GUIManager2 : BaseGUIManager {
 			string paramText=text.Substring(start+1, end-start-1);
 			
 			string text2=text.Replace(" ", string.Empty);
-			string[] p=paramText.Split("()".ToCharArray());
+			string[] parts=paramText.Split("()".ToCharArray());
 			
 			int count=text2.IndexOf("[")-1;
 			float width=tf.getGlyph(text[0]).charWidth;
 
-			if(p.Length>=2) {
-				string type=p[0];
+			if(parts.Length>=2) {
+				string type=parts[0];
 				if(type=="EMBED") {
 					if(Localization.IsActiveLanguage("cn")) 		width*=0.65f;
 					else if(Localization.IsActiveLanguage("jp"))	width*=0.77f;
 					
-					MovieClip dObj=(MovieClip)tf.parent.getChildByName(p[1]);
+					MovieClip dObj=(MovieClip)tf.parent.getChildByName(parts[1]);
 						int tCount=(int)Mathf.Floor(dObj.width/width);
 				       	Rect rect1=new Rect();
 				       	Rect rect2=new Rect();
@@ -74,19 +74,19 @@ public class GUIManager2 : BaseGUIManager {
 						tf.text=text3;
 
 						if(tf.numChildren>=2) {
-							pumpkin.display.Graphics p1=((pumpkin.display.Sprite)tf.getChildAt(1)).graphics;
+							pumpkin.display.Graphics graphics=((pumpkin.display.Sprite)tf.getChildAt(1)).graphics;
 
 							if(Localization.IsActiveLanguage("jp")) count--;
 				      		
-							for(int i=0; i<tCount; i++) if(i+count+1 < p1.drawOPs.Count) 
-																		p1.drawOPs[i+count+1].color=new Color32(0, 0, 0, 0);
+							for(int i=0; i<tCount; i++) if(i+count+1 < graphics.drawOPs.Count) 
+																		graphics.drawOPs[i+count+1].color=new Color32(0, 0, 0, 0);
 							
-							if(count < p1.drawOPs.Count)
-									rect1=new Rect(p1.drawOPs[count].x, p1.drawOPs[count].y, p1.drawOPs[count].width, p1.drawOPs[count].height);
+							if(count < graphics.drawOPs.Count)
+									rect1=new Rect(graphics.drawOPs[count].x, graphics.drawOPs[count].y, graphics.drawOPs[count].width, graphics.drawOPs[count].height);
 							else							rect1=new Rect(0, 0, 0, 0);
 							int index=count+1+tCount;
-							if(index < p1.drawOPs.Count)
-									rect2=new Rect(p1.drawOPs[index].x, p1.drawOPs[index].y, p1.drawOPs[index].width, p1.drawOPs[index].height);
+							if(index < graphics.drawOPs.Count)
+									rect2=new Rect(graphics.drawOPs[index].x, graphics.drawOPs[index].y, graphics.drawOPs[index].width, graphics.drawOPs[index].height);
 							else							rect2=rect1;
 						};
 						
