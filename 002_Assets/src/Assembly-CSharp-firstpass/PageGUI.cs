@@ -475,11 +475,11 @@ public partial class PageGUI : IDisposable {
 
 	private void _CheckLanguage() {
 		for (int i = 0; i < _bufferPathLanguageText.Count; i++) {
-			BufferLanguageInfo tf = _bufferPathLanguageText[i];
-			TextField tar = GETT(tf.@base, tf.path);
+			BufferLanguageInfo item = _bufferPathLanguageText[i];
+			TextField textField = GETT(item.@base, item.path);
 
-			if (!ReferenceEquals(tar, null)) {
-				LanguageTextInfo next = new LanguageTextInfo(tf.path, tar, tf.key, tf.font);
+			if (!ReferenceEquals(textField, null)) {
+				LanguageTextInfo next = new LanguageTextInfo(item.path, textField, item.key, item.font);
 
 				_languageText.Add(next);
 				_changelanguageText.Add(next);
