@@ -180,17 +180,17 @@ public class BaseGUIManager : MonoBehaviourUtils
 
 	private void _SetPositionCamera(float factor)
 	{
-		Vector2 temp;
-		temp = default(Vector2);
-		if(this._positionsCamera.TryGetValue(this._state, out temp)){
-			this._positionTemp.x = Mathf.SmoothDamp(this._positionTemp.x, temp.x, ref this._velocityX, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
-			this._positionTemp.y = Mathf.SmoothDamp(this._positionTemp.y, temp.y, ref this._velocityY, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
-			if (!(Mathf.Abs(this._positionTemp.x - temp.x) > 2f))
-				this._positionTemp.x = temp.x;
-			if (!(Mathf.Abs(this._positionTemp.y - temp.y) > 2f))
-				this._positionTemp.y = temp.y;
+		Vector2 target;
+		target = default(Vector2);
+		if(this._positionsCamera.TryGetValue(this._state, out target)){
+			this._positionTemp.x = Mathf.SmoothDamp(this._positionTemp.x, target.x, ref this._velocityX, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
+			this._positionTemp.y = Mathf.SmoothDamp(this._positionTemp.y, target.y, ref this._velocityY, factor, float.PositiveInfinity, BaseGUIManager._deltaTime);
+			if (!(Mathf.Abs(this._positionTemp.x - target.x) > 2f))
+				this._positionTemp.x = target.x;
+			if (!(Mathf.Abs(this._positionTemp.y - target.y) > 2f))
+				this._positionTemp.y = target.y;
 			this.position = this._positionTemp;
-			if(this._stateTemp != this._state && this.position == temp){
+			if(this._stateTemp != this._state && this.position == target){
 				this._stateTemp = this._state;
 				this.InFocusMenu();
 			}
