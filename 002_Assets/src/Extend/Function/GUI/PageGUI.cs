@@ -65,13 +65,13 @@ public partial class PageGUI : IDisposable
 
 	private DisplayObject _GET(DisplayObject dob, string name)
 	{
-		string[] strArrays = name.Split("/".ToCharArray());
+		string[] path = name.Split("/".ToCharArray());
 		DisplayObject displayObject = dob;
-		for (int i = 0; i < strArrays.Length; i++)
+		for (int i = 0; i < path.Length; i++)
 		{
 			if (displayObject != null)
 			{
-				displayObject = displayObject.getChildByName(strArrays[i]) as DisplayObject;
+				displayObject = displayObject.getChildByName(path[i]) as DisplayObject;
 			}
 		}
 		return displayObject;
@@ -79,25 +79,17 @@ public partial class PageGUI : IDisposable
 
 	public virtual void SetColor(MovieClip mc, Color col)
 	{
-		float single = col.a;
 		Color color = mc.colorTransform;
-		float single1 = single;
-		color.a = single1;
+		color.a = col.a;
 		mc.colorTransform = color;
-		float single2 = col.r;
 		Color color1 = mc.colorTransform;
-		float single3 = single2;
-		color1.r = single3;
+		color1.r = col.r;
 		mc.colorTransform = color1;
-		float single4 = col.g;
 		Color color2 = mc.colorTransform;
-		float single5 = single4;
-		color2.g = single5;
+		color2.g = col.g;
 		mc.colorTransform = color2;
-		float single6 = col.b;
 		Color color3 = mc.colorTransform;
-		float single7 = single6;
-		color3.b = single7;
+		color3.b = col.b;
 		mc.colorTransform = color3;
 	}
 
@@ -139,12 +131,12 @@ public partial class PageGUI : IDisposable
 
 	public virtual bool ConAndRemElement(string name)
 	{
-		bool flag = this._guis.ContainsKey(name);
-		if (flag)
+		bool contains = this._guis.ContainsKey(name);
+		if (contains)
 		{
 			this._guis.Remove(name);
 		}
-		return flag;
+		return contains;
 	}
 
 	public virtual MovieClip CreateRootMC(string path, string symbol)
@@ -157,8 +149,8 @@ public partial class PageGUI : IDisposable
 		MovieClip movieClip = PageGUI.CreateMovieClip(string.Concat(BaseGUIManager.PATH_TO_SWF, path), symbol);
 		if (this.isMoviable)
 		{
-			movieClip.x = (float)Mathf.Round(pos.x + this._position.x);
-			movieClip.y = (float)Mathf.Round(pos.y + this._position.y);
+			movieClip.x = Mathf.Round(pos.x + this._position.x);
+			movieClip.y = Mathf.Round(pos.y + this._position.y);
 		}
 		if (this._isActivate)
 		{
@@ -195,53 +187,53 @@ public partial class PageGUI : IDisposable
 
 	public virtual Vector2 LocalToGlobal(DisplayObject dobj)
 	{
-		Vector2 vector2 = Vector2.zero;
-		for (DisplayObject i = dobj; i != null; i = i.parent)
+		Vector2 pos = Vector2.zero;
+		for (DisplayObject d = dobj; d != null; d = d.parent)
 		{
-			vector2 += new Vector2(i.x, i.y);
+			pos += new Vector2(d.x, d.y);
 		}
-		return vector2;
+		return pos;
 	}
 
 	public virtual void SideTo(DisplayObject mc, PageGUI.Side side)
 	{
-		Vector2 displayObject = this.LocalToGlobal(mc) - new Vector2(mc.x, mc.y) - this._position;
+		Vector2 parentPos = this.LocalToGlobal(mc) - new Vector2(mc.x, mc.y) - this._position;
 		if ((side & PageGUI.Side.BOTTOM) != PageGUI.Side.NONE)
 		{
-			mc.y = Mathf.Ceil(-displayObject.y + this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y);
+			mc.y = Mathf.Ceil(-parentPos.y + this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y);
 		}
 		if ((side & PageGUI.Side.TOP) != PageGUI.Side.NONE)
 		{
-			mc.y = Mathf.Ceil(-displayObject.y);
+			mc.y = Mathf.Ceil(-parentPos.y);
 		}
 		if ((side & PageGUI.Side.BOTTOM) != PageGUI.Side.NONE || (side & PageGUI.Side.TOP) != PageGUI.Side.NONE)
 		{
 			if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 			{
-				mc.x = Mathf.Ceil(-displayObject.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
+				mc.x = Mathf.Ceil(-parentPos.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
 				return;
 			}
 		}
 		if ((side & PageGUI.Side.RIGHT) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x + this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x);
+			mc.x = Mathf.Ceil(-parentPos.x + this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x);
 		}
 		if ((side & PageGUI.Side.LEFT) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x);
+			mc.x = Mathf.Ceil(-parentPos.x);
 		}
 		if ((side & PageGUI.Side.LEFT) != PageGUI.Side.NONE || (side & PageGUI.Side.RIGHT) != PageGUI.Side.NONE)
 		{
 			if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 			{
-				mc.y = Mathf.Ceil(-displayObject.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
+				mc.y = Mathf.Ceil(-parentPos.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
 				return;
 			}
 		}
 		else if ((side & PageGUI.Side.CENTER) != PageGUI.Side.NONE)
 		{
-			mc.x = Mathf.Ceil(-displayObject.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
-			mc.y = Mathf.Ceil(-displayObject.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
+			mc.x = Mathf.Ceil(-parentPos.x + (this.GetWidth() - BaseGUIManager.TARGET_RESOLUTION_SWF.x) / 2f);
+			mc.y = Mathf.Ceil(-parentPos.y + (this.GetHeight() - BaseGUIManager.TARGET_RESOLUTION_SWF.y) / 2f);
 		}
 	}
 
@@ -325,24 +317,23 @@ public partial class PageGUI : IDisposable
 	{
 		if (!this._listPlay.ContainsKey(mc))
 		{
-			int num = 0;
-			int num1 = 0;
-			string str = null;
+			int fromFrame = 0;
+			int toFrame = 0;
+			string label = null;
 			if (from.GetType() == typeof(string))
 			{
-				str = from as string;
-				string str1 = str;
-				if (str1 == "_START")
+				label = from as string;
+				if (label == "_START")
 				{
-					num = 1;
+					fromFrame = 1;
 				}
-				else if (str1 == "_CURRENT")
+				else if (label == "_CURRENT")
 				{
-					num = mc.currentFrame;
+					fromFrame = mc.currentFrame;
 				}
 				else
 				{
-					num = mc.getFrameLabel(str);
+					fromFrame = mc.getFrameLabel(label);
 				}
 			}
 			else if (from.GetType() != typeof(int))
@@ -351,27 +342,22 @@ public partial class PageGUI : IDisposable
 			}
 			else
 			{
-				num = (int)from;
+				fromFrame = (int)from;
 			}
 			if (to.GetType() == typeof(string))
 			{
-				str = to as string;
-				string str2 = str;
-				if (str2 == "_END")
+				label = to as string;
+				if (label == "_END")
 				{
-					int num2 = mc.getTotalFrames();
-					int num3 = (inclusive ? 0 : 1);
-					num1 = num2 + num3;
+					toFrame = mc.getTotalFrames() + (inclusive ? 0 : 1);
 				}
-				else if (str2 == "_CURRENT")
+				else if (label == "_CURRENT")
 				{
-					int num4 = mc.currentFrame;
-					int num5 = (inclusive ? 0 : 1);
-					num1 = num4 + num5;
+					toFrame = mc.currentFrame + (inclusive ? 0 : 1);
 				}
 				else
 				{
-					num1 = mc.getFrameLabel(str);
+					toFrame = mc.getFrameLabel(label);
 				}
 			}
 			else if (to.GetType() != typeof(int))
@@ -380,33 +366,31 @@ public partial class PageGUI : IDisposable
 			}
 			else
 			{
-				num1 = (int)to;
+				toFrame = (int)to;
 			}
-			int num7 = num1;
-			int num8 = (inclusive ? 0 : 1);
-			num1 = num7 - num8;
-			if (num >= num1)
+			toFrame = toFrame - (inclusive ? 0 : 1);
+			if (fromFrame >= toFrame)
 			{
-				mc.gotoAndStop(num);
+				mc.gotoAndStop(fromFrame);
 				if (completeDelegate != null)
 				{
 					// complete on the next update, not re-entrantly: a delegate that loops the clip would recurse without end
-					this._listPlay.Add(mc, new ListPlayOpt(mc, num, num, completeDelegate));
+					this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, fromFrame, completeDelegate));
 				}
 			}
 			else if (mc.stage == null)
 			{
-				mc.gotoAndStop(num1);
-				this._listPlay.Add(mc, new ListPlayOpt(mc, num, num1, completeDelegate));
+				mc.gotoAndStop(toFrame);
+				this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, toFrame, completeDelegate));
 			}
-			else if (num < num1)
+			else if (fromFrame < toFrame)
 			{
-				this._listPlay.Add(mc, new ListPlayOpt(mc, num, num1, completeDelegate));
-				mc.gotoAndPlay(num);
+				this._listPlay.Add(mc, new ListPlayOpt(mc, fromFrame, toFrame, completeDelegate));
+				mc.gotoAndPlay(fromFrame);
 			}
 			else
 			{
-				mc.gotoAndStop(num);
+				mc.gotoAndStop(fromFrame);
 				if (completeDelegate != null)
 				{
 					completeDelegate(mc);
@@ -456,23 +440,23 @@ public partial class PageGUI : IDisposable
 
 	public virtual Vector2 PagePosition(PageGUI.Side xS, PageGUI.Side yS)
 	{
-		float single = 0f;
-		float single1 = 0f;
+		float x = 0f;
+		float y = 0f;
 		switch (xS)
 		{
 			case PageGUI.Side.LEFT:
 			{
-				single = 0f;
+				x = 0f;
 				break;
 			}
 			case PageGUI.Side.CENTER:
 			{
-				single = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale) / 2f;
+				x = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale) / 2f;
 				break;
 			}
 			case PageGUI.Side.RIGHT:
 			{
-				single = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale);
+				x = -(this._screen.x - BaseGUIManager.TARGET_RESOLUTION_SWF.x * BaseGUIManager.scale);
 				break;
 			}
 		}
@@ -480,83 +464,75 @@ public partial class PageGUI : IDisposable
 		{
 			case PageGUI.Side.TOP:
 			{
-				single1 = 0f;
+				y = 0f;
 				break;
 			}
 			case PageGUI.Side.CENTER:
 			{
-				single1 = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale) / 2f;
+				y = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale) / 2f;
 				break;
 			}
 			case PageGUI.Side.BOTTOM:
 			{
-				single1 = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale);
+				y = -(this._screen.y - BaseGUIManager.TARGET_RESOLUTION_SWF.y * BaseGUIManager.scale);
 				break;
 			}
 		}
-		return new Vector2(single, single1) / BaseGUIManager.scale;
+		return new Vector2(x, y) / BaseGUIManager.scale;
 	}
 
 	public virtual void Extern_Update()
 	{
-		PageGUI pageGUI = this;
-		List<ListPlayOpt> listPlayOpts = new List<ListPlayOpt>();
-		foreach (KeyValuePair<MovieClip, ListPlayOpt> _listPlay in this._listPlay)
+		List<ListPlayOpt> endOpt = new List<ListPlayOpt>();
+		foreach (KeyValuePair<MovieClip, ListPlayOpt> opt in this._listPlay)
 		{
-			MovieClip key = _listPlay.Value.mc;
-			int num = _listPlay.Value.type;
-			if (num == 0)
+			MovieClip mc = opt.Value.mc;
+			int animType = opt.Value.type;
+			if (animType == 0)
 			{
-				int num1 = _listPlay.Value.endFrame;
-				if (key.currentFrame >= num1 || key.stage == null)
+				int endFrame = opt.Value.endFrame;
+				if (mc.currentFrame >= endFrame || mc.stage == null)
 				{
-					listPlayOpts.Add(_listPlay.Value);
+					endOpt.Add(opt.Value);
 				}
 			}
-			else if (num == 1)
+			else if (animType == 1)
 			{
-				float single = _listPlay.Value.complete;
-				if (single > 1f)
+				float complete = opt.Value.complete;
+				if (complete > 1f)
 				{
-					listPlayOpts.Add(_listPlay.Value);
+					endOpt.Add(opt.Value);
 				}
-				Color color = _listPlay.Value.startColor;
-				Color color1 = _listPlay.Value.endColor;
-				this.SetColor(key, Color.Lerp(color, color1, single));
-				_listPlay.Value.complete = _listPlay.Value.complete + _listPlay.Value.step * this.deltaTime;
+				this.SetColor(mc, Color.Lerp(opt.Value.startColor, opt.Value.endColor, complete));
+				opt.Value.complete = opt.Value.complete + opt.Value.step * this.deltaTime;
 			}
 		}
-		if (listPlayOpts.Count > 0)
+		if (endOpt.Count > 0)
 		{
-			for (int i = 0; i < listPlayOpts.Count; i++)
+			for (int i = 0; i < endOpt.Count; i++)
 			{
-				pageGUI._EndAnim(listPlayOpts[i]);
+				this._EndAnim(endOpt[i]);
 			}
 		}
 		for (int j = 0; j < this._timers.Count; j++)
 		{
 			if (this._timers[j].time >= 0f)
 			{
-				List<ListTimerOpt> listTimerOpts = this._timers;
-				float single1 = listTimerOpts[j].time;
-				float single2;
+				float step;
 				if (!this._timers[j].useTimeScale)
 				{
-					single2 = this.deltaTime;
+					step = this.deltaTime;
 				}
 				else
 				{
-					single2 = UnityEngine.Time.deltaTime;
+					step = UnityEngine.Time.deltaTime;
 				}
-				listTimerOpts[j].time = single1 - single2;
+				this._timers[j].time -= step;
 			}
 			else
 			{
 				ListTimerOpt timer = this._timers[j];
-				List<ListTimerOpt> listTimerOpts1 = this._timers;
-				int num2 = j;
-				j = num2 - 1;
-				listTimerOpts1.RemoveAt(num2);
+				this._timers.RemoveAt(j--);
 				timer.callback(timer.userData);
 			}
 		}
@@ -573,7 +549,7 @@ public partial class PageGUI : IDisposable
             }
         }        
 
-        pageGUI._CheckLanguage();
+        this._CheckLanguage();
 	}
 
 	public virtual void AddTextLink(MovieClip @base, string path, string key, string font)
@@ -592,10 +568,7 @@ public partial class PageGUI : IDisposable
 				PageGUI.LanguageTextInfo languageTextInfo = new PageGUI.LanguageTextInfo(item.path, textField, item.key, item.font);
 				this._languageText.Add(languageTextInfo);
 				this._changelanguageText.Add(languageTextInfo);
-				List<BufferLanguageInfo> bufferLanguageInfos = this._bufferPathLanguageText;
-				int num = i;
-				i = num - 1;
-				bufferLanguageInfos.RemoveAt(num);
+				this._bufferPathLanguageText.RemoveAt(i--);
 			}
 		}
 		for (int j = 0; j < this._changelanguageText.Count; j++)
@@ -603,10 +576,7 @@ public partial class PageGUI : IDisposable
 			if (this._changelanguageText[j].text.stage != null)
 			{
 				this.LocSet(this._changelanguageText[j].text, this._changelanguageText[j].key, this._changelanguageText[j].font);
-				List<LanguageTextInfo> languageTextInfos = this._changelanguageText;
-				int num1 = j;
-				j = num1 - 1;
-				languageTextInfos.RemoveAt(num1);
+				this._changelanguageText.RemoveAt(j--);
 			}
 		}
 	}
@@ -628,16 +598,16 @@ public partial class PageGUI : IDisposable
 
 	private void _RefreshPosition(Vector2 p)
 	{
-		p = new Vector2((float)Mathf.Floor(p.x), (float)Mathf.Floor(p.y));
+		p = new Vector2(Mathf.Floor(p.x), Mathf.Floor(p.y));
 		this._positionLast = this._position;
 		this._position = p;
 		if (this.isMoviable)
 		{
-			Vector2 vector2 = p - this._positionLast;
+			Vector2 delta = p - this._positionLast;
 			for (int i = 0; i < this._listMovieClip.Count; i++)
 			{
-				this._listMovieClip[i].x = this._listMovieClip[i].x + vector2.x;
-				this._listMovieClip[i].y = this._listMovieClip[i].y + vector2.y;
+				this._listMovieClip[i].x = this._listMovieClip[i].x + delta.x;
+				this._listMovieClip[i].y = this._listMovieClip[i].y + delta.y;
 			}
 		}
 	}
@@ -648,10 +618,10 @@ public partial class PageGUI : IDisposable
 		{
 			this.Deactivate();
 		}
-		Dictionary<string, MovieClipGUI> strs = new Dictionary<string, MovieClipGUI>(this._guis);
-		foreach (KeyValuePair<string, MovieClipGUI> value in strs)
+		Dictionary<string, MovieClipGUI> guis = new Dictionary<string, MovieClipGUI>(this._guis);
+		foreach (KeyValuePair<string, MovieClipGUI> pair in guis)
 		{
-			value.Value.Dispose();
+			pair.Value.Dispose();
 		}
 		this._guis.Clear();
 		this._timers.Clear();
@@ -798,13 +768,12 @@ public partial class PageGUI : IDisposable
 	{
 		if (this._onlyLifeInSelfState)
 		{
-			PageGUI pageGUI = this;
 			bool nowMyState = this.isNowMyState;
 			if (!nowMyState)
 			{
 				nowMyState = this.isBefoMyState;
 			}
-			pageGUI.isActivate = nowMyState;
+			this.isActivate = nowMyState;
 		}
 		this.ChangeMenuEvent(state);
 	}
@@ -851,8 +820,7 @@ public partial class PageGUI : IDisposable
 		}
 		set
 		{
-			PageGUI pageGUI = this;
-			pageGUI._RefreshPosition(value);
+			this._RefreshPosition(value);
 		}
 	}
 
@@ -962,13 +930,12 @@ public partial class PageGUI : IDisposable
 			if (this._onlyLifeInSelfState != value)
 			{
 				this._onlyLifeInSelfState = value;
-				PageGUI pageGUI = this;
 				bool nowMyState = this.isNowMyState;
 				if (!nowMyState)
 				{
 					nowMyState = !this._onlyLifeInSelfState;
 				}
-				pageGUI.isActivate = nowMyState;
+				this.isActivate = nowMyState;
 			}
 		}
 	}
