@@ -196,14 +196,14 @@ public partial class GameScreen : PageGUI {
         }
     }
     private float[] _GetProjectionStar() {
-        float n32, n27;
+        float twoStarFactor, threeStarFactor;
 
         float timeCostScore = base.level.timeForLevel * LevelManager.timeCostScore;
 
-        n32 = (base.level.starScore.n2 - base.level.maxScoreFromPrey) / timeCostScore;
-        n27 = (base.level.starScore.n3 - base.level.maxScoreFromPrey)  / timeCostScore;
+        twoStarFactor = (base.level.starScore.n2 - base.level.maxScoreFromPrey) / timeCostScore;
+        threeStarFactor = (base.level.starScore.n3 - base.level.maxScoreFromPrey)  / timeCostScore;
 
-        float[] arr = {n32, n27, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
+        float[] arr = {twoStarFactor, threeStarFactor, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
         return arr;
     }
     private void _MButtonFadeInAct(string str) {
@@ -241,20 +241,20 @@ public partial class GameScreen : PageGUI {
         }
     }
     private string _GetTimeLeftToString() {
-        int num1 = (int)Mathf.Ceil(base.level.GetCurrentTime());
-        int num2 = Mathf.FloorToInt(num1 / 60);
-        int num3 = num1 % 60;
+        int totalSeconds = (int)Mathf.Ceil(base.level.GetCurrentTime());
+        int minutes = Mathf.FloorToInt(totalSeconds / 60);
+        int seconds = totalSeconds % 60;
         string res = String.Empty;
-        if (num2 < 10) {
-            if (num2 > 0) {
-                res =  boo.RuntimeServices.op_Addition(boo.RuntimeServices.op_Addition("0", num2.ToString()), " : ");
+        if (minutes < 10) {
+            if (minutes > 0) {
+                res =  boo.RuntimeServices.op_Addition(boo.RuntimeServices.op_Addition("0", minutes.ToString()), " : ");
             } else {
                 res = String.Empty;
             }
         } else {
-            res =  boo.RuntimeServices.op_Addition( num2.ToString(), " : ");
+            res =  boo.RuntimeServices.op_Addition( minutes.ToString(), " : ");
         }
-        return  boo.RuntimeServices.op_Addition(boo.RuntimeServices.op_Addition(res, num3 < 10 ? "0" : string.Empty), num3.ToString());
+        return  boo.RuntimeServices.op_Addition(boo.RuntimeServices.op_Addition(res, seconds < 10 ? "0" : string.Empty), seconds.ToString());
     }
     public override void Extern_Update() {
         base.Extern_Update();
@@ -294,7 +294,7 @@ public partial class GameScreen : PageGUI {
     }
     public override MArrow AddArrow(Transform target1, Transform target2, string text, MArrow.OptionTarget optionTarget, MArrow.OptionDraw optionDraw) {
         MovieClip mcAll = GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Empty");
-        (base.GET(this._mBase, "arrowContainer") as DisplayObjectContainer).addChild(mcAll);
+        base.GET(this._mBase, "arrowContainer").addChild(mcAll);
         MArrow arrow = MArrow.SafeCreate(mcAll, "Arrow", this);
         arrow.target1 = target1;
         arrow.target2 = target2;
@@ -319,7 +319,7 @@ public partial class GameScreen : PageGUI {
             if (this._arrowVisible != value) {
                 this._arrowVisible = value;
                 for (int i = 0; i < this._arrows.Count; i++) {
-                    (this._arrows[i] as MArrow).mc.visible = value;
+                    this._arrows[i].mc.visible = value;
                 }
             }
         }
@@ -338,7 +338,7 @@ public partial class GameScreen : PageGUI {
                 this.RemoveArrow(this._arrows[i--]);
                 continue;
             }
-            (this._arrows[i] as MArrow).Extern_Update();
+            this._arrows[i].Extern_Update();
         }
     }
     private void _Achi_Update() {
@@ -357,7 +357,7 @@ public partial class GameScreen : PageGUI {
         }
     }
     public override bool IsTutorial() {
-        return ((!boo.RuntimeServices.EqualityOperator(this._tips, null) && (this._tips as EventDispatcher).hasEventListener(MouseEvent.CLICK)) ? 1 : 0) != 0;
+        return !boo.RuntimeServices.EqualityOperator(this._tips, null) && this._tips.hasEventListener(MouseEvent.CLICK);
     }
     private void _ShowTutorial(GameScreen.QInfo info) {
         base.app.ExploreGame();
@@ -377,16 +377,16 @@ public partial class GameScreen : PageGUI {
     private void _Event_OkTipsButton(MButton m, MouseEvent e) {
     }
     public override void CloseTips() {
-        if ((this._tips as EventDispatcher).hasEventListener(MouseEvent.CLICK)) {
+        if (this._tips.hasEventListener(MouseEvent.CLICK)) {
             this._Event_TipsClick(null);
         }
     }
     private void _Anim_ShowTutorialEnd(System.Object obj) {
-        (this._tips as EventDispatcher).addEventListener(MouseEvent.CLICK, new Action<MouseEvent>(this._Event_TipsClick));
+        this._tips.addEventListener(MouseEvent.CLICK, new Action<MouseEvent>(this._Event_TipsClick));
     }
     private void _Event_TipsClick(MouseEvent e) {
-        if ((this._tips as EventDispatcher).hasEventListener(MouseEvent.CLICK)) {
-            (this._tips as EventDispatcher).removeEventListener(MouseEvent.CLICK, new Action<MouseEvent>(this._Event_TipsClick));
+        if (this._tips.hasEventListener(MouseEvent.CLICK)) {
+            this._tips.removeEventListener(MouseEvent.CLICK, new Action<MouseEvent>(this._Event_TipsClick));
         }
         base.PlayFromTo(this._tips, "fadeOut", "_END", new Action<System.Object>(this._Anim_HideTutorialEnd));
     }
@@ -546,7 +546,7 @@ public partial class GameScreen : PageGUI {
         LocationScreen.__Configure_HACK_BUTTON(page, removeads, "removeAds", "label/innerText", "f0s24e0");
     }
     private void _CheckTouch() {
-        var tempDeltaVector2 = new Vector2();
+        var rightFingerDelta = new Vector2();
         if (Input.touchCount > 0) {
             {
                 UnityEngine.Touch[] tempItems = Input.touches;
@@ -573,7 +573,7 @@ public partial class GameScreen : PageGUI {
                         }
                     }
                     if (this._rightFingerID == touch.fingerId) {
-                        tempDeltaVector2 = touch.deltaPosition;
+                        rightFingerDelta = touch.deltaPosition;
                     }
                 }
             }
@@ -603,7 +603,7 @@ public partial class GameScreen : PageGUI {
             }
             if (this._rightFingerID != -1)
             {
-                this._RightFingerMove(tempDeltaVector2);
+                this._RightFingerMove(rightFingerDelta);
             }
             if (this._rightFingerID != -1)
             {
@@ -720,9 +720,9 @@ public partial class GameScreen : PageGUI {
                 }
             }
             if (base.ContainsElement("upButton")) {
-                MovieClip mupb = this.GetElement("upButton").mc;
-                bool vupb = this._upButton.mc.visible = (base.app.GetControl() == Control.Joystick || base.app.GetControl() == Control.Accelerometer) && this.keyPickUpBtnCanPress;
-                mupb.visible = vupb;
+                MovieClip upButtonMC = this.GetElement("upButton").mc;
+                bool upButtonVisible = this._upButton.mc.visible = (base.app.GetControl() == Control.Joystick || base.app.GetControl() == Control.Accelerometer) && this.keyPickUpBtnCanPress;
+                upButtonMC.visible = upButtonVisible;
                 (this.GetElement("upButton") as MButton).Up();
             }
             if (!boo.RuntimeServices.EqualityOperator(this._slider, null)) {
@@ -734,9 +734,9 @@ public partial class GameScreen : PageGUI {
                     this._arrows[i].RefreshLocalizationText();
                 }
             }
-            MovieClipGUI _bmc = this.GetElement("helpButton");
-            if (!boo.RuntimeServices.EqualityOperator(_bmc, null)) {
-                _bmc.mc.visible = base.gui.IsTutorialActivate(true);
+            MovieClipGUI helpButton = this.GetElement("helpButton");
+            if (!boo.RuntimeServices.EqualityOperator(helpButton, null)) {
+                helpButton.mc.visible = base.gui.IsTutorialActivate(true);
             }
             if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android && base.ContainsElement("removeADSButton")) {
                 this.__Configure_REMOVEADS(this, this.GetElement("removeADSButton").mc);
@@ -842,7 +842,7 @@ public partial class GameScreen : PageGUI {
         if (!boo.RuntimeServices.EqualityOperator((mess as MessageOnDiePrey), null)) {
             {
                 MessageOnDiePrey m = (MessageOnDiePrey)mess;
-                this._RefrechProjectionStar();
+                this._RefreshProjectionStar();
                 this._PreyContainerRefresh();
                 return;
             }
@@ -867,22 +867,22 @@ public partial class GameScreen : PageGUI {
             }
         }
     }
-    private void _RefrechProjectionStar() {
+    private void _RefreshProjectionStar() {
         if (!boo.RuntimeServices.EqualityOperator(this._timeline, null)) {
             this._timeline.factorLine = this._GetProjectionStar();
         }
     }
     private void _AlarmState_Update() {
-        float treshold1 = 0.5f;
-        float treshold2 = 0.4f;
-        if (this.noise > treshold1) {
+        float alarmOnThreshold = 0.5f;
+        float alarmOffThreshold = 0.4f;
+        if (this.noise > alarmOnThreshold) {
             this._isAlarm = true;
         }
         if (this._isAlarm) {
             if (!base.app.isPause) {
                 Managers.GetSound().DoAudio(SoundType.Sfx, Managers.GetSound().GetAudio("Sounds/sfx/effects/alarm_wav", false), this.noise);
             }
-            if (this.noise <= treshold2) {
+            if (this.noise <= alarmOffThreshold) {
                 this._isAlarm = false;
             }
         } else {
@@ -914,16 +914,16 @@ public partial class GameScreen : PageGUI {
             this.mt = mt;
             this.transform = target.transform;
             this._parent = parent;
-            string str = null;
+            string clipName = null;
             switch (mt) {
                 case MarkedType.RED:
-                    str = "Marker1";
+                    clipName = "Marker1";
                     break;
                 case MarkedType.YELLOW:
-                    str = "Marker2";
+                    clipName = "Marker2";
                     break;
             }
-            this.mc = PageGUI.CreateMovieClip(page.PathToSWF("GameScreen.swf"), str);
+            this.mc = PageGUI.CreateMovieClip(page.PathToSWF("GameScreen.swf"), clipName);
             this._parent.addChild(this.mc);
         }
         public virtual void Dispose() {
