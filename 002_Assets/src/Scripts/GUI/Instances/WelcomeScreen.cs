@@ -148,8 +148,8 @@ public partial class WelcomeScreen : PageGUI
 		_btns = new MButton[3];
 		for (int i = 0; i < 3; i++)
 		{
-			string name_0 = "button" + (i + 1);
-			_btns[i] = MButton.SafeCreate((MovieClip)_mBase.getChildByName(name_0), name_0, this, false, _Event_SelectControlButton);
+			string buttonName = "button" + (i + 1);
+			_btns[i] = MButton.SafeCreate((MovieClip)_mBase.getChildByName(buttonName), buttonName, this, false, _Event_SelectControlButton);
 		}
 		if (isNowMyState) PlaySoundVoiceWithSubtitle("introduction/select_flight_controls", "select_flight_controls");
 	}
@@ -304,15 +304,15 @@ public partial class WelcomeScreen : PageGUI
 		if (_isNeedShowPlayButton && !_isShowPlayButton)
 		{
 			_isShowPlayButton = true;
-			MovieClip mcc = GET(_mBase, "playButtonContainer");
-			if (mcc != null)
+			MovieClip container = GET(_mBase, "playButtonContainer");
+			if (container != null)
 			{
-				MovieClip mccc = GET(mcc, "playButtonContainer2");
-				MovieClip mccca = GET(mccc, "playButtonAnimator");
-				MovieClip mccpb = GET(mccca, "playButton");
-				mccpb.stop();
-				SideTo(mccc, Side.BOTTOM);
-				PlayFromTo(mccca, "_START", "normal", true, _Anim_PlayButtonAnimatorEnd);
+				MovieClip container2 = GET(container, "playButtonContainer2");
+				MovieClip animator = GET(container2, "playButtonAnimator");
+				MovieClip playButton = GET(animator, "playButton");
+				playButton.stop();
+				SideTo(container2, Side.BOTTOM);
+				PlayFromTo(animator, "_START", "normal", true, _Anim_PlayButtonAnimatorEnd);
 			}
 		}
 	}
@@ -322,15 +322,15 @@ public partial class WelcomeScreen : PageGUI
 		if (_isNeedShowPlayButton && _isShowPlayButton)
 		{
 			_isShowPlayButton = false;
-			MovieClip mcc = GET(_mBase, "playButtonContainer");
-			if (mcc != null)
+			MovieClip container = GET(_mBase, "playButtonContainer");
+			if (container != null)
 			{
-				MovieClip mccc = GET(mcc, "playButtonContainer2");
-				MovieClip mccca = GET(mccc, "playButtonAnimator");
-				MovieClip mccpb = GET(mccca, "playButton");
-				mccpb.stop();
-				SideTo(mccc, Side.BOTTOM);
-				PlayFromTo(mccca, "normal", "_END");
+				MovieClip container2 = GET(container, "playButtonContainer2");
+				MovieClip animator = GET(container2, "playButtonAnimator");
+				MovieClip playButton = GET(animator, "playButton");
+				playButton.stop();
+				SideTo(container2, Side.BOTTOM);
+				PlayFromTo(animator, "normal", "_END");
 				if (ContainsElement("playButton")) RemoveElement(GetElement("playButton"));
 			}
 		}
@@ -401,16 +401,16 @@ public partial class WelcomeScreen : PageGUI
 	private void _Event_SetStateSettingButton(MButton m, MouseEvent e)
 	{
 		_SelectChangeTips(_controlSelect, 1);
-		MButton.SafeCreate(GET(_mBase, "contentContainer/content/backButton"), "backButton_" + (m as MovieClipGUI).name, this, false, _Event_SetStateNormalButton);
+		MButton.SafeCreate(GET(_mBase, "contentContainer/content/backButton"), "backButton_" + m.name, this, false, _Event_SetStateNormalButton);
 		_HidePlayButton();
 		// __create
-		MCheckBox mbc = MCheckBox.SafeCreate(GET(_mBase, "contentContainer/content/fixedCheck"), "fixedCheck_" + (m as MovieClipGUI).name, this, false);
+		MCheckBox mbc = MCheckBox.SafeCreate(GET(_mBase, "contentContainer/content/fixedCheck"), "fixedCheck_" + m.name, this, false);
 		if (mbc != null)
 		{
 			mbc.check = _Event_FixedCheckBox;
 			mbc.isCheck = _fixedJoystick;
 		}
-		MScrollBar ms = MScrollBar.SafeCreate(GET(_mBase, "contentContainer/content/sensitivityScroll" + ((m as MovieClipGUI).name == "settingBtnAcc" ? "0" : "1")), "sensitivityScroll_" + (m as MovieClipGUI).name, this, false);
+		MScrollBar ms = MScrollBar.SafeCreate(GET(_mBase, "contentContainer/content/sensitivityScroll" + (m.name == "settingBtnAcc" ? "0" : "1")), "sensitivityScroll_" + m.name, this, false);
 		if (ms != null)
 		{
 			ms.change = _Event_SensitivityScrollBar;
@@ -465,10 +465,10 @@ public partial class WelcomeScreen : PageGUI
 		}
 		else
 		{
-			MCheckBox cass = GetElement("pageButton" + ((int)m.userData + 1)) as MCheckBox;
-			if (cass != null)
+			MCheckBox pageButton = GetElement("pageButton" + ((int)m.userData + 1)) as MCheckBox;
+			if (pageButton != null)
 			{
-				cass.isCheck = true;
+				pageButton.isCheck = true;
 			}
 		}
 	}
