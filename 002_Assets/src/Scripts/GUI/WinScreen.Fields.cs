@@ -19,5 +19,5 @@ public partial class WinScreen
 	private int _scoreMaxVisual;
 	private int _scoreHighMaxVisual;
 	private uint _starVisual;
-	private Transform _transfomSound;
+	private Transform _transformSound;
 }

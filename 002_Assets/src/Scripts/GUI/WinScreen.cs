@@ -32,7 +32,7 @@ public partial class WinScreen : PageGUI
 		_mBase.x							= Mathf.Ceil( (_stage.stageWidth  - _mBase.width) / 2 );
 		_mBase.y							= Mathf.Ceil( (_stage.stageHeight - _mBase.height) / 2 );
 		
-		_content							= GET( _mBase, "content" ) as MovieClip;
+		_content							= GET( _mBase, "content" );
 		
 		PlayFromTo( _content, "_START", "_END", _Anim_EndBase );
 		
@@ -49,7 +49,7 @@ public partial class WinScreen : PageGUI
 		MovieClip language					= PageGUI.CreateMovieClip( PathToSWF("Shared2.swf"), "TextCompleted" );
 		SetLanguageMC					( language, app.GetLanguageShort() );
 		
-		( GET( _content, "header" ) as DisplayObjectContainer ).addChild( language );
+		GET( _content, "header" ).addChild( language );
 	}
 
 	private void _WinLogic(){
@@ -165,8 +165,8 @@ public partial class WinScreen : PageGUI
 		_timeline.val				-= SPEED_COUNTER * deltaTime;
 		_SetCountText				( (int) ( _scoreVisual + (_timeVisual - _timeline.val * _timeMaxVisual) * LevelManager.timeCostScore ) );
 		
-		if( _transfomSound == null )
-			_transfomSound 			= Managers.GetSound().PlayAudio( SoundType.Sfx, Managers.GetSound().GetAudio( "Sounds/sfx/count", false ) );
+		if( _transformSound == null )
+			_transformSound 			= Managers.GetSound().PlayAudio( SoundType.Sfx, Managers.GetSound().GetAudio( "Sounds/sfx/count", false ) );
 		
 		if( !( _timeline.val <= 0 ) ) {
 			GapCall			( _Anim_Counter );
@@ -174,7 +174,7 @@ public partial class WinScreen : PageGUI
 			_SetCountText			(_scoreMaxVisual);
 			GET( _content, "time" ).gotoAndStop( "hide" );
 			_PlayStar				();
-			Managers.GetSound().StopAudio( _transfomSound );
+			Managers.GetSound().StopAudio( _transformSound );
 		}
 	}
 
