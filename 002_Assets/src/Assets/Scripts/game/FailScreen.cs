@@ -37,14 +37,14 @@ public class FailScreen : PageGUI {
 		
 		string reason = ((gui.GetPage("GameScreen") as GameScreen).messageEndGame as MessageOnLevelFail).reason;
 		
-		pumpkin.display.MovieClip _reason = CreateMovieClip(PathToSWF("Shared2.swf"), reason == "noise" ? "TextNoise" : "TextTimeout");
-		SetLanguageMC(_reason, app.GetLanguageShort());
-		(GET(_mBase, "head") as pumpkin.display.DisplayObjectContainer).addChild(_reason);
+		pumpkin.display.MovieClip reasonMC = CreateMovieClip(PathToSWF("Shared2.swf"), reason == "noise" ? "TextNoise" : "TextTimeout");
+		SetLanguageMC(reasonMC, app.GetLanguageShort());
+		GET(_mBase, "head").addChild(reasonMC);
 		
 		
-		pumpkin.display.MovieClip _text = CreateMovieClip(PathToSWF("Shared2.swf"), "TextTryAgain");
-		SetLanguageMC(_text, app.GetLanguageShort());
-		(GET(_mBase, "label") as pumpkin.display.DisplayObjectContainer).addChild(_text);
+		pumpkin.display.MovieClip tryAgainMC = CreateMovieClip(PathToSWF("Shared2.swf"), "TextTryAgain");
+		SetLanguageMC(tryAgainMC, app.GetLanguageShort());
+		GET(_mBase, "label").addChild(tryAgainMC);
 	
 		AddTextLink( _mBase, "skipButton/skip/innerText", "skip", "f0s20e0" );
 		
