@@ -35,8 +35,8 @@ public class MainScreen : PageGUI
 	{
 		PlayFromTo (_mBase, "_START", "menu", true, _AnimState_FadeInEnd);
 		var os = Version.GetCurrentOS();
-		var e = UnityEngine.Application.platform;
-		if((os >= new Version("6.0.0") && e == RuntimePlatform.IPhonePlayer) || e == RuntimePlatform.Android)
+		var platform = UnityEngine.Application.platform;
+		if((os >= new Version("6.0.0") && platform == RuntimePlatform.IPhonePlayer) || platform == RuntimePlatform.Android)
 			GET(_mBase, "rightContainer").gotoAndStop("state2");
 		else
 			GET(_mBase, "rightContainer").gotoAndStop("state1");
