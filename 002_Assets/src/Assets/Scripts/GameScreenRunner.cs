@@ -37,8 +37,6 @@ public class GameScreenRunner : PageGUI
 
     private void _Init()
     {
-        GameScreenRunner instance = this;
-
         position = INIT_POSITION;
 
         AddScreen(position + ALIGNMENT);
@@ -56,7 +54,7 @@ public class GameScreenRunner : PageGUI
 
         _markerContainer = GET(_mBase, "markerContainer");
 
-        instance._SetState(State.PLAY);
+        _SetState(State.PLAY);
 
     }
 
@@ -71,8 +69,6 @@ public class GameScreenRunner : PageGUI
 
     private void _SetState(State state)
     {
-        GameScreenRunner instance = this;
-
         if (_state != state)
         {
             _state = state;
@@ -80,18 +76,18 @@ public class GameScreenRunner : PageGUI
             {
                 case State.PLAY:
                     _mBase.gotoAndStop("state1");
-                    instance._MButtonFadeInAct("pauseButton");
+                    _MButtonFadeInAct("pauseButton");
 
                     ManagersRunner.GetApp().PlayGame();
 
                     break;
                 case State.PAUSE:
                     _mBase.gotoAndStop("state2");
-                    instance._MButtonFadeInAct("playButton");
-                    instance._MButtonFadeInAct("helpButton");
-                    instance._MButtonFadeInAct("replayButton");
-                    instance._MButtonFadeInAct("menuButton");
-                    instance._MButtonFadeInAct("settingButton");
+                    _MButtonFadeInAct("playButton");
+                    _MButtonFadeInAct("helpButton");
+                    _MButtonFadeInAct("replayButton");
+                    _MButtonFadeInAct("menuButton");
+                    _MButtonFadeInAct("settingButton");
 
                     ManagersRunner.GetApp().PauseGame();
 
@@ -110,10 +106,10 @@ public class GameScreenRunner : PageGUI
                     MButton.SafeCreate(GET(content, "upLeftContainer/pauseButton"), "pauseButton", this, false, _Event_PauseButton);
                     (GetElement("pauseButton") as MButton).FadeInAct();
 
-                    bool isBestScoreUndefined = ManagersRunner.GetLevel().bestScore > 0;
+                    bool hasBestScore = ManagersRunner.GetLevel().bestScore > 0;
                     
-                    GET(content, "upRightContainer").gotoAndStop(isBestScoreUndefined ? "state2" : "state1");
-                    if (isBestScoreUndefined) { (GET(_mBase, "content/upRightContainer").getChildByName("highScore") as TextField).text = ManagersRunner.GetLevel().bestScore.ToString(); }
+                    GET(content, "upRightContainer").gotoAndStop(hasBestScore ? "state2" : "state1");
+                    if (hasBestScore) { (GET(_mBase, "content/upRightContainer").getChildByName("highScore") as TextField).text = ManagersRunner.GetLevel().bestScore.ToString(); }
 
                     _score = (GET(_mBase, "content/upRightContainer").getChildByName("score") as TextField);
 
@@ -140,15 +136,11 @@ public class GameScreenRunner : PageGUI
     void _Event_PlayButton(MButton m, MouseEvent e)
     
     {
-        GameScreenRunner instance = this;
-
-        instance._SetState(State.PLAY);
+        _SetState(State.PLAY);
     }
     void _Event_PauseButton(MButton m, MouseEvent e)
     {
-        GameScreenRunner instance = this;
-
-        instance._SetState(State.PAUSE);
+        _SetState(State.PAUSE);
     }
     void _Event_HelpButton(MButton m, MouseEvent e)
     {
