@@ -5,7 +5,7 @@ public partial class LoadingScreen
 {
     private int _border;
     private bool _isMenuShowFirst;
-    private bool _hidding;
+    private bool _hiding;
     private float _timeForHide;
     private float _timer;
 }

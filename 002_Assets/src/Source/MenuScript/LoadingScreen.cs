@@ -29,7 +29,7 @@ public partial class LoadingScreen : PageGUI
     {
         base.Extern_Update();
 
-        if(_hidding && _isMenuShowFirst)
+        if(_hiding && _isMenuShowFirst)
         {
             _timer -= deltaTime;
             var mc = GET(_mBase, "content/label");
@@ -40,7 +40,7 @@ public partial class LoadingScreen : PageGUI
 
     public override void Send(string str)
     {
-        _hidding = true;
+        _hiding = true;
         _timer = _timeForHide;
     }
 }
