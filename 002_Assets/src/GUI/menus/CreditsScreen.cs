@@ -38,14 +38,14 @@ public partial class CreditsScreen : PageGUI {
         MButton.SafeCreate(GET(_mBase, "page1/policyButton"), "policyButton", this, false, _Event_PolicyButton);
         MButton.SafeCreate(GET(_mBase, "page1/serviceButton"), "serviceButton", this, false, _Event_ServiceButton);
         if (PluginTools.isAmazonKidsApp == isAmazonKidsApp) {
-            ((GetElement("referenceButton") as MButton).mc as DisplayObject).visible = false;
-            ((GetElement("eulaButton") as MButton).mc as DisplayObject).visible = false;
-            ((GetElement("policyButton") as MButton).mc as DisplayObject).visible = false;
-            ((GetElement("serviceButton") as MButton).mc as DisplayObject).visible = false;
-            (GET(_mBase, "page1/credits1") as DisplayObject).y -= 260;
-            (GET(_mBase, "page2") as DisplayObject).y -= 260;
+            (GetElement("referenceButton") as MButton).mc.visible = false;
+            (GetElement("eulaButton") as MButton).mc.visible = false;
+            (GetElement("policyButton") as MButton).mc.visible = false;
+            (GetElement("serviceButton") as MButton).mc.visible = false;
+            GET(_mBase, "page1/credits1").y -= 260;
+            GET(_mBase, "page2").y -= 260;
         }
-        if (PluginTools.isGenericApp == isGenericApp) (((GetElement("referenceButton") as MButton).mc) as DisplayObject).visible = false;
+        if (PluginTools.isGenericApp == isGenericApp) (GetElement("referenceButton") as MButton).mc.visible = false;
         if (PluginTools.isLorneTixApp == isLorneTixApp) {
         }
         _GetPageInitValue();
@@ -119,7 +119,7 @@ public partial class CreditsScreen : PageGUI {
             _DiscardDeltaSeg();
             _kinect = Vector2.zero;
             LateCall(_timeForStartMove, _SetSpeedModificator, false);
-            SetLanguageMC(GET(_mBase, "page1/logotype") as DisplayObject, app.GetLanguageShort());
+            SetLanguageMC(GET(_mBase, "page1/logotype"), app.GetLanguageShort());
         } else if (isBefoMyState) {
             BreakLateCall(_SetSpeedModificator);
             _isUseSpeedModificator = false;
