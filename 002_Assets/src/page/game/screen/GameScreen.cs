@@ -549,10 +549,10 @@ public partial class GameScreen : PageGUI {
         var rightFingerDelta = new Vector2();
         if (Input.touchCount > 0) {
             {
-                UnityEngine.Touch[] tempItems = Input.touches;
-                int tempEnd = tempItems.Length;
-                for (int tempIt = 0; tempIt < tempEnd; tempIt++) {
-                    UnityEngine.Touch touch = tempItems[tempIt];
+                UnityEngine.Touch[] touches = Input.touches;
+                int count = touches.Length;
+                for (int i = 0; i < count; i++) {
+                    UnityEngine.Touch touch = touches[i];
                     if (this.FRAME_REACT_GUI.Contains(touch.position)) {
                         if (touch.position.x < this._screen.x / 2) {
                             if (touch.phase == UnityEngine.TouchPhase.Began && this._leftFingerID == -1) {
@@ -679,7 +679,7 @@ public partial class GameScreen : PageGUI {
         return new Vector2(tPos.x, this._screen.y - tPos.y);
     }
     private void _CheckThrowItem() {
-        if (this._deltaVector != (Vector2)Vector3.zero) {
+        if (this._deltaVector != Vector2.zero) {
             if (Mathf.Abs(this._deltaVector.x) > Mathf.Abs(this._deltaVector.y)) {
                 if (Mathf.Abs(this._deltaVector.x) > 40) {
                     new MessageOnPickupBtnRelease(new Vector3(Mathf.Sign(this._deltaVector.x), 0,0));
@@ -695,7 +695,7 @@ public partial class GameScreen : PageGUI {
                     new MessageOnPickupBtnRelease(Vector3.zero);
                 }
             }
-            this._deltaVector = (Vector2)Vector3.zero;
+            this._deltaVector = Vector2.zero;
         } else {
             new MessageOnPickupBtnRelease(Vector3.zero);
         }
