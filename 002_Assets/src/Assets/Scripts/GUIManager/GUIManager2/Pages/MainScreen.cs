@@ -33,14 +33,13 @@ public class MainScreen : PageGUI
 
 	void InitLoad () {
 
-		bool true2 = true;
 
 
 
 
 		this.PlayFromTo(_mBase, "_START", "menu", true, _AnimState_FadeInEnd);
 
-		if ( PluginTools.isAmazonKidsApp == true2 || PluginTools.isTouchTunesApp == true2 )
+		if ( PluginTools.isAmazonKidsApp || PluginTools.isTouchTunesApp )
 		this.GET(_mBase, "rightContainer").gotoAndStop("state3");
 		else
 		this.GET(_mBase, "rightContainer").gotoAndStop("state2");
@@ -87,16 +86,14 @@ public class MainScreen : PageGUI
 	}
 
 	void _AnimState_FadeInEnd (MovieClip arg) {
-		MainScreen tmp = this;
-
 		this.PlayFromTo(this.GET(_mBase, "fox/foxAnim"), "_CURRENT", "fadeOut", _AnimLoop_Fox);
 
-		tmp._ButtonAdd("fox/foxAnim/playButton");
+		this._ButtonAdd("fox/foxAnim/playButton");
 
-		tmp._ButtonAdd("leftContainer/animator/storyButton");
-		tmp._ButtonAdd("rightContainer/animator/infoButton");
-		tmp._ButtonAdd("rightContainer/animator/sharedButton");
-		tmp._ButtonAdd("rightDownContainer/animator/settingButton");
+		this._ButtonAdd("leftContainer/animator/storyButton");
+		this._ButtonAdd("rightContainer/animator/infoButton");
+		this._ButtonAdd("rightContainer/animator/sharedButton");
+		this._ButtonAdd("rightDownContainer/animator/settingButton");
 	}
 
 	override public void ChangeMenuEvent (string state) {
@@ -120,7 +117,6 @@ public class MainScreen : PageGUI
 	}
 
 	void _Event_ClickButton (MButton m, MouseEvent e) {
-		bool true2 = true;
 
 
 		string name = (e.target as MovieClip).name;
@@ -137,7 +133,7 @@ public class MainScreen : PageGUI
 		else
 		if ( name=="storyButton" )
 		{
-			if ( PluginTools.isAmazonKidsApp == true2 || PluginTools.isTouchTunesApp == true2 )
+			if ( PluginTools.isAmazonKidsApp || PluginTools.isTouchTunesApp )
 			{
 				if ( Helpers.IsHD(720) )
 				Helpers.PlayVideo("sf_intro_story_720p.mp4", Color.black);
