@@ -25,12 +25,12 @@ public class SettingControlScreen : WelcomeScreen {
 	override protected void _InitLoad() {
 		
 		// определяем стартовый выбор контролов в зависимости от того что стоит в настройках
-		Control tmp = app.GetControl();
-		if (tmp == Control.ACCELEROMETER)
+		Control control = app.GetControl();
+		if (control == Control.ACCELEROMETER)
 			_controlSelect = ControlSelect.ACCELEROMETER;
-		else if (tmp == Control.JOYSTICK)
+		else if (control == Control.JOYSTICK)
 			_controlSelect = ControlSelect.JOYSTICK;
-		else if (tmp == Control.MTP)
+		else if (control == Control.MTP)
 			_controlSelect = ControlSelect.MTP;
 		else
 			_controlSelect = ControlSelect.MTP;

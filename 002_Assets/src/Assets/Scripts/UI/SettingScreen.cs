@@ -19,16 +19,15 @@ public class SettingScreen : PageGUI {
 		AddScreen(this.position + PagePosition(Side.CENTER, Side.TOP));
 
 		// создаем кнопку Назад
-		pumpkin.display.MovieClip tmcm = CreateRootMC("SettingScreen.swf", "BackButton");
-		MoveRootMC(tmcm, new Vector2(10, GetHeight()-tmcm.height) + PagePosition(Side.CENTER, Side.TOP));
-		MButton backButton = MButton.SafeCreate(tmcm, "backButton", this);
+		pumpkin.display.MovieClip backMC = CreateRootMC("SettingScreen.swf", "BackButton");
+		MoveRootMC(backMC, new Vector2(10, GetHeight()-backMC.height) + PagePosition(Side.CENTER, Side.TOP));
+		MButton backButton = MButton.SafeCreate(backMC, "backButton", this);
 		backButton.click = _Event_BackButton;
 
 		LoadCall(InitLoad);
 	}
 
 	private void InitLoad() {
-		SettingScreen self = this;
 		MCheckBox check = null;
 		MButton button = null;
 
@@ -66,7 +65,7 @@ public class SettingScreen : PageGUI {
 		}
 
 		// локализованный флаг языка
-		self._SetFlag(_language_chain_counter);
+		_SetFlag(_language_chain_counter);
 
 		// локализованный текст
 		AddTextLink(_mBase, "musicButton/label1/innerText", "musicOff", "f0s28e0");
