@@ -136,7 +136,7 @@ public partial class WinScreen : PageGUI
 		
 		PlayFromTo				( GET( _content, "shine" ), "_START", "_END", _Anim_EndShine );
 		MovieClip counter			= GET( _content, "counter" );
-		for( int i = 0; i < 5; i++ )
+		for( int i = 0; i < _scoreCountText.Length; i++ )
 			_scoreCountText[i]		= counter.getChildByName( "s" + i ) as TextField; 
 		
 		_scoreHighText				= GET( _content, "highScore" ).getChildByName( "score" ) as TextField;

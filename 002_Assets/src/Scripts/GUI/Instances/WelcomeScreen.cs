@@ -146,7 +146,7 @@ public partial class WelcomeScreen : PageGUI
 	protected virtual void _AnimState_MenuTransform0(MovieClip arg)
 	{
 		_btns = new MButton[3];
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < _btns.Length; i++)
 		{
 			string buttonName = "button" + (i + 1);
 			_btns[i] = MButton.SafeCreate((MovieClip)_mBase.getChildByName(buttonName), buttonName, this, false, _Event_SelectControlButton);
@@ -156,7 +156,7 @@ public partial class WelcomeScreen : PageGUI
 
 	private void _Event_SelectControlButton(MButton m, MouseEvent e)
 	{
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < _btns.Length; i++)
 		{
 			_btns[i].FadeOut();
 		}

@@ -115,7 +115,7 @@ public partial class GameScreen : PageGUI {
                         this._timeline = MTimeline.SafeCreate(base.GET(content, "upCenterContainer/timeline"), "timeline", this, false, this._GetProjectionStar());
                         base.GET(content, "upCenterContainer").visible = base.level.useLevelTimer;
                         base.GET(content, "upRightContainer").gotoAndStop(scoreBest > 0 ? "state2" : "state1");
-                        for (int i = 0; i < 2; i++) {
+                        for (int i = 0; i < this._noiseMC.Length; i++) {
                             this._noiseMC[i] = base.GET(content, boo.RuntimeServices.op_Addition(i != 0 ? "centerRightContainer" : "centerLeftContainer", "/noise/n"));
                         }
                         base.GET(content, "centerLeftContainer").visible = base.level.isNoise;

@@ -394,7 +394,7 @@ public class LocationScreen : PageGUI
 	{
 		int[] backgroundIndex = _GetBackgroundIndex ();
 		
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < _background.Length; i++)
 		{
 			if (_backgroundIndex[i] != backgroundIndex[i] && _background[i] != null)
 			{
