@@ -15,7 +15,7 @@ public class AppManager : MonoBehaviour
     public virtual void AddSaveParamListener(ICallable func)
     {
     	for ( int i = saveParamListeners.Count - 1 ; i >= 0 ; i-- )
-    	if ( ((object)saveParamListeners[i]).Equals(func) ) return;
+    	if ( saveParamListeners[i].Equals(func) ) return;
     	saveParamListeners.Add(func);
     }
     
@@ -166,14 +166,14 @@ public class AppManager : MonoBehaviour
     	baseAccSensitivity = PlayerPrefs.GetFloat("Control/baseAccSensitivity", 1f);
     	baseJoySensitivity = PlayerPrefs.GetFloat("Control/baseJoySensitivity", 0.8f);
     	baseMtpSensitivity = PlayerPrefs.GetFloat("Control/baseMtpSensitivity", 1f);
-    	defaultControl = (Control)((int)PlayerPrefs.GetInt("Control/typeControl", 3));
+    	defaultControl = (Control)PlayerPrefs.GetInt("Control/typeControl", (int)Control.Touchscreen);
     	fixedJoy = PlayerPrefs.GetInt("Control/fixedJoy", 1) == 1;
     	if ( !_isLocalizationLoaded )
     	{
     		Localization.LoadAll("Localization");
     		_isLocalizationLoaded = true;
     	}
-    	_language = PlayerPrefs.GetString("Language", (string)null);
+    	_language = PlayerPrefs.GetString("Language", null);
     	if ( string.IsNullOrEmpty(_language) ) _language = Application.systemLanguage.ToString();
     	if ( Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android ) control = defaultControl; else control = defaultControl;
     	Application.targetFrameRate = -1;
@@ -397,7 +397,7 @@ public class AppManager : MonoBehaviour
     	if ( !isMainMenu ) return;
     	if ( !isMainThemeStarted )
     	{
-    		Managers.GetSound().PlayAudio(SoundType.Music, (GUIManager2.GetGUI() as GUIManager2).sounds.menuMusic, true);
+    		Managers.GetSound().PlayAudio(SoundType.Music, GUIManager2.GetGUI().sounds.menuMusic, true);
     		isMainThemeStarted = true;
     	}
     }
@@ -526,7 +526,7 @@ public class AppManager : MonoBehaviour
     	int lastUnlockLocation = -1;
     	for ( int i = 1 ; i <= GetCountLocation(); i++ )
     	{
-    		checkLocation = ((int)i) + 1;
+    		checkLocation = i + 1;
     		if ( checkLocation > GetCountLocation() ) return lastUnlockLocation;
     		locationStarsToUnlock = GetLocationStarsToUnlock(checkLocation);
     		if ( starSummary >= locationStarsToUnlock && IsLockLocation(((uint)checkLocation)) )
@@ -568,7 +568,7 @@ public class AppManager : MonoBehaviour
     
     public virtual string GetNameLocationByNumber(uint locationNum) { return levelsInfo.GetNameLocationByNumber(locationNum); }
     
-    public virtual uint CountLevel(int locationName) { return levelsInfo.CountLevel(GetNameLocationByNumber(((uint)locationName))); }
+    public virtual uint CountLevel(int locationNum) { return levelsInfo.CountLevel(GetNameLocationByNumber(((uint)locationNum))); }
     
     public virtual uint CountLevel(string locationName) { return levelsInfo.CountLevel(locationName); }
     
@@ -586,9 +586,9 @@ public class AppManager : MonoBehaviour
     
     public virtual bool IsCompleteLevel(string nameLocation, uint numLevel) { return levelsInfo.IsCompleteLevel(nameLocation, numLevel); }
     
-    public virtual void CompleteLevel(int nameLocation, uint numLevel) { levelsInfo.CompleteLevel(GetNameLocationByNumber(((uint)nameLocation)), numLevel); }
+    public virtual void CompleteLevel(int numLocation, uint numLevel) { levelsInfo.CompleteLevel(GetNameLocationByNumber(((uint)numLocation)), numLevel); }
     
-    public virtual bool IsCompleteLevel(int nameLocation, uint numLevel) { return levelsInfo.IsCompleteLevel(GetNameLocationByNumber(((uint)nameLocation)), numLevel); }
+    public virtual bool IsCompleteLevel(int numLocation, uint numLevel) { return levelsInfo.IsCompleteLevel(GetNameLocationByNumber(((uint)numLocation)), numLevel); }
     
     public virtual bool IsLocationComplete(uint indexLocation)
     {
@@ -631,7 +631,7 @@ public class AppManager : MonoBehaviour
     
     public virtual int GetCountLocation() { return (int)levelsInfo.GetCountLocation(); }
     
-    public virtual Dictionary<string, LevelInfoStructTi> GetTipsForThisLevel() { return (GUIManager2.GetGUI() as GUIManager2).typeGuiInit != TypeActGui.GAME ? null : levelsInfo.GetTips(GetNameLocationByNumber(targetLoadLocationNum), _targetLoadLevelNum); }
+    public virtual Dictionary<string, LevelInfoStructTi> GetTipsForThisLevel() { return GUIManager2.GetGUI().typeGuiInit != TypeActGui.GAME ? null : levelsInfo.GetTips(GetNameLocationByNumber(targetLoadLocationNum), _targetLoadLevelNum); }
     
     public virtual uint GetLocationScoreBest(uint indexLocation) { return levelsInfo.GetLocationScoreBest(indexLocation); }
     
@@ -647,7 +647,7 @@ public class AppManager : MonoBehaviour
     {
     	uint scoreBestSummary = 0;
     	uint countLevel = CountLevel(GetNameLocationByNumber(indexLocation));
-    	for ( int i = 0 ; i < countLevel ; i++ ) scoreBestSummary = (uint)scoreBestSummary + (uint)GetScoreBest(GetNameLocationByNumber(indexLocation), ((uint)(i + 1)));
+    	for ( int i = 0 ; i < countLevel ; i++ ) scoreBestSummary = scoreBestSummary + (uint)GetScoreBest(GetNameLocationByNumber(indexLocation), ((uint)(i + 1)));
     	return scoreBestSummary;
     }
     public virtual int GetTotalStarSummary()
@@ -659,14 +659,14 @@ public class AppManager : MonoBehaviour
     	{
     		nameLocation = location.Key;
     		countLevel = (int)CountLevel(nameLocation);
-    		for ( int j = 0 ; j < countLevel ; j++ ) starSummary = (int)((long)(starSummary) + (long)((int)GetStarCount(nameLocation, ((uint)(j + 1)))));
+    		for ( int j = 0 ; j < countLevel ; j++ ) starSummary += (int)GetStarCount(nameLocation, ((uint)(j + 1)));
     	}
     	return starSummary;
     }
     public virtual uint GetScoreTotalSummary()
     {
     	uint scoreTotalSummary = default(uint);
-    	for ( int i = 0; i < GetCountLocation() ; i++ ) scoreTotalSummary = (uint)(scoreTotalSummary + GetLocationScoreBest(((uint)(i + 1))));
+    	for ( int i = 0; i < GetCountLocation() ; i++ ) scoreTotalSummary = scoreTotalSummary + GetLocationScoreBest(((uint)(i + 1)));
     	return scoreTotalSummary;
     }
     public virtual uint GetTotalScore() { return levelsInfo.GetTotalScore(); }
@@ -978,7 +978,7 @@ public class AppManager : MonoBehaviour
     			val = 0;
     			if ( int.TryParse(fuseParam.Value, out val) )
     			{
-    				PlayerPrefs.SetInt("Fuse/" + fuseParam.Key, ((int)val));
+    				PlayerPrefs.SetInt("Fuse/" + fuseParam.Key, val);
     			}
     		}
     	}
