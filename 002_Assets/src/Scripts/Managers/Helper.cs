@@ -187,8 +187,7 @@ public partial class Helper : MonoBehaviour
 
 	private object _GetValue(object unknow)
 	{
-		Helper _ = this;
-		return RuntimeServices.EqualityOperator(unknow as Helper.Address, null) ? unknow : _._GetValueByAddress(unknow as Helper.Address);
+		return RuntimeServices.EqualityOperator(unknow as Helper.Address, null) ? unknow : this._GetValueByAddress(unknow as Helper.Address);
 	}
 
 	private object _GetValueByAddress(Helper.Address address)
@@ -215,8 +214,7 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_MOV(object[] arg)
 	{
-		Helper _ = this;
-		_._SetValueByAddress(arg[0] as Helper.Address, _._GetValue(arg[1]));
+		this._SetValueByAddress(arg[0] as Helper.Address, this._GetValue(arg[1]));
 	}
 
 	private void _Runtime_Command_NULLIT(object[] arg)
@@ -227,21 +225,18 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_COLLAPSE(object[] arg)
 	{
-		Helper _ = this;
-		_._Runtime_Command_NULLIT(arg);
+		this._Runtime_Command_NULLIT(arg);
 		this._streamCode[this._activeIndex] = null;
 	}
 
 	private void _Runtime_Command_FIND(object[] arg)
 	{
-		Helper _ = this;
-		this.ax = GameObject.Find(_._GetValue(arg[0]) as string);
+		this.ax = GameObject.Find(this._GetValue(arg[0]) as string);
 	}
 
 	private void _Runtime_Command_IF(object[] arg)
 	{
-		Helper _ = this;
-		if (RuntimeServices.UnboxBoolean(_._GetValue(arg[0])))
+		if (RuntimeServices.UnboxBoolean(this._GetValue(arg[0])))
 		{
 			this._activeIndex = (arg[1] as Helper.Address).index - 1;
 		}
@@ -249,8 +244,7 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_IFNOT(object[] arg)
 	{
-		Helper _ = this;
-		if (!RuntimeServices.UnboxBoolean(_._GetValue(arg[0])))
+		if (!RuntimeServices.UnboxBoolean(this._GetValue(arg[0])))
 		{
 			this._activeIndex = (arg[1] as Helper.Address).index - 1;
 		}
@@ -258,77 +252,68 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_IS(object[] arg)
 	{
-		Helper _ = this;
-		this.ax = RuntimeServices.EqualityOperator(_._GetValue(arg[0]), _._GetValue(arg[1]));
+		this.ax = RuntimeServices.EqualityOperator(this._GetValue(arg[0]), this._GetValue(arg[1]));
 	}
 
 	private void _Runtime_Command_LESS(object[] arg)
 	{
-		Helper _ = this;
-		float val = RuntimeServices.UnboxSingle(_._GetValue(arg[0]));
-		float val2 = RuntimeServices.UnboxSingle(_._GetValue(arg[1]));
+		float val = RuntimeServices.UnboxSingle(this._GetValue(arg[0]));
+		float val2 = RuntimeServices.UnboxSingle(this._GetValue(arg[1]));
 		this.ax = val < val2;
 	}
 
 	private void _Runtime_Command_MORE(object[] arg)
 	{
-		Helper _ = this;
-		float val = RuntimeServices.UnboxSingle(_._GetValue(arg[0]));
-		float val2 = RuntimeServices.UnboxSingle(_._GetValue(arg[1]));
+		float val = RuntimeServices.UnboxSingle(this._GetValue(arg[0]));
+		float val2 = RuntimeServices.UnboxSingle(this._GetValue(arg[1]));
 		this.ax = val > val2;
 	}
 
 	private void _Runtime_Command_ISNOT(object[] arg)
 	{
-		Helper _ = this;
-		this.ax = !RuntimeServices.EqualityOperator(_._GetValue(arg[0]), _._GetValue(arg[1]));
+		this.ax = !RuntimeServices.EqualityOperator(this._GetValue(arg[0]), this._GetValue(arg[1]));
 	}
 
 	private void _Runtime_Command_NOT(object[] arg)
 	{
-		Helper _ = this;
-		this.ax = !RuntimeServices.ToBool(_._GetValue(arg[0]));
+		this.ax = !RuntimeServices.ToBool(this._GetValue(arg[0]));
 	}
 
 	private void _Runtime_Command_MATH(object[] arg)
 	{
-		Helper _ = this;
-		object o = _._GetValue(arg[0]);
-		object o2 = _._GetValue(arg[2]);
+		object o = this._GetValue(arg[0]);
+		object o2 = this._GetValue(arg[2]);
 	}
 
 	private void _Runtime_Command_ISNULL(object[] arg)
 	{
-		Helper _ = this;
-		this.ax = RuntimeServices.EqualityOperator(_._GetValue(arg[0]), null);
+		this.ax = RuntimeServices.EqualityOperator(this._GetValue(arg[0]), null);
 	}
 
 	private void _Runtime_Command_ADDARROW(object[] arg)
 	{
-		Helper _ = this;
-
 		GameScreen gs = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
-		Transform trs1 = _._GetValue(arg[0]) as Transform;
-		Transform trs2 = _._GetValue(arg[1]) as Transform;
+		Transform trs1 = this._GetValue(arg[0]) as Transform;
+		Transform trs2 = this._GetValue(arg[1]) as Transform;
 
 		// получим трансформа из гейм обджекта	
 		GameObject obj = null;
 
 		if (trs1 == null)
 		{
-			obj = _._GetValue(arg[0]) as GameObject;
+			obj = this._GetValue(arg[0]) as GameObject;
 			if (obj != null) trs1 = obj.transform;
 		}
 
 		if (trs2 == null)
 		{
-			obj = _._GetValue(arg[1]) as GameObject;
+			obj = this._GetValue(arg[1]) as GameObject;
 			if (obj != null) trs2 = obj.transform;
 		}
 
-		string rgb = _._GetValue(arg[2]) as string;
-		string option = _._GetValue(arg[3]) as string;
+		string rgb = this._GetValue(arg[2]) as string;
+		string option = this._GetValue(arg[3]) as string;
 
 		MArrow.OptionTarget optTarget = new MArrow.OptionTarget();
 		MArrow.OptionDraw optDraw = new MArrow.OptionDraw();
@@ -349,24 +334,20 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_REMARROW(object[] arg)
 	{
-		Helper _ = this;
-
 		GameScreen gui = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
-		MArrow arrow = _._GetValue(arg[0]) as MArrow;
+		MArrow arrow = this._GetValue(arg[0]) as MArrow;
 
 		gui.RemoveArrow(arrow);
 	}
 
 	private void _Runtime_Command_SETARROW(object[] arg)
 	{
-		Helper _ = this;
-
 		GameScreen gs = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
-		MArrow arrow = _._GetValue(arg[0]) as MArrow;
-		string action = _._GetValue(arg[1]) as string;
-		bool actionState = RuntimeServices.UnboxBoolean(_._GetValue(arg[2]));
+		MArrow arrow = this._GetValue(arg[0]) as MArrow;
+		string action = this._GetValue(arg[1]) as string;
+		bool actionState = RuntimeServices.UnboxBoolean(this._GetValue(arg[2]));
 
 		switch (action)
 		{
@@ -377,28 +358,23 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_GETCATCH(object[] arg)
 	{
-		Helper _ = this;
-		GameObject obj = _._GetValue(arg[0]) as GameObject;
+		GameObject obj = this._GetValue(arg[0]) as GameObject;
 		FoxAI fox = obj.GetComponent(typeof(FoxAI)) as FoxAI;
 		this.ax = fox.getItem;
 	}
 
 	private void _Runtime_Command_WPVOICE(object[] arg)
 	{
-		Helper _ = this;
-
-		_._Runtime_Command_PVOICE(arg);
+		this._Runtime_Command_PVOICE(arg);
 		this._streamCode[this._activeIndex] = null;
 
 	}
 
 	private void _Runtime_Command_PVOICE(object[] arg)
 	{
-		Helper _ = this;
-
 		// проигрываем озвучку
 
-		string voice = _._GetValue(arg[0]) as string;
+		string voice = this._GetValue(arg[0]) as string;
 
 		if (voice != null)
 		{
@@ -427,17 +403,15 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_DIST(object[] arg)
 	{
-		Helper _ = this;
-		GameObject arg2 = _._GetValue(arg[0]) as GameObject;
-		GameObject arg3 = _._GetValue(arg[1]) as GameObject;
+		GameObject arg2 = this._GetValue(arg[0]) as GameObject;
+		GameObject arg3 = this._GetValue(arg[1]) as GameObject;
 
 		this.ax = (arg2.transform.position - arg3.transform.position).magnitude;
 	}
 
 	private void _Runtime_Command_IFM(object[] arg)
 	{
-		Helper _ = this;
-		_._Runtime_Command_IFM_S(_._GetValue(arg[0]) as string);
+		this._Runtime_Command_IFM_S(this._GetValue(arg[0]) as string);
 		if (!RuntimeServices.EqualityOperator(arg[1], null))
 		{
 			if (RuntimeServices.ToBool(this.ax)) this._activeIndex = (arg[1] as Helper.Address).index - 1;
@@ -447,8 +421,7 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_IFMNOT(object[] arg)
 	{
-		Helper _ = this;
-		_._Runtime_Command_IFM_S(_._GetValue(arg[0]) as string);
+		this._Runtime_Command_IFM_S(this._GetValue(arg[0]) as string);
 		if (!RuntimeServices.EqualityOperator(arg[1], null))
 		{
 			if (!RuntimeServices.ToBool(this.ax)) this._activeIndex = (arg[1] as Helper.Address).index - 1;
@@ -490,15 +463,14 @@ public partial class Helper : MonoBehaviour
 
 	public virtual void Compile(string code)
 	{
-		Helper _ = this;
 		code = RuntimeServices.op_Addition(code, "\nEND:");
 
 		int v = System.Environment.TickCount; // время компиляции скрипта
 
-		Helper.PrepareText preparedText = _._PrepareText(code);
-		Dictionary<string, Helper.Reference> reference = _._CollectReference(preparedText);
+		Helper.PrepareText preparedText = this._PrepareText(code);
+		Dictionary<string, Helper.Reference> reference = this._CollectReference(preparedText);
 
-		this._streamCode = _._TranslateCode(reference, preparedText);
+		this._streamCode = this._TranslateCode(reference, preparedText);
 
 		this._timeCompile = System.Environment.TickCount - v;
 
@@ -508,12 +480,11 @@ public partial class Helper : MonoBehaviour
 	// Так как это только шаг компиляции, можно себе позволить использовать строковую символику
 	private object[] _TranslateCode(Dictionary<string, Helper.Reference> reference, Helper.PrepareText prepareText)
 	{
-		Helper _ = this;
 		List<object> translatedCode = new List<object>();
 
 		for (int i = 0; i < prepareText.GetLineCount(); i++)
 		{
-			translatedCode.Add(_._GetCommand(reference, prepareText.GetLine(i), i));
+			translatedCode.Add(this._GetCommand(reference, prepareText.GetLine(i), i));
 		}
 
 		return translatedCode.ToArray();
@@ -521,7 +492,6 @@ public partial class Helper : MonoBehaviour
 
 	private Helper.Command _GetCommand(Dictionary<string, Helper.Reference> reference, List<string> line, int indexLine)
 	{
-		Helper _ = this;
 		Helper.Command.Type id = new Helper.Command.Type();
 		object[] args = null;
 
@@ -534,7 +504,7 @@ public partial class Helper : MonoBehaviour
 				return null;
 			}
 
-			if (RuntimeServices.EqualityOperator(_._FindReference(reference, line[i]), null) && RuntimeServices.EqualityOperator(_._FindObject(reference, line[i]), null))
+			if (RuntimeServices.EqualityOperator(this._FindReference(reference, line[i]), null) && RuntimeServices.EqualityOperator(this._FindObject(reference, line[i]), null))
 			{
 				break;
 			}
@@ -548,64 +518,64 @@ public partial class Helper : MonoBehaviour
 		{
 			// прыжок на адрес
 			id = Helper.Command.Type.JMP;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "MOV")
 		{
 			// передача информации
 			id = Helper.Command.Type.MOV;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "NULLIT")
 		{
 			// InNuLL
 			id = Helper.Command.Type.NULLIT;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "COLAPSE")
 		{
 			// InNuLLAnDColapse
 			id = Helper.Command.Type.COLLAPSE;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "FIND")
 		{
 			// найти в сцене GameObject по имени
 			id = Helper.Command.Type.FIND;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "IF")
 		{
 			// Если значение истино, тогда переход на адрес
 			id = Helper.Command.Type.IF;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "IFNOT")
 		{
 			// Если не истина, тогда переход на адрес
 			id = Helper.Command.Type.IFNOT;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "IS")
 		{
 			// сравнение на равенство двух значений
 			id = Helper.Command.Type.IS;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "ISNOT")
 		{
 			id = Helper.Command.Type.ISNOT;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "NOT")
 		{
 			id = Helper.Command.Type.NOT;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "ISNULL")
 		{
 			id = Helper.Command.Type.ISNULL;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "MATH")
 		{
@@ -614,41 +584,41 @@ public partial class Helper : MonoBehaviour
 		else if (text == "ADDARROW")
 		{
 			id = Helper.Command.Type.ADDARROW;
-			args = _._GetArguments(reference, 4, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 4, line, i + 1, indexLine);
 		}
 		else if (text == "REMARROW")
 		{
 			id = Helper.Command.Type.REMARROW;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "SETARROW")
 		{
 			id = Helper.Command.Type.SETARROW;
-			args = _._GetArguments(reference, 3, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 3, line, i + 1, indexLine);
 		}
 		else if (text == "GETCATCH")
 		{
 			// узнать адрес отловленного предмета
 			id = Helper.Command.Type.GETCATCH;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "WPVOICE")
 		{
 			// Wait Play and Off
 			// проигрывание озвучки и ее остановка
 			id = Helper.Command.Type.WPVOICE;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "PVOICE")
 		{
 			// проигрывание озвучки
 			id = Helper.Command.Type.PVOICE;
-			args = _._GetArguments(reference, 1, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 1, line, i + 1, indexLine);
 		}
 		else if (text == "GETCONTROL")
 		{
 			id = Helper.Command.Type.GETCONTROL;
-			args = _._GetArguments(reference, 0, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 0, line, i + 1, indexLine);
 		}
 		else if (text == "WAITLOADING")
 		{
@@ -659,28 +629,28 @@ public partial class Helper : MonoBehaviour
 		{
 			// Если значение истино, тогда переход на адрес, по маске
 			id = Helper.Command.Type.IFM;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "IFMNOT")
 		{
 			// Если не истина, тогда переход на адрес, по маске
 			id = Helper.Command.Type.IFMNOT;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "DIST")
 		{
 			id = Helper.Command.Type.DIST;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "LESS")
 		{
 			id = Helper.Command.Type.LESS;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else if (text == "MORE")
 		{
 			id = Helper.Command.Type.MORE;
-			args = _._GetArguments(reference, 2, line, i + 1, indexLine);
+			args = this._GetArguments(reference, 2, line, i + 1, indexLine);
 		}
 		else
 		{
@@ -693,7 +663,6 @@ public partial class Helper : MonoBehaviour
 
 	private object[] _GetArguments(Dictionary<string, Helper.Reference> reference, int numArg, List<string> line, int argIndex, int indexLine)
 	{
-		Helper t = this;
 		List<object> res = new List<object>();
 
 		if (line.Count < numArg + argIndex)
@@ -701,7 +670,7 @@ public partial class Helper : MonoBehaviour
 
 		for (int i = argIndex; i < numArg + argIndex; i++)
 		{
-			Helper.Reference res_ref = t._FindReference(reference, line[i]);
+			Helper.Reference res_ref = this._FindReference(reference, line[i]);
 
 			if (res_ref != null)
 			{
@@ -709,7 +678,7 @@ public partial class Helper : MonoBehaviour
 				continue;
 			}
 
-			object res_obj = t._FindObject(reference, line[i]);
+			object res_obj = this._FindObject(reference, line[i]);
 
 			if (res_obj != null)
 			{
@@ -872,10 +841,9 @@ public partial class Helper : MonoBehaviour
 
 	private void _AddGlobalReference(string name, UnityEngine.Object obj, int address, Dictionary<string, Helper.Reference> reference)
 	{
-		Helper _ = this;
 		this._globalReference.Add(obj);
 		this._globalReferenceEditor.Add(name);
-		_._AddGlobalReference2(name, address, reference);
+		this._AddGlobalReference2(name, address, reference);
 	}
 
 	private void _AddGlobalReference2(string name, int address, Dictionary<string, Helper.Reference> reference)
