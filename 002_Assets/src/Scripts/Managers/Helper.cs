@@ -185,9 +185,9 @@ public partial class Helper : MonoBehaviour
 		}
 	}
 
-	private object _GetValue(object unknow)
+	private object _GetValue(object operand)
 	{
-		return RuntimeServices.EqualityOperator(unknow as Helper.Address, null) ? unknow : this._GetValueByAddress(unknow as Helper.Address);
+		return RuntimeServices.EqualityOperator(operand as Helper.Address, null) ? operand : this._GetValueByAddress(operand as Helper.Address);
 	}
 
 	private object _GetValueByAddress(Helper.Address address)
@@ -403,10 +403,10 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_DIST(object[] arg)
 	{
-		GameObject arg2 = this._GetValue(arg[0]) as GameObject;
-		GameObject arg3 = this._GetValue(arg[1]) as GameObject;
+		GameObject first = this._GetValue(arg[0]) as GameObject;
+		GameObject second = this._GetValue(arg[1]) as GameObject;
 
-		this.ax = (arg2.transform.position - arg3.transform.position).magnitude;
+		this.ax = (first.transform.position - second.transform.position).magnitude;
 	}
 
 	private void _Runtime_Command_IFM(object[] arg)
@@ -465,14 +465,14 @@ public partial class Helper : MonoBehaviour
 	{
 		code = RuntimeServices.op_Addition(code, "\nEND:");
 
-		int v = System.Environment.TickCount; // время компиляции скрипта
+		int startTime = System.Environment.TickCount; // время компиляции скрипта
 
 		Helper.PrepareText preparedText = this._PrepareText(code);
 		Dictionary<string, Helper.Reference> reference = this._CollectReference(preparedText);
 
 		this._streamCode = this._TranslateCode(reference, preparedText);
 
-		this._timeCompile = System.Environment.TickCount - v;
+		this._timeCompile = System.Environment.TickCount - startTime;
 
 	}
 
