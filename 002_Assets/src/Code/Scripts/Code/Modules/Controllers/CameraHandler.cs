@@ -360,9 +360,9 @@ public class CameraHandler : MonoBehaviour
 
 	private float CalculateZoomDelta()
 	{
-		float hType = Managers.GetLevel().bounds.height;
+		float levelHeight = Managers.GetLevel().bounds.height;
 		float hObj = targetPointTransform.position.y - Managers.GetLevel().bounds.yMin;
-		return (hObj/hType) * (zoom.max - zoom.min) + zoom.min - thisCamera.orthographicSize;
+		return (hObj/levelHeight) * (zoom.max - zoom.min) + zoom.min - thisCamera.orthographicSize;
 	}
 
 	public virtual void _OnCreateShockWave(MessageOnCreateShockWave msg)
