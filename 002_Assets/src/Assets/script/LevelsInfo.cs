@@ -314,7 +314,7 @@ public class LevelsInfo
 	//--------------------------------Звезды----------------------------------------------------
 	public virtual uint GetStarCount(string nameLocation, uint numLevel) 
 	{
-		return (uint)(
+		return (
 			(_levels.ContainsKey(nameLocation) 
 				&& _levels[nameLocation].Count >= numLevel)? _levels[nameLocation][(int)numLevel-1].star : 0);
 	} 
@@ -332,7 +332,7 @@ public class LevelsInfo
 	//---------------------------Лучший результат на уровне--------------------------------
 	public virtual uint GetScoreBest(string nameLocation, uint numLevel)
 	{
-		return (uint)(
+		return (
 			(_levels.ContainsKey(nameLocation) 
 				&& _levels[nameLocation].Count >= numLevel)? _levels[nameLocation][(int)numLevel-1].scoreBest : 0 );
 	} 
@@ -428,7 +428,7 @@ public class LevelsInfo
 	//--------------------------------Номер уровня без учета роликов------------------------------------------
 	public virtual uint GetNumberLevel(string nameLocation, uint numLevel)
 	{
-		return (uint)(
+		return (
 			(_levels.ContainsKey(nameLocation) 
 				&& _levels[nameLocation].Count >= numLevel && numLevel >= 1) ? _levels[nameLocation][(int)numLevel-1].numberLevel : 0);
 	}
@@ -520,7 +520,7 @@ public class LevelsInfo
 			
 			if (numLevel < _levels[nameLocation].Count) 
 			{			
-				return (uint)(numLevel+1); //уровень внутри локации				
+				return numLevel+1; //уровень внутри локации				
 			} else {
 				
 				numLocation++;
