@@ -306,26 +306,26 @@ public partial class AchiManager : MonoBehaviour
         }
     }
 
-    private void SendAchi(Achievement achi, float percent)
+    private void SendAchi(Achievement achievement, float percent)
     {
-        if (achi.isSubActive)
+        if (achievement.isSubActive)
         {
-            achi.isSubActive = !achi.isComplete;
+            achievement.isSubActive = !achievement.isComplete;
 
-            D.Log("[AchiManager] Send achi: " + achi.name + " | " + achi.gameCenterId + " | " + achi.stateComplete + " of " + achi.stateCompleteMax + " (" + percent + "%)");
+            D.Log("[AchiManager] Send achi: " + achievement.name + " | " + achievement.gameCenterId + " | " + achievement.stateComplete + " of " + achievement.stateCompleteMax + " (" + percent + "%)");
 
             GamingNetwork gamingNetwork = AppManager.gamingNetwork;
             if (gamingNetwork == GamingNetwork.GAME_CENTER)
-                GCManager.ReportProgress(achi.gameCenterId, percent);
+                GCManager.ReportProgress(achievement.gameCenterId, percent);
             else
                 if (gamingNetwork == GamingNetwork.GAME_CENTER_2)
                 {
-                    GameCenterPlugin.PostAchievement(achi.gameCenterId, percent);
-                    if (achi.isComplete)
-                        new MessageOnAchievement(achi.name, "newAchievement", string.Empty, "achi");
+                    GameCenterPlugin.PostAchievement(achievement.gameCenterId, percent);
+                    if (achievement.isComplete)
+                        new MessageOnAchievement(achievement.name, "newAchievement", string.Empty, "achi");
                 }
 
-            PlayerPrefs.SetInt(saveKey + achi.keyId + "/state", achi.stateComplete);
+            PlayerPrefs.SetInt(saveKey + achievement.keyId + "/state", achievement.stateComplete);
         }
     }
 
