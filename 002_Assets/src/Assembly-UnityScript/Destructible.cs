@@ -89,8 +89,7 @@ public Action<Collision> destroy;
 		this.StartCoroutine_Auto(Destruct(energy, explosion, null));
 	}
 	public virtual IEnumerator Destruct(float energy, bool explosion, Collision collision) {
-		float num = this.destruction;
-		float num2 = (this.destruction = num + energy);
+		this.destruction += energy;
 		this.destruction = Mathf.Clamp(this.destruction, 0, this.durability);
 		if (((bool)this.sprite) && (this.sprite.GetAnim("states") != null)) {
 			int destructionIndex = Mathf.Min(Mathf.FloorToInt(this.destruction / this.destructionStep), this.sprite.GetAnim("states").GetFrameCount() - 1);
@@ -141,8 +140,8 @@ public Action<Collision> destroy;
 				Collider[] colliders = Physics.OverlapSphere(wreckCenter, this.explosionRadius);
 				int k = 0;
 				Collider[] array = colliders;
-				for (int n = ((System.Array)array).Length; k < n; k++) {
-					Collider collider = (Collider) array[k];
+				for (int n = array.Length; k < n; k++) {
+					Collider collider = array[k];
 					if (!((bool)collider)) {
 						continue;
 					}
@@ -166,8 +165,8 @@ public Action<Collision> destroy;
 		if (this.ignoreHitDestruct) {
 			return;
 		}
-		float num = collision.relativeVelocity.sqrMagnitude;
-		if (num < 4 || !(Time.timeSinceLevelLoad >= 2)) {
+		float sqrVelocity = collision.relativeVelocity.sqrMagnitude;
+		if (sqrVelocity < 4 || !(Time.timeSinceLevelLoad >= 2)) {
 			return;
 		}
 		GameObject gameObject = collision.gameObject;
@@ -179,18 +178,18 @@ public Action<Collision> destroy;
 			if (destructible != null) {
 				solidBodyContainer = destructible.solidBodyContainer;
 			}
-			float num2 = 0;
+			float energy = 0;
 			if (!((bool)solidBodyContainer) || (((bool)solidBodyContainer) && solidBodyContainer.SetDisturber(this.thisTransform))) {
 				if (((bool)rigidbody)) {
-					num2 = rigidbody.mass * num * 0.5f;
+					energy = rigidbody.mass * sqrVelocity * 0.5f;
 				}
 				else if (((bool)levelObject)) {
-					num2 = levelObject.fakeMass * num * 0.5f;
+					energy = levelObject.fakeMass * sqrVelocity * 0.5f;
 				}
 				else {
-					num2 = 1 * num * 0.5f;
+					energy = 1 * sqrVelocity * 0.5f;
 				}
-				this.StartCoroutine_Auto(Destruct(num2, false, collision));
+				this.StartCoroutine_Auto(Destruct(energy, false, collision));
 			}
 		}
 	}
@@ -203,12 +202,12 @@ public Action<Collision> destroy;
 			else {
 				vector = this.thisTransform.position;
 			}
-			float num = (vector - msg.position).magnitude;
-			if (!(num <= msg.radius)) {
+			float distance = (vector - msg.position).magnitude;
+			if (!(distance <= msg.radius)) {
 				return;
 			}
-			float num2 = msg.force * (1 - num / msg.radius);
-			float energy = Mathf.Pow(num2, 3);
+			float force = msg.force * (1 - distance / msg.radius);
+			float energy = Mathf.Pow(force, 3);
 			this.Destruct(energy, true);
 		}
 	}
@@ -219,25 +218,25 @@ public Action<Collision> destroy;
 		if (this.thisGameObject.layer == LayerMask.NameToLayer("Physics")) {
 			Rigidbody rigidbody = msg.sender.rigidbody;
 			LevelObject levelObject = (LevelObject) msg.sender.GetComponent(typeof(LevelObject));
-			float num = 0;
-			float num2 = 0;
+			float energy = 0;
+			float sqrSpeed = 0;
 			float speed = ((bool)rigidbody) ? rigidbody.velocity.magnitude : 0;
 			if (this.thisRigidbody != null) {
-				num2 = Mathf.Pow(speed + this.thisRigidbody.velocity.magnitude, 2);
+				sqrSpeed = Mathf.Pow(speed + this.thisRigidbody.velocity.magnitude, 2);
 			}
 			else {
-				num2 = Mathf.Pow(speed, 2);
+				sqrSpeed = Mathf.Pow(speed, 2);
 			}
 			if (((bool)rigidbody)) {
-				num = rigidbody.mass * num2 * 0.5f;
+				energy = rigidbody.mass * sqrSpeed * 0.5f;
 			}
 			else if (((bool)levelObject)) {
-				num = levelObject.fakeMass * num2 * 0.5f;
+				energy = levelObject.fakeMass * sqrSpeed * 0.5f;
 			}
 			else {
-				num = 1 * num2 * 0.5f;
+				energy = 1 * sqrSpeed * 0.5f;
 			}
-			this.Destruct(num, false);
+			this.Destruct(energy, false);
 		}
 	}
 	public virtual void Main() {
