@@ -57,18 +57,18 @@ public enum ParallaxType : int {
 		GameObject[] gameObjectsWithTag = GameObject.FindGameObjectsWithTag("Background");
 		int i = 0;
 		GameObject[] array = gameObjectsWithTag;
-		for (int length = ((System.Array)array).Length; i < length; i++) {
-			if (LayerMask.LayerToName(((GameObject)array[i]).layer).Contains("Parallax")) {
+		for (int length = array.Length; i < length; i++) {
+			if (LayerMask.LayerToName(array[i].layer).Contains("Parallax")) {
 				CameraParallax.ParallaxObject parallaxObject = new CameraParallax.ParallaxObject();
-				parallaxObject.transform = ((GameObject)array[i]).transform;
-				parallaxObject.startPosition = ((GameObject)array[i]).transform.position;
-				if (((GameObject)array[i]).layer == LayerMask.NameToLayer("Parallax")) {
+				parallaxObject.transform = array[i].transform;
+				parallaxObject.startPosition = array[i].transform.position;
+				if (array[i].layer == LayerMask.NameToLayer("Parallax")) {
 					parallaxObject.type = CameraParallax.ParallaxType.all;
 				}
-				else if (((GameObject)array[i]).layer == LayerMask.NameToLayer("ParallaxHorizontal")) {
+				else if (array[i].layer == LayerMask.NameToLayer("ParallaxHorizontal")) {
 					parallaxObject.type = CameraParallax.ParallaxType.horizontal;
 				}
-				else if (((GameObject)array[i]).layer == LayerMask.NameToLayer("ParallaxVertical")) {
+				else if (array[i].layer == LayerMask.NameToLayer("ParallaxVertical")) {
 					parallaxObject.type = CameraParallax.ParallaxType.vertical;
 				}
 				this.backgrounds.Add(parallaxObject);
@@ -78,21 +78,19 @@ public enum ParallaxType : int {
 	public virtual void LateUpdate() {
 		this.currentCamDelta = this.thisTransform.position - this.startPos;
 		for (int i = 0; i < this.backgrounds.Count; i++) {
-			CameraParallax.ParallaxObject parallaxObject = (CameraParallax.ParallaxObject) this.backgrounds[i];
-			float num = (this.endParallaxDistance - parallaxObject.transform.position.z) * this.offsetPerUnit;
+			CameraParallax.ParallaxObject parallaxObject = this.backgrounds[i];
+			float factor = (this.endParallaxDistance - parallaxObject.transform.position.z) * this.offsetPerUnit;
 			if (parallaxObject.type == CameraParallax.ParallaxType.all || parallaxObject.type == CameraParallax.ParallaxType.horizontal) {
-				float num2 = parallaxObject.startPosition.x + this.currentCamDelta.x - this.currentCamDelta.x * num;
+				float x = parallaxObject.startPosition.x + this.currentCamDelta.x - this.currentCamDelta.x * factor;
 				Vector3 position = parallaxObject.transform.position;
-				float num3 = (position.x = num2);
-				Vector3 vector;
-				parallaxObject.transform.position = vector = position;
+				position.x = x;
+				parallaxObject.transform.position = position;
 			}
 			if (parallaxObject.type == CameraParallax.ParallaxType.all || parallaxObject.type == CameraParallax.ParallaxType.vertical) {
-				float num4 = parallaxObject.startPosition.y + this.currentCamDelta.y - this.currentCamDelta.y * num;
+				float y = parallaxObject.startPosition.y + this.currentCamDelta.y - this.currentCamDelta.y * factor;
 				Vector3 position2 = parallaxObject.transform.position;
-				float num5 = (position2.y = num4);
-				Vector3 vector2;
-				parallaxObject.transform.position = vector2 = position2;
+				position2.y = y;
+				parallaxObject.transform.position = position2;
 			}
 		}
 	}
