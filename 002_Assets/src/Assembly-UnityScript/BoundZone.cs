@@ -37,22 +37,14 @@ public class BoundZone : MonoBehaviour {
 			return;
 		}
 		Gizmos.color = this.color;
-		float a = this.alpha;
 		Color color = Gizmos.color;
-		float num;
-		Color color2;
-		float num3;
-		Color color3;
-		color.a = num3 = num = a;
-		Gizmos.color = color3 = color2 = color;
+		color.a = this.alpha;
+		Gizmos.color = color;
 		Gizmos.DrawCube(this.transform.position, this.transform.localScale);
 		Gizmos.color = Color.red;
-		num = this.alpha;
-		color2 = Gizmos.color;
-		float num4;
-		Color color4;
-		color2.a = num4 = num;
-		Gizmos.color = color4 = color2;
+		Color color2 = Gizmos.color;
+		color2.a = this.alpha;
+		Gizmos.color = color2;
 		Gizmos.DrawWireCube(this.transform.position, this.transform.localScale);
 	}
 	public virtual void Main() {
