@@ -54,13 +54,13 @@ public class Container : MonoBehaviour {
 		this._objectTransform.parent = null;
 		this._objectTransform.rigidbody.isKinematic = false;
 		for (int i = 0; i < this._list.Count; i++) {
-			if (((object)this._list[i] as MonoBehaviour) != null) {
+			if ((this._list[i] as MonoBehaviour) != null) {
 				((MonoBehaviour)this._list[i]).enabled = true;
 			}
-			else if (((object)this._list[i] as Collider) != null) {
+			else if ((this._list[i] as Collider) != null) {
 				((Collider)this._list[i]).enabled = true;
 			}
-			else if (((object)this._list[i] as GameObject) != null) {
+			else if ((this._list[i] as GameObject) != null) {
 				((GameObject)this._list[i]).SetActive(true);
 			}
 		}

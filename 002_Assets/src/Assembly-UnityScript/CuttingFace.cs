@@ -27,9 +27,9 @@ public class CuttingFace : MonoBehaviour {
 	public virtual void OnTriggerEnter(Collider collision) {
 		GameObject gameObject = null;
 		Rope rope = null;
-		Transform parent = ((Component)collision).gameObject.transform.parent;
+		Transform parent = collision.gameObject.transform.parent;
 		if (parent != null) {
-			IndexRope indexRope = ((Component)parent).gameObject.GetComponent<IndexRope>();
+			IndexRope indexRope = parent.gameObject.GetComponent<IndexRope>();
 			if (indexRope != null) {
 				gameObject = indexRope.indexRope;
 				if (gameObject != null) {
