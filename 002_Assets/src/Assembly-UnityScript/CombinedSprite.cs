@@ -41,8 +41,7 @@ public class CombinedSprite : MonoBehaviour {
 		}
 	}
 	public virtual PackedSprite GetSprite(int index) {
-		bool wantedValue = true;
-		if (this.sprites[index].gameObject.activeSelf == wantedValue) {
+		if (this.sprites[index].gameObject.activeSelf) {
 			return this.sprites[index];
 		}
 		else {

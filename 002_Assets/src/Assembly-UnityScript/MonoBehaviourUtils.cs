@@ -63,10 +63,7 @@ public class MonoBehaviourUtils : MonoBehaviour {
 		for (int i = 0; i < this._timers.Count; i++) {
 			if (!(this._timers[i].time >= 0)) {
 				this._timers[i].callback(this._timers[i].userData);
-				List<ListTimerOpt> list = this._timers;
-				int num = i;
-				i = num - 1;
-				list.RemoveAt(num);
+				this._timers.RemoveAt(i--);
 			}
 			else {
 				this._timers[i].time -= !this._timers[i].useTimeScale ? this.deltaTime : Time.deltaTime;
