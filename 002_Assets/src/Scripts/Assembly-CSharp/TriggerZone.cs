@@ -41,7 +41,7 @@ public class TriggerZone : MonoBehaviour {
 	}
 	
 	public virtual void OnTriggerEnter(Collider collider) {
-		var thisTemperatureItem = this;
+		var thisTriggerZone = this;
 		var foxGameObject = collider.gameObject;
 
 		if(foxGameObject.tag == "Fox") {
@@ -55,7 +55,7 @@ public class TriggerZone : MonoBehaviour {
 				thisCollider.bounds.center
 			);
 			
-			thisTemperatureItem.ProduceSparkle(); 
+			thisTriggerZone.ProduceSparkle(); 
 			thisGameObject.SetActiveRecursively(false);
 			if(nextTrigger) nextTrigger.SetActiveRecursively(true);
 		}
