@@ -24,7 +24,7 @@ public class InitUI : MonoBehaviour
         if(_UI != null)
             return;
         
-        _UI = (GameObject)Instantiate(UI) as GameObject;
+        _UI = Instantiate(UI) as GameObject;
         _UI.name = "UI";
 		DontDestroyOnLoad(_UI);
 	}

@@ -70,9 +70,9 @@ public class LevelObject : MonoBehaviour
         sprite = GetComponent<PackedSprite>();
         soundObject = GetComponent<SoundObject>();
 
-        sphereCollider = (SphereCollider)GetComponent(typeof(SphereCollider)) as SphereCollider;
-        boxCollider = (BoxCollider)GetComponent(typeof(BoxCollider)) as BoxCollider;
-        capsuleCollider = (CapsuleCollider)GetComponent(typeof(CapsuleCollider)) as CapsuleCollider;
+        sphereCollider = GetComponent(typeof(SphereCollider)) as SphereCollider;
+        boxCollider = GetComponent(typeof(BoxCollider)) as BoxCollider;
+        capsuleCollider = GetComponent(typeof(CapsuleCollider)) as CapsuleCollider;
 
         mainCamera = Camera.main;
         impactSmoke = (Resources.Load("ImpactSmoke") as GameObject).transform;
