@@ -132,15 +132,15 @@ public class LevelObject : MonoBehaviour
         if (thisGameObject.layer == LayerMask.NameToLayer("Physics"))
             if (go.layer == LayerMask.NameToLayer("Physics") || go.layer == LayerMask.NameToLayer("Fox"))
             {
-                float mass1 = 0;
-                float mass2 = 0;
+                float sqrSpeed = 0;
+                float otherSqrSpeed = 0;
 
                 if (thisRigidbody)
-                    mass1 = thisRigidbody.velocity.sqrMagnitude;
+                    sqrSpeed = thisRigidbody.velocity.sqrMagnitude;
 
                 if (r)
-                    mass2 = r.velocity.sqrMagnitude;
-                if (mass1 <= mass2)
+                    otherSqrSpeed = r.velocity.sqrMagnitude;
+                if (sqrSpeed <= otherSqrSpeed)
                 {
                     ProduceHitSound(thisGameObject, vel);
 
