@@ -128,25 +128,25 @@ public class FoxHandlerRunner : MonoBehaviour
     if (!app.isPlay) return;
 
     dir = Vector3.zero;
-    float a = 0, b = 0;
+    float factorX = 0, factorY = 0;
 
     dir = UpdateSingleTouch();
     if (dir.sqrMagnitude > 1) dir.Normalize();
 
-    a = 1;
+    factorX = 1;
     if (dir.y < 0)
     {
-      b = playerSpeedYDown;
-      b += b * cargoSpeed;
+      factorY = playerSpeedYDown;
+      factorY += factorY * cargoSpeed;
     }
     else if (dir.y > 0)
     {
-      b = playerSpeedYUp;
-      b -= b * cargoSpeed;
+      factorY = playerSpeedYUp;
+      factorY -= factorY * cargoSpeed;
     }
 
-    dir.x = dir.x * a;
-    dir.y = dir.y * b;
+    dir.x = dir.x * factorX;
+    dir.y = dir.y * factorY;
 
     thisRigidbody.velocity += dir * Time.deltaTime * 100;
     thisRigidbody.velocity *= 1 - (1 - energy) * Time.deltaTime * 100;
