@@ -142,8 +142,8 @@ public class PropellerHandler : MonoBehaviour
 		
 		var halfSizeFox = thisCollider.bounds.size / 2;
 		
-		RaycastHit hitSX = new RaycastHit();
-		RaycastHit hitYX = new RaycastHit();
+		RaycastHit hitX = new RaycastHit();
+		RaycastHit hitY = new RaycastHit();
 		
 		var hX = false;
 		var hY = false;
@@ -151,12 +151,12 @@ public class PropellerHandler : MonoBehaviour
 		var sparkPos = Vector3.zero;
 		
 		if(propeller.y < other.y)
-			hY = Physics.Raycast(propeller, Vector3.up, out hitYX, 1);
+			hY = Physics.Raycast(propeller, Vector3.up, out hitY, 1);
 		
 		if(propeller.x > other.x)
-			hX = Physics.Raycast(propeller, Vector3.left, out hitSX, 1);
+			hX = Physics.Raycast(propeller, Vector3.left, out hitX, 1);
 		else			
-			hX = Physics.Raycast(propeller, Vector3.right, out hitSX, 1);
+			hX = Physics.Raycast(propeller, Vector3.right, out hitX, 1);
 		
 		if(hX && !hY)
 			sparkPos = new Vector3(propeller.x + halfSizeFox.x*kX, propeller.y + sparkYDelta, other.z - 0.1f);
