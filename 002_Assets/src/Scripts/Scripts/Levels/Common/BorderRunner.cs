@@ -17,16 +17,16 @@ public class BorderRunner : MonoBehaviour {
 		this._trCamera = ManagersRunner.GetCamera ().transform;
 		this._transform = this.transform;
 
-		var ub = this.transform.FindChild("UpBox").GetComponent<BoxCollider>();
-		var db = this.transform.FindChild("DownBox").GetComponent<BoxCollider>();
+		var upBox = this.transform.FindChild("UpBox").GetComponent<BoxCollider>();
+		var downBox = this.transform.FindChild("DownBox").GetComponent<BoxCollider>();
 
-		var cb = this._trCamera.GetComponent<CameraHandlerRunner>().cameraBounds;
+		var cameraBounds = this._trCamera.GetComponent<CameraHandlerRunner>().cameraBounds;
 
-		db.transform.localPosition = new Vector3(0, -this._borderSize / 2 - cb.max.y, 50.0f);
-		db.size = new Vector3(cb.size.x * 2, this._borderSize, _borderSize);
+		downBox.transform.localPosition = new Vector3(0, -this._borderSize / 2 - cameraBounds.max.y, 50.0f);
+		downBox.size = new Vector3(cameraBounds.size.x * 2, this._borderSize, _borderSize);
 
-		ub.transform.localPosition= new Vector3(0, this._borderSize / 2 + cb.max.y, 50.0f);
-		ub.size = new Vector3(cb.size.x * 2, this._borderSize, _borderSize);
+		upBox.transform.localPosition= new Vector3(0, this._borderSize / 2 + cameraBounds.max.y, 50.0f);
+		upBox.size = new Vector3(cameraBounds.size.x * 2, this._borderSize, _borderSize);
 	}
 
 	void Update()
