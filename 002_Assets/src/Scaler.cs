@@ -24,13 +24,13 @@ public class Scaler : MonoBehaviour
 		thisTransform.localScale = new Vector3(1f, 1f, 1f);
 		if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetTypeOf(thisCollider), typeof(BoxCollider)))
 		{
-			float num = thisSprite.width;
+			float spriteWidth = thisSprite.width;
 			Vector3 vector = (thisCollider as BoxCollider).size;
-			vector.x = num;
+			vector.x = spriteWidth;
 			(thisCollider as BoxCollider).size = vector;
-			float num2 = thisSprite.height;
+			float spriteHeight = thisSprite.height;
 			vector = (thisCollider as BoxCollider).size;
-			vector.y = num2;
+			vector.y = spriteHeight;
 			(thisCollider as BoxCollider).size = vector;
 		}
 	}
