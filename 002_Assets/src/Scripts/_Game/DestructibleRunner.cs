@@ -151,14 +151,14 @@ public class DestructibleRunner : MonoBehaviour
 				Collider[] colliders = Physics.OverlapSphere(wreckCenter, explosionRadius);
 				
 				// перебираем результат
-				foreach(Collider A in colliders){
+				foreach(Collider collider in colliders){
 					
-					if(!A)
+					if(!collider)
 						continue;
 
 					// создаем ударную волну
-					if(A.rigidbody)
-						A.rigidbody.AddExplosionForce(explosionForce, wreckCenter, explosionRadius, 0, ForceMode.Impulse);
+					if(collider.rigidbody)
+						collider.rigidbody.AddExplosionForce(explosionForce, wreckCenter, explosionRadius, 0, ForceMode.Impulse);
 				}
 				
 				// отписываемся он событий
@@ -223,29 +223,29 @@ public class DestructibleRunner : MonoBehaviour
 	{
 		// если стоит на физ. слое - разрушается
 		if(thisGameObject.layer == LayerMask.NameToLayer("Physics")){
-			Vector3 P;	// наша позиция
+			Vector3 center;	// наша позиция
 			
 			// формируем вектор позиции
 			if (thisCollider)
-				P = thisCollider.bounds.center;
+				center = thisCollider.bounds.center;
 			else
-				P = thisTransform.position;
+				center = thisTransform.position;
 			
 			// вычисляем расстояние до эпицентра взрыва
-			var M = (P - msg.position).magnitude;
+			var distance = (center - msg.position).magnitude;
 
 			// если расстояние меньше радиуса - продолжаем
-			if(M > msg.radius)
+			if(distance > msg.radius)
 				return;
 
 			// находим силу взрыва для этой позиции
-			var F = msg.force * (1 - M / msg.radius);
+			var force = msg.force * (1 - distance / msg.radius);
 			
 			// возводим в куб, потому что это эпицентр
-			var E = Mathf.Pow(F, 3);
+			var energy = Mathf.Pow(force, 3);
 			
 			// разрушаем
-			Destruct(E, true);
+			Destruct(energy, true);
 		}			
 	}
 	
@@ -260,26 +260,26 @@ public class DestructibleRunner : MonoBehaviour
 			var tRb = msg.sender.rigidbody;
 			var tLo = msg.sender.GetComponent<LevelObject>();
 			
-			float F;
-			float vm;
+			float energy;
+			float sqrSpeed;
 			float tSpeed = tRb ? tRb.velocity.magnitude : 0;
 			
 			// находим скалярную сумму векторов
 			if(thisRigidbody != null)
-				vm = Mathf.Pow(tSpeed + thisRigidbody.velocity.magnitude, 2);
+				sqrSpeed = Mathf.Pow(tSpeed + thisRigidbody.velocity.magnitude, 2);
 			else
-				vm = Mathf.Pow(tSpeed, 2);
+				sqrSpeed = Mathf.Pow(tSpeed, 2);
 			
 			// вычисляем кинетическую энергию
 			if(tRb)
-				F = tRb.mass * vm * 0.5f;
+				energy = tRb.mass * sqrSpeed * 0.5f;
 			else if(tLo)
-				F = tLo.fakeMass * vm * 0.5f;
+				energy = tLo.fakeMass * sqrSpeed * 0.5f;
 			else
-				F = 1 * vm * 0.5f;
+				energy = 1 * sqrSpeed * 0.5f;
 			
 			// разрушаем
-			Destruct(F, false);
+			Destruct(energy, false);
 		}
 	}
 	
