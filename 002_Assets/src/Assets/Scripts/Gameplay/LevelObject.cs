@@ -118,11 +118,11 @@ public class LevelObject : MonoBehaviour
         float objectNoise = 0;
 
         GameObject go = collision.gameObject;
-        Rigidbody r = collision.rigidbody;
+        Rigidbody otherRigidbody = collision.rigidbody;
 
-        LevelObject obj = go.GetComponent<LevelObject>();
-        if (obj)
-            objectNoise = obj.noise;
+        LevelObject otherLevelObject = go.GetComponent<LevelObject>();
+        if (otherLevelObject)
+            objectNoise = otherLevelObject.noise;
 
         float vel = collision.relativeVelocity.magnitude;
 
@@ -138,8 +138,8 @@ public class LevelObject : MonoBehaviour
                 if (thisRigidbody)
                     sqrSpeed = thisRigidbody.velocity.sqrMagnitude;
 
-                if (r)
-                    otherSqrSpeed = r.velocity.sqrMagnitude;
+                if (otherRigidbody)
+                    otherSqrSpeed = otherRigidbody.velocity.sqrMagnitude;
                 if (sqrSpeed <= otherSqrSpeed)
                 {
                     ProduceHitSound(thisGameObject, vel);
