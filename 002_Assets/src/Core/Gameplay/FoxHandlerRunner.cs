@@ -187,8 +187,8 @@ public class FoxHandlerRunner : MonoBehaviour
     else
       res.y = -1;
 
-    Vector3 V = ManagersRunner.GetCamera().transform.position - thisTransform.position;
-    res.x = ManagersRunner.GetCamera().speedX * (V.x / maxDistance);
+    Vector3 toCamera = ManagersRunner.GetCamera().transform.position - thisTransform.position;
+    res.x = ManagersRunner.GetCamera().speedX * (toCamera.x / maxDistance);
 
     if (isCollision)
       res.x = 0;
