@@ -130,12 +130,12 @@ public class PickableItem : MonoBehaviour {
 
 		thisTransform.parent = prevHolder;
 		
-		float delta = originalPosition.z;
+		float originalZ = originalPosition.z;
 				
 		thisTransform.position = new Vector3(
 						thisTransform.position.x,
 						thisTransform.position.y,
-						delta);
+						originalZ);
 		thisTransform.localScale = originalScale;
 		thisTransform.rotation = Quaternion.identity;
 
