@@ -60,7 +60,7 @@ public class Targetable : MonoBehaviour {
 			isTargeted = show;
 		}
 		else if(show == HIDE) {
-			if(selectionTransform != null && isCatched == SHOW) {
+			if(selectionTransform != null && isCatched == true) {
 				ResetTargetProps();
 			}
 			else if(selectionTransform != null && isCatched == false) {
