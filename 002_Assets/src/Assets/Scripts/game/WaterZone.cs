@@ -161,13 +161,13 @@ public class WaterZone : MonoBehaviour
 	// Create swimming object from gamobject
 	private bool CreateSwimmingObject(GameObject go)
 	{
-		bool _check = false;
+		bool alreadySwimming = false;
 
 		for(int i=0; i<swimmingObjects.Count; i++)
 			if(swimmingObjects[i].gameObject == go)
-			{	_check = true;	break;	}
+			{	alreadySwimming = true;	break;	}
 		
-		if (!_check)
+		if (!alreadySwimming)
 		{
 			SwimmingObject _SO = new SwimmingObject();
 			
