@@ -70,9 +70,9 @@ public class LevelObject : MonoBehaviour
         sprite = GetComponent<PackedSprite>();
         soundObject = GetComponent<SoundObject>();
 
-        sphereCollider = (SphereCollider)GetComponent(typeof(SphereCollider)) as SphereCollider;
-        boxCollider = (BoxCollider)GetComponent(typeof(BoxCollider)) as BoxCollider;
-        capsuleCollider = (CapsuleCollider)GetComponent(typeof(CapsuleCollider)) as CapsuleCollider;
+        sphereCollider = GetComponent(typeof(SphereCollider)) as SphereCollider;
+        boxCollider = GetComponent(typeof(BoxCollider)) as BoxCollider;
+        capsuleCollider = GetComponent(typeof(CapsuleCollider)) as CapsuleCollider;
 
         mainCamera = Camera.main;
         impactSmoke = (Resources.Load("ImpactSmoke") as GameObject).transform;
@@ -118,11 +118,11 @@ public class LevelObject : MonoBehaviour
         float objectNoise = 0;
 
         GameObject go = collision.gameObject;
-        Rigidbody r = collision.rigidbody;
+        Rigidbody otherRigidbody = collision.rigidbody;
 
-        LevelObject obj = go.GetComponent<LevelObject>();
-        if (obj)
-            objectNoise = obj.noise;
+        LevelObject otherLevelObject = go.GetComponent<LevelObject>();
+        if (otherLevelObject)
+            objectNoise = otherLevelObject.noise;
 
         float vel = collision.relativeVelocity.magnitude;
 
@@ -132,15 +132,15 @@ public class LevelObject : MonoBehaviour
         if (thisGameObject.layer == LayerMask.NameToLayer("Physics"))
             if (go.layer == LayerMask.NameToLayer("Physics") || go.layer == LayerMask.NameToLayer("Fox"))
             {
-                float mass1 = 0;
-                float mass2 = 0;
+                float sqrSpeed = 0;
+                float otherSqrSpeed = 0;
 
                 if (thisRigidbody)
-                    mass1 = thisRigidbody.velocity.sqrMagnitude;
+                    sqrSpeed = thisRigidbody.velocity.sqrMagnitude;
 
-                if (r)
-                    mass2 = r.velocity.sqrMagnitude;
-                if (mass1 <= mass2)
+                if (otherRigidbody)
+                    otherSqrSpeed = otherRigidbody.velocity.sqrMagnitude;
+                if (sqrSpeed <= otherSqrSpeed)
                 {
                     ProduceHitSound(thisGameObject, vel);
 
