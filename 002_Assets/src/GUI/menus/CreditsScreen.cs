@@ -13,15 +13,12 @@ public partial class CreditsScreen : PageGUI {
     }
     
     private void _Init() {
-        var isAmazonKidsApp = true;
-        var isGenericApp = true;
-        var isLorneTixApp = true;
         INIT_POSITION = new Vector2(-1024, 0);
         SEG_MAX = 2;
         _timeForStartMove = 3.0f;
         _fingerId = -1;
-        _kinectImpulseFactor = new Vector2(0, 1);
-        _kinectFriction = new Vector2(0, -40);
+        _impulseFactor = new Vector2(0, 1);
+        _friction = new Vector2(0, -40);
         _speedModificator = new Vector2(0, -100);
         _seg = new MovieClip[SEG_MAX];
         _segH = new float[SEG_MAX];
@@ -37,7 +34,7 @@ public partial class CreditsScreen : PageGUI {
         MButton.SafeCreate(GET(_mBase, "page1/eulaButton"), "eulaButton", this, false, _Event_EulaButton);
         MButton.SafeCreate(GET(_mBase, "page1/policyButton"), "policyButton", this, false, _Event_PolicyButton);
         MButton.SafeCreate(GET(_mBase, "page1/serviceButton"), "serviceButton", this, false, _Event_ServiceButton);
-        if (PluginTools.isAmazonKidsApp == isAmazonKidsApp) {
+        if (PluginTools.isAmazonKidsApp) {
             (GetElement("referenceButton") as MButton).mc.visible = false;
             (GetElement("eulaButton") as MButton).mc.visible = false;
             (GetElement("policyButton") as MButton).mc.visible = false;
@@ -45,8 +42,8 @@ public partial class CreditsScreen : PageGUI {
             GET(_mBase, "page1/credits1").y -= 260;
             GET(_mBase, "page2").y -= 260;
         }
-        if (PluginTools.isGenericApp == isGenericApp) (GetElement("referenceButton") as MButton).mc.visible = false;
-        if (PluginTools.isLorneTixApp == isLorneTixApp) {
+        if (PluginTools.isGenericApp) (GetElement("referenceButton") as MButton).mc.visible = false;
+        if (PluginTools.isLorneTixApp) {
         }
         _GetPageInitValue();
         LoadCall(InitLoad);
@@ -80,8 +77,8 @@ public partial class CreditsScreen : PageGUI {
         if (_fingerId == e.touch.fingerId) if (e.touchId < Input.touchCount) deltaY = Input.GetTouch(e.touchId).deltaPosition.y;
         if (_fingerId == e.touch.fingerId) {
             _AdditionSeg(new Vector2(0, -deltaY));
-            _kinectInteration++;
-            _kinect += (new Vector2(0, -deltaY / Mathf.Clamp(deltaTime, 0.005f, Mathf.Infinity) * _kinectImpulseFactor.y) - _kinect) / _kinectInteration;
+            _velocitySamples++;
+            _velocity += (new Vector2(0, -deltaY / Mathf.Clamp(deltaTime, 0.005f, Mathf.Infinity) * _impulseFactor.y) - _velocity) / _velocitySamples;
         }
     }
 
@@ -92,8 +89,8 @@ public partial class CreditsScreen : PageGUI {
         if (isBlock) return;
         if (_fingerId == -1) {
             _fingerId = e.touch.fingerId;
-            _kinect = Vector2.zero;
-            _kinectInteration = 0;
+            _velocity = Vector2.zero;
+            _velocitySamples = 0;
         }
     }
 
@@ -107,8 +104,8 @@ public partial class CreditsScreen : PageGUI {
         if (isNowMyState) {
             if (isBlock) return;
             if (_fingerId == -1) {
-                if (_isUseSpeedModificator) _kinect.y += Mathf.Clamp(_speedModificator.y - _kinect.y, _kinectFriction.y, -_kinectFriction.y);
-                _AdditionSeg(_kinect * deltaTime);
+                if (_isUseSpeedModificator) _velocity.y += Mathf.Clamp(_speedModificator.y - _velocity.y, _friction.y, -_friction.y);
+                _AdditionSeg(_velocity * deltaTime);
             }
             _AlignmentSeg();
         }
@@ -117,7 +114,7 @@ public partial class CreditsScreen : PageGUI {
     override public void ChangeMenuEvent(string state) {
         if (isNowMyState) {
             _DiscardDeltaSeg();
-            _kinect = Vector2.zero;
+            _velocity = Vector2.zero;
             LateCall(_timeForStartMove, _SetSpeedModificator, false);
             SetLanguageMC(GET(_mBase, "page1/logotype"), app.GetLanguageShort());
         } else if (isBefoMyState) {
