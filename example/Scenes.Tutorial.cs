@@ -38,8 +38,8 @@ public static partial class Scenes
 	public static Helper Tutorial(GameObject fox, GameObject chicken)
 	{
 		var helper = New("Tutorial", typeof(Helper)).GetComponent<Helper>();
-		helper.referEditor = new List<Helper.Ref2> {
-			new Helper.Ref2("fox", fox), new Helper.Ref2("chicken", chicken), new Helper.Ref2("checkpoint", null) };
+		helper.referEditor = new List<Helper.EditorReference> {
+			new Helper.EditorReference("fox", fox), new Helper.EditorReference("chicken", chicken), new Helper.EditorReference("checkpoint", null) };
 		helper.originalCodeEditor = TUTORIAL_1_1;
 		return helper;
 	}

@@ -79,13 +79,13 @@ public class TutorialTests
 
 	// A script run by the engine in a scene with the game's managers; Helper runs while the game plays (the
 	// menu explores: AppManager is set playing).
-	static Helper Run(string code, params Helper.Ref2[] references)
+	static Helper Run(string code, params Helper.EditorReference[] references)
 	{
 		Session.Start("Menu_Screen");
 		Host.Step(Player.FRAME);
 		Managers.GetApp().PlayGame();
 		var script = new GameObject("Script").AddComponent<Helper>();
-		script.SetGlobalReference(new List<Helper.Ref2>(references));
+		script.SetGlobalReference(new List<Helper.EditorReference>(references));
 		script.Compile(code);
 		Step(4);
 		return script;
@@ -112,7 +112,7 @@ public class TutorialTests
 			"IFNOT ax WAIT\n" +
 			"IS seven 7\n" +
 			"MOV bx 'went'\n",
-			new Helper.Ref2("seven", null));
+			new Helper.EditorReference("seven", null));
 		Assert.Equal(true, script.cx);
 		Assert.Equal(false, script.ax);
 		Assert.Null(script.bx);

@@ -60,13 +60,13 @@ public partial class Helper
 		private List<List<string>> _data;
 	}
 
-	public partial class Ref2
+	public partial class EditorReference
 	{
 		public string n;
 		public UnityEngine.Object t;
 	}
 
-	public List<Helper.Ref2> referEditor;
+	public List<Helper.EditorReference> referEditor;
 	public string originalCodeEditor;
 	public int gapUpdate;
 

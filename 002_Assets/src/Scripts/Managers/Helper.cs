@@ -82,9 +82,9 @@ public partial class Helper : MonoBehaviour
 	}
 
 	[System.Serializable]
-	public partial class Ref2
+	public partial class EditorReference
 	{
-		public Ref2(string n, UnityEngine.Object t)
+		public EditorReference(string n, UnityEngine.Object t)
 		{
 			this.n = n;
 			this.t = t;
@@ -101,7 +101,7 @@ public partial class Helper : MonoBehaviour
 
 	public Helper()
 	{
-		this.referEditor = new List<Helper.Ref2>();
+		this.referEditor = new List<Helper.EditorReference>();
 		this.gapUpdate = 2;
 		this._globalReference = new List<object>();
 		this._runtimeCommands = new List<Action<object[]>>();
@@ -814,7 +814,7 @@ public partial class Helper : MonoBehaviour
 	}
 
 	// выделение памяти под глобальные ссылки и создание справочника
-	public virtual void SetGlobalReference(List<Helper.Ref2> reference)
+	public virtual void SetGlobalReference(List<Helper.EditorReference> reference)
 	{
 		this._globalReference = new List<object>();
 		this._globalReferenceEditor = new List<string>();
