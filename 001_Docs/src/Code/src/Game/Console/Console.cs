@@ -93,7 +93,7 @@ public class Console : MonoBehaviour
 
 	public void Open()
 	{
-		// check is enbale in option
+		// pause if the option is on
 		object obj = GetOptKey("IsPaused", typeof(bool));
 		if (obj != null && (bool)obj)
 		{
@@ -544,8 +544,7 @@ public class Console : MonoBehaviour
 				if (select != -1)
 				{
 					// get script on selected object
-					Component c = components[select].data as Component;
-					_selectedComponent = c;
+					_selectedComponent = components[select].data as Component;
 				}
 
 				if (_selectedComponent == null)
@@ -588,7 +587,7 @@ public class Console : MonoBehaviour
 						select = _gui.List(posOF, memberNames, out _isObjectDrag[2], ref _objectDeltaY[2], ref des, 45);
 					}
 
-					// 2 child scripts - field/property pairs and data
+					// values of the fields and properties
 					Rect posP = posOF;
 					posP.x += posOF.width + boffset.x / 2;
 					posP.width = _sizeScreen.x - posP.x - boffset.x + _screenDeltaX + offsetX;
@@ -665,11 +664,11 @@ public class Console : MonoBehaviour
 							}
 							else
 							{
-								FieldInfo prop = (memberValues[_editedValueIndex].data as FieldInfo);
-								System.Type memberType = prop.FieldType;
+								FieldInfo field = (memberValues[_editedValueIndex].data as FieldInfo);
+								System.Type memberType = field.FieldType;
 								object value = _InParse(_editedValue, memberType);
 								try{
-									if (value != null || !memberType.IsValueType) prop.SetValue(_selectedComponent, value);
+									if (value != null || !memberType.IsValueType) field.SetValue(_selectedComponent, value);
 								}
 								catch(System.Exception){
 									DebugConsole.LogConsole("Can't set value:" + value);
@@ -816,8 +815,7 @@ public class Console : MonoBehaviour
 				}
 				break;
 			case "GameObject":
-				UnityEngine.GameObject go = GameObject.Find(text);
-				return go;
+				return GameObject.Find(text);
 
 			case "String":
 				return text;
@@ -835,7 +833,7 @@ public class Console : MonoBehaviour
 		return null;
 	}
 
-	void _ListFormating(GameObjectTree tree, List<SupportGUI.FormatingGUIList> formatingGUIList, float offset, GameObjectTree lastOpenObject)
+	void _ListFormating(GameObjectTree tree, List<SupportGUI.FormatingGUIList> formatingGUIList, float offset, GameObjectTree selectedObject)
 	{
 		SupportGUI.FormatingGUIList temp = new SupportGUI.FormatingGUIList();
 		for (int i = 0; i < tree.childs.Length; i++)
@@ -847,7 +845,7 @@ public class Console : MonoBehaviour
 			}
 
 			temp.text = temp.gameObjectTree.go.name;
-			temp.selected = (lastOpenObject != null ? lastOpenObject.Equals(temp.gameObjectTree) : false);
+			temp.selected = (selectedObject != null ? selectedObject.Equals(temp.gameObjectTree) : false);
 
 			if (tree.childs[i].childs == null)
 			{
@@ -864,7 +862,7 @@ public class Console : MonoBehaviour
 
 			if (_openObject.Contains(temp.gameObjectTree))
 			{
-				_ListFormating(temp.gameObjectTree, formatingGUIList, offset + 20 * _scale, lastOpenObject);
+				_ListFormating(temp.gameObjectTree, formatingGUIList, offset + 20 * _scale, selectedObject);
 			}
 		}
 	}
@@ -876,9 +874,9 @@ public class Console : MonoBehaviour
 		Vector2 bsize = new Vector2(80, 60);
 		string[] names = _command.GetQuickNames();
 
-		// setup size for command buttom
+		// setup size for command buttons
 		int x = (int)((_sizeScreen.x - (boffset.x * 3)) / bsize.x);
-		int y = Mathf.CeilToInt((float)names.Length / (float)x);
+		int y = Mathf.CeilToInt((float)names.Length / x);
 
 		Rect posBack = new Rect(offsetX + boffset.x + _screenDeltaX, offsetY  + _sizeScreen.y - y * bsize.y - boffset.y, _sizeScreen.x - (boffset.x * 2), y * bsize.y);
 
@@ -993,8 +991,7 @@ public class Console : MonoBehaviour
 			start = 0;
 		}
 
-		float tempEnd = linesRect.height / (heiLine + lineGap);
-		int end = start + (int)Mathf.Ceil(tempEnd);
+		int end = start + (int)Mathf.Ceil(linesRect.height / (heiLine + lineGap));
 
 		
 		if (end >= logs.Count)
@@ -1042,8 +1039,7 @@ public class Console : MonoBehaviour
 	private string[] _SerializeCommand(string command)
 	{
 		char[] split = new char[]{' ', ',', '-', ';', '\n'};
-		string[] str = command.ToLower().Split(split);
-		return str;
+		return command.ToLower().Split(split);
 	}
 
 	private void _CheckCommand(string[] str)
@@ -1193,13 +1189,13 @@ public class Console : MonoBehaviour
 		{
 			float length = sizeButton * _key.GetColLength(i);
 			
-			float deltaTop = (_sizeScreen.x - length) / 2;
+			float deltaLeft = (_sizeScreen.x - length) / 2;
 			float defTop = _sizeScreen.y - keyboardSize.y;
 			for (int j = 0; j < _key.GetColLength(i); j++)
 			{				
 				if (!_key.IsSpecial(i, j))
 				{
-					Rect backB = new Rect(deltaTop + (j - lenJ) * sizeButton + _screenDeltaX + offsetX,
+					Rect backB = new Rect(deltaLeft + (j - lenJ) * sizeButton + _screenDeltaX + offsetX,
 					                        defTop + i * heightButton,
 					                        sizeButton * (lenJ + 1),
 					                        heightButton);
@@ -1222,15 +1218,15 @@ public class Console : MonoBehaviour
 							Rect hintRect = new Rect(tbutB);
 							hintRect.y -= heightButton + boffset.y * 3;
 							
-							float heiAsp = 1;
+							float widthFactor = 1;
 							if (_key.GetName(i, j).Length > 2)
 							{
-								heiAsp = 3;
+								widthFactor = 3;
 							}
 							
-							hintRect.x -= hintMargin * heiAsp;
+							hintRect.x -= hintMargin * widthFactor;
 							hintRect.y -= hintMargin;
-							hintRect.width += hintMargin * 2 * heiAsp;
+							hintRect.width += hintMargin * 2 * widthFactor;
 							hintRect.height += hintMargin * 2;
 							_gui.Button_Label(hintRect, _key.GetName(i, j));
 						}
@@ -1299,9 +1295,9 @@ public class Console : MonoBehaviour
 			return go.GetHashCode();
 		}
 
-		public override bool Equals(System.Object or)
+		public override bool Equals(System.Object obj)
 		{
-			return ((GameObjectTree)or).go == go;
+			return ((GameObjectTree)obj).go == go;
 		}
 	}
 
