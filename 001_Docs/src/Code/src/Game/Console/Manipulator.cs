@@ -6,8 +6,8 @@ internal class Manipulator
     private int _idFinger = -1;
     private int _idFingerClick = -1;
 	private int _counterForActive;
-    private Vector2 _posTemp;
-    private bool _flagPosTemp;
+    private Vector2 _lastPos;
+    private bool _hasLastPos;
     private List<int> _fingerCounterForActive;
     private Vector2? _posClick;
 
@@ -59,8 +59,8 @@ internal class Manipulator
 
         if (inPos != null)
         {
-            if (_flagPosTemp == false) _posTemp = inPos.Value;
-            delta = inPos.Value - _posTemp;
+            if (_hasLastPos == false) _lastPos = inPos.Value;
+            delta = inPos.Value - _lastPos;
             delta.y = -delta.y;
             return delta;
         }
@@ -76,8 +76,8 @@ internal class Manipulator
             _guiSyncFrame = 0;
         }
         Vector2? inPos = this.GetManipulatorPosition();
-        if (inPos != null) _posTemp = inPos.Value;
-        _flagPosTemp = inPos != null;
+        if (inPos != null) _lastPos = inPos.Value;
+        _hasLastPos = inPos != null;
 
         for (int i = 0; i < Input.touchCount; ++i)
         {
@@ -118,7 +118,7 @@ internal class Manipulator
                 if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                 {
                     _idFinger = -1;
-                    _flagPosTemp = false;
+                    _hasLastPos = false;
                 }
                 else
                 {
