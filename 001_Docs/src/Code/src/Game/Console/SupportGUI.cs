@@ -264,8 +264,7 @@ internal class SupportGUI
         float offset = 1f - (posStart - iStart);
         if (iStart < 0) iStart = 0;
 
-        float number = rect.height / (sizeLine + gap);
-        int iStop = iStart + (int)Mathf.Ceil(number);
+        int iStop = iStart + (int)Mathf.Ceil(rect.height / (sizeLine + gap));
         if (iStop >= list.Count) iStop = list.Count;
 
         posY = (sizeLine + gap) * iStart;
