@@ -120,7 +120,7 @@ public class JavaBridge
 		return null;
 	}
 
-	// vfProperty.data.cash
+	// Obj.Prop, Obj.Prop=value, Obj.Method(args)
 	public void Invoke(string name)
 	{
 		this.Invoke<object>(name);
@@ -164,13 +164,13 @@ public class JavaBridge
 		return default(T);
 	}
 	
-	private object _InvokeFromString<T>(object class_, string str)
+	private object _InvokeFromString<T>(object target, string str)
 	{
 		if (str.IndexOf('(') == -1)
 		{
 			if (str.IndexOf('=') == -1)
 			{
-				return this.GetValueProperty(class_, str);
+				return this.GetValueProperty(target, str);
 			}
 			else
 			{
@@ -183,14 +183,14 @@ public class JavaBridge
 				if (keyVal.Length > 1)
 				{
 					Type type = typeof(T);
-					PropertyInfo prop = class_.GetType().GetProperty(keyVal[0]);
+					PropertyInfo prop = target.GetType().GetProperty(keyVal[0]);
 					if (type == typeof(object) && prop != null) type = prop.PropertyType;
 					if (type == typeof(uint))
 					{
 						uint val;
 						if (uint.TryParse(keyVal[1], out val))
 						{
-							this.SetValueProperty<uint>(class_, keyVal[0], val);
+							this.SetValueProperty<uint>(target, keyVal[0], val);
 						}
 					}
 					else if (type == typeof(int))
@@ -198,7 +198,7 @@ public class JavaBridge
 						int val;
 						if (int.TryParse(keyVal[1], out val))
 						{
-							this.SetValueProperty<T>(class_, keyVal[0], val);
+							this.SetValueProperty<T>(target, keyVal[0], val);
 						}
 					}
 					else if (type == typeof(float))
@@ -206,18 +206,18 @@ public class JavaBridge
 						float val;
 						if (float.TryParse(keyVal[1], out val))
 						{
-							this.SetValueProperty<T>(class_, keyVal[0], val);
+							this.SetValueProperty<T>(target, keyVal[0], val);
 						}
 					}
 					else
 					{
-						this.SetValueProperty<T>(class_, keyVal[0], keyVal[1]);
+						this.SetValueProperty<T>(target, keyVal[0], keyVal[1]);
 					}
 					return null;
 				}
 				else
 				{
-					return GetValueProperty(class_, keyVal[0]);
+					return GetValueProperty(target, keyVal[0]);
 				}
 			}
 		}
@@ -251,11 +251,11 @@ public class JavaBridge
 						param[i - 1] = keyVal[i];
 					}
 				}
-				return this.InvokeMethod(class_, keyVal[0], param);
+				return this.InvokeMethod(target, keyVal[0], param);
 			}
 			else
 			{
-				return this.InvokeMethod(class_, keyVal[0]);
+				return this.InvokeMethod(target, keyVal[0]);
 			}
 		}
 	}
