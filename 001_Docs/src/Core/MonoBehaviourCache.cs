@@ -101,9 +101,9 @@ public class MonoBehaviourCache : MonoBehaviourSplit {
 				return (T)_componentCache[i];
 			}
 		}
-		Component newCache = base.GetComponent<T>();
-		if(newCache != null) {
-			_componentCache.Add(newCache);
+		Component component = base.GetComponent<T>();
+		if(component != null) {
+			_componentCache.Add(component);
 		}
 		return base.GetComponent<T>();
 	}

@@ -70,8 +70,7 @@ public class MonoBehaviourTime : MonoBehaviourCache {
 	
 	void _BreakLateCall(Delegate callback) {
 		for(int i = 0; i < _timers.Count; i++) {
-			Delegate deleg = _timers[i].callback;
-			if(deleg.Equals(callback)) {
+			if(_timers[i].callback.Equals(callback)) {
 				_timers.RemoveAt(i);
 				return;
 			}
