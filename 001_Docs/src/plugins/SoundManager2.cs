@@ -412,7 +412,7 @@ public class SoundManager2 : MonoBehaviour
 		return null;
 	}
 
-	// Used by DoAudio and PlayOneAudio to see if audio is already playing from sourceObj 
+	// Used by PlayOneAudio to see if audio is already playing from sourceObj 
 	public bool IsObjectInPlayList(Transform obj)
 	{
 		foreach(Track track in _playList)
