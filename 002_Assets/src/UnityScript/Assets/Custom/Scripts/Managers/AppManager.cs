@@ -599,7 +599,7 @@ public class AppManager : MonoBehaviour
     public virtual bool IsAllComplete()
     {
     	uint countLocation = ((uint)GetCountLocation());
-    	for ( uint i = 0 ; i < countLocation ; i++ ) if ( !IsLocationComplete(((uint)(i + 1))) ) return false;
+    	for ( uint i = 0 ; i < countLocation ; i++ ) if ( !IsLocationComplete(i + 1) ) return false;
     	return true;
     }
     public virtual bool IsUnlockAllOnLocation(uint indexLocation)
@@ -741,8 +741,7 @@ public class AppManager : MonoBehaviour
     }
     public static bool IsSameLevelWasLoaded()
     {
-    	bool result = _targetLoadScene.Length > 0 && _beforeLoadScene == _targetLoadScene;
-    	return result;
+    	return _targetLoadScene.Length > 0 && _beforeLoadScene == _targetLoadScene;
     }
     public virtual string beforeLoadScene { get { return _beforeLoadScene; } }
     
@@ -1030,8 +1029,7 @@ public class AppManager : MonoBehaviour
         
         public virtual string GetKey()
         {
-        	bool touchTunes = true;
-        	return ( PluginTools.isTouchTunesApp != touchTunes ? prodKey : prodKeyTouchTunes );
+        	return ( !PluginTools.isTouchTunesApp ? prodKey : prodKeyTouchTunes );
         }
     }
 
