@@ -35,7 +35,7 @@ public class Console : MonoBehaviour
 
 	private float                                       _selectScreen = 0;            // ScreenOpt
 	private float                                       _logDeltaY = 0;
-	private char                                        _charInter = '\0';
+	private char                                        _pressedChar = '\0';
 	private bool                                        _isLogDrag = false;
 	private bool                                        _logDeltaYSync = false;
 	private float[]                                     _objectDeltaY = null;
@@ -263,19 +263,19 @@ public class Console : MonoBehaviour
 				case ScreenOpt.Command:
 				{
 					// get input from keyboard
-					if (_charInter != '\0')
+					if (_pressedChar != '\0')
 					{
 						if (_isScreenSnap)
 						{
 							// get string
-							string str = _AddChar(_charInter);
+							string str = _AddChar(_pressedChar);
 							// execute command
 							if (!string.IsNullOrEmpty(str))
 							{
 								_CheckCommand(_SerializeCommand(str));
 							}
 						}
-						_charInter = '\0';
+						_pressedChar = '\0';
 					}
 				}	break;
 				// log screen
@@ -434,7 +434,7 @@ public class Console : MonoBehaviour
 		{
 			if (_virtualKeyboardState == VirtualKeyboardState.Max)
 			{			
-				_charInter = _DrawVirtualKey(0 * _sizeScreen.x);
+				_pressedChar = _DrawVirtualKey(0 * _sizeScreen.x);
 			}
 			else
 			{
@@ -1129,7 +1129,7 @@ public class Console : MonoBehaviour
 		TextEditor editor;
 
 		Vector2 keyboardSize = default(Vector2);
-		char pressed = _charInter;
+		char pressed = _pressedChar;
 
 		float maxColumns = 0;
 		for (int i = 0; i < _key.GetRowLength(); i++)
