@@ -224,38 +224,38 @@ public class JavaBridge
 		else
 		{
 			char[] splitter = {'(', ')', ','};
-			string[] keyVal = str.Split(splitter);
+			string[] nameAndArgs = str.Split(splitter);
 			List<string> list = new List<string>();
-			for(int k = 0; k < keyVal.Length; k++)
+			for(int k = 0; k < nameAndArgs.Length; k++)
 			{
-				keyVal[k] = keyVal[k].Trim();
-				if (!string.IsNullOrEmpty(keyVal[k]))
+				nameAndArgs[k] = nameAndArgs[k].Trim();
+				if (!string.IsNullOrEmpty(nameAndArgs[k]))
 				{
-					list.Add(keyVal[k]);
+					list.Add(nameAndArgs[k]);
 				}
 			}
-			keyVal = list.ToArray();
+			nameAndArgs = list.ToArray();
 
-			if (keyVal.Length > 1)
+			if (nameAndArgs.Length > 1)
 			{
 				int p;
-				object[] param = new object[keyVal.Length - 1];
-				for(int i = 1; i < keyVal.Length; i++)
+				object[] param = new object[nameAndArgs.Length - 1];
+				for(int i = 1; i < nameAndArgs.Length; i++)
 				{
-					if (int.TryParse(keyVal[i], out p))
+					if (int.TryParse(nameAndArgs[i], out p))
 					{
 						param[i - 1] = p;
 					}
 					else
 					{
-						param[i - 1] = keyVal[i];
+						param[i - 1] = nameAndArgs[i];
 					}
 				}
-				return this.InvokeMethod(target, keyVal[0], param);
+				return this.InvokeMethod(target, nameAndArgs[0], param);
 			}
 			else
 			{
-				return this.InvokeMethod(target, keyVal[0]);
+				return this.InvokeMethod(target, nameAndArgs[0]);
 			}
 		}
 	}
