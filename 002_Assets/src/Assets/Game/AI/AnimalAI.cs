@@ -311,11 +311,11 @@ public class AnimalAI : AI
 		if (feathers.Length > 0)
 			for (int i = 0; i < feathersQuant; i++)
 			{
-				Transform anElement = PoolManager.Pools["Particles"].Spawn(feathers[UnityEngine.Random.Range(0, feathers.Length)], 
+				Transform featherTransform = PoolManager.Pools["Particles"].Spawn(feathers[UnityEngine.Random.Range(0, feathers.Length)], 
 					pos, Quaternion.Euler(0,0,UnityEngine.Random.Range(0,360)));
-				if (!anElement)
+				if (!featherTransform)
 					continue;				
-				Rigidbody feather = anElement.rigidbody;
+				Rigidbody feather = featherTransform.rigidbody;
 				if (feather)
 				{
 					feather.AddRelativeForce(featherImpulseForce * Vector3.left, ForceMode.Impulse);
@@ -415,7 +415,7 @@ public class AnimalAI : AI
 	override public void OnCollisionStay(Collision collision)
 	{
 		GameObject obj = collision.gameObject;
-		Rigidbody obj_rigb = collision.rigidbody;
+		Rigidbody objRigidbody = collision.rigidbody;
 		Vector3 norm;
 		if (useGroundPlacement && obj.layer == LayerMask.NameToLayer("Physics"))
 		{
@@ -436,8 +436,8 @@ public class AnimalAI : AI
 		if (state == AIState.dive || state == AIState.hide || state == AIState.slide)
 			return;
 		bool objMovingFast = false;
-		if (obj_rigb)
-			if (obj_rigb.velocity.sqrMagnitude > 2)
+		if (objRigidbody)
+			if (objRigidbody.velocity.sqrMagnitude > 2)
 				objMovingFast = true;
 		if (canFly && obj.layer == LayerMask.NameToLayer("Physics"))
 		{
