@@ -304,8 +304,8 @@ public class FoxAI : AI
 	private void TurnComplete()
 	{
 		float localScaleX = this.thisTransform.localScale.x * -1f;
-		Vector3 vector = this.thisTransform.localScale;
-		this.thisTransform.localScale = new Vector3(localScaleX, vector.y, vector.z);
+		Vector3 scale = this.thisTransform.localScale;
+		this.thisTransform.localScale = new Vector3(localScaleX, scale.y, scale.z);
 		this.sprite = this.superSprite.GetSprite(0);
 		this.sprite.offset.z = this.offset.zDefault;
 		this.sprite.SetAnimCompleteDelegate(null);
@@ -318,8 +318,8 @@ public class FoxAI : AI
 		if ((this.thisTransform.localScale.x < 0f && d == AI.DirectionType.right) || (this.thisTransform.localScale.x > 0f && d == AI.DirectionType.left))
 		{
 			float localScaleX = this.thisTransform.localScale.x * -1f;
-			Vector3 vector = this.thisTransform.localScale;
-			this.thisTransform.localScale = new Vector3(localScaleX, vector.y, vector.z);
+			Vector3 scale = this.thisTransform.localScale;
+			this.thisTransform.localScale = new Vector3(localScaleX, scale.y, scale.z);
 			Trace("Fox direction was corrected");
 		}
 	}
@@ -343,8 +343,8 @@ public class FoxAI : AI
 		{
 			return;
 		}
-		UVAnimation uVAnimation = this.sprite.GetAnim("tail");
-		if (uVAnimation != null)
+		UVAnimation tailAnim = this.sprite.GetAnim("tail");
+		if (tailAnim != null)
 		{
 			float speedFactor = 1f / this.foxHandler.speedMax;
 			float currentControlSensitivity = Managers.GetApp().GetCurrentControlSensitivity();
@@ -352,8 +352,8 @@ public class FoxAI : AI
 			{
 				speedFactor /= currentControlSensitivity;
 			}
-			float frame = Mathf.FloorToInt(Mathf.Abs(this.thisRigidbody.velocity.x * speedFactor * (float)(uVAnimation.GetFrameCount() - 1)));
-			frame = Mathf.Clamp(frame, 0f, (float)(uVAnimation.GetFrameCount() - 1));
+			float frame = Mathf.FloorToInt(Mathf.Abs(this.thisRigidbody.velocity.x * speedFactor * (float)(tailAnim.GetFrameCount() - 1)));
+			frame = Mathf.Clamp(frame, 0f, (float)(tailAnim.GetFrameCount() - 1));
 			PoseAnim(this.sprite, "tail", (int)frame);
 		}
 	}
@@ -513,10 +513,10 @@ public class FoxAI : AI
 		this.sprite = this.superSprite.GetSprite(2);
 		this.sprite.offset.y = this.offset.yDefault;
 		this.sprite.offset.z = this.offset.zCargo;
-		UVAnimation uVAnimation = this.sprite.GetAnim("cargo");
-		if (uVAnimation != null)
+		UVAnimation cargoAnim = this.sprite.GetAnim("cargo");
+		if (cargoAnim != null)
 		{
-			this.sprite.DoAnim(uVAnimation);
+			this.sprite.DoAnim(cargoAnim);
 		}
 	}
 
@@ -861,8 +861,8 @@ public class FoxAI : AI
 			if (dropDirection.x < 0f)
 			{
 				SetDirection(AI.DirectionType.left);
-				Vector3 vector = this.thisTransform.localScale;
-				this.thisTransform.localScale = new Vector3(1f, vector.y, vector.z);
+				Vector3 scale = this.thisTransform.localScale;
+				this.thisTransform.localScale = new Vector3(1f, scale.y, scale.z);
 				SetState(FoxAI.AIState.throwHorizontal);
 			}
 			else
@@ -870,8 +870,8 @@ public class FoxAI : AI
 				if (dropDirection.x > 0f)
 				{
 					SetDirection(AI.DirectionType.right);
-					Vector3 vector2 = this.thisTransform.localScale;
-					this.thisTransform.localScale = new Vector3(-1f, vector2.y, vector2.z);
+					Vector3 scale = this.thisTransform.localScale;
+					this.thisTransform.localScale = new Vector3(-1f, scale.y, scale.z);
 					SetState(FoxAI.AIState.throwHorizontal);
 				}
 			}
@@ -1021,10 +1021,10 @@ public class FoxAI : AI
 			Collider[] nearColliders = Physics.OverlapSphere(tapPoint, zoomedMainFingerTargetRadius, 1 << LayerMask.NameToLayer("Physics") | 1 << LayerMask.NameToLayer("Preys"));
 			for (int i = 0; i < nearColliders.Length; i++)
 			{
-				Collider collider = nearColliders[i];
-				if (collider.tag == "Prey" || collider.tag == "Item")
+				Collider nearCollider = nearColliders[i];
+				if (nearCollider.tag == "Prey" || nearCollider.tag == "Item")
 				{
-					this.fingerTargets.Add(collider.gameObject);
+					this.fingerTargets.Add(nearCollider.gameObject);
 				}
 			}
 			this.selectedTarget = GetTargetItem(this.fingerTargets, tapPoint);
