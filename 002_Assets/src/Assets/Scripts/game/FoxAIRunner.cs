@@ -248,8 +248,8 @@ public class FoxAIRunner: AI
 	
 	private void TurnComplete()
 	{
-		float value = thisTransform.localScale.x * -1;
-		thisTransform.localScale = new Vector3(value, thisTransform.localScale.y, thisTransform.localScale.z);
+		float localScaleX = thisTransform.localScale.x * -1;
+		thisTransform.localScale = new Vector3(localScaleX, thisTransform.localScale.y, thisTransform.localScale.z);
 		sprite = superSprite.GetSprite(0);
 		sprite.offset.z = offset.zDefault;
 		sprite.SetAnimCompleteDelegate(null);
@@ -265,8 +265,8 @@ public class FoxAIRunner: AI
 			return;
 		}
 		
-		float value = thisTransform.localScale.x * -1;
-		thisTransform.localScale = new Vector3(value, thisTransform.localScale.y, thisTransform.localScale.z);
+		float localScaleX = thisTransform.localScale.x * -1;
+		thisTransform.localScale = new Vector3(localScaleX, thisTransform.localScale.y, thisTransform.localScale.z);
 		
 		Trace("Fox direction was corrected");
 	}
@@ -294,14 +294,13 @@ public class FoxAIRunner: AI
 		
 		if (anim != null)
 		{
-			float coof = 1 / foxHandler.speedMax;
-			float v = sensitivity;
-			if (v < 1)
+			float speedFactor = 1 / foxHandler.speedMax;
+			if (sensitivity < 1)
 			{
-				coof /= v;
+				speedFactor /= sensitivity;
 			}
 			
-			float frame = Mathf.FloorToInt(Mathf.Abs(thisRigidbody.velocity.x * coof * (anim.GetFrameCount() - 1)));
+			float frame = Mathf.FloorToInt(Mathf.Abs(thisRigidbody.velocity.x * speedFactor * (anim.GetFrameCount() - 1)));
 			frame = Mathf.Clamp(frame, 0, anim.GetFrameCount() - 1);
 			
 			PoseAnim(sprite, "tail", (int)(frame));
@@ -943,7 +942,7 @@ public class FoxAIRunner: AI
 	private GameObject GetTargetItem(List<GameObject> list, Vector3 point, bool obstacleCheck)
 	{
 		var closestDistance = Mathf.Infinity;
-		float magnitude;
+		float distance;
 		GameObject candidate = null;
 		
 		foreach (GameObject item in list)
@@ -958,11 +957,11 @@ public class FoxAIRunner: AI
 				continue;
 			}
 			
-			magnitude = (point - item.collider.bounds.center).sqrMagnitude;
+			distance = (point - item.collider.bounds.center).sqrMagnitude;
 			
 			if (candidate && candidate.tag == "Item" && item.tag == "Prey")
 			{
-				closestDistance = magnitude;
+				closestDistance = distance;
 				candidate = item;
 				continue;
 			}
@@ -972,9 +971,9 @@ public class FoxAIRunner: AI
 				continue;
 			}
 			
-			if (magnitude < closestDistance)
+			if (distance < closestDistance)
 			{
-				closestDistance = magnitude;
+				closestDistance = distance;
 				candidate = item;
 				continue;
 			}
