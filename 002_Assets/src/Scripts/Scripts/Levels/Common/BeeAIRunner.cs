@@ -69,7 +69,7 @@ public class BeeAIRunner: BeeAI {
 		var point = new Vector3 ();
 		var dir = 0;
 
-		var scale = (int)Mathf.Sign(this.thisTransform.localScale.x);
+		var scaleSign = (int)Mathf.Sign(this.thisTransform.localScale.x);
 
 		// обратный отсчет ttl объекта		
 		if(this.ttl > -99)
@@ -89,10 +89,10 @@ public class BeeAIRunner: BeeAI {
 		if(Mathf.Abs(directionT) > 0.01f){
 			directionT = Mathf.Clamp(directionT, -0.01f, 0.01f);
 
-			scale = (int)Mathf.Sign(directionT);
+			scaleSign = (int)Mathf.Sign(directionT);
 		}
 
-		this.thisTransform.localScale = this.thisTransform.localScale.SetX (1 * scale);
+		this.thisTransform.localScale = this.thisTransform.localScale.SetX (1 * scaleSign);
 	
 		switch(this.moveOption){
 			case BeeAIOpt.ToPointsCalibate:
@@ -240,10 +240,10 @@ public class BeeAIRunner: BeeAI {
 
 		this.thisRigidbody.velocity = this.thisRigidbody.velocity + dir * (this.speed * Time.deltaTime * 10) * sensitivity;
 
-		var speedMax = this.speedMax * sensitivity;
+		var maxSpeed = this.speedMax * sensitivity;
 
-		if(this.thisRigidbody.velocity.sqrMagnitude > speedMax * speedMax){
-			this.thisRigidbody.velocity = this.thisRigidbody.velocity.normalized * speedMax;
+		if(this.thisRigidbody.velocity.sqrMagnitude > maxSpeed * maxSpeed){
+			this.thisRigidbody.velocity = this.thisRigidbody.velocity.normalized * maxSpeed;
 		}
 	}
 
