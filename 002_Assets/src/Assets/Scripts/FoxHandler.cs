@@ -372,7 +372,7 @@ public class FoxHandler : MonoBehaviour
 
     private Vector3 UpdateMtp()
     {
-        Vector3 _dir = new Vector3();
+        Vector3 direction = new Vector3();
         Vector3 diff = new Vector3();
 
         if (_mtpTargetTransform == null || foxAI.IsCargo())
@@ -385,15 +385,15 @@ public class FoxHandler : MonoBehaviour
 		if (mag < distSlowDownMTP + freeRunningMTP)
         {
             _maxSpeedCoof  = mag / distSlowDownMTP + freeRunningMTP;
-            _dir = diff.normalized * (mag / distSlowDownMTP);
+            direction = diff.normalized * (mag / distSlowDownMTP);
         }
         else
         {
             _maxSpeedCoof = 1;
-            _dir = diff.normalized;
+            direction = diff.normalized;
         }
 
-        return _dir;
+        return direction;
     }
 
     private float GetAccAngle(float dirValue)
@@ -460,7 +460,7 @@ public class FoxHandler : MonoBehaviour
 	
 	public virtual void _OnItemSelect(MessageOnItemSelect msg)
 	{
-		if ((bool)msg.item)
+		if (msg.item)
 		{
 			_mtpTarget = msg.item;
 			_mtpTargetTransform = msg.item.transform;
