@@ -137,10 +137,10 @@ public class PropellerHandler : MonoBehaviour
 	
 	private Vector3 GetPositionSpark(Vector3 propeller, Vector3 other)
 	{
-		float kX = Mathf.Sign(other.x - propeller.x);
-		float kY = Mathf.Sign(other.y - propeller.y);
+		float xSign = Mathf.Sign(other.x - propeller.x);
+		float ySign = Mathf.Sign(other.y - propeller.y);
 		
-		var halfSizeFox = thisCollider.bounds.size / 2;
+		var halfSize = thisCollider.bounds.size / 2;
 		
 		RaycastHit hitX = new RaycastHit();
 		RaycastHit hitY = new RaycastHit();
@@ -159,11 +159,11 @@ public class PropellerHandler : MonoBehaviour
 			hX = Physics.Raycast(propeller, Vector3.right, out hitX, 1);
 		
 		if(hX && !hY)
-			sparkPos = new Vector3(propeller.x + halfSizeFox.x*kX, propeller.y + sparkYDelta, other.z - 0.1f);
+			sparkPos = new Vector3(propeller.x + halfSize.x*xSign, propeller.y + sparkYDelta, other.z - 0.1f);
 		else if(!hX && hY)
-			sparkPos = new Vector3(propeller.x, propeller.y + sparkYDelta + halfSizeFox.y*kY, other.z - 0.1f);
+			sparkPos = new Vector3(propeller.x, propeller.y + sparkYDelta + halfSize.y*ySign, other.z - 0.1f);
 		else if(hX && hY)
-			sparkPos = new Vector3(propeller.x + halfSizeFox.x*kX*0.9f, propeller.y + sparkYDelta + halfSizeFox.y*kY*0.6f, other.z - 0.1f);
+			sparkPos = new Vector3(propeller.x + halfSize.x*xSign*0.9f, propeller.y + sparkYDelta + halfSize.y*ySign*0.6f, other.z - 0.1f);
 		
 		return sparkPos;
 	}
