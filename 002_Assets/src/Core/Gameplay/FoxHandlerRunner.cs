@@ -213,10 +213,10 @@ public class FoxHandlerRunner : MonoBehaviour
     if (msg.prey == null) return;
 
     float preyMass = msg.prey.GetComponent<Rigidbody>().mass;
-    float currentMass = msg.hunter.GetComponent<Rigidbody>().mass;
+    float hunterMass = msg.hunter.GetComponent<Rigidbody>().mass;
 
-    if (preyMass < currentMass)
-      cargoSpeed = preyMass / currentMass;
+    if (preyMass < hunterMass)
+      cargoSpeed = preyMass / hunterMass;
     else
       cargoSpeed = 0.7f;
   }
