@@ -155,11 +155,11 @@ public class FoxHandlerRunner : MonoBehaviour
       thisRigidbody.velocity = thisRigidbody.velocity.normalized * (speedMax * _maxSpeedCoof);
 
     float angle = -(thisRigidbody.velocity.x / speedMax) * angleMax;
-    Quaternion quaternion = thisRigidbody.rotation;
-    Vector3 eulerAngles = quaternion.eulerAngles;
+    Quaternion rotation = thisRigidbody.rotation;
+    Vector3 eulerAngles = rotation.eulerAngles;
     eulerAngles.z = angle;
-    quaternion.eulerAngles = eulerAngles;
-    thisRigidbody.rotation = quaternion;
+    rotation.eulerAngles = eulerAngles;
+    thisRigidbody.rotation = rotation;
 
     PropellerUpdate();
   }
