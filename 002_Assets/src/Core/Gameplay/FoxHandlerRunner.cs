@@ -155,11 +155,11 @@ public class FoxHandlerRunner : MonoBehaviour
       thisRigidbody.velocity = thisRigidbody.velocity.normalized * (speedMax * _maxSpeedCoof);
 
     float angle = -(thisRigidbody.velocity.x / speedMax) * angleMax;
-    Quaternion quaternion = thisRigidbody.rotation;
-    Vector3 eulerAngles = quaternion.eulerAngles;
+    Quaternion rotation = thisRigidbody.rotation;
+    Vector3 eulerAngles = rotation.eulerAngles;
     eulerAngles.z = angle;
-    quaternion.eulerAngles = eulerAngles;
-    thisRigidbody.rotation = quaternion;
+    rotation.eulerAngles = eulerAngles;
+    thisRigidbody.rotation = rotation;
 
     PropellerUpdate();
   }
@@ -213,10 +213,10 @@ public class FoxHandlerRunner : MonoBehaviour
     if (msg.prey == null) return;
 
     float preyMass = msg.prey.GetComponent<Rigidbody>().mass;
-    float currentMass = msg.hunter.GetComponent<Rigidbody>().mass;
+    float hunterMass = msg.hunter.GetComponent<Rigidbody>().mass;
 
-    if (preyMass < currentMass)
-      cargoSpeed = preyMass / currentMass;
+    if (preyMass < hunterMass)
+      cargoSpeed = preyMass / hunterMass;
     else
       cargoSpeed = 0.7f;
   }
