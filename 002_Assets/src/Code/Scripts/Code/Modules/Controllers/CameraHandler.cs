@@ -141,13 +141,13 @@ public class CameraHandler : MonoBehaviour
 		Vector3 upperRight = camera.ViewportToWorldPoint(new Vector3(1.0f, 1.0f, 0.0f));
 		float width = Managers.GetLevel().bounds.width;
 		float height = Managers.GetLevel().bounds.height;
-		float heightWorld = (upperLeft - upperRight).magnitude;
-		float widthWorld = (upperLeft - lowerLeft).magnitude;
+		float widthWorld = (upperLeft - upperRight).magnitude;
+		float heightWorld = (upperLeft - lowerLeft).magnitude;
 		
 		if (width / height >= thisCamera.aspect) {
-			zoom.max = height / widthWorld * zoom.min;
+			zoom.max = height / heightWorld * zoom.min;
 		} else {		
-			zoom.max = width / heightWorld * zoom.min;
+			zoom.max = width / widthWorld * zoom.min;
 		}
 
 		if (! (zoom.max >= zoom.min)) D.LogWarning("CameraHandler: Level to small. Decrease camera's min zoom value or increase level's dimensions");
@@ -247,10 +247,10 @@ public class CameraHandler : MonoBehaviour
 		_PathExploreModeOff();
 		
 		_pathAnimationEnd = true;
-		Managers.GetGUI().GapCall(_EndCameraAnimation2);
+		Managers.GetGUI().GapCall(_PlayAfterCameraAnimation);
 	}
 
-	private void _EndCameraAnimation2(object obj = null)
+	private void _PlayAfterCameraAnimation(object obj = null)
 	{
 		if (Managers.GetGUI().state == "GameScreen") Managers.GetApp().PlayGame();
 	}
@@ -315,7 +315,6 @@ public class CameraHandler : MonoBehaviour
 
 	private void ZoomCamera(float min, float max, float speed, float deltaTime)
 	{
-		bool isEditorZoom = true;
 		GameScreen page = _gui.GetPage("GameScreen") as GameScreen;
 		 
 		if (zoom.type == ZoomType.manual) {
@@ -326,7 +325,7 @@ public class CameraHandler : MonoBehaviour
 		float delta = 0f;
 		float stepKey = 5f;
 
-		if (Application.isEditor == isEditorZoom) {
+		if (Application.isEditor) {
 	        if (Input.GetKey(KeyCode.KeypadPlus)) {
 	           	delta = -stepKey;
 			} else if (Input.GetKey(KeyCode.KeypadMinus)) {   
@@ -361,8 +360,8 @@ public class CameraHandler : MonoBehaviour
 	private float CalculateZoomDelta()
 	{
 		float levelHeight = Managers.GetLevel().bounds.height;
-		float hObj = targetPointTransform.position.y - Managers.GetLevel().bounds.yMin;
-		return (hObj/levelHeight) * (zoom.max - zoom.min) + zoom.min - thisCamera.orthographicSize;
+		float targetHeight = targetPointTransform.position.y - Managers.GetLevel().bounds.yMin;
+		return (targetHeight/levelHeight) * (zoom.max - zoom.min) + zoom.min - thisCamera.orthographicSize;
 	}
 
 	public virtual void _OnCreateShockWave(MessageOnCreateShockWave msg)
