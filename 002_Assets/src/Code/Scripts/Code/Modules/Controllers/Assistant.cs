@@ -217,10 +217,10 @@ public class Assistant : MonoBehaviour
 		if (Helpers.IsLevel("level_1_1", "level_1_2")) {
 			sound = Managers.GetSound().GetAudio(sounds.success[UnityEngine.Random.Range(6, 8)], true);
 		} else {
-			int s = Managers.GetLevel().starThisGame;
-			if (s == 1) sound = Managers.GetSound().GetAudio(sounds.gotOneStar, true);
-			else if (s == 2) sound = Managers.GetSound().GetAudio(sounds.gotTwoStars, true);
-			else if (s == 3) sound = Managers.GetSound().GetAudio(sounds.gotThreeStars, true);
+			int stars = Managers.GetLevel().starThisGame;
+			if (stars == 1) sound = Managers.GetSound().GetAudio(sounds.gotOneStar, true);
+			else if (stars == 2) sound = Managers.GetSound().GetAudio(sounds.gotTwoStars, true);
+			else if (stars == 3) sound = Managers.GetSound().GetAudio(sounds.gotThreeStars, true);
 		}
 
 		if (sound) {

@@ -68,9 +68,9 @@ public class Fly : MonoBehaviour
 			thisRigidbody.AddForce(new Vector3(0, power * Time.deltaTime * 10, 0), ForceMode.VelocityChange);
 			
 			if (thresholdValue > 0) {
-				float onHeight = startPos.y - thisTransform.position.y;
-				thisRigidbody.AddForce(new Vector3(0, onHeight * thresholdValuePower, 0), ForceMode.VelocityChange);
-				if (Mathf.Abs(onHeight) > thresholdValue) startPos.y -= (onHeight - Mathf.Sign(onHeight) * thresholdValue);
+				float heightOffset = startPos.y - thisTransform.position.y;
+				thisRigidbody.AddForce(new Vector3(0, heightOffset * thresholdValuePower, 0), ForceMode.VelocityChange);
+				if (Mathf.Abs(heightOffset) > thresholdValue) startPos.y -= (heightOffset - Mathf.Sign(heightOffset) * thresholdValue);
 			}
 		}
 	}
