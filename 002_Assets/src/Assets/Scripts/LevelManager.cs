@@ -272,15 +272,15 @@ public class LevelManager : MonoBehaviour {
 	}
 	
 	public virtual void _OnLevelSuccess(MessageOnLevelSuccess msg) {
-		uint loadLoactionNumber=Managers.GetApp().targetLoadLocationNum;
+		uint loadLocationNumber=Managers.GetApp().targetLoadLocationNum;
 		uint loadLevelNumber=Managers.GetApp().targetLoadLevelNum;
 		Dictionary<string, string> logEventParameters = new Dictionary<string, string>();
-		logEventParameters.Add("level", loadLoactionNumber+"-"+loadLevelNumber);
+		logEventParameters.Add("level", loadLocationNumber+"-"+loadLevelNumber);
 		logEventParameters.Add("controls", Managers.GetApp().GetControlName());
 		FlurryPlugin.LogEventWithParameters("levelComplete", logEventParameters, false);
 		
-		if (Managers.GetApp().IsEndLocationLevels(loadLoactionNumber, loadLevelNumber)) {
-			uint nextLocation = Managers.GetApp().GetNextLocationNum(loadLoactionNumber, loadLevelNumber);
+		if (Managers.GetApp().IsEndLocationLevels(loadLocationNumber, loadLevelNumber)) {
+			uint nextLocation = Managers.GetApp().GetNextLocationNum(loadLocationNumber, loadLevelNumber);
 			if (nextLocation>1 && Managers.GetApp().IsLockLocation(nextLocation))
 				FlurryPlugin.LogEvent("unlockedEpisode"+nextLocation, false);
 		}
