@@ -303,8 +303,8 @@ public class LocationScreen : PageGUI
 			if (Mathf.Abs (justTouchX) > _reactDist)
 			{
 				int near = _GetNear ();
-				int least = (int)Mathf.Clamp (_selectIndex + Mathf.Sign (justTouchX), 0, _infoLocation.Count - 1);
-				if (Mathf.Abs (_selectIndex - near) <= 1) _selectIndex = least;
+				int nextIndex = (int)Mathf.Clamp (_selectIndex + Mathf.Sign (justTouchX), 0, _infoLocation.Count - 1);
+				if (Mathf.Abs (_selectIndex - near) <= 1) _selectIndex = nextIndex;
 				else _selectIndex = near;
 				PlaySoundSfx ("Sounds/sfx/effects/swish2_wav");
 			}
