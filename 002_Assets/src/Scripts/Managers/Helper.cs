@@ -292,7 +292,7 @@ public partial class Helper : MonoBehaviour
 
 	private void _Runtime_Command_ADDARROW(object[] arg)
 	{
-		GameScreen gs = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
+		GameScreen gameScreen = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
 		Transform trs1 = this._GetValue(arg[0]) as Transform;
 		Transform trs2 = this._GetValue(arg[1]) as Transform;
@@ -312,7 +312,7 @@ public partial class Helper : MonoBehaviour
 			if (obj != null) trs2 = obj.transform;
 		}
 
-		string rgb = this._GetValue(arg[2]) as string;
+		string text = this._GetValue(arg[2]) as string;
 		string option = this._GetValue(arg[3]) as string;
 
 		MArrow.OptionTarget optTarget = new MArrow.OptionTarget();
@@ -329,21 +329,21 @@ public partial class Helper : MonoBehaviour
 			case "ARROWTEXT": optTarget = MArrow.OptionTarget.TARGET1_TARGET2; optDraw = MArrow.OptionDraw.ARROW_TEXT; break;
 		}
 
-		this.ax = gs.AddArrow(trs1, trs2, rgb, optTarget, optDraw);
+		this.ax = gameScreen.AddArrow(trs1, trs2, text, optTarget, optDraw);
 	}
 
 	private void _Runtime_Command_REMARROW(object[] arg)
 	{
-		GameScreen gui = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
+		GameScreen gameScreen = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
 		MArrow arrow = this._GetValue(arg[0]) as MArrow;
 
-		gui.RemoveArrow(arrow);
+		gameScreen.RemoveArrow(arrow);
 	}
 
 	private void _Runtime_Command_SETARROW(object[] arg)
 	{
-		GameScreen gs = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
+		GameScreen gameScreen = Managers.GetGUI().GetPage("GameScreen") as GameScreen;
 
 		MArrow arrow = this._GetValue(arg[0]) as MArrow;
 		string action = this._GetValue(arg[1]) as string;
@@ -843,10 +843,10 @@ public partial class Helper : MonoBehaviour
 	{
 		this._globalReference.Add(obj);
 		this._globalReferenceEditor.Add(name);
-		this._AddGlobalReference2(name, address, reference);
+		this._AddReference(name, address, reference);
 	}
 
-	private void _AddGlobalReference2(string name, int address, Dictionary<string, Helper.Reference> reference)
+	private void _AddReference(string name, int address, Dictionary<string, Helper.Reference> reference)
 	{
 		reference.Add(name, new Helper.Reference(true, name, address));
 	}
