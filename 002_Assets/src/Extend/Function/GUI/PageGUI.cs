@@ -541,9 +541,9 @@ public partial class PageGUI : IDisposable
         {
             if (!isAltManager ? GUIManager2.GetGUI().IsLateLoaded() : BaseGUIManagerRunner.GetGUI().IsLateLoaded())
             {
-                for (int tt = 0; tt < this._loadEvent.Count; tt++)
+                for (int i = 0; i < this._loadEvent.Count; i++)
                 {
-                    this._loadEvent[tt]();
+                    this._loadEvent[i]();
                 }
                 this._loadEvent.Clear();
             }
@@ -942,9 +942,7 @@ public partial class PageGUI : IDisposable
 
     public static MovieClip CreateMovieClip(string swf, string symbolName, bool useContentDownload)
     {
-        MovieClip  mc = null;
-        mc = new MovieClip(swf, symbolName);
-        return mc;
+        return new MovieClip(swf, symbolName);
     }
     
     public static MovieClip CreateMovieClip(string swf, string symbolName)
