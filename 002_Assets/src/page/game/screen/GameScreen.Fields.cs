@@ -56,9 +56,9 @@ public partial class GameScreen {
     private Vector2 _deltaVector;
     private int _leftFingerID;
     private int _rightFingerID;
-    private int _tempLeftFingerID;
-    private int _tempRightFingerID;
-    private float _tempTime;
+    private int _lastLeftFingerID;
+    private int _lastRightFingerID;
+    private float _shownTime;
     private float _noise;
     private bool _isFixedJoy;
     private bool _arrowVisible;

@@ -27,8 +27,8 @@ public partial class GameScreen : PageGUI {
         this._isStateInit = new bool[4];
         this._leftFingerID = -1;
         this._rightFingerID = -1;
-        this._tempLeftFingerID = -1;
-        this._tempRightFingerID = -1;
+        this._lastLeftFingerID = -1;
+        this._lastRightFingerID = -1;
         this._markers = new List<GameScreen.MarkerInfo>();
         this._isListAchiReady = true;
         this._isListTutorialReady = true;
@@ -203,12 +203,11 @@ public partial class GameScreen : PageGUI {
         twoStarFactor = (base.level.starScore.n2 - base.level.maxScoreFromPrey) / timeCostScore;
         threeStarFactor = (base.level.starScore.n3 - base.level.maxScoreFromPrey)  / timeCostScore;
 
-        float[] arr = {twoStarFactor, threeStarFactor, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
-        return arr;
+        return new float[] {twoStarFactor, threeStarFactor, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
     }
-    private void _MButtonFadeInAct(string str) {
-        if (base.ContainsElement(str)) {
-            (this.GetElement(str) as MButton).FadeInAct();
+    private void _MButtonFadeInAct(string elementName) {
+        if (base.ContainsElement(elementName)) {
+            (this.GetElement(elementName) as MButton).FadeInAct();
         }
     }
     private void _PreyContainerRefresh() {
@@ -263,8 +262,8 @@ public partial class GameScreen : PageGUI {
             this._Tutorial_Update();
             if (this._state != GameScreen.State.HIDE) {
                 this._State_Update();
-                if (this._time.visible && this._tempTime != Mathf.Ceil(base.level.GetCurrentTime())) {
-                    this._tempTime = (int)Mathf.Ceil(base.level.GetCurrentTime());
+                if (this._time.visible && this._shownTime != Mathf.Ceil(base.level.GetCurrentTime())) {
+                    this._shownTime = (int)Mathf.Ceil(base.level.GetCurrentTime());
                     this._time.text = this._GetTimeLeftToString();
                 }
                 this._score.text = base.level.score.ToString();
@@ -578,7 +577,7 @@ public partial class GameScreen : PageGUI {
                 }
             }
         }
-        if (this._leftFingerID != this._tempLeftFingerID) {
+        if (this._leftFingerID != this._lastLeftFingerID) {
             if (this._leftFingerID == -1) {
                 this._LeftFingerUp();
             } else {
@@ -590,7 +589,7 @@ public partial class GameScreen : PageGUI {
         }
         if (this.keyPickUpBtnCanPress)
         {
-            if (this._rightFingerID != this._tempRightFingerID)
+            if (this._rightFingerID != this._lastRightFingerID)
             {
                 if (this._rightFingerID == -1)
                 {
@@ -615,8 +614,8 @@ public partial class GameScreen : PageGUI {
                 }
             }
         }
-        this._tempLeftFingerID = this._leftFingerID;
-        this._tempRightFingerID = this._rightFingerID;
+        this._lastLeftFingerID = this._leftFingerID;
+        this._lastRightFingerID = this._rightFingerID;
     }
     private void _LeftFingerDown() {
         Vector2 pos = this.GetPointByScreen(this._GetInputPosition(this._leftFingerID));
@@ -646,9 +645,8 @@ public partial class GameScreen : PageGUI {
             Vector2 pos = this.GetPointByScreen(this._GetInputPosition(this._rightFingerID));
             this._upButton.mc.x = pos.x + this.ALIGNMENT.x;
             this._upButton.mc.y = pos.y + this.ALIGNMENT.y;
-            float alpha = 1f;
             Color cT = this._upButton.mc.colorTransform;
-            cT.a = alpha;
+            cT.a = 1f;
             this._upButton.mc.colorTransform = cT;
         }
     }
@@ -662,9 +660,8 @@ public partial class GameScreen : PageGUI {
             this.isPickupBtnPressed = false;
             this._CheckThrowItem();
             this._upButton.Release();
-            float alpha = 0.4f;
             Color cT = this._upButton.mc.colorTransform;
-            cT.a = alpha;
+            cT.a = 0.4f;
             this._upButton.mc.colorTransform = cT;
         }
     }
