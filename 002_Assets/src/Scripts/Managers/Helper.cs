@@ -429,9 +429,9 @@ public partial class Helper : MonoBehaviour
 
 	}
 
-	private void _Runtime_Command_IFM_S(string com)
+	private void _Runtime_Command_IFM_S(string mask)
 	{
-		switch (com)
+		switch (mask)
 		{
 			case "A":
 				// проверяем активно ли в данный момент авто-управление
@@ -705,11 +705,11 @@ public partial class Helper : MonoBehaviour
 
 	private object _FindObject(Dictionary<string, Helper.Reference> reference, string name)
 	{
-		int v = 0;
-		if (int.TryParse(name, out v)) return v;
+		int intValue = 0;
+		if (int.TryParse(name, out intValue)) return intValue;
 
-		float fv = 0;
-		if (float.TryParse(name, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out fv)) return fv;
+		float floatValue = 0;
+		if (float.TryParse(name, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatValue)) return floatValue;
 
 		if (name[0] == '\'' && name[name.Length - 1] == '\'')
 			// Это строка
@@ -745,8 +745,8 @@ public partial class Helper : MonoBehaviour
 
 			res.Add(new List<string>());
 
-			char[] tch = " '/".ToCharArray();
-			string t = string.Empty;
+			char[] syntaxChars = " '/".ToCharArray();
+			string token = string.Empty;
 			char ch;
 			bool inString = false;
 			List<string> oneLine = new List<string>();
@@ -757,26 +757,26 @@ public partial class Helper : MonoBehaviour
 
 				ch = lines[i][n];
 
-				if (ch == tch[2] && !inString && n + 1 < nL && lines[i][n + 1] == tch[2])
+				if (ch == syntaxChars[2] && !inString && n + 1 < nL && lines[i][n + 1] == syntaxChars[2])
 				{
-					if (t.Length > 0) oneLine.Add(t);
+					if (token.Length > 0) oneLine.Add(token);
 					break;
 				}
 				
-				if (ch != tch[1])
+				if (ch != syntaxChars[1])
 				{
-					if (ch == tch[0] && !inString)
+					if (ch == syntaxChars[0] && !inString)
 					{
 						// разделитель
-						if (t.Length > 0)
+						if (token.Length > 0)
 						{
-							oneLine.Add(t);
-							t = string.Empty;
+							oneLine.Add(token);
+							token = string.Empty;
 						}
 						continue;
 					}
 
-					t = RuntimeServices.op_Addition(t, ch);
+					token = RuntimeServices.op_Addition(token, ch);
 
 					continue;
 				}
@@ -785,12 +785,12 @@ public partial class Helper : MonoBehaviour
 
 				if (!inString)
 				{
-					oneLine.Add(RuntimeServices.op_Addition(RuntimeServices.op_Addition("'", t), "'"));
-					t = string.Empty;
+					oneLine.Add(RuntimeServices.op_Addition(RuntimeServices.op_Addition("'", token), "'"));
+					token = string.Empty;
 				}
 			}
 
-			if (t.Length > 0) oneLine.Add(t);
+			if (token.Length > 0) oneLine.Add(token);
 
 
 			string[] line = oneLine.ToArray();
