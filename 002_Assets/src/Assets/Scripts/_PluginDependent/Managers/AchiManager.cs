@@ -183,13 +183,13 @@ public partial class AchiManager : MonoBehaviour
         ModAchi(achiName, plusValue, true);
     }
 
-    private void ModAchi(string achiName, int plusValue, bool summ)
+    private void ModAchi(string achiName, int plusValue, bool add)
     {
         Achievement ar = null;
         if (achiDict.TryGetValue(achiName, out ar))
         {
             if (!ar.isComplete && ar.isActive)
-                if (summ)
+                if (add)
                     ar.stateComplete = ar.stateComplete + plusValue;
                 else
                     ar.stateComplete = plusValue;
@@ -198,7 +198,7 @@ public partial class AchiManager : MonoBehaviour
             if (achiDict.TryGetValue(achiName + "_1", out ar))
             {
                 if (!ar.isComplete && ar.isActive)
-                    if (summ)
+                    if (add)
                         ar.stateComplete = ar.stateComplete + plusValue;
                     else
                         ar.stateComplete = plusValue;
@@ -212,7 +212,7 @@ public partial class AchiManager : MonoBehaviour
                                 return;
 
                             if (!ar.isComplete && ar.isActive)
-                                if (summ)
+                                if (add)
                                     ar.stateComplete = ar.stateComplete + plusValue;
                                 else
                                     ar.stateComplete = plusValue;
