@@ -666,14 +666,14 @@ public partial class GameScreen : PageGUI {
         }
     }
     private Vector2 _GetInputPosition(int id) {
-        Vector2 tPos = Vector2.zero;
+        Vector2 touchPosition = Vector2.zero;
         for (int i = 0; i < Input.touches.Length; i++) {
             if (Input.GetTouch(i).fingerId == id) {
-                tPos = Input.GetTouch(i).position;
+                touchPosition = Input.GetTouch(i).position;
                 break;
             }
         }
-        return new Vector2(tPos.x, this._screen.y - tPos.y);
+        return new Vector2(touchPosition.x, this._screen.y - touchPosition.y);
     }
     private void _CheckThrowItem() {
         if (this._deltaVector != Vector2.zero) {
