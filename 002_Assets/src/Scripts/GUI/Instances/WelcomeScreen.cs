@@ -165,10 +165,10 @@ public partial class WelcomeScreen : PageGUI
 		_SelectChangeHead(_controlSelect, 1f);
 	}
 
-	private ControlSelect _GetControlSelectFromNameMC(string str)
+	private ControlSelect _GetControlSelectFromNameMC(string clipName)
 	{
 		ControlSelect cs = default(ControlSelect);
-		switch (str)
+		switch (clipName)
 		{
 			case "button1":
 				cs = ControlSelect.ACCELEROMETER;
