@@ -38,7 +38,7 @@ public partial class LevelScreen : PageGUI
         MoveRootMC(backMC, new Vector2(10, GetHeight() - backMC.height + 1) + ALIGNMENT);
 
         // Добавление кнопки
-        var btn = MButton.SafeCreate(backMC, "backButton", this, false, _Event_BackButton);
+        MButton.SafeCreate(backMC, "backButton", this, false, _Event_BackButton);
 
         // Кнопка открытия уровней
         var unlockAllMC = CreateRootMC("LocationScreen.swf", "UnlockButton");
