@@ -216,7 +216,7 @@ public class LocationScreen : PageGUI
 		return LocalToGlobal (_infoContainer.getChildAt (index)).x - _stage.stageWidth / 2;
 	}
 	
-	private int _GetNearTwo ()
+	private int _GetSecondNear ()
 	{
 		int near = _GetNear ();
 		return (int)(near - Mathf.Sign (_GetDistToCenter (near)));
@@ -243,8 +243,8 @@ public class LocationScreen : PageGUI
 	private void _Event_ClickInformer (MouseEvent e)
 	{
 		if (isBlock) return;
-		float justTouchX = _startInfoContainerPosition.x - _infoContainer.x;
-		if (Mathf.Abs (justTouchX) < _reactDist)
+		float dragX = _startInfoContainerPosition.x - _infoContainer.x;
+		if (Mathf.Abs (dragX) < _reactDist)
 		{
 			InfoLocationMenu info = (e.target as MovieClip).userData as InfoLocationMenu;
 			if (info.index == _GetNear ()) if (info.isBlock)  _SetInformerState (info, info.state == "message" ? "messageHide" : "message");
@@ -299,11 +299,11 @@ public class LocationScreen : PageGUI
 		if (_fingerId == e.touch.fingerId)
 		{
 			_fingerId = -1;
-			float justTouchX = _startInfoContainerPosition.x - _infoContainer.x;
-			if (Mathf.Abs (justTouchX) > _reactDist)
+			float dragX = _startInfoContainerPosition.x - _infoContainer.x;
+			if (Mathf.Abs (dragX) > _reactDist)
 			{
 				int near = _GetNear ();
-				int nextIndex = (int)Mathf.Clamp (_selectIndex + Mathf.Sign (justTouchX), 0, _infoLocation.Count - 1);
+				int nextIndex = (int)Mathf.Clamp (_selectIndex + Mathf.Sign (dragX), 0, _infoLocation.Count - 1);
 				if (Mathf.Abs (_selectIndex - near) <= 1) _selectIndex = nextIndex;
 				else _selectIndex = near;
 				PlaySoundSfx ("Sounds/sfx/effects/swish2_wav");
@@ -423,7 +423,7 @@ public class LocationScreen : PageGUI
 	{
 		int[] ret = new int[2];
 		ret[0] = Mathf.Clamp (_GetNear (), 0, _infoLocation.Count - 1);
-		ret[1] = Mathf.Clamp (_GetNearTwo (), 0, _infoLocation.Count - 1);
+		ret[1] = Mathf.Clamp (_GetSecondNear (), 0, _infoLocation.Count - 1);
 		if (ret[0] > ret[1])
 		{
 			int last = ret[0];
