@@ -104,8 +104,8 @@ public class CameraHandler : MonoBehaviour
 		targetObjectTransform = go.transform;
 		
 		// Create target point
-		GameObject gop = new GameObject("CameraPoint");
-		targetPointTransform = gop.transform;
+		GameObject pointObject = new GameObject("CameraPoint");
+		targetPointTransform = pointObject.transform;
 		targetPointTransform.position = targetObjectTransform.position;
 
 		// Path camera
