@@ -82,32 +82,32 @@ public partial class LevelScreen : PageGUI
             {
                 int levelIndex = x + y * COUNT_X_MAX + 1;
 
-                var m = CreateMovieClip(PathToSWF("LocationScreen.swf"), "LevelButtonExtend");
-                m.x = Mathf.Ceil(SPACE_BORDER_X + x * stepTicksWidth - m.width / 2  +  ALIGNMENT.x);
-                m.y = Mathf.Ceil(SPACE_BORDER_Y + y * stepTicksHeight - m.height / 2  +  ALIGNMENT.y);
+                var levelMC = CreateMovieClip(PathToSWF("LocationScreen.swf"), "LevelButtonExtend");
+                levelMC.x = Mathf.Ceil(SPACE_BORDER_X + x * stepTicksWidth - levelMC.width / 2  +  ALIGNMENT.x);
+                levelMC.y = Mathf.Ceil(SPACE_BORDER_Y + y * stepTicksHeight - levelMC.height / 2  +  ALIGNMENT.y);
 
                 if(app.IsLockLevel((uint)(_locationIndex + 1), (uint)levelIndex) ||
                     !app.IsCanLoadLevel((uint)(_locationIndex + 1), (uint)levelIndex))
                 {
-                    m.gotoAndStop("lock");
+                    levelMC.gotoAndStop("lock");
                 }
                 else
                 {
                     if(app.beforeLoadLocationNum != 0 && app.beforeLoadLevelNum != 0  &&
                         app.beforeLoadLocationNum == (_locationIndex + 1) &&
                         app.beforeLoadLevelNum == (uint)levelIndex)
-                        m.gotoAndStop("marked");
+                        levelMC.gotoAndStop("marked");
                     else
-                        m.gotoAndStop("normal");
-                    GET(m, "content/star").gotoAndStop("star" + app.GetStarCount(_locationIndex + 1, (uint)levelIndex));
+                        levelMC.gotoAndStop("normal");
+                    GET(levelMC, "content/star").gotoAndStop("star" + app.GetStarCount(_locationIndex + 1, (uint)levelIndex));
 
-                    var btnMC = GET(m, "content");
+                    var btnMC = GET(levelMC, "content");
                     btnMC.userData = levelIndex;
                     (btnMC.getChildByName("num") as TextField).text = levelIndex.ToString();
                     MButton.SafeCreate(btnMC, "levelButton_" + levelIndex, this, false, _Event_LevelButton);
                 }
 
-                _contentContainer.addChild(m);
+                _contentContainer.addChild(levelMC);
             }
         }
     }
