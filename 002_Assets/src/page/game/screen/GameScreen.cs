@@ -292,9 +292,9 @@ public partial class GameScreen : PageGUI {
         return this.AddArrow(target1, null, text, optionTarget, optionDraw);
     }
     public override MArrow AddArrow(Transform target1, Transform target2, string text, MArrow.OptionTarget optionTarget, MArrow.OptionDraw optionDraw) {
-        MovieClip mcAll = GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Empty");
-        base.GET(this._mBase, "arrowContainer").addChild(mcAll);
-        MArrow arrow = MArrow.SafeCreate(mcAll, "Arrow", this);
+        MovieClip arrowMC = GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Empty");
+        base.GET(this._mBase, "arrowContainer").addChild(arrowMC);
+        MArrow arrow = MArrow.SafeCreate(arrowMC, "Arrow", this);
         arrow.target1 = target1;
         arrow.target2 = target2;
         arrow.optionTarget = optionTarget;
