@@ -27,8 +27,8 @@ public partial class GameScreen : PageGUI {
         this._isStateInit = new bool[4];
         this._leftFingerID = -1;
         this._rightFingerID = -1;
-        this._tempLeftFingerID = -1;
-        this._tempRightFingerID = -1;
+        this._lastLeftFingerID = -1;
+        this._lastRightFingerID = -1;
         this._markers = new List<GameScreen.MarkerInfo>();
         this._isListAchiReady = true;
         this._isListTutorialReady = true;
@@ -203,12 +203,11 @@ public partial class GameScreen : PageGUI {
         twoStarFactor = (base.level.starScore.n2 - base.level.maxScoreFromPrey) / timeCostScore;
         threeStarFactor = (base.level.starScore.n3 - base.level.maxScoreFromPrey)  / timeCostScore;
 
-        float[] arr = {twoStarFactor, threeStarFactor, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
-        return arr;
+        return new float[] {twoStarFactor, threeStarFactor, base.level.timeForLevel * LevelManager.timeCostScore / timeCostScore};
     }
-    private void _MButtonFadeInAct(string str) {
-        if (base.ContainsElement(str)) {
-            (this.GetElement(str) as MButton).FadeInAct();
+    private void _MButtonFadeInAct(string elementName) {
+        if (base.ContainsElement(elementName)) {
+            (this.GetElement(elementName) as MButton).FadeInAct();
         }
     }
     private void _PreyContainerRefresh() {
@@ -263,8 +262,8 @@ public partial class GameScreen : PageGUI {
             this._Tutorial_Update();
             if (this._state != GameScreen.State.HIDE) {
                 this._State_Update();
-                if (this._time.visible && this._tempTime != Mathf.Ceil(base.level.GetCurrentTime())) {
-                    this._tempTime = (int)Mathf.Ceil(base.level.GetCurrentTime());
+                if (this._time.visible && this._shownTime != Mathf.Ceil(base.level.GetCurrentTime())) {
+                    this._shownTime = (int)Mathf.Ceil(base.level.GetCurrentTime());
                     this._time.text = this._GetTimeLeftToString();
                 }
                 this._score.text = base.level.score.ToString();
@@ -293,9 +292,9 @@ public partial class GameScreen : PageGUI {
         return this.AddArrow(target1, null, text, optionTarget, optionDraw);
     }
     public override MArrow AddArrow(Transform target1, Transform target2, string text, MArrow.OptionTarget optionTarget, MArrow.OptionDraw optionDraw) {
-        MovieClip mcAll = GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Empty");
-        base.GET(this._mBase, "arrowContainer").addChild(mcAll);
-        MArrow arrow = MArrow.SafeCreate(mcAll, "Arrow", this);
+        MovieClip arrowMC = GameScreen.CreateMovieClip(this.PathToSWF("GameScreen.swf"), "Empty");
+        base.GET(this._mBase, "arrowContainer").addChild(arrowMC);
+        MArrow arrow = MArrow.SafeCreate(arrowMC, "Arrow", this);
         arrow.target1 = target1;
         arrow.target2 = target2;
         arrow.optionTarget = optionTarget;
@@ -578,7 +577,7 @@ public partial class GameScreen : PageGUI {
                 }
             }
         }
-        if (this._leftFingerID != this._tempLeftFingerID) {
+        if (this._leftFingerID != this._lastLeftFingerID) {
             if (this._leftFingerID == -1) {
                 this._LeftFingerUp();
             } else {
@@ -590,7 +589,7 @@ public partial class GameScreen : PageGUI {
         }
         if (this.keyPickUpBtnCanPress)
         {
-            if (this._rightFingerID != this._tempRightFingerID)
+            if (this._rightFingerID != this._lastRightFingerID)
             {
                 if (this._rightFingerID == -1)
                 {
@@ -615,8 +614,8 @@ public partial class GameScreen : PageGUI {
                 }
             }
         }
-        this._tempLeftFingerID = this._leftFingerID;
-        this._tempRightFingerID = this._rightFingerID;
+        this._lastLeftFingerID = this._leftFingerID;
+        this._lastRightFingerID = this._rightFingerID;
     }
     private void _LeftFingerDown() {
         Vector2 pos = this.GetPointByScreen(this._GetInputPosition(this._leftFingerID));
@@ -646,9 +645,8 @@ public partial class GameScreen : PageGUI {
             Vector2 pos = this.GetPointByScreen(this._GetInputPosition(this._rightFingerID));
             this._upButton.mc.x = pos.x + this.ALIGNMENT.x;
             this._upButton.mc.y = pos.y + this.ALIGNMENT.y;
-            float alpha = 1f;
             Color cT = this._upButton.mc.colorTransform;
-            cT.a = alpha;
+            cT.a = 1f;
             this._upButton.mc.colorTransform = cT;
         }
     }
@@ -662,21 +660,20 @@ public partial class GameScreen : PageGUI {
             this.isPickupBtnPressed = false;
             this._CheckThrowItem();
             this._upButton.Release();
-            float alpha = 0.4f;
             Color cT = this._upButton.mc.colorTransform;
-            cT.a = alpha;
+            cT.a = 0.4f;
             this._upButton.mc.colorTransform = cT;
         }
     }
     private Vector2 _GetInputPosition(int id) {
-        Vector2 tPos = Vector2.zero;
+        Vector2 touchPosition = Vector2.zero;
         for (int i = 0; i < Input.touches.Length; i++) {
             if (Input.GetTouch(i).fingerId == id) {
-                tPos = Input.GetTouch(i).position;
+                touchPosition = Input.GetTouch(i).position;
                 break;
             }
         }
-        return new Vector2(tPos.x, this._screen.y - tPos.y);
+        return new Vector2(touchPosition.x, this._screen.y - touchPosition.y);
     }
     private void _CheckThrowItem() {
         if (this._deltaVector != Vector2.zero) {
