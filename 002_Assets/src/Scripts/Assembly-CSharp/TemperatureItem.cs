@@ -38,14 +38,13 @@ public class TemperatureItem : MonoBehaviour {
 	}
 	
 	public virtual void OnTriggerStay(Collider c) {
-		var thisTemperatureItem = this;
 		var foxGameObject = c.gameObject;
 
 		if(foxGameObject.tag == "Fox") {
 			var foxAI = foxGameObject.GetComponent<FoxAI>();
 			
 			if(foxAI != null && foxAI.IsCatchAnimComplete()) {
-				thisTemperatureItem._ProduceSparkle();
+				_ProduceSparkle();
 				
 				if(sounds.drink != null)
 					Managers.GetSound().PlayAudioAtPoint(

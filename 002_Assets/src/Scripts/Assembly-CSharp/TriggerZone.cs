@@ -41,7 +41,6 @@ public class TriggerZone : MonoBehaviour {
 	}
 	
 	public virtual void OnTriggerEnter(Collider collider) {
-		var thisTriggerZone = this;
 		var foxGameObject = collider.gameObject;
 
 		if(foxGameObject.tag == "Fox") {
@@ -55,7 +54,7 @@ public class TriggerZone : MonoBehaviour {
 				thisCollider.bounds.center
 			);
 			
-			thisTriggerZone.ProduceSparkle(); 
+			ProduceSparkle(); 
 			thisGameObject.SetActiveRecursively(false);
 			if(nextTrigger) nextTrigger.SetActiveRecursively(true);
 		}
